@@ -1,0 +1,407 @@
+using System;
+
+namespace DravoTec.WinForms.Galleries
+{
+    using System.ComponentModel;
+    using System.ComponentModel.Design.Serialization;
+    using System.Drawing;
+    using DravoTec.WinForms;
+    using DravoTec.WinForms.Internal;
+
+    /// <summary>
+	/// The Bar class contains all relevant member variables and methods for
+	/// 'bar' charts.
+	/// </summary>
+	[DesignerSerializer("DravoTec.Designer.GalleryObjSerializer,DravoTec.Designer, Version=7.0.4041.29513", "System.ComponentModel.Design.Serialization.CodeDomSerializer")]
+	public sealed class Bar : IGalleryType, IRequiresAmbient, IPersistable
+	{
+		IAmbient m_ambient;
+		string m_designString;
+		bool m_overlap;
+
+		/// <summary>
+		/// Constructs a <see cref='DravoTec.WinForms.Galleries.Bar'/> object.
+		/// </summary>
+		public Bar()
+		{
+		}
+
+		void IRequiresAmbient.SetAmbient(IAmbient A_0)
+		{
+			m_ambient = A_0;
+		}
+
+		void IPersistable.Serialize(bool A_0, IPersistBase A_1)
+		{
+			A_1.Serialize("Overlap", ref m_overlap, false);
+		}
+
+		void IGalleryType.Reset()
+		{
+		}
+
+		int IGalleryType.GetNumSeries(int A_0)
+		{
+			return 1;
+		}
+
+		GalleryProp IGalleryType.GetProperties(int A_0)
+		{
+			GalleryProp prop = 0;
+
+			switch (A_0)
+			{
+				case (int)Gallery.Bar:
+				{
+					// Overlap is the only thing that takes away SideBySide. All bar variants are
+					// drawn side by side by default.
+					prop = GalleryProp.Stacked | GalleryProp.Horz | GalleryProp.Cylinder | GalleryProp.Axis | GalleryProp.UseIniValues;
+					break;
+				}
+
+				case (int)Gallery.Cube:
+				{
+					prop = GalleryProp.Horz | GalleryProp.Cylinder | GalleryProp.Axis;
+					break;
+				}
+
+				case (int)Gallery.Gantt:
+				{
+					prop = GalleryProp.Stacked | GalleryProp.Horz | GalleryProp.Cylinder | GalleryProp.Axis | GalleryProp.UseIniValues | GalleryProp.AlwaysHorz;
+					break;
+				}
+			}
+
+			if (!m_overlap) 
+			{
+				prop |= GalleryProp.SideBySide;
+			}
+
+			return prop;
+		}
+
+		object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+		{
+			switch (A_1)
+			{
+				case GalleryAttribute.Highlight:
+				{
+					return Chart.GetIni(Gallery.Bar, A_2);
+				}
+
+				case GalleryAttribute.DesignString:
+				{
+					m_designString = A_2 as string;
+					break;
+				}
+
+				case GalleryAttribute.NumSeriesPaint:
+				{
+					break;
+				}
+			}
+
+			return null;
+		}
+
+		void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+		{
+			int xyStart = A_1.m_xyValue;
+			int xyWidth;
+			// Half the spare space between the slot distance and the bar width, so the bar sits
+			// centred in its slot; for example, a distance of 20 and a width of 11 gives an offset
+			// of 5.
+			int offset = (A_1.m_xyDist - A_1.m_xyWidth + 1) / 2;
+			int xyIndex = A_1.m_xyIndex + A_1.m_scaleInfo.m_xSign * offset;
+
+			if (A_1.m_nSideBySide > 1)
+			{
+				// Taking the difference between this side's start and the next side's start gives
+				// each side-by-side bar its width, so adjacent bars meet without gaps from
+				// rounding.
+				int xyNext = xyIndex + A_1.m_scaleInfo.m_xSign *
+					(AdornmentRenderer.GetSideOffset(A_1.m_nSide + 1, A_1.m_xyWidth, A_1.m_nSideBySide));
+				xyIndex += A_1.m_scaleInfo.m_xSign *
+					(AdornmentRenderer.GetSideOffset(A_1.m_nSide, A_1.m_xyWidth, A_1.m_nSideBySide));
+				xyWidth = Math.Abs(xyNext - xyIndex);
+			}
+			else
+			{
+				// With one bar per slot this is the full width, never less than one pixel.
+				xyWidth = Math.Max(A_1.m_xyWidth / A_1.m_nSideBySide, 1);
+			}
+			
+			if (A_1.m_bPaint)
+			{
+				Face facesVisible = Face.All;
+
+				if (A_1.m_attributesThis.stacked != 0 && A_1.IsFlag(AttributesFlags.Show3D))
+				{
+					facesVisible = Face.Front | Face.Back | Face.Right | Face.Left;
+
+					// While hit-testing, only the last series gets caps, so the faces tested match
+					// what is drawn on top.
+					if (!A_1.m_bDetecting || A_1.m_currentSeries == A_1.m_lastSeries)
+					{
+						bool showCaps;
+
+						if (A_1.m_scaleInfo.m_multiStacked)
+						{
+							// In multi-stacked charts, caps appear when the marker value equals
+							// the point's value.
+							showCaps = A_1.m_dMarkerValue == A_1.m_dValue;
+						}
+						else
+						{
+							showCaps = A_1.m_currentSeries == A_1.m_firstSeries;
+						}
+
+						if (showCaps)
+						{
+							facesVisible |= (Face.Top | Face.Bottom);
+						}
+						else if (A_1.m_dValue * A_1.m_axisY.PixelsPerUnit > 0)
+						{
+							facesVisible |= Face.StackTop;
+						}
+						else
+						{
+							facesVisible |= Face.StackBottom;
+						}
+					}
+				}
+
+				if (!A_1.m_bDetecting)
+				{
+					// Border effects only change the look, so they are added only when painting,
+					// not when detecting.
+					facesVisible |= (Face)A_1.m_attributesThis.borderEffect;
+				}
+					
+				DrawBar(A_1, xyIndex, xyStart, xyWidth, A_1.m_xyZero, A_1.m_p3DMarker.z, A_1.m_zWidth, facesVisible);
+			}
+
+			// This leaves the point position at the centre of the bar, which GetPointPos then
+			// uses.
+			A_1.m_xyIndex = xyIndex + A_1.m_scaleInfo.m_xSign * xyWidth / 2;
+			A_1.GetPointPos();
+
+			// A_2 = 1 with A_3 = 0 keeps later series in the same slot (stacked, multi-stacked, or
+			// non-clustered 3D). Otherwise A_2 = 0 with A_3 = 1.
+			if ((!A_1.IsFlag(AttributesFlags.Cluster) && A_1.IsFlag(AttributesFlags.Show3D)) ||
+				A_1.m_attributesThis.stacked != 0 ||
+				A_1.m_scaleInfo.m_multiStacked)
+			{
+				A_2 = 1;
+				A_3 = 0;
+			}
+			else
+			{
+				A_2 = 0;
+				A_3 = 1;
+			}
+		}
+
+		internal static void DrawBar(PaintMarkBase A_0, int A_1, int A_2, int A_3, int A_4, int A_5, int A_6, Face A_7)
+		{
+			A_5 = Math.Max(A_5, 0);
+			A_3 = Math.Max(A_3, 1);
+
+			// A flat, borderless bar with zero height is given one pixel, so a zero value still
+			// shows.
+			if (A_2 == A_4 && !A_0.IsFlag(AttributesFlags.Show3D) && !A_0.m_bBorders)
+			{
+				A_4++;
+			}
+
+			bool isCube = A_0.m_attributesThis.gallery == Gallery.Cube;
+			int current = A_0.m_xyLastValue;
+			int amt = -A_3;
+
+			if (A_4 >= A_2)
+			{
+				amt = A_3;
+			}
+
+			int temp = current + amt;
+
+			// A cube ends one bar width past the last value and is clamped to the plot's pixel
+			// limits. It is skipped when it would have no height.
+			if (isCube)
+			{
+				A_4 = Math.Min(temp, A_0.m_minYPix);
+				A_4 = Math.Max(A_4, A_0.m_maxYPix);
+
+				if (A_4 == A_2)
+				{
+					return;
+				}
+			}
+
+			// For horizontal bars, the value axis runs along x, so the coordinates swap roles. The
+			// decrements shift the box by one pixel to line up with the axis.
+			if (A_0.m_scaleInfo.m_bHorizontal)
+			{
+				int size = A_3 - 1;
+
+				A_3 = A_2 - A_4;
+				A_2 = A_1 + A_0.m_scaleInfo.m_xSign * size;
+				AdornmentRenderer.Swap(ref A_1, ref A_4);
+
+				A_2--;
+				A_4--;
+			}
+
+			Point3D ptFrom = new Point3D();
+			ptFrom.x = A_1;
+			ptFrom.y = A_2;
+			ptFrom.z = A_5;
+
+			Point3D ptTo = new Point3D();
+			ptTo.x = A_1 + A_3;
+			ptTo.y = A_4;
+			ptTo.z = A_5 + A_6;
+
+			Brush brushClipped = A_0.m_clippedFlags != 0 ? A_0.m_brushClipped : null;
+			Flag3D flags = Flag3D.None;
+
+			if (A_0.m_scaleInfo.m_bHorizontal)
+			{
+				flags |= Flag3D.Horizontal;
+			}
+
+			if (A_0.IsFlag(AttributesFlags.InternalBorder))
+			{
+				flags |= Flag3D.InternalBorder;
+			}
+
+			BarShape shape = A_0.m_attributesThis.barShape;
+				
+			switch (shape)
+			{
+				case BarShape.Rectangle:
+					A_0.m_engine3D.Cuboid(A_0.m_gx, 
+						ptFrom, 
+						ptTo, 
+						A_0.m_brushFill, 
+						A_0.m_penBorder,
+						brushClipped,
+						A_7,
+						flags);
+					break;
+
+				case BarShape.Cylinder:
+					A_0.m_engine3D.Cylinder(A_0.m_gx, 
+						ptFrom, 
+						ptTo, 
+						A_0.m_brushFill, 
+						A_0.m_penBorder,
+						brushClipped,
+						A_7,
+						flags);
+					break;
+
+				case BarShape.Cone:
+				case BarShape.Pyramid:
+					int nDistance = 0;
+					int nAreaSize = 0;
+
+					if (A_0.m_attributesThis.stacked != 0)
+					{
+						double dx;
+
+						// For 100% stacks, the full stack height is 1 when labels show
+						// percentages, and 100 otherwise.
+						if (A_0.m_attributesThis.stacked == Stacked.Stacked100)
+						{
+							if (A_0.m_axisY.LabelsFormat.IsPercentage)
+							{
+								dx = 1;
+							}
+							else
+							{
+								dx = 100;
+							}
+						}
+						else if (A_0.m_dValue < 0)
+						{
+							dx = A_0.m_dTotalValueN;
+						}
+						else
+						{
+							dx = A_0.m_dTotalValueP;
+						}
+
+						nDistance = A_0.m_axisY.DistanceToPixel(dx);
+						// The full stack height in pixels and this segment's height let a cone or
+						// pyramid taper across the whole stack, not just each segment.
+						nAreaSize = A_0.m_axisY.DistanceToPixel(A_0.m_dValue - A_0.m_dMarkerValue);
+					}
+
+					if (shape == BarShape.Cone)
+					{
+						A_0.m_engine3D.Cone(A_0.m_gx, 
+							ptFrom, 
+							ptTo, 
+							A_0.m_brushFill, 
+							A_0.m_penBorder,
+							brushClipped,
+							A_7, flags, nDistance, nAreaSize);
+					}
+					else
+					{
+						A_0.m_engine3D.Pyramid(A_0.m_gx, 
+							ptFrom, 
+							ptTo, 
+							A_0.m_brushFill, 
+							A_0.m_penBorder,
+							brushClipped,
+							A_7, flags, nDistance, nAreaSize
+							, 4
+							);
+					}
+					break;
+			}
+		}
+		
+		/// <summary>
+		/// Returns the string representation for this object.
+		/// </summary>
+		public override string ToString()
+		{
+			return m_designString == null ? "Bar" : m_designString;
+		}
+
+		/// <summary>
+		/// Overlap specifies the way data is being plotted.
+		/// </summary>
+		[
+		NotifyParentProperty(true),
+		EldevexDescription("Bar.Overlap"),
+		DefaultValue(false)
+		]
+		public bool Overlap
+		{
+			get
+			{
+				return m_overlap;
+			}
+
+			set
+			{
+				m_overlap = value;
+				
+				if (m_ambient != null)
+				{
+					AttributesBase atts = m_ambient.GlobalAttributes;
+
+					// The gallery properties depend on Overlap, so they are rebuilt before the
+					// repaint.
+					atts.typeProp = 
+						atts.galleryType.GetProperties((int)atts.gallery);
+					m_ambient.Repaint(RepaintFlags.InvalidatePanes | RepaintFlags.UpdateLayout | RepaintFlags.UpdateSeriesAttributes);
+				}
+			}
+		}
+	}
+}
