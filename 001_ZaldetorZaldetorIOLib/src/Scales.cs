@@ -7,8 +7,8 @@ using Zaldetor.Interpreter;
 using Zaldetor.Ethernet;
 using Zaldetor.Serial;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using System.Windows.Forms;
 
 namespace Zaldetor.ZaldetorIOLib
@@ -95,6 +95,11 @@ namespace Zaldetor.ZaldetorIOLib
         private Zaldetor.Scale.DataReceiveDelegate m_dgtRecvToApp;
         private Zaldetor.Scale.DataReceiveDelegate m_dgtStateToApp;
         private Zaldetor.Scale.DtNutriDataRecvFromDBDelegate m_dgtDtNutriRecvFromDB;
+        /// <summary>
+        /// Receives the records read from 8000 (HTTP) scales; set only by the six-argument
+        /// constructor.
+        /// </summary>
+        private Zaldetor.Scale.HTTPDataReceiveDelegate m_dgtHTTPRecvToApp;
         private LibConfig m_libConfig = LibConfig.Instance;
         /// <summary>
         /// Stored as an ISO code or 0. It is passed to the codecs and used to fill
@@ -215,6 +220,139 @@ namespace Zaldetor.ZaldetorIOLib
             m_dgtRecvToApp = dgtRecv;
             m_dgtStateToApp = dgtState;
             m_dgtDtNutriRecvFromDB = dgtDtNutriRecvFromDB;
+        }
+
+        /// <summary>
+        /// The nutrition constructor plus the delegate that receives what 8000 (HTTP) scales send
+        /// back.
+        /// </summary>
+        public Scales(int nLanguage, string strConfigPath,
+            Zaldetor.Scale.DataReceiveDelegate dgtRecv, Zaldetor.Scale.DataReceiveDelegate dgtState,
+            Zaldetor.Scale.DtNutriDataRecvFromDBDelegate dgtDtNutriRecvFromDB,
+            Zaldetor.Scale.HTTPDataReceiveDelegate dgtHTTPRecv)
+            : this(nLanguage, strConfigPath, dgtRecv, dgtState, dgtDtNutriRecvFromDB)
+        {
+            m_dgtHTTPRecvToApp = dgtHTTPRecv;
+        }
+        #endregion
+
+        #region http (8000)
+        /// <summary>
+        /// Registers an 8000 scale, which talks JSON over HTTP, under "&lt;ip&gt;_&lt;port&gt;" and
+        /// opens it. The decimals tell the codec how prices, weights, percentages and nutrition
+        /// values are written; nSendCount is the number of records in one request. Returns 1,
+        /// PARAM_INVALID, ETHERNET_ALREADY_OPEN or the client's Open result.
+        /// </summary>
+        public int OpenHTTP(int nModel, string strVer, string strIP, int nPort, int nTimeout, int nRetry,
+            int nPriceDecimal, int nWeightDecimal, int nPercentDecimal, int nNutriDecimal, int nSendCount)
+        {
+            if ((null != strIP))
+            {
+                strIP = strIP.Trim();
+            }
+
+            if (nModel < 1 || string.IsNullOrEmpty(strIP) || nPort < 1)
+            {
+                return PARAM_INVALID;
+            }
+
+            string key = string.Format("{0}_{1}", strIP, nPort);
+            if (!m_mapClients.ContainsKey(key))
+            {
+                EvleTro.HTTPScaleInfo scaleInfo = new EvleTro.HTTPScaleInfo();
+                scaleInfo.strIP = strIP;
+                scaleInfo.nPort = nPort;
+                scaleInfo.nModel = nModel;
+                scaleInfo.strVer = strVer;
+                scaleInfo.sendCount = nSendCount;
+                scaleInfo.nPriceDecimal = nPriceDecimal;
+                scaleInfo.nWeightDecimal = nWeightDecimal;
+                scaleInfo.nPercentDecimal = nPercentDecimal;
+                scaleInfo.nNutriDecimal = nNutriDecimal;
+
+                EvleTro.EvleTroClient httpScale = new EvleTro.EvleTroClient(m_mapClients.Count, (PROTOCOL_TYPE)nModel, scaleInfo,
+                    new Zaldetor.Scale.DataReceiveDelegate(OnStateFromSocket),
+                    new Zaldetor.Scale.HTTPDataReceiveDelegate(OnRecvFromHTTP));
+                m_mapClients.Add(key, httpScale);
+            }
+
+            return Open(strIP, nPort);
+        }
+
+        /// <summary>
+        /// Turns the records of one job into JSON (LibLordedor) and hands them to the scale's HTTP
+        /// client. The reply arrives later through OnRecvFromHTTP.
+        /// </summary>
+        private int SendDataToHTTPScale(EvleTro.EvleTroClient httpScale, SendData clData)
+        {
+            int nResult = 0;
+
+            httpScale.WorkType = clData.WorkType;
+            httpScale.WorkData = clData.arrData[0].GetCode();
+            httpScale.WorkDataSub = clData.GetSubData();
+            httpScale.BackupSendData = clData;
+
+            LibLordedor libLordedor = new LibLordedor(m_libConfig);
+            clData.jsonData = libLordedor.GenerateSendData(m_nLanguage, httpScale, clData.arrData.ToArray(), ref nResult);
+            if (nResult > 0)
+            {
+                nResult = httpScale.SendData(clData);
+            }
+            return nResult;
+        }
+
+        /// <summary>
+        /// Called on the HTTP client's worker thread with the reply (JSON, or "fileSend") and 1
+        /// when the scale answered 200. The reply is read back into records (LibLordedor) and
+        /// passed to the application with the parse result: 1 ok, -99 no (more) data, 0 or less
+        /// failed.
+        /// </summary>
+        public int OnRecvFromHTTP(RecvFrom clRecvFrom, object objRecvData, int nResult)
+        {
+            int nResultOfParse = 0;
+            if (null == clRecvFrom)
+            {
+                return nResultOfParse;
+            }
+
+            string key = string.Format("{0}_{1}", clRecvFrom.Name, clRecvFrom.Port);
+            if (!m_mapClients.ContainsKey(key))
+            {
+                return nResultOfParse;
+            }
+
+            IConnect connectDev = m_mapClients[key];
+            clRecvFrom.WorkType = ((ScaleDevice)connectDev).WorkType;
+
+            IData[] arrRecvData = null;
+            if (nResult == 1 && null != objRecvData)
+            {
+                try
+                {
+                    LibLordedor libLordedor = new LibLordedor(m_libConfig);
+                    arrRecvData = libLordedor.InterpretRecvData(objRecvData, ref connectDev, ref nResultOfParse);
+                }
+                catch (Exception)
+                {
+                    // A reply that is not what the codec expects ends the job as failed.
+                    arrRecvData = null;
+                    nResultOfParse = -1;
+                }
+            }
+
+            if (null != m_dgtHTTPRecvToApp)
+            {
+                if (this.m_Application != null && m_Application.InvokeRequired)
+                {
+                    m_Application.Invoke(m_dgtHTTPRecvToApp, new object[] { clRecvFrom, arrRecvData, nResultOfParse });
+                }
+                else
+                {
+                    m_dgtHTTPRecvToApp(clRecvFrom, arrRecvData, nResultOfParse);
+                }
+            }
+
+            return nResultOfParse;
         }
         #endregion
 
@@ -1080,13 +1218,13 @@ namespace Zaldetor.ZaldetorIOLib
                         case PROTOCOL_7200:
                             {
                                 LibCl5k libcl5k = new LibCl5k(m_libConfig);
-                                clData.btBuffer = libcl5k.GenerateSendData(m_nLanguage, scale, clData.arrData[multiDataCount], out nCount);
+                                clData.btBuffer = libcl5k.GenerateSendData(m_nLanguage, scale, clData.arrData[multiDataCount], ref nCount);
                             }
                             break;
                         case PROTOCOL_5010:
                             {
                                 LibCl5kJr libcl5kJr = new LibCl5kJr(m_libConfig);
-                                clData.btBuffer = libcl5kJr.GenerateSendData(m_nLanguage, scale, clData.arrData[multiDataCount], out nCount);
+                                clData.btBuffer = libcl5kJr.GenerateSendData(m_nLanguage, scale, clData.arrData[multiDataCount], ref nCount);
                             }
                             break;
                     }
@@ -1168,6 +1306,10 @@ namespace Zaldetor.ZaldetorIOLib
                         ftpScale.SendCountInOneData++;
                     }
                 }// FTP 계통의 Scale에게 Data 보내기
+                else if (scale is EvleTro.EvleTroClient)
+                {
+                    nRet = SendDataToHTTPScale((EvleTro.EvleTroClient)scale, clData);
+                }
             }
 
 
@@ -1297,7 +1439,7 @@ namespace Zaldetor.ZaldetorIOLib
         private string GetFtpUri(FTPClient FtpScale)
         {
             string hostIP = string.Empty;
-            CommonFunction.GetNoneZeroIP(FtpScale.Session.IP, out hostIP);
+            CommonFunction.GetNoneZeroIP(FtpScale.Session.IP, ref hostIP);
 
             return string.Format("ftp://{0}", hostIP);
         }
@@ -1354,13 +1496,13 @@ namespace Zaldetor.ZaldetorIOLib
                         case PROTOCOL_7200:
                             {
                                 LibCl5k libcl5k = new LibCl5k(m_libConfig);
-                                clData.btBuffer = libcl5k.GenerateSendData(m_nLanguage, scale, clData.arrData[multiDataCount], out nCount);
+                                clData.btBuffer = libcl5k.GenerateSendData(m_nLanguage, scale, clData.arrData[multiDataCount], ref nCount);
                             }
                             break;
                         case PROTOCOL_5010:
                             {
                                 LibCl5kJr libcl5kJr = new LibCl5kJr(m_libConfig);
-                                clData.btBuffer = libcl5kJr.GenerateSendData(m_nLanguage, scale, clData.arrData[multiDataCount], out nCount);
+                                clData.btBuffer = libcl5kJr.GenerateSendData(m_nLanguage, scale, clData.arrData[multiDataCount], ref nCount);
                             }
                             break;
 
@@ -1372,7 +1514,7 @@ namespace Zaldetor.ZaldetorIOLib
                         rsScale.SendCountInOneData++;
                         // For key data each continuation frame also counts as a step, which moves
                         // the step index used by the sequence checks in HandleSucess.
-                        if (rsScale.WorkData == (int)ZALDETOR_DATA.KEY)
+                        if (rsScale.WorkData == (int)Kind.KEY)
                         {
                             rsScale.SendCountInOneStep++;
                         }          
@@ -1394,127 +1536,127 @@ namespace Zaldetor.ZaldetorIOLib
             IData iRet = null;
             switch (nDataType)
             {
-                case (int)ZALDETOR_DATA.PLU:
+                case (int)Kind.PLU:
                     iRet = new Plu();
                     break;
-                case (int)ZALDETOR_DATA.PLU_IMAGE:
+                case (int)Kind.PLU_IMAGE:
                     iRet = new Plu_ImageName();
                     break;
-                case (int)ZALDETOR_DATA.DEPART:
+                case (int)Kind.DEPART:
                     iRet = new Depart();
                     break;
-                case (int)ZALDETOR_DATA.BARCODE:
+                case (int)Kind.BARCODE:
                     iRet = new Barcode();
                     break;
-                case (int)ZALDETOR_DATA.SYMBOL:
+                case (int)Kind.SYMBOL:
                     iRet = new Symbol();
                     break;
-                case (int)ZALDETOR_DATA.GROUP:
+                case (int)Kind.GROUP:
                     iRet = new Group();
                     break;
-                case (int)ZALDETOR_DATA.TARE:
+                case (int)Kind.TARE:
                     iRet = new Tare();
                     break;
-                case (int)ZALDETOR_DATA.TAX:
+                case (int)Kind.TAX:
                     iRet = new Tax();
                     break;
-                case (int)ZALDETOR_DATA.DISCOUNT:
+                case (int)Kind.DISCOUNT:
                     iRet = new Discount();
                     break;
-                case (int)ZALDETOR_DATA.NUTRITION:
+                case (int)Kind.NUTRITION:
                     iRet = new Nutrition();
                     break;
-                case (int)ZALDETOR_DATA.INGREDIENT:
+                case (int)Kind.INGREDIENT:
                     iRet = new Ingredient();
                     break;
-                case (int) ZALDETOR_DATA.DT_INGREDIENT:
+                case (int) Kind.DT_INGREDIENT:
                     iRet = new Dt_ingredient();
                     break;
-                case (int)ZALDETOR_DATA.CURRENCY:
+                case (int)Kind.CURRENCY:
                     iRet = new Currency();
                     break;
-                case (int)ZALDETOR_DATA.PICTURE:
+                case (int)Kind.PICTURE:
                     iRet = new Picture();
                     break;
-                case (int)ZALDETOR_DATA.SLAUGHTER:
+                case (int)Kind.SLAUGHT:
                     iRet = new Slaught();
                     break;
-                case (int)ZALDETOR_DATA.CUTTING:
+                case (int)Kind.CUTTING:
                     iRet = new Cutting();
                     break;
-                case (int)ZALDETOR_DATA.TRACEABILITY:
+                case (int)Kind.TRACEABILITY:
                     iRet = new Traceability();
                     break;
-                case (int)ZALDETOR_DATA.ORIGIN:
+                case (int)Kind.ORIGIN:
                     iRet = new Origin();
                     break;
-                case (int)ZALDETOR_DATA.CLERK:
+                case (int)Kind.CLERK:
                     iRet = new Clerk();
                     break;
-                case (int)ZALDETOR_DATA.KTRACEABILITY:
+                case (int)Kind.KTRACEABILITY:
                     iRet = new KTraceability();
                     break;
-                case (int)ZALDETOR_DATA.KTRACE_SLAUGHT:
+                case (int)Kind.KTRACE_SLAUGHT:
                     iRet = new Ktrace_slaught();
                     break;
-                case (int)ZALDETOR_DATA.KTRACE_USE:
+                case (int)Kind.KTRACE_USE:
                     iRet = new Ktrace_Use();
                     break;
-                case (int)ZALDETOR_DATA.KTRACE_PART:
+                case (int)Kind.KTRACE_PART:
                     iRet = new Ktrace_Part();
                     break;
-                case (int)ZALDETOR_DATA.KTRACE_HARMFUL:
+                case (int)Kind.KTRACE_HARMFUL:
                     iRet = new Ktrace_Harmful();
                     break;
-                case (int)ZALDETOR_DATA.KTRACE_GRADE:
+                case (int)Kind.KTRACE_GRADE:
                     iRet = new Ktrace_Grade();
                     break;
-                case (int)ZALDETOR_DATA.STORE:
+                case (int)Kind.STORE:
                     iRet = new Store();
                     break;
-                case (int)ZALDETOR_DATA.CUSTOMER:
+                case (int)Kind.CUSTOMER:
                     iRet = new Customer();
                     break;
-                case (int)ZALDETOR_DATA.SALE_MSG:
+                case (int)Kind.SALE_MSG:
                     iRet = new SaleMsg();
                     break;
-                case (int)ZALDETOR_DATA.SCROLL_MSG:
+                case (int)Kind.SCROLL_MSG:
                     iRet = new ScrollMsg();
                     break;
-                case (int)ZALDETOR_DATA.KEY:
+                case (int)Kind.KEY:
                     iRet = new Key();
                     break;
-                case (int)ZALDETOR_DATA.LABEL_INFO:
+                case (int)Kind.LABEL_INFO:
                     iRet = new Label_info();
                     break;
-                case (int)ZALDETOR_DATA.VERSION:
+                case (int)Kind.VERSION_INFO:
                     iRet = new VersionInfo();
                     break;
-                case (int)ZALDETOR_DATA.REPORT_PLU:
+                case (int)Kind.REPORT_PLU:
                     iRet = new Report_plu();
                     break;
-                case (int)ZALDETOR_DATA.REPORT_SCALE:
+                case (int)Kind.REPORT_SCALE:
                     iRet = new Report_scale();
                     break;
-                case (int)ZALDETOR_DATA.REPORT_DEPART:
+                case (int)Kind.REPORT_DEPART:
                     iRet = new Report_depart();
                     break;
-                case (int)ZALDETOR_DATA.REPORT_GROUP:
+                case (int)Kind.REPORT_GROUP:
                     iRet = new Report_group();
                     break;
-                case (int)ZALDETOR_DATA.REPORT_HOURLY:
+                case (int)Kind.REPORT_HOURLY:
                     iRet = new Report_hourly();
                     break;
-                case (int)ZALDETOR_DATA.REPORT_TAX:
+                case (int)Kind.REPORT_TAX:
                     iRet = new Report_tax();
                     break;
-                case (int)ZALDETOR_DATA.REPORT_CLERK:
+                case (int)Kind.REPORT_CLERK:
                     iRet = new Report_clerk();
                     break;
-                case (int)ZALDETOR_DATA.CATEGORY:
+                case (int)Kind.CATEGORYNAME:
                     iRet = new CategoryName();
                     break;
-                case (int)ZALDETOR_DATA.DISPLAY_MSG_TYPE:
+                case (int)Kind.PARAMETER:
                     iRet = new Parameter_and_menu();
                     break;
                 default:
@@ -1595,13 +1737,13 @@ namespace Zaldetor.ZaldetorIOLib
                             // LibCl5k may ask the host database for nutrition data during
                             // decoding, so the lookup callback is attached before parsing.
                             libcl5k.SetDtNutriRecvFromDB(OnDtNutriDataFromCommManager);
-                            InterpretedData = libcl5k.InterpreteRecvData(m_nLanguage, arrBuffer, clRecvFrom.RecvSize, ref connectDev, out nResultOfParse, out nCommState);
+                            InterpretedData = libcl5k.InterpreteRecvData(m_nLanguage, arrBuffer, clRecvFrom.RecvSize, ref connectDev, ref nResultOfParse, ref nCommState);
                         }
                         break;
                     case PROTOCOL_5010:
                         {
                             LibCl5kJr libcl5kJr = new LibCl5kJr(m_libConfig);
-                            InterpretedData = libcl5kJr.InterpreteRecvData(m_nLanguage, arrBuffer, clRecvFrom.RecvSize, ref connectDev, out nResultOfParse, out nCommState);
+                            InterpretedData = libcl5kJr.InterpreteRecvData(m_nLanguage, arrBuffer, clRecvFrom.RecvSize, ref connectDev, ref nResultOfParse, ref nCommState);
                         }
                         break;
                 }
@@ -1654,7 +1796,7 @@ namespace Zaldetor.ZaldetorIOLib
                         TempData.WorkType = iBackupWorkType;
                         TempData.arrData.Add(InterpretedData);
 
-                        if (WorkType == (int)ZALDETOR_DATA.LABEL_INFO)
+                        if (WorkType == (int)Kind.LABEL_INFO)
                         {
                             if (this.m_Application != null)
                             {
@@ -2016,10 +2158,10 @@ namespace Zaldetor.ZaldetorIOLib
         {
             int user_level = 3;
 
-            Dictionary<int, string> dicField = LibConfig.Instance.GetTableSchema((int)Zaldetor.Scale.Data.ZALDETOR_DATA.PLU);
+            var dicField = LibConfig.Instance.GetTableSchema((int)Zaldetor.Scale.Data.Kind.PLU);
             if (dicField.ContainsKey(fieldId))
             {
-                CLHFieldInfo info = LibConfig.Instance.GetFieldInfo(fieldId);
+                FieldInfo info = LibConfig.Instance.GetFieldInfo(fieldId);
                 user_level = info.nLevel;
             }
 

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
 using System.Net.Sockets;
 using System.Net;
 using System.ComponentModel;
 using System.Threading;
-using Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data;
 using System.Security.Permissions;
 using Microsoft.Win32.SafeHandles;
 using System.Net.Security;
@@ -182,7 +182,7 @@ namespace Zaldetor.FTPManager
             m_recvFrom.Type = GetKind();
             m_recvFrom.RecvSize = 0;
             // Throws if SetCallBackRecvState was never given a delegate.
-            m_dgtCallBackRecvState((IRecvFrom)m_recvFrom, state);
+            m_dgtCallBackRecvState(m_recvFrom, state);
 
             nRet = 1;
             return nRet;
@@ -298,7 +298,7 @@ namespace Zaldetor.FTPManager
                     case WebExceptionStatus.ConnectFailure :
                         state_.StCode = -1002;
                         state_.StText = STATE.StateText[state_.StCode];
-                        m_dgtCallBackRecvState((IRecvFrom)m_recvFrom, state_);
+                        m_dgtCallBackRecvState(m_recvFrom, state_);
                         // An unreachable scale is reported once as state -1002 and the delete is
                         // skipped.
                         return nRet;
@@ -314,14 +314,13 @@ namespace Zaldetor.FTPManager
                 request.Method = WebRequestMethods.Ftp.DeleteFile;
                 FtpWebResponse response = (FtpWebResponse)request.GetResponse();
                 response.Close();
-                // Together with the call after the catch, a successful delete fires the data
-                // callback twice and a failed one once; the method returns 1 in both cases.
-                m_dgtCallBackRecvData((IRecvFrom)m_recvFrom, null);
             }
             catch
             {
             }
-            m_dgtCallBackRecvData((IRecvFrom)m_recvFrom, null);
+            // The data callback fires once, whether the delete succeeded or not; the method
+            // returns 1 in both cases.
+            m_dgtCallBackRecvData(m_recvFrom, null);
             nRet = 1;
             return nRet;
         }
@@ -356,7 +355,7 @@ namespace Zaldetor.FTPManager
             // RecvSize carries the download result to the host: -1 on error, 1 on success. It is
             // shared state on this instance.
             m_recvFrom.RecvSize = e.Error != null ? -1 : 1;
-            m_dgtCallBackRecvData((IRecvFrom)m_recvFrom, null);
+            m_dgtCallBackRecvData(m_recvFrom, null);
         }
 
         private void DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
@@ -396,7 +395,7 @@ namespace Zaldetor.FTPManager
                         break;
                 }
                 state_.StText = STATE.StateText[state_.StCode];
-                m_dgtCallBackRecvState((IRecvFrom)m_recvFrom, state_);
+                m_dgtCallBackRecvState(m_recvFrom, state_);
             }
         }
 
@@ -412,7 +411,7 @@ namespace Zaldetor.FTPManager
                 state.StatusDescription = response.StatusDescription;
                 state.OperationComplete.Set();
                 // Success is reported to the host by calling the data callback with no data.
-                m_dgtCallBackRecvData((IRecvFrom)m_recvFrom, null);
+                m_dgtCallBackRecvData(m_recvFrom, null);
             }
             catch (WebException e)
             {
@@ -426,7 +425,7 @@ namespace Zaldetor.FTPManager
                         break;
                 }
                 state_.StText = STATE.StateText[state_.StCode];
-                m_dgtCallBackRecvState((IRecvFrom)m_recvFrom, state_);
+                m_dgtCallBackRecvState(m_recvFrom, state_);
             }
         }
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 namespace Zaldetor.FTPManager
 {

@@ -1,6 +1,7 @@
+using Zaldetor;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +27,17 @@ namespace EvleTro
 
         public const int Code = 4;
         public const string Name = "CLIENT";
+
+        /// <summary>
+        /// Work types (SendData.WorkType) and the success result, as the Lordedor handlers name
+        /// them; the numbers are those of DATA_TYPE.
+        /// </summary>
+        public const int WORK_DOWNLOAD_DEFAULT = DATA_TYPE.HTTP_DOWNLOAD_DATA;
+        public const int WORK_UPLOAD_WAITTIME = DATA_TYPE.HTTP_UPLOAD;
+        public const int WORK_UPLOAD = DATA_TYPE.HTTP_UPLOAD_ALL;
+        public const int WORK_DELETE_SELECTED = DATA_TYPE.HTTP_DELETE;
+        public const int WORK_DELETE_ALL = DATA_TYPE.HTTP_DELETE_BATCH;
+        public const int RESULT_SUCCESS = 1;
         
 
         /// <summary>
@@ -969,7 +981,7 @@ namespace EvleTro
         /// </summary>
         private string GetTypeToString(IData data)
         {
-            Type type = data.GetType();
+            System.Type type = data.GetType();
             if (type == typeof(Depart)) return "departments";
             if (type == typeof(Plu)) return "products";
             if (type == typeof(Origin)) return "origins";
@@ -1032,7 +1044,7 @@ namespace EvleTro
             uint no = 0;
 
             //원형화가 안돼서 형변환이 안됨.. 
-            Type type = listData.ToArray().GetValue(0).GetType();
+            System.Type type = listData.ToArray().GetValue(0).GetType();
             if (type == typeof(Depart))
             {
                 Depart depart = (Depart)listData.ToArray().GetValue(0);

@@ -1,12 +1,12 @@
 using System;
 using System.Text;
-using Zaldetor.Scale.Data.Device;
-using Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data;
 using System.Net.Http;
 using System.Diagnostics;
 using Newtonsoft.Json.Linq;
+using Zaldetor;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
 using System.Net.Http.Headers;
 using System.Net;
 using System.IO;
@@ -55,9 +55,8 @@ namespace EvleTro
             this.sendCount = sendCount;
             SockProtocolType = Name;
             httpClient = new HttpClient();
-            // TimeSpan(0,0,n) takes seconds, so the default Timeout of 3000 gives a 3000-second
-            // (50-minute) client timeout, not 3 seconds. Retry is never read here.
-            httpClient.Timeout = new TimeSpan(0,0, Timeout);
+            // Timeout is in milliseconds. Retry is never read here.
+            httpClient.Timeout = TimeSpan.FromMilliseconds(Timeout);
             
             m_strScaleUri = string.Format("http://{0}:{1}", this.Ip, this.Port);
             httpClient.BaseAddress = new Uri(m_strScaleUri);
@@ -139,10 +138,6 @@ namespace EvleTro
             }
             catch (Exception ex)
             {
-                // Disposes the shared client, so every later request on this handler throws
-                // ObjectDisposedException and returns BadRequest. IsOpen still reports true
-                // because the field is not cleared.
-                httpClient.Dispose();
                 return httpStatus;
             }
             return httpStatus;
@@ -192,7 +187,6 @@ namespace EvleTro
             }
             catch (Exception ex)
             {
-                httpClient.Dispose();
                 return httpStatus;
             }
             return httpStatus;
@@ -425,14 +419,12 @@ namespace EvleTro
             return result;
         }
 
-        /// <summary>
-        /// Always returns NG, even when the client was disposed.
-        /// </summary>
         public int Close()
         {
             int result = (int)Define.NG;
 
             httpClient.Dispose();
+            result = (int)Define.OK;
 
             return result;
         }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data;
 
 namespace Zaldetor
 {

@@ -116,6 +116,14 @@ namespace Zaldetor
 
         // PROTOCOL ERROR
         NONE = 0,
+
+        // 저울 모델 번호로 정하는 기본 통신 규약 (Scales 가 0 이면 모델 번호를 씀)
+        PROTOCOL_ACII = 0,
+        PROTOCOL_TYPE_SERIAL_ETHERNET = 0,
+        // CL5000J 라벨 규약
+        PROTOCOL_VERSION_5000J = CL5000J,
+        PROTOCOL_TYPE_SERIAL_ETHERNET_EX = 13100,
+        SELFA8PLUS = 13200,
     }
 
     /// <summary>

@@ -4,18 +4,68 @@ using System.Collections.Generic;
 using Zaldetor;
 using Zaldetor.Scale;
 using Zaldetor.Scale.Model;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 namespace Zaldetor
 {
     public abstract class ScaleDevice
     {
+        #region constants (codecs)
+        // 연결 종류 (GetKind)
+        public const int KIND_ETH = 1;
+        public const int KIND_SERIAL = 2;
+
+        // 작업 타입 (WorkType)
+        public const int RUN_DOWNLOAD = 1000;
+        public const int RUN_ASCII = 2000;
+        public const int RUN_ALL_USERLEVEL = 2001;
+        public const int RUN_UPLOAD_ALL = 2002;
+        public const int RUN_DELETE1 = 5000;
+        public const int WORK_UPLOAD = 2002;    // report upload: Scales repeats it while the codec answers -101
+        public const int WORK_DEL_ONE_DEPT = 5000;
+        public const int WORK_DEL_ONE_GROUP = 5001;
+
+        // 해석 결과
+        public const int RUN_SUCCESS = 1;
+        public const int RUN_FAIL = -1;
+
+        // 통신 상태 (CommState)
+        public const int COMM_SUCCESS_ONE = 1;
+        public const int COMM_CONTINUE = -16;
+        public const int COMM_FINISH = -101;
+        public const int ERROR_INVALIDX = -84;
+        public const int ERROR_NOT_FREECAPA = -82;
+        public const int ERROR_WRITE_PROTECT = -85;
+        public const int ERROR_CHECKSUM = -254;
+
+        // 저울 응답 에러 코드
+        public const int ERROR_NAK = 0x15;
+        public const int ERROR_SPACE_UNAVAILABLE = 0x82;
+        public const int ERROR_PROHIBIT_WRITE = 0x85;
+
+        public const int SYMBOL_NOT_STORED = 0;
+        #endregion
+
         /// <summary>
         /// Implemented per transport; the result type is int, but its meaning is defined by the
         /// subclasses.
         /// </summary>
         abstract public int SendData(IData iData);
+
+        /// <summary>
+        /// Work types (WorkType) under the names the 8000 JSON codec uses; the numbers are the
+        /// HTTP work types (1000 send, 2000/2001/2002 read, 5000/5001 delete).
+        /// </summary>
+        public enum BgWorkType
+        {
+            BG_WORK_TYPE_DOWNLOAD = 1000,
+            BG_WORK_TYPE_NEW_DVIC = 2000,
+            BG_WORK_TYPE_UPLOAD_ONE = 2001,
+            BG_WORK_TYPE_AVOW_DVIC = 2002,
+            BG_WORK_TYPE_CONFIG_MODE = 5000,
+            BG_WORK_TYPE_RUN_NORMAL = 5001
+        }
 
         //작업타입
         public int WorkType { get; set; }

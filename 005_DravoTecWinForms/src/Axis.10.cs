@@ -16,20 +16,20 @@ abstract public partial class Axis : AxisSectionBase, IPersistable, ILegendItemC
 	[RefreshProperties(RefreshProperties.All)]
 	[TypeConverter(typeof(MinMaxConverter))]
 	public double Max {
-		get { return li; }
+		get { return autoMax; }
 		set {
-			li = value;
+			autoMax = value;
 			// An invalid value sets Max to the double.MinValue marker and turns AutoScale on. A
 			// valid value turns AutoScale off, so setting Max fixes the scale.
 			if (IsValidValue(value))
 			{
-				li = value;
-				lg &= ~AxisStyles.AutoScale;
+				autoMax = value;
+				styles &= ~AxisStyles.AutoScale;
 			}
 			else
 			{
-				li = double.MinValue;
-				lg |= AxisStyles.AutoScale;
+				autoMax = double.MinValue;
+				styles |= AxisStyles.AutoScale;
 			}
 			// Repainting happens only in design mode. Margins are recomputed on every set, with or
 			// without an ambient.
@@ -46,10 +46,10 @@ abstract public partial class Axis : AxisSectionBase, IPersistable, ILegendItemC
 	[DefaultValue(true)]
 	[EldevexDescription("Axis.Visible")]
 	public bool Visible {
-		get { return (lg & AxisStyles.Hide) == 0; }
+		get { return (styles & AxisStyles.Hide) == 0; }
 		set {
-			a(AxisStyles.Hide, !value);
-			Repaint(RepaintFlags.RedrawAxis | lf);
+			SetStyle(AxisStyles.Hide, !value);
+			Repaint(RepaintFlags.RedrawAxis | repaintFlags);
 		}
 	}
 
@@ -57,7 +57,7 @@ abstract public partial class Axis : AxisSectionBase, IPersistable, ILegendItemC
 	[NotifyParentProperty(true)]
 	[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 	[EldevexDescription("Axis.LabelsFormat")]
-	public ValueFormat LabelsFormat { get { return ma; } }
+	public ValueFormat LabelsFormat { get { return valueFormat; } }
 	/// <include file='WinHelp/doc1.xml' path='Help/Property[@name="Axis.Title"]/*'/>
 	[NotifyParentProperty(true)]
 	[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -67,21 +67,21 @@ abstract public partial class Axis : AxisSectionBase, IPersistable, ILegendItemC
 		get {
 			// The title is created on first read and wired to the ambient only if one exists then.
 			// A title created earlier stays unwired, because later reads skip this block.
-			if (ar == null)
+			if (axisTitle == null)
 			{
-				ar = new Title();
+				axisTitle = new Title();
 				if (Ambient != null)
 				{
 					ApplyTitleDock(Ambient.ScaleInfo);
-					AmbientUtils.SetAmbient(ar, Ambient);
-					ar.Owner = (IUIObject)this;
-					Repaint(RepaintFlags.Title | lf);
+					AmbientUtils.SetAmbient(axisTitle, Ambient);
+					axisTitle.Owner = (IUIObject)this;
+					Repaint(RepaintFlags.Title | repaintFlags);
 				}
 			}
-			return ar;
+			return axisTitle;
 		}
 		set {
-			ar = value;
+			axisTitle = value;
 			Repaint(RepaintFlags.RedrawAxis);
 		}
 	}
@@ -90,16 +90,16 @@ abstract public partial class Axis : AxisSectionBase, IPersistable, ILegendItemC
 	[DefaultValue(true)]
 	[EldevexDescription("Axis.ForceZero")]
 	public bool ForceZero {
-		get { return a(AxisStyles.ForceZero); }
-		set { a(AxisStyles.ForceZero, value); }
+		get { return HasStyle(AxisStyles.ForceZero); }
+		set { SetStyle(AxisStyles.ForceZero, value); }
 	}
 	
 	/// <include file='WinHelp/doc1.xml' path='Help/Property[@name="Axis.Position"]/*'/>
 	[NotifyParentProperty(true)]
 	[EldevexDescription("Axis.Position")]
 	public AxisPosition Position {
-		get { return lc; }
-		set { lc = value; Repaint(RepaintFlags.Window); }
+		get { return axisPosition; }
+		set { axisPosition = value; Repaint(RepaintFlags.Window); }
 	}
 
 	/// <include file='WinHelp/doc1.xml' path='Help/Method[@name="Axis.DistanceToPixel(System.Double)"]/*'/>
@@ -107,7 +107,7 @@ abstract public partial class Axis : AxisSectionBase, IPersistable, ILegendItemC
 	public int DistanceToPixel(double distance) {
 		 // Adding 0.5 before the cast rounds non-negative results to the nearest pixel: 2.5 gives
 		 // 3 and 2.4 gives 2. Negative results truncate toward zero, so -2.7 gives -2.
-		 return (int) (ToScaleSpace(distance) * ln + 0.5);
+		 return (int) (ToScaleSpace(distance) * pixelScale + 0.5);
 	} 
 	/// <summary>
 	///     Converts value into pixel coordinates
@@ -134,30 +134,30 @@ abstract public partial class Axis : AxisSectionBase, IPersistable, ILegendItemC
 	public void ResetScale() {
 		// The MaxValue/MinValue pair marks both bounds as unset. AdjustScale and the
 		// ShouldSerialize methods test for these markers.
-		lh = double.MaxValue;
-		li = double.MinValue;
-		lg |= AxisStyles.AutoScale;
-		Repaint(RepaintFlags.RedrawAxis | lf);
+		autoMin = double.MaxValue;
+		autoMax = double.MinValue;
+		styles |= AxisStyles.AutoScale;
+		Repaint(RepaintFlags.RedrawAxis | repaintFlags);
 	}
 	/// <include file='WinHelp/doc1.xml' path='Help/Method[@name="Axis.AdjustScale()"]/*'/>
 	public void AdjustScale() {
 		bool inv;
-		lg |= AxisStyles.AutoScale;
+		styles |= AxisStyles.AutoScale;
 		// After ResetScale there is nothing to adjust, but AutoScale is already on.
-		if (lh == double.MaxValue)
+		if (autoMin == double.MaxValue)
 			return;
 		// inv is computed once, so the call after the adjustment runs under the same condition as
 		// the call before it, even if the bounds changed in between.
-		inv = lh > li || (lg & AxisStyles.Inverted) != 0;
+		inv = autoMin > autoMax || (styles & AxisStyles.Inverted) != 0;
 		if (inv)
-			AdornmentRenderer.a(ref lh, ref li);
+			AdornmentRenderer.Swap(ref autoMin, ref autoMax);
 		
-		e(Ambient.ScaleInfo);
-		lq.a(ref lh, ref li);
+		UpdateScaleRange(Ambient.ScaleInfo);
+		labelFormatter.AdjustLogRange(ref autoMin, ref autoMax);
 		if (inv)
-			AdornmentRenderer.a(ref lh, ref li);
+			AdornmentRenderer.Swap(ref autoMin, ref autoMax);
 
-		Repaint(RepaintFlags.RedrawAxis | lf);
+		Repaint(RepaintFlags.RedrawAxis | repaintFlags);
 	}
 
 	/// <summary>
@@ -181,26 +181,26 @@ abstract public partial class Axis : AxisSectionBase, IPersistable, ILegendItemC
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public bool ShouldSerializeMin() {
 		// A minimum is written out only for a fixed scale whose minimum is set.
-		return (lg & AxisStyles.AutoScale) == 0 && lh != double.MaxValue;
+		return (styles & AxisStyles.AutoScale) == 0 && autoMin != double.MaxValue;
 	}
 	/// <include file='WinHelp/doc1.xml' path='Help/Method[@name="Axis.ShouldSerializeMax"]/*'/>
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public bool ShouldSerializeMax() {
-		return (lg & AxisStyles.AutoScale) == 0 && li != double.MinValue;
+		return (styles & AxisStyles.AutoScale) == 0 && autoMax != double.MinValue;
 	}
 	/// <include file='WinHelp/doc1.xml' path='Help/Method[@name="Axis.ShouldSerializePosition"]/*'/>
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public bool ShouldSerializePosition() {
 		// The first axis is persisted only when it is not Near, and any other axis only when it is
 		// Near.
-		return (IsFirstAxis()) != (lc == AxisPosition.Near);
+		return (IsFirstAxis()) != (axisPosition == AxisPosition.Near);
 	}
 
 	private enum LabelRotation {
-		First = 0,
-		Second = 1,
-		Third = 2,
-		Fourth = 3,
+		Horizontal = 0,
+		TwoLevels = 1,
+		Angle45 = 2,
+		Angle90 = 3,
 		Fifth = 4,
 	}
 }

@@ -238,7 +238,7 @@ namespace DravoTec.WinForms
 			GetScaledRange(out min, out max, false);
 			// Without X data, a non-Y axis reports its range with the half-unit padding removed.
 			// This undoes the widening done in SetScrollView.
-			if (!(isYAxis || Ambient.ScaleInfo.UseXData))
+			if (!(isYAxis || Ambient.ScaleInfo.m_bUseXData))
 			{
 				min += 0.5;
 				max -= 0.5;
@@ -359,15 +359,15 @@ namespace DravoTec.WinForms
 				styles = (AxisStyles)persist.Serialize("Style", styles, AxisStyles.Default);
 				// XML stores selected style bits as separate named attributes, each merged back
 				// into the bitmask.
-				if ((persist.Flags & ObjFlags.Xml) != 0)
+				if ((persist.Flags & PersFlags.Xml) != 0)
 				{
 					uint num = (uint)styles;
-					num = AdornmentRenderer.a(persist, "AutoScale", num, 4096u, true, true);
-					num = AdornmentRenderer.a(persist, "Notify", num, 2u, false, true);
-					num = AdornmentRenderer.a(persist, "Visible", num, 64u, true, false);
-					num = AdornmentRenderer.a(persist, "ForceZero", num, 8192u, true, true);
-					num = AdornmentRenderer.a(persist, "Staggered", num, 4u, false, true);
-					num = AdornmentRenderer.a(persist, "Inverted", num, 262144u, false, true);
+					num = AdornmentRenderer.SerializeFlag(persist, "AutoScale", num, 4096u, true, true);
+					num = AdornmentRenderer.SerializeFlag(persist, "Notify", num, 2u, false, true);
+					num = AdornmentRenderer.SerializeFlag(persist, "Visible", num, 64u, true, false);
+					num = AdornmentRenderer.SerializeFlag(persist, "ForceZero", num, 8192u, true, true);
+					num = AdornmentRenderer.SerializeFlag(persist, "Staggered", num, 4u, false, true);
+					num = AdornmentRenderer.SerializeFlag(persist, "Inverted", num, 262144u, false, true);
 					styles = (AxisStyles)num;
 				}
 				valueFormat = (ValueFormat)persist.Serialize("LabelsFormat", valueFormat, "ValueFormat", ObjFlags.None);
@@ -432,7 +432,7 @@ namespace DravoTec.WinForms
 				persist.Serialize("PixelsPerUnit", ref logicalScale, 0.0);
 				// An empty array gives the XML reader a target type. An empty result is then
 				// stored back as null, meaning no custom steps.
-				if (!saving && customSteps == null && (persist.Flags & ObjFlags.Xml) != 0)
+				if (!saving && customSteps == null && (persist.Flags & PersFlags.Xml) != 0)
 				{
 					customSteps = new double[0];
 				}
@@ -484,10 +484,10 @@ namespace DravoTec.WinForms
 			ResetLabels();
 			ReleaseSections();
 			ReleaseCustomGridLines();
-			AdornmentRenderer.a(axisTitle);
+			AdornmentRenderer.SafeDispose(axisTitle);
 			ambientFont.Dispose();
-			AdornmentRenderer.a(scrollBar);
-			AdornmentRenderer.a(axisTitle);
+			AdornmentRenderer.SafeDispose(scrollBar);
+			AdornmentRenderer.SafeDispose(axisTitle);
 		}
 
 		void IRequiresAmbient.SetAmbient(IAmbient ambient)

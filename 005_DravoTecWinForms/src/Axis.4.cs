@@ -27,7 +27,7 @@ namespace DravoTec.WinForms
 			if (indent)
 				nPixels -= bottomMargin + edgeOffset;
 			if (labelFormatter == null)
-				CreateLabelFormatter(scaleInfo);
+				UpdateLabelFormatter(scaleInfo);
 
 			double	dtemp;
 			if (labelFormatter.UsesDataRange() && !layoutDirty)
@@ -136,7 +136,7 @@ namespace DravoTec.WinForms
 			double dForcedStep = dtemp;
 			if (!hasLabels && (styles & AxisStyles.RoundStep) != AxisStyles.None)
 			{
-				labelFormatter.RoundStep(range, ref dForcedStep, ref dtemp);
+				labelFormatter.CalculateStepSize(range, ref dForcedStep, ref dtemp);
 			}
 			// A zero step marks both spacings as -1 and skips the rounding that follows.
 			if (dForcedStep == 0)

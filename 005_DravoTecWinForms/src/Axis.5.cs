@@ -341,7 +341,7 @@ namespace DravoTec.WinForms
       autoMax = autoMin + scaleInfo.m_pointCount;
 
       if((styles & AxisStyles.Inverted) != 0) 
-        AdornmentRenderer.a(ref autoMin, ref autoMax);
+        AdornmentRenderer.Swap(ref autoMin, ref autoMax);
     }
 
     /// <summary>

@@ -183,7 +183,7 @@ namespace DravoTec.WinForms
                 double start = ToScaleSpace(fromZero ? 0.0 : info.paintMin + halfOffset);
                 // The formatter can adjust the step and turn off centering. A negative step is
                 // clamped to 0.
-                step = System.Math.Max(labelFormatter.a(ToScaleSpace(value), start, step, ref centered), 0.0);
+                step = System.Math.Max(labelFormatter.ComputeFirstTick(ToScaleSpace(value), start, step, ref centered), 0.0);
 
                 // Centered labels need the end cells closed, so they force the same end clamping
                 // as ShowEnds.
@@ -329,7 +329,7 @@ namespace DravoTec.WinForms
                     double labelValue = value + info.labelOffset + info.dataOffset;
                     // The formatter returns the distance to the next tick and may rewrite
                     // labelValue. nextStep takes the sign of the current direction.
-                    double nextStep = direction * System.Math.Max(labelFormatter.a(value, max, out secondLevel, out showLabel, ref labelValue), 0.0);
+                    double nextStep = direction * System.Math.Max(labelFormatter.ComputeTickMark(value, max, out secondLevel, out showLabel, ref labelValue), 0.0);
                     labelValue = labelValue * labelValueScale / labelSpacing2;
 
                     if (sections != null)

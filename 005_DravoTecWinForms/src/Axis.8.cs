@@ -55,7 +55,7 @@ public abstract partial class Axis
 	    }
 
 	    double valuem = value + info.labelOffset + info.dataOffset;
-	    string s = labelFormatter.a(valuem, GetActiveFormat());
+	    string s = labelFormatter.FormatLabel(valuem, GetActiveFormat());
 	    Size sz = info.gx.MeasureString(s, Font).ToSize();
 
 	    if (info.bHorz)
@@ -155,7 +155,7 @@ public abstract partial class Axis
 	    }
 	    else
 	    {
-		    s = labelFormatter.a(labelValue, valueFormat);
+		    s = labelFormatter.FormatLabel(labelValue, valueFormat);
 		    if (checkOverlap || (!info.clipped && checkUnclipped))
 		    {
 			    // Overlap is measured against the last label drawn on the same level, so alternate

@@ -231,13 +231,13 @@ namespace DravoTec.WinForms
 			
 			// The far-side flag is cleared first so it ends up set only when the axis really is on
 			// the far side.
-			this.axisTitle.Flags &= ~DravoTec.WinForms.AdornmentFlags2.d;
+			this.axisTitle.Flags &= ~DravoTec.WinForms.TitleFlags.d;
 
 			if( this.IsHorizontal( s ) )
 				this.axisTitle.Dock = this.IsOnFarSide( s ) ? DockArea.Left : DockArea.Right;
 			else
 				this.axisTitle.Dock = this.IsOnFarSide( s ) ? DockArea.Top : DockArea.Bottom;
-			if( this.IsOnFarSide( s ) ) this.axisTitle.Flags |= DravoTec.WinForms.AdornmentFlags2.d;	  
+			if( this.IsOnFarSide( s ) ) this.axisTitle.Flags |= DravoTec.WinForms.TitleFlags.d;	  
 		}
 		#endregion
 

@@ -326,7 +326,7 @@ namespace DravoTec.WinForms
 			DateTime date = new DateTime(1970, 12, 21);
 			DateTime widestDay = date;
 			bool hasDayName = false;
-			Size size = MeasureValueText(graphics, font, AdornmentRenderer.a(date), 0.0, format);
+			Size size = MeasureValueText(graphics, font, AdornmentRenderer.ScalePosition(date), 0.0, format);
 			System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("en-US");
 			string text = format.FormatDateTime(date, culture);
 
@@ -336,7 +336,7 @@ namespace DravoTec.WinForms
 				for (int i = 0; i < 6; i++)
 				{
 					date = date.AddDays(1);
-					Size daySize = MeasureValueText(graphics, font, AdornmentRenderer.a(date), 0.0, format);
+					Size daySize = MeasureValueText(graphics, font, AdornmentRenderer.ScalePosition(date), 0.0, format);
 					if (daySize.Width > size.Width)
 						widestDay = date;
 
@@ -351,7 +351,7 @@ namespace DravoTec.WinForms
 			for (int month = 1; month <= 12; month++)
 			{
 				date = new DateTime(widestDay.Year, month, widestDay.Day);
-				Size monthSize = MeasureValueText(graphics, font, AdornmentRenderer.a(date), 0.0, format);
+				Size monthSize = MeasureValueText(graphics, font, AdornmentRenderer.ScalePosition(date), 0.0, format);
 				if (monthSize.Width > size.Width)
 					widestMonth = date;
 
@@ -365,7 +365,7 @@ namespace DravoTec.WinForms
 			for (int i = 0; (i < 7) && (date.DayOfWeek != widestDay.DayOfWeek); i++)
 				date = date.AddDays(1);
 
-			Size dateSize = MeasureValueText(graphics, font, AdornmentRenderer.a(date), 0.0, format);
+			Size dateSize = MeasureValueText(graphics, font, AdornmentRenderer.ScalePosition(date), 0.0, format);
 			size = new Size(Math.Max(dateSize.Width, size.Width), Math.Max(dateSize.Height, size.Height));
 			return size;
 		}
@@ -375,7 +375,7 @@ namespace DravoTec.WinForms
 		int DravoTec.WinForms.Internal.IUIObject.GetCommandMenu() 
 		{
 			Ambient.GetCommand(CommandId.AxisGrid).Checked = Grids.Major.Visible;
-			Ambient.GetCommand(CommandId.Axis2Levels).Checked = a(AxisStyles.Show2Levels);
+			Ambient.GetCommand(CommandId.Axis2Levels).Checked = HasStyle(AxisStyles.Show2Levels);
 			Ambient.GetCommand(CommandId.AxisVertical).Checked = (labelAngle==90);
 			Ambient.GetCommand(CommandId.AxisInterlaced).Checked = Grids.Interlaced;
 
@@ -418,7 +418,7 @@ namespace DravoTec.WinForms
 				
 				case CommandId.Font:
 				{
-					Font = AdornmentRenderer.a(Font,ref update);					
+					Font = AdornmentRenderer.ShowFontDialog(Font,ref update);					
 					return;
 				}
 				
@@ -480,7 +480,7 @@ namespace DravoTec.WinForms
 
 				default:
 				{					
-					base.a(sender,e);					
+					base.ApplyDefaults(sender,e);					
 					break;
 				}
 			}

@@ -1,9 +1,7 @@
 using System;
 using System.Drawing.Drawing2D;
 using DravoTec.WinForms;
-using DravoTec.WinForms.Drawing.Imaging;
 using DravoTec.WinForms.Internal;
-using DravoTec.WinForms.Internal.Drawing2D;
 
 namespace DravoTec.WinForms
 {
@@ -29,7 +27,7 @@ namespace DravoTec.WinForms
          }
          set
          {
-            SetItem(index, value);
+            ReplaceAxis(index, value);
          }
       }
 
@@ -143,7 +141,7 @@ namespace DravoTec.WinForms
          }
          set
          {
-            SetItem(index, value);
+            ReplaceAxis(index, value);
          }
       }
 

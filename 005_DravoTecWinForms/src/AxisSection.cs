@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using DravoTec.WinForms;
-using DravoTec.WinForms.Drawing.Imaging;
-using DravoTec.WinForms.Internal.Drawing2D;
 using DravoTec.WinForms.Internal;
 using DravoTec.WinForms.Internal.Highlight;
 
@@ -415,7 +413,7 @@ namespace DravoTec.WinForms
             text = value;
             // The owning collection is told about the new text along with this section's index.
             if (sectionCollection != null)
-               sectionCollection.OnTextChanged(index, this.text);
+               sectionCollection.UpdateText(index, this.text);
 
             Repaint();
          }

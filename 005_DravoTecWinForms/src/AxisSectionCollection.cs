@@ -314,7 +314,7 @@ namespace DravoTec.WinForms
 
 			pmb.m_attributesThis.flags |= AttributesFlags.NoBorders;
 
-			if (pmb.m_modeHighlight != HighlightState.Normal)
+			if (pmb.m_modeHighlight != HighlightModes.None)
 				pmb.DimOrHighlight(section.Series, section.Point, false);
 
 			pmb.CreateGDIObjects(false);

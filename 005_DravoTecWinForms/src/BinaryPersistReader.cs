@@ -591,7 +591,7 @@ namespace DravoTec.WinForms
 				case TypeCode.DateTime:
 				{
 					double date = reader.ReadDouble();
-					v = AttributeSerializer.ToDateTime ( date );
+					v = AdornmentRenderer.ToDateTime ( date );
 					break;
 				}
 				case TypeCode.String:

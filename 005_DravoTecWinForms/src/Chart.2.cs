@@ -57,10 +57,10 @@ namespace DravoTec.WinForms
 			{
 				MarkPainter painter = new MarkPainter(graphics);
 				title.Paint(painter, (Rectangle[])null, ref bounds, true, HighlightState.Normal);
-				title.Flags |= AdornmentFlags2.Painted;
+				title.Flags |= TitleFlags.Painted;
 			}
 			else
-				title.Flags |= AdornmentFlags2.PaintPending;
+				title.Flags |= TitleFlags.PaintPending;
 
 			frame.AddObjectToShow(title);
 		}
@@ -88,7 +88,7 @@ namespace DravoTec.WinForms
 				return null;
 
 			// The host title is the one docked in area 1 and carrying the HostElement flag.
-			return titles.FindDocked((DockArea)1, AdornmentFlags2.HostElement);
+			return titles.FindDocked((DockArea)1, TitleFlags.HostElement);
 		}
 
 		void IDeserializationCallback.OnDeserialization(object sender)
@@ -96,7 +96,7 @@ namespace DravoTec.WinForms
 			// Relinking order matters: global attributes must be attached before the horizontal
 			// layout is read from them and the legend is reloaded.
 			globalAttributes.AttachChart(this);
-			chartCore.m_bHorizontal = globalAttributes.IsHorizontalLayout();
+			engine.m_bHorizontal = globalAttributes.IsHorizontalLayout();
 			((IAmbient)this).ReloadLegendBox();
 
 			AmbientUtils.SetAmbient(titles, this);
@@ -162,7 +162,7 @@ namespace DravoTec.WinForms
 
 			// The "CFX7" signature is checked before anything else is read or written, so a stream
 			// of another format fails here with the frame's layout still untouched.
-			if (!persist.Start(chartCore, "CFX7", (PersFlags)0))
+			if (!persist.Start(engine, "CFX7", (PersFlags)0))
 				throw new FormatException(LookupString("InvalidFileFormat"));
 
 			// Layout is suspended for the whole read or write and resumed near the end, so
@@ -256,7 +256,7 @@ namespace DravoTec.WinForms
 						randomData.AttachData(dataValues);
 				}
 
-				chartCore.RecalculateData();
+				engine.RecalculateData();
 			}
 
 			panes = (PaneCollection)persist.Serialize("Panes", panes, "PaneCollection", (ObjFlags)260);

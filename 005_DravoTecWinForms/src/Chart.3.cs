@@ -152,12 +152,12 @@ namespace DravoTec.WinForms {
                 adornment = (Internal.IAdornment) persist.Serialize("Border", frame.Border, null, DravoTec.WinForms.Internal.ObjFlags.TreatFieldsAsProperties);
                 // An empty border or background read while the Inherited flag is set leaves the
                 // current value as it is; otherwise the result replaces it, even if null.
-                if (adornment != null || (persist.Flags & DravoTec.WinForms.Internal.ObjFlags.Inherited) == 0) {
+                if (adornment != null || (persist.Flags & DravoTec.WinForms.Internal.PersFlags.Inherited) == 0) {
 					frame.Border = adornment;
 				}
 
 				adornment = (Internal.IAdornment) persist.Serialize("Background", frame.Background, null, DravoTec.WinForms.Internal.ObjFlags.TreatFieldsAsProperties);
-				if (adornment != null || (persist.Flags & DravoTec.WinForms.Internal.ObjFlags.Inherited) == 0) {
+				if (adornment != null || (persist.Flags & DravoTec.WinForms.Internal.PersFlags.Inherited) == 0) {
 					frame.Background = adornment;
 				}
 
@@ -201,7 +201,7 @@ namespace DravoTec.WinForms {
                 seriesAttributes.RemoveAttributeFromAllItems(code);
             }
             if (pointAttributes != null) {
-                pointAttributes.RemoveAttributeFromAllItems(code);
+                pointAttributes.RemoveAttribute(code);
             }
             GlobalAttributes attributes = globalAttributes;
             // The attribute's multi flag is cleared in the global mask before that check is made.

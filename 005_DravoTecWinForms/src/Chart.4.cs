@@ -160,12 +160,12 @@ namespace DravoTec.WinForms
 							// Point label, or the label shared by all series
 							if (pointAttributes != null)
 							{
-								PointAttributes pointAttr = pointAttributes.Find(series, point);
+								PointAttributes pointAttr = pointAttributes.GetAttributes(series, point);
 								if (pointAttr != null)
 									text = pointAttr.Text;
 								if (text == null)
 								{
-									pointAttr = pointAttributes.Find(-1, point);
+									pointAttr = pointAttributes.GetAttributes(-1, point);
 									if (pointAttr != null)
 										text = pointAttr.Text;
 								}

@@ -227,7 +227,7 @@ namespace DravoTec.WinForms
             // On a horizontal chart the pixel coordinates are swapped between X and Y, then each
             // pair is put in descending order. A vertical chart puts each pair in ascending order
             // instead.
-            if (chartEngine.m_bHorizontal)
+            if (engine.m_bHorizontal)
             {
                 AdornmentRenderer.Swap(ref x, ref y);
                 AdornmentRenderer.Swap(ref x2, ref y2);
@@ -272,7 +272,7 @@ namespace DravoTec.WinForms
                     double min = axis.PixelToValue(x);
                     double max = axis.PixelToValue(x2);
 
-                    if (!chartEngine.m_bUseXData && !axis.LabelsFormat.IsDateTime)
+                    if (!engine.m_bUseXData && !axis.LabelsFormat.IsDateTime)
                     {
                         // Without X data the X axis counts whole points, so the range is pulled
                         // inward to whole values. For example, 2.3 to 7.8 becomes 3 to 7. The
@@ -380,7 +380,7 @@ namespace DravoTec.WinForms
             }
             // The flags are merged into the pending set and never replace it. The caller's flags
             // are also widened through the ref parameter.
-            chartEngine.m_pendingUpdates |= flags;
+            engine.m_pendingUpdates |= flags;
         }
 
 

@@ -353,7 +353,7 @@ namespace DravoTec.WinForms
         {
             // Only a Default-type ImageBorder with its default colour is left out; any other
             // border object is always saved.
-            return !(frame.Border is ImageBorder border) || border.Type != ImageBorderType.Default || border.ShouldSerializeColor();
+            return !(frame.Border is ImageBorder border) || border.Type != ImageBorderType.RoundedShadow || border.ShouldSerializeColor();
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -371,7 +371,7 @@ namespace DravoTec.WinForms
             var background = frame.Background as GradientBackground;
             // Only a Normal gradient using both default colours is left out; a null or
             // non-gradient background is always saved.
-            return background == null || background.Type != GradientType.Normal || background.ShouldSerializeColorFrom() || background.ShouldSerializeColorTo();
+            return background == null || background.Type != GradientType.Vertical || background.ShouldSerializeColorFrom() || background.ShouldSerializeColorTo();
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -536,7 +536,7 @@ namespace DravoTec.WinForms
                 // Order matters: palette defaults first, then series attributes, then per-point
                 // attributes, then conditional ones, so each later layer overrides the earlier.
                 Series.ApplyAttributesAt(series, attributesBase);
-                Points.ApplyAttributesAt(series, point, attributesBase);
+                Points.ApplyAttributes(series, point, attributesBase);
                 if (conditionalAttributes != null)
                     conditionalAttributes.Apply(attributesBase);
             }

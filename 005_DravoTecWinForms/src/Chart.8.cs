@@ -78,25 +78,25 @@ namespace DravoTec.WinForms
 
         internal void ShowHighlightAt(IUIObject source)
         {
-            DravoTec.WinForms.Internal.Highlight.IHighlightManager manager = op;
-            if (!op.Enabled)
+            DravoTec.WinForms.Internal.Highlight.IHighlightManager manager = highlightAttributes;
+            if (!highlightAttributes.Enabled)
                 return;
             manager.ShowHighlightedObject(source, MouseButtons.Right);
-            qd = true;
-            // The lock taken here is balanced by the single Lock(-1) in ReleaseHighlight; qd
+            highlightLocked = true;
+            // The lock taken here is balanced by the single Lock(-1) in ReleaseHighlight; highlightLocked
             // records that it is held, so repeated releases never unlock twice.
             manager.Lock(1);
-            pd.isPending = true;
+            commandRouter.isPending = true;
         }
 
         internal void ReleaseHighlight(bool flag)
         {
             // Returns at once unless ShowHighlightAt took the lock, so calling this with no
             // highlight shown is harmless; the highlight is cleared only when flag is true.
-            if (!qd)
+            if (!highlightLocked)
                 return;
-            qd = false;
-            DravoTec.WinForms.Internal.Highlight.IHighlightManager manager = op;
+            highlightLocked = false;
+            DravoTec.WinForms.Internal.Highlight.IHighlightManager manager = highlightAttributes;
             manager.Lock(-1);
             if (flag)
                 manager.ClearHighlight(null);
@@ -128,7 +128,7 @@ namespace DravoTec.WinForms
 
         void IAmbientDisplay.ShowContextMenu(Point position, IUIObject element, bool useDefaultMenu)
         {
-            this.qb.ShowContextMenu(position, element, useDefaultMenu);
+            this.drawSurface.ShowContextMenu(position, element, useDefaultMenu);
         }
 
         void IAmbient.SetFocus()
@@ -141,27 +141,27 @@ namespace DravoTec.WinForms
         #region IContainerX
         Graphics IContainerX.CreateGraphics()
         {
-            if (qb == null) return null;
-            return qb.CreateGraphics();
+            if (drawSurface == null) return null;
+            return drawSurface.CreateGraphics();
         }
 
         void IContainerX.Invalidate(Rectangle r)
         {
             // While SuppressInvalidate is set, the request is dropped and no Data repaint is
             // marked.
-            if ((ns & ChartStateFlags.SuppressInvalidate) != 0)
+            if ((stateFlags & ChartStateFlags.SuppressInvalidate) != 0)
                 return;
 
             // An empty rectangle invalidates the whole plot window.
             if (r.IsEmpty)
-                qb.Invalidate();
+                drawSurface.Invalidate();
             else
-                qb.Invalidate(r);
+                drawSurface.Invalidate(r);
 
             engine.m_pendingUpdates |= RepaintFlags.Data;
         }
 
-        object IContainerX.Window { get { return qb; } }
+        object IContainerX.Window { get { return drawSurface; } }
         #endregion
 
         #region IChart
@@ -172,7 +172,7 @@ namespace DravoTec.WinForms
                 case LayoutClientState.Layout:
                     // Only the Layout state moves the plot window; the paint states just update
                     // repaint flags, and PreLayoutPaint also lays out the area.
-                    qb.SetBounds(e.m_rect.X, e.m_rect.Y, e.m_rect.Width, e.m_rect.Height);
+                    drawSurface.SetBounds(e.m_rect.X, e.m_rect.Y, e.m_rect.Width, e.m_rect.Height);
                     ApplyRepaintFlags(RepaintFlags.Reposition | RepaintFlags.Resize);
                     break;
                 case LayoutClientState.PreLayout:
@@ -218,16 +218,16 @@ namespace DravoTec.WinForms
 
         void DravoTec.WinForms.Internal.IDataAmbient.InvalidatePoint(int range, DravoTec.WinForms.Internal.GalleryProp flags, bool redraw, bool mode, int iShape)
         {
-            qb.InvalidateMarkerRegion(range, flags, redraw, mode, iShape);
+            drawSurface.InvalidateMarkerRegion(range, flags, redraw, mode, iShape);
 
-            // The bar in oy is repainted only when it is visible.
-            if (CommandBinder.IsBarVisible(oy))
-                oy.Repaint();
+            // The bar in dataGrid is repainted only when it is visible.
+            if (CommandBinder.IsBarVisible(dataGrid))
+                dataGrid.Repaint();
         }
 
         void DravoTec.WinForms.Internal.IDataAmbient.ScrollPlotArea(int range, bool ingnoreType, bool redraw)
         {
-            qb.InvalidateScrollBand(range, ingnoreType, redraw);
+            drawSurface.InvalidateScrollBand(range, ingnoreType, redraw);
         }
 
         System.ComponentModel.PropertyDescriptorCollection DravoTec.WinForms.Internal.IDataAmbient.CurrentDataSourceColumns
@@ -309,19 +309,19 @@ namespace DravoTec.WinForms
                 {
                     // The handler is cached so the same delegate instance can later be removed
                     // from the event.
-                    if (qf == null)
-                        qf = new EventHandler(OnBackColorChange);
-                    Parent.BackColorChanged += qf;
-                    qe = Parent;
+                    if (backColorHandler == null)
+                        backColorHandler = new EventHandler(OnBackColorChange);
+                    Parent.BackColorChanged += backColorHandler;
+                    backColorSource = Parent;
                 }
                 else
                 {
-                    // qe holds the parent that was hooked, because Parent is already null when the
+                    // backColorSource holds the parent that was hooked, because Parent is already null when the
                     // control is detached.
-                    if (qe != null)
+                    if (backColorSource != null)
                     {
-                        qe.BackColorChanged -= qf;
-                        qe = null;
+                        backColorSource.BackColorChanged -= backColorHandler;
+                        backColorSource = null;
                     }
                 }
 
@@ -337,7 +337,7 @@ namespace DravoTec.WinForms
         {
             // Returning without calling the base method also means the GotFocus event is not
             // raised.
-            if (ou != null && ou.InvokeExtensionMethod(ExtensionKind.Keyboard, IKeyboardXMethod.SetFocus, new object[] { true }))
+            if (extensions != null && extensions.InvokeExtensionMethod(ExtensionKind.Keyboard, IKeyboardXMethod.SetFocus, new object[] { true }))
                 return;
             base.OnGotFocus(e);
         }
@@ -347,7 +347,7 @@ namespace DravoTec.WinForms
         /// </summary>
         protected override void OnLostFocus(EventArgs e)
         {
-            if (ou != null && ou.InvokeExtensionMethod(ExtensionKind.Keyboard, IKeyboardXMethod.SetFocus, new object[] { false }))
+            if (extensions != null && extensions.InvokeExtensionMethod(ExtensionKind.Keyboard, IKeyboardXMethod.SetFocus, new object[] { false }))
                 return;
             base.OnLostFocus(e);
         }
@@ -376,7 +376,7 @@ namespace DravoTec.WinForms
 
             // The keyboard extension gets the key first; if it reports it handled, neither the
             // KeyDown event nor scrolling happens.
-            if (ou != null && ou.InvokeExtensionMethod(ExtensionKind.Keyboard, IKeyboardXMethod.KeyDown, new object[] { e }))
+            if (extensions != null && extensions.InvokeExtensionMethod(ExtensionKind.Keyboard, IKeyboardXMethod.KeyDown, new object[] { e }))
                 return;
 
             base.OnKeyDown(e);
@@ -387,9 +387,9 @@ namespace DravoTec.WinForms
                 return;
 
             // While highlighting, keys move the highlight instead of scrolling.
-            if (op.IsHighlighting)
+            if (highlightAttributes.IsHighlighting)
             {
-                op.HandleKey(true, e, qb);
+                highlightAttributes.HandleKey(true, e, drawSurface);
                 return;
             }
 
@@ -432,8 +432,8 @@ namespace DravoTec.WinForms
         /// </summary>
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            if (ou != null &&
-                ou.InvokeExtensionMethod(ExtensionKind.Keyboard,
+            if (extensions != null &&
+                extensions.InvokeExtensionMethod(ExtensionKind.Keyboard,
                 IKeyboardXMethod.KeyUp,
                 new object[] { e }))
             {
@@ -441,8 +441,8 @@ namespace DravoTec.WinForms
             }
             base.OnKeyUp(e);
 
-            if ( op.IsHighlighting )
-                op.HandleKey(false, e, qb);
+            if ( highlightAttributes.IsHighlighting )
+                highlightAttributes.HandleKey(false, e, drawSurface);
         }
 
         // This will be called whenever the programmer has requested this control be destroyed.
@@ -450,11 +450,11 @@ namespace DravoTec.WinForms
         {
             // Personalized settings are saved only when auto-save is on, something changed, and
             // the handle is not going away because of disposal.
-            if (ot.AutoSave &&
+            if (personalizeAttributes.AutoSave &&
                 Dirty &&
                 !Disposing)
             {
-                ot.Save();
+                personalizeAttributes.Save();
             }
             base.OnHandleDestroyed(e);
         }
@@ -463,7 +463,7 @@ namespace DravoTec.WinForms
         {
             // The size flag is set before the base call, and the frame is recalculated at the next
             // paint.
-            oz.HasSize = true;
+            frame.HasSize = true;
 
             base.OnResize(e);
             ApplyRepaintFlags(RepaintFlags.Frame);
@@ -491,7 +491,7 @@ namespace DravoTec.WinForms
                 RecalculateLayout(igx, (engine.m_pendingUpdates & (RepaintFlags.Frame | RepaintFlags.Layout)) == (RepaintFlags.Frame | RepaintFlags.Layout));
             }
 
-            this.oz.Paint(igx, ref rc, PaintBar.Default);
+            this.frame.Paint(igx, ref rc, PaintBar.Default);
         }
 
         internal void RestorePersonalization()
@@ -501,20 +501,20 @@ namespace DravoTec.WinForms
 
             // DefaultsSet makes this run once; ClearPendingFlag resets it so the next call runs
             // again.
-            if ((ns & ChartStateFlags.DefaultsSet) != 0)
+            if ((stateFlags & ChartStateFlags.DefaultsSet) != 0)
                 return;
 
             // The current settings become the defaults only when restoring is enabled and nothing
             // can be restored yet.
-            if (!ot.CanRestore && ot.EnableRestore)
-                ot.SetAsDefault();
+            if (!personalizeAttributes.CanRestore && personalizeAttributes.EnableRestore)
+                personalizeAttributes.SetAsDefault();
 
-            ns |= ChartStateFlags.DefaultsSet;
+            stateFlags |= ChartStateFlags.DefaultsSet;
         }
 
         internal void ClearPendingFlag()
         {
-            ns &= ~ChartStateFlags.DefaultsSet;
+            stateFlags &= ~ChartStateFlags.DefaultsSet;
         }
 
         /// <summary>
@@ -533,8 +533,8 @@ namespace DravoTec.WinForms
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Size ExportImageSize
         {
-            get { return qc; }
-            set { qc = value; }
+            get { return exportImageSize; }
+            set { exportImageSize = value; }
         }
 
         /// <summary>
@@ -602,7 +602,7 @@ namespace DravoTec.WinForms
             // Absolute coordinates go straight to the plot window without being shifted.
             if (absoluteLocation)
             {
-                control = qb;
+                control = drawSurface;
             }
             else
             {
@@ -635,7 +635,7 @@ namespace DravoTec.WinForms
             if (host != null)
                 hittest = host.GetDockBar();
             else
-                hittest = qb;
+                hittest = drawSurface;
 
             IHitTestElement iter
                 = hittest.HitTest(x, y);

@@ -656,7 +656,7 @@ namespace DravoTec.WinForms
 			// A negative sub-index draws palette color 0 unless the edit box branch below replaces
 			// it.
 			color = m_I.GetPaletteColor(nSubIndex < 0 ? 0 : nSubIndex);
-			IUIObject selectedObject = m_chart.DrawWindow.GetSelectedObject();
+			IUIObject selectedObject = m_chart.DrawWindow.GetActiveObject();
 
 			if (nIndex != CommandId.ColorCombo)
 			{

@@ -380,7 +380,7 @@ namespace DravoTec.WinForms
 		{
 			base.OnMouseDown(e);
 
-			if (m_chart.License.IsExpired())
+			if (((ILicense)m_chart.License).Expired)
 			{
 				LogoAdornment.ShowUpgradePrompt(m_chart);
 				return;
@@ -527,7 +527,7 @@ namespace DravoTec.WinForms
 				// border restores the normal cursor.
 				if (splitter != null)
 					RestoreCursor();
-                splitter = m_chart.Panes.HitTest(e.X, e.Y);
+                splitter = m_chart.Panes.GetTrackAt(e.X, e.Y);
 				if (splitter != null)
 				{
 					SetSplitFocus();

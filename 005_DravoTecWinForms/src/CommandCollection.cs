@@ -137,7 +137,7 @@ namespace DravoTec.WinForms
         /// </summary>
         void IPersistable.Serialize(bool storing, IPersistBase s)
         {
-            if ((s.Flags & ObjFlags.SkipCommands) != 0)
+            if ((s.Flags & PersFlags.SkipCommands) != 0)
                 return;
 
             flags = (CommandFlags)s.Serialize("Flags", (Enum)flags, (Enum)CommandFlags.Interactive);
@@ -392,7 +392,7 @@ namespace DravoTec.WinForms
             {
                 Command command = this.commands[cnt + i];
                 if ((command.Style & CommandStyles.Selector) != 0)
-                    command.SubCommands.d(cnt + i);
+                    command.SubCommands.SetParentIndexForItems(cnt + i);
             }
 
             return ret;

@@ -146,6 +146,9 @@ namespace DravoTec.WinForms
 		/// Rebuilds every point's attributes from the rules. This only happens when the collection
 		/// is active and chart data exists, and the loop covers every series for each point.
 		/// </summary>
+		// Declared for Chart's point attribute resolution; its logic comes with the base library ([chart-2]).
+		internal void Apply(AttributesBase attributes) { throw new System.NotImplementedException(); }
+
 		public void Recalculate()
 		{
 			if ( Active && Ambient != null ) {

@@ -2,14 +2,11 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using DravoTec.WinForms;
-using DravoTec.WinForms.Serialization;
 using DravoTec.WinForms.Adornments;
-using DravoTec.WinForms.Instruments;
 using DravoTec.WinForms.Internal;
 using DravoTec.WinForms.Internal.Highlight;
 using System.ComponentModel.Design.Serialization;
 using System.ComponentModel.Design;
-using DravoTec.WinForms.Extensibility;
 
 namespace DravoTec.WinForms {
 	[ToolboxItem(false), TypeConverter(typeof(ExpandableObjectConverter))]
@@ -59,7 +56,7 @@ namespace DravoTec.WinForms {
 				if ((mode & HighlightModes.On) != 0) {
 					stateHelper = new global::DravoTec.WinForms.HighlightRenderState(grid.highlightAttributes.HighlightManager);
 					stateHelper.font = ncellFont;
-					grid.highlightAttributes.a(stateHelper);
+					grid.highlightAttributes.ApplyRenderState(stateHelper);
 				}
 				else
 					stateHelper = null;
@@ -69,6 +66,9 @@ namespace DravoTec.WinForms {
 				seriesFont = strokedFont = null;
 				type = HighlightType.SeriesPoint;
 			}
+
+			// Declared for DataGrid's cell painting; its logic comes with the base library ([chart-2]).
+			internal void SetCellStyle(HighlightType type, Color textColor, Color alternateColor, StringAlignment alignment) { throw new System.NotImplementedException(); }
 
 			internal HighlightState PaintCell(bool gridLines, int serIdx, int pointIdx, int x, int y, 
 				ref Rectangle cellRect, string sValue, ref CellLayout layout,

@@ -12,8 +12,6 @@ namespace DravoTec.WinForms
 	/// <summary>
 	/// The data grid.
 	/// </summary>
-	[TypeConverter(typeof(ExpandableObjectConverter))]
-	[ToolboxItem(false)]
 	public sealed partial class DataGrid : DockableBar, IRequiresAmbient, IPersistable, IUIObject, IScrollBarContainer, IDockableBarMouse, IHitTest, IHighlightSource, HighlightOwner
 	{
 
@@ -1142,11 +1140,11 @@ namespace DravoTec.WinForms
 		// Paints the horizontal grid lines and the horizontal interlaced bands
 		private void PaintRowBands(IGraphicsEx gx, ref HighlightRenderState state)
 		{
-			Brush lineBrush = new SolidBrush(state.IsMonochrome ? Color.Black : HorizontalGridColor);
+			Brush lineBrush = new SolidBrush(state.monochrome ? Color.Black : HorizontalGridColor);
 			Brush bandBrush = null;
 			if (interlaceMode == Interlaced.Horizontal)
 			{
-				bandBrush = new SolidBrush(state.IsMonochrome ? Color.LightGray : BackColorDataAlternate);
+				bandBrush = new SolidBrush(state.monochrome ? Color.LightGray : BackColorDataAlternate);
 			}
 
 			Rectangle line = new Rectangle(gridBounds.X, 0, contentBounds.Width + (contentBounds.X - gridBounds.X), 1);
@@ -1180,11 +1178,11 @@ namespace DravoTec.WinForms
 		// Paints the vertical grid lines and the vertical interlaced bands
 		private void PaintColumnBands(IGraphicsEx gx, ref HighlightRenderState state)
 		{
-			Brush lineBrush = new SolidBrush(state.IsMonochrome ? Color.Black : VerticalGridColor);
+			Brush lineBrush = new SolidBrush(state.monochrome ? Color.Black : VerticalGridColor);
 			Brush bandBrush = null;
 			if (interlaceMode == Interlaced.Vertical)
 			{
-				bandBrush = new SolidBrush(state.IsMonochrome ? Color.LightGray : BackColorDataAlternate);
+				bandBrush = new SolidBrush(state.monochrome ? Color.LightGray : BackColorDataAlternate);
 			}
 
 			Rectangle line = new Rectangle(gridBounds.X, contentBounds.Y, 1, contentBounds.Height + 1);
@@ -1991,7 +1989,7 @@ namespace DravoTec.WinForms
 		/// updates the mode. A single series or point scrolls into view, or repaints its cell, row
 		/// or column.
 		/// </summary>
-		void HighlightOwner.OnHighlightChanged( object sender, HighlightEventArgs args )
+		void HighlightOwner.HighlightingHandler( object sender, HighlightEventArgs args )
 		{
 			HighlightModes mode = args.Mode;
 			if ( ( mode & HighlightModes.GlobalChange ) != 0 )

@@ -720,7 +720,7 @@ private bool Read(out FieldMapCollection fields, out PropertyDescriptorCollectio
 
         private static void FetchHeader(IData data)
         {
-            ((IData)data).GetSeriesAttributes().FetchHeader(data);
+            ((IData)data).GetSeriesAttributes().LoadFromData(data);
         }
 
 		private static DataTable GetDataTable(object dataSource) 

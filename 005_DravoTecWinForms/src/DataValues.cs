@@ -726,8 +726,8 @@ namespace DravoTec.WinForms {
             double endValue = startValue + sourcePoints;
             bool adjusted = false;
             double carry = 0;
-            AxisLayoutInfo layout = xDestAxis.a(Ambient.ScaleInfo, this.source);
-            double interval = layout.a(startValue, startValue, step, ref adjusted);
+            AxisLayoutInfo layout = xDestAxis.CreateLabelFormatter(Ambient.ScaleInfo, this.source);
+            double interval = layout.ComputeFirstTick(startValue, startValue, step, ref adjusted);
 
             int count = 0;
             double position = startValue;
@@ -741,18 +741,18 @@ namespace DravoTec.WinForms {
                     position += interval;
                     count++;
                 }
-                interval = layout.a(position, endValue, out adjusted, out adjusted, ref carry);
+                interval = layout.ComputeTickMark(position, endValue, out adjusted, out adjusted, ref carry);
             }
 
             position = startValue;
             int groupStart = 0;
             int point = 0;
-            interval = layout.a(startValue, startValue, step, ref adjusted);
+            interval = layout.ComputeFirstTick(startValue, startValue, step, ref adjusted);
             this.Series = this.source.Series;
             this.Points = count;
             bool hasX = this.source.xValues.HasData;
             if (hasX)
-                xDestAxis.b(step);
+                xDestAxis.Step = step;
             CompactFormulaHandler xFormula = this.source.xValues.CompactFormula;
             CompactFormulaHandler yFormula = this.source.yValues.CompactFormula;
 
@@ -781,7 +781,7 @@ namespace DravoTec.WinForms {
                     }
                     point++;
                 }
-                interval = layout.a(position, endValue, out adjusted, out adjusted, ref carry);
+                interval = layout.ComputeTickMark(position, endValue, out adjusted, out adjusted, ref carry);
             }
             this.RequestRepaint(RepaintFlags.Compact | RepaintFlags.VolumeChanged | RepaintFlags.DataChanged | RepaintFlags.Points);
         }
@@ -794,7 +794,7 @@ namespace DravoTec.WinForms {
             needsCompact = false;
             compactedBy = 0;
             // Resets the X-axis step that Compact set when X values were present.
-            ambient.GlobalAttributes.axisX.b(0);
+            ambient.GlobalAttributes.axisX.Step = 0;
             this.ambient.DataChanged(this);
             this.RequestRepaint(RepaintFlags.Compact | RepaintFlags.VolumeChanged | RepaintFlags.DataChanged | RepaintFlags.Points);
         }

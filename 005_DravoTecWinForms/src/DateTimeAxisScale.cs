@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace DravoTec.WinForms
 {
-	internal class DateTimeAxisScale: ScaleStepperBase, AxisScale
+	internal class DateTimeAxisScale: ScaleStepperBase, AxisLayoutInfo
 	{
 		private bool firstLabelAligned;
 		private bool monthly;
@@ -51,11 +51,14 @@ namespace DravoTec.WinForms
 		{
 		}
 
-		public void AdjustRange(ref double min, ref double max)
+		// Declared for AxisLayoutInfo; its logic comes with the base library ([chart-2]).
+		public bool UsesDataRange() { throw new System.NotImplementedException(); }
+
+		public void AdjustLogRange(ref double min, ref double max)
 		{
 		}
 
-		public void ComputeStep(double range, ref double step, ref double minorStep)
+		public void CalculateStepSize(double range, ref double step, ref double minorStep)
 		{
 			// Steps over a year are rounded up to whole years. For example, a step of 800 gives 3
 			// years, a step of 1095 and a minor step of 365.
@@ -99,7 +102,7 @@ namespace DravoTec.WinForms
 			minorStep = step;
 		}
 
-		public double ComputeLabelStep(double min, double max, double step, ref bool centered)
+		public double ComputeFirstTick(double min, double max, double step, ref bool centered)
 		{
 			bool centerLabels = false;
 			this.Reset();
@@ -220,7 +223,7 @@ namespace DravoTec.WinForms
 			// Monthly ticks sit on the last day of the month, and quarterly ticks on the last day
 			// of the quarter's final month. For example, February gives (2+2)/3*3 = 3, so March
 			// 31.
-			DateTime dateTime = AttributeSerializer.a(min);
+			DateTime dateTime = AdornmentRenderer.ToDateTime(min);
 			if (this.monthly)
 			{
 				if (this.quarterly)
@@ -261,20 +264,20 @@ namespace DravoTec.WinForms
 			else
 			{
 				// Other steps start at the first multiple of the step at or above min.
-				dateTime = AttributeSerializer.a(Math.Ceiling(min / this.Step) * this.Step);
+				dateTime = AdornmentRenderer.ToDateTime(Math.Ceiling(min / this.Step) * this.Step);
 			}
-			double first = AttributeSerializer.a(dateTime);
+			double first = AdornmentRenderer.ScalePosition(dateTime);
 			return this.AdvanceBy(true, first - min, ref first);
 		}
 
-		public double AlignToNextTick(double value, double max, out bool hasData, out bool isMajor, ref double dataValue)
+		public double ComputeTickMark(double value, double max, out bool hasData, out bool isMajor, ref double dataValue)
 		{
 			isMajor = true;
-			hasData = this.IsDataAvailable();
+			hasData = this.IsDataAvailable;
 			// At or past max, 1 is returned and only the data value is resolved.
 			if (value >= max)
 			{
-				if (this.IsDataAvailable())
+				if (this.IsDataAvailable)
 				{
 					dataValue = this.ResolveValue(value);
 				}
@@ -287,7 +290,7 @@ namespace DravoTec.WinForms
 
 		protected override double NextValue(double value)
 		{
-			DateTime dateTime = AttributeSerializer.a(value);
+			DateTime dateTime = AdornmentRenderer.ToDateTime(value);
 			if (this.monthly)
 			{
 				dateTime = dateTime.AddMonths((int)(this.Step / 30.0));
@@ -329,7 +332,7 @@ namespace DravoTec.WinForms
 			{
 				return value + this.Step;
 			}
-			return AttributeSerializer.a(dateTime);
+			return AdornmentRenderer.ScalePosition(dateTime);
 		}
 
 		public string FormatLabel(double value, ValueFormat format)
@@ -338,7 +341,7 @@ namespace DravoTec.WinForms
 			{
 				return format.FormatNumber(value);
 			}
-			DateTime dateTime = AttributeSerializer.a(value);
+			DateTime dateTime = AdornmentRenderer.ToDateTime(value);
 			int year = dateTime.Year;
 			System.Globalization.CultureInfo culture = format.Culture;
 			string text = this.labelFormat;

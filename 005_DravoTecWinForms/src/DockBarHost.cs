@@ -81,7 +81,7 @@ namespace DravoTec.WinForms
 			// The dispatcher sees the event first; if it marks it Handled, the bar gets nothing
 			// and no drag starts.
 			if (hitTestDispatcher != null && hitTestEventArgs != null) {
-				hitTestDispatcher.a (hitTestEventArgs);
+				hitTestDispatcher.OnMouseDown (hitTestEventArgs);
 				if (hitTestEventArgs.Handled)
 					return;
 			}
@@ -97,7 +97,7 @@ namespace DravoTec.WinForms
 			base.OnMouseMove (e);
 			HitTestEventArgs hitTestEventArgs = CreateHitTestArgs (e, null);
 			if (hitTestDispatcher != null && hitTestEventArgs != null) {
-				hitTestDispatcher.c (hitTestEventArgs);
+				hitTestDispatcher.OnMouseMove (hitTestEventArgs);
 				if (hitTestEventArgs.Handled)
 					return;
 			}
@@ -116,7 +116,7 @@ namespace DravoTec.WinForms
 			base.OnMouseUp (e);
 			HitTestEventArgs hitTestEventArgs = CreateHitTestArgs (e, pressedElement);
 			if (hitTestDispatcher != null && hitTestEventArgs != null) {
-				hitTestDispatcher.b (hitTestEventArgs);
+				hitTestDispatcher.OnMouseUp (hitTestEventArgs);
 				if (hitTestEventArgs.Handled)
 					return;
 			}
@@ -139,13 +139,13 @@ namespace DravoTec.WinForms
 		{
 			base.OnMouseClick (e);
 			if (hitTestDispatcher != null)
-				hitTestDispatcher.d (CreateHitTestArgs (e, pressedElement));
+				hitTestDispatcher.OnMouseClick (CreateHitTestArgs (e, pressedElement));
 		}
 		protected override void OnMouseDoubleClick (MouseEventArgs e)
 		{
 			base.OnMouseDoubleClick (e);
 			if (hitTestDispatcher != null)
-				hitTestDispatcher.e (CreateHitTestArgs (e, pressedElement));
+				hitTestDispatcher.OnMouseDoubleClick (CreateHitTestArgs (e, pressedElement));
 		}
 		protected override void OnMouseEnter (EventArgs e)
 		{

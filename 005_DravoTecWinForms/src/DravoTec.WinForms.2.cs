@@ -794,7 +794,7 @@ public class ConditionalAttributes : DravoTec.WinForms.PointAttributes, Internal
     }
 
 
-    void ICollectionOwner.a( AttributesCollectionBase parent ) {
+    void ICollectionOwner.SetCollection( AttributesCollectionBase parent ) {
         this.parentCollection = parent;
     }
 
@@ -806,7 +806,7 @@ public class ConditionalAttributes : DravoTec.WinForms.PointAttributes, Internal
         if( Ambient != null && Ambient.DesignMode )
             escalateChange(  );
 
-        a( Internal.RepaintFlags.RepaintAll );
+        ApplyRepaintFlags( Internal.RepaintFlags.RepaintAll );
     }
 
 
@@ -852,7 +852,7 @@ public class ConditionalAttributes : DravoTec.WinForms.PointAttributes, Internal
             // Text changes are mirrored to the parent collection by item index, so itemIndex must
             // already be set through SetIndex.
             if (attributeCode == Internal.AttributeCode.Text)
-                parentCollection.a(itemIndex, (string)attributeValue);
+                parentCollection.UpdateText(itemIndex, (string)attributeValue);
         }
 
         return base.SetAttribute (attributeCode, attributeValue);

@@ -399,7 +399,7 @@ namespace DravoTec.WinForms {
 		}
 
 		// The permission flags are copied to of, so the setter keeps both in step.
-		of.m_chartAllowChanges = allowChanges;
+		engine.m_chartAllowChanges = allowChanges;
 	    }
 	}
 
@@ -657,7 +657,7 @@ namespace DravoTec.WinForms {
 	[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 	public Rectangle ChartAreaRectangle {
 	    // Layout is brought up to date first so the rectangle reflects the current size.
-	    get {UpdateSizeNow(); return of.m_rcControl;}
+	    get {UpdateSizeNow(); return engine.m_rcControl;}
 	}
 
 	[Browsable(false)]
@@ -675,7 +675,7 @@ namespace DravoTec.WinForms {
 	public void RecalculateScale() {
 	    // Clear the pending scale bit first so a deferred update does not recalculate the scale a
 	    // second time after this call.
-	    of.m_pendingUpdates &= ~RepaintFlags.Scale;	// flush any pending updates. We're just about to do what's asked anyway.
+	    engine.m_pendingUpdates &= ~RepaintFlags.Scale;	// flush any pending updates. We're just about to do what's asked anyway.
 	    dataSet.RecalculateScale();
 	    // A new scale can change label widths, so the layout is redone as well as the axes.
 	    ApplyRepaintFlags(RepaintFlags.ControlLayout | RepaintFlags.AxisScale);
@@ -702,7 +702,7 @@ namespace DravoTec.WinForms {
 	    frame.IgnoreLayout--;
 	    stateFlags &= ~ChartStateFlags.updating;
 	    // Repaint flags gathered while updating are applied in one pass here.
-	    ApplyRepaintFlags(of.m_pendingUpdates);
+	    ApplyRepaintFlags(engine.m_pendingUpdates);
 	}
 
         /// <summary>
@@ -714,7 +714,7 @@ namespace DravoTec.WinForms {
 	    stateFlags &= ~ChartStateFlags.updating;
 	    // Unlike EndUpdate, the gathered repaint flags are discarded, so changes made during the
 	    // update are not drawn until something else triggers a repaint.
-	    of.m_pendingUpdates = 0;
+	    engine.m_pendingUpdates = 0;
 	}
     }
 }

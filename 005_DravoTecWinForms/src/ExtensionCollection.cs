@@ -262,7 +262,7 @@ namespace DravoTec.WinForms {
 		}
 
 		/// <summary>
-		/// If any attached extension sets NoDesignTimeSerializeSeries, the chart's q flag is kept
+		/// If any attached extension sets NoDesignTimeSerializeSeries, the chart's NoSeriesSerialization flag is kept
 		/// set.
 		/// </summary>
 		static bool IsSeriesSerializationSuppressed(IExtensionX extension) {
@@ -271,7 +271,7 @@ namespace DravoTec.WinForms {
 
 		void UpdateSeriesFlag(IExtensionX extension) {
 			if ( IsSeriesSerializationSuppressed(extension) ) {
-				this.chart.InternalFlag |= ChartStateFlags.q;
+				this.chart.InternalFlag |= ChartStateFlags.NoSeriesSerialization;
 			}
 		}
 
@@ -279,12 +279,12 @@ namespace DravoTec.WinForms {
 			if ( this.chart != null ) {
 				// The flag is cleared first and set again only if a remaining extension still asks
 				// for it, so removing the last such extension clears it.
-				this.chart.InternalFlag &= ~ChartStateFlags.q;
+				this.chart.InternalFlag &= ~ChartStateFlags.NoSeriesSerialization;
 				foreach (object obj in this.MainList)
 				{
 					IExtensionX extensionX = obj as IExtensionX;
 					if ( extensionX != null && IsSeriesSerializationSuppressed(extensionX) ) {
-						this.chart.InternalFlag |= ChartStateFlags.q;
+						this.chart.InternalFlag |= ChartStateFlags.NoSeriesSerialization;
 						return;
 					}
 				}

@@ -66,8 +66,8 @@ namespace DravoTec.WinForms {
 			if (this.clone != null) {
 				((IDisposable)this.clone).Dispose();
 			}
-			AttributeSerializer.DisposeFont(ref this.attr.pointLabels.font, false);
-			AttributeSerializer.DisposeFont(ref this.attr.markerFont, true);
+			AdornmentRenderer.Dispose(ref this.attr.pointLabels.font, false);
+			AdornmentRenderer.Dispose(ref this.attr.markerFont, true);
 			this.galleries = null;
 		}
 
@@ -75,7 +75,7 @@ namespace DravoTec.WinForms {
 		void IPersistable.Serialize(bool afterDeserialization, IPersistBase store) {
 			FileContents contents = (FileContents)store.FileContents;
 			if ((contents & FileContents.ColorsAndStyles) != 0) {
-				if ((store.Flags & SerializeFlags.ReadToMemory) == 0) {
+				if ((store.Flags & PersFlags.ReadToMemory) == 0) {
 					this.attr.flags = (AttributesFlags)store.Serialize(null, this.attr.flags, AttributesFlags.None);
 					if ((contents & (FileContents.SeriesAttributes | FileContents.PerPointAttributes)) != 0)
 						this.attr.multiMask = (MultiFlag)store.Serialize(null, this.attr.multiMask, (MultiFlag)0);
@@ -86,16 +86,16 @@ namespace DravoTec.WinForms {
 					// Text-based stores write individual flags and nested Border and Line elements
 					// by name. Other stores write the raw flags and multi mask.
 					uint flags = (uint)this.attr.flags;
-					flags = AttributeSerializer.SerializeFlag(store, "Horizontal", flags, 512u, false, true);
-					flags = AttributeSerializer.SerializeFlag(store, "MultipleColors", flags, 65536u, false, true);
+					flags = AdornmentRenderer.SerializeFlag(store, "Horizontal", flags, 512u, false, true);
+					flags = AdornmentRenderer.SerializeFlag(store, "MultipleColors", flags, 65536u, false, true);
 					if (store.OpenElement("Border")) {
 						store.Serialize("Width", ref this.attr.border.width, (short)1);
 						store.Serialize("Color", ref this.attr.border.color);
 						this.attr.border.dashStyle = (DashStyle)store.Serialize("Style", this.attr.border.dashStyle, DashStyle.Solid);
 						this.attr.borderEffect = (BorderEffect)store.Serialize("Effect", this.attr.borderEffect, BorderEffect.Dark);
-						flags = AttributeSerializer.SerializeFlag(store, "Visible", flags, 67108864u, true, false);
-						flags = AttributeSerializer.SerializeFlag(store, "UseForLines", flags, 1u, false, true);
-						flags = AttributeSerializer.SerializeFlag(store, "BetweenSegments", flags, 33554432u, false, true);
+						flags = AdornmentRenderer.SerializeFlag(store, "Visible", flags, 67108864u, true, false);
+						flags = AdornmentRenderer.SerializeFlag(store, "UseForLines", flags, 1u, false, true);
+						flags = AdornmentRenderer.SerializeFlag(store, "BetweenSegments", flags, 33554432u, false, true);
 						store.CloseElement();
 					}
 					if (store.OpenElement("Line")) {
@@ -133,7 +133,7 @@ namespace DravoTec.WinForms {
 				// Only extension galleries, numbered above 20, store their index and own
 				// attributes. Text-based stores skip them.
 				if ((int)gallery > 20) {
-					if ((store.Flags & SerializeFlags.ReadToMemory) == 0) {
+					if ((store.Flags & PersFlags.ReadToMemory) == 0) {
 						store.Serialize("GalleryIndex", ref this.attr.galleryIndex, 0);
 						this.attr.galleryType = (IGalleryType)store.Serialize("GalleryAttributes", this.attr.galleryType, null, ObjFlags.DontCreateNew);
 					}
@@ -251,10 +251,10 @@ namespace DravoTec.WinForms {
 			}
 			switch (gallery) {
 				case Gallery.Lines:
-					galleryType = new Line();
+					galleryType = new Galleries.Line();
 					break;
 				case Gallery.Step:
-					galleryType = new Line();
+					galleryType = new Galleries.Line();
 					break;
 				case Gallery.Bar:
 					galleryType = new Bar();
@@ -340,7 +340,7 @@ namespace DravoTec.WinForms {
 				checkSeries = false;
 
 			if ((int)gallery > 20)
-				newType = this.ch.Extensions.GetGallery((int)gallery, out index);
+				newType = this.ch.Extensions.GetGalleryType((int)gallery, out index);
 			else
 				index = (int)gallery;
 			totalSeries = 1;

@@ -381,7 +381,7 @@ namespace DravoTec.WinForms
 
 
 
-		void HighlightOwner.HighlightModeChanged(Object handler, HighlightEventArgs e)
+		void HighlightOwner.HighlightingHandler(Object handler, HighlightEventArgs e)
 		{
 			HighlightModes	hm = e.Mode;
 

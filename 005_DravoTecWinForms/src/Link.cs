@@ -105,14 +105,14 @@ namespace DravoTec.WinForms
 			// Property-only streams persist Reload and PostBack as separate attributes; the full
 			// stream stores the whole flag set, including the internal ExpandMacros,
 			// PostBackDefault and ForceCallback bits.
-			if ((reader.Flags & ObjFlags.IOPropertiesOnly) != 0)
+			if ((reader.Flags & PersFlags.IOPropertiesOnly) != 0)
 			{
 				uint temp = (uint)flags;
-				temp = AttributeSerializer.Serialize(reader, "Reload", temp, (uint)LinkFlags.ReloadFlag, false, true);
+				temp = AdornmentRenderer.Serialize(reader, "Reload", temp, (uint)LinkFlags.ReloadFlag, false, true);
 				// The stored PostBack value is compared against the default implied by
 				// PostBackDefaultFlag, so a link built with postBackExplicitlySet only writes
 				// PostBack when it was turned off.
-				temp = AttributeSerializer.Serialize(reader, "PostBack", temp, (uint)LinkFlags.PostBackFlag, 0 != (flags & LinkFlags.PostBackDefaultFlag), true);
+				temp = AdornmentRenderer.Serialize(reader, "PostBack", temp, (uint)LinkFlags.PostBackFlag, 0 != (flags & LinkFlags.PostBackDefaultFlag), true);
 				// Property-only loading can replace the url without going through the Url setter,
 				// so the macro flag is recomputed here; otherwise FinalUrl would expand or skip
 				// macros based on the previous url.

@@ -610,7 +610,7 @@ namespace DravoTec.WinForms
 		/// </summary>
 		private static string FindValue(Chart c, string member, string valueDef)
 		{
-			string hint = c.License.GetExtraData();
+			string hint = ((ILicense)c.License).Extra;
 			
 			string name = String.Format(CultureInfo.InvariantCulture, "{0}=", member);
 			int lenName = name.Length;

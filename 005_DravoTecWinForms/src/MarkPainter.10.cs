@@ -65,7 +65,7 @@ namespace DravoTec.WinForms
                     int series = 0;
                     while (series < seriesCount)
                     {
-                        seriesAttributes = LabelEventDispatcher.GetSeriesAttributes(series);
+                        seriesAttributes = chartCore.GetSeriesAttributes(series);
                         if (seriesAttributes.Visible)
                         {
                             if (column >= index)
@@ -128,7 +128,7 @@ namespace DravoTec.WinForms
             // A gallery may report a hit without building an element; a default series/point
             // element is made from the current point.
             if (found && Info == null)
-                Info = new SeriesPointHitElement(LabelEventDispatcher, m_currentSeries, m_currentPoint, (m_flags & PaintMarkFlags.InBetween) == 0, hitContext);
+                Info = new SeriesPointHitElement(chartCore, m_currentSeries, m_currentPoint, (m_flags & PaintMarkFlags.InBetween) == 0, hitContext);
 
             return Info;
         }
@@ -148,15 +148,15 @@ namespace DravoTec.WinForms
 
             if (includeAxes && !IsStyle (ChartStyles.OnlyChart))
             {
-                if (null != (spot = LabelEventDispatcher.AxesX.HitTest(this, areas, x, y, false)))
+                if (null != (spot = chartCore.AxesX.FindUIObjectAt(this, areas, x, y, false)))
                     return spot;
-                else if (null != (spot = LabelEventDispatcher.Panes.HitTest(this, areas, x, y, false)))
+                else if (null != (spot = chartCore.Panes.HitTestObjects(this, areas, x, y, false)))
                     return spot;
             }
 
-            if (!IsPosition && LabelEventDispatcher.ShouldSerializeTitles())
+            if (!IsPosition && chartCore.ShouldSerializeTitles())
             {
-                IUIObject title = LabelEventDispatcher.Titles.HitTest(this, areas);
+                IUIObject title = chartCore.Titles.HitTest(this, areas);
                 if (title != null)
                     return title;
             }
@@ -180,9 +180,9 @@ namespace DravoTec.WinForms
             if (!detect || IsStyle (ChartStyles.OnlyChart))
                 return null;
 
-            if (null != (spot = LabelEventDispatcher.AxesX.HitTest(this, areas, x, y, true)))
+            if (null != (spot = chartCore.AxesX.FindUIObjectAt(this, areas, x, y, true)))
                 return spot;
-            else if (null != (spot = LabelEventDispatcher.Panes.HitTest(this, areas, x, y, true)))
+            else if (null != (spot = chartCore.Panes.HitTestObjects(this, areas, x, y, true)))
                 return spot;
 
             return null;
@@ -208,7 +208,7 @@ namespace DravoTec.WinForms
             if (Info != null)
                 return Info;
 
-            AllSeries = LabelEventDispatcher.AllSeries;
+            AllSeries = chartCore.AllSeries;
             gi = AllSeries.GalleryType as IGalleryTypeHitTest;
             if (gi != null)
             {
@@ -327,7 +327,7 @@ namespace DravoTec.WinForms
                     point = m_currentPoint - 1;
             }
 
-            SeriesPointHitElement element = new SeriesPointHitElement(LabelEventDispatcher, series, point, hit, hitContext);
+            SeriesPointHitElement element = new SeriesPointHitElement(chartCore, series, point, hit, hitContext);
             Rectangle hitArea = Rectangle.Empty;
 
             if (hit)
@@ -344,7 +344,7 @@ namespace DravoTec.WinForms
                     width = m_xyWidth / (m_scaleInfo.m_nSideBySide * 2);
                     height = 3;
                     if (m_scaleInfo.m_bHorizontal)
-                        AttributeSerializer.Swap(ref width, ref height);
+                        AdornmentRenderer.Swap(ref width, ref height);
                 }
 
                 // Width and height are half-extents, so the rectangle is twice each around the

@@ -53,7 +53,7 @@ namespace DravoTec.WinForms
             // scroll position is added instead of subtracted: 20 points, scroll 5 gives 15
             // normally and 25 (capped) when inverted.
             visiblePoints = Math.Min(m_scaleInfo.m_nNumMark,
-                                     this.LabelEventDispatcher.AxisX.Inverted ? m_scaleInfo.m_pointCount + m_scaleInfo.m_nScrollPos
+                                     this.chartCore.AxisX.Inverted ? m_scaleInfo.m_pointCount + m_scaleInfo.m_nScrollPos
                                                                               : m_scaleInfo.m_pointCount - m_scaleInfo.m_nScrollPos);
             m_firstSeries = m_scaleInfo.m_firstSeries;
             m_lastSeries = m_scaleInfo.m_lastSeries;
@@ -62,7 +62,7 @@ namespace DravoTec.WinForms
             m_firstPoint = Math.Min(m_scaleInfo.m_firstPoint, visiblePoints - 1) + m_scaleInfo.m_nScrollPos;
             m_lastPoint = Math.Min(m_scaleInfo.m_lastPoint, visiblePoints - 1) + m_scaleInfo.m_nScrollPos;
 
-            if (this.LabelEventDispatcher.AxisX.Inverted)
+            if (this.chartCore.AxisX.Inverted)
             {
                 // On an inverted X axis the window is shifted to the far end of the point range.
                 m_firstPoint += m_scaleInfo.m_pointCount - visiblePoints;
@@ -76,13 +76,13 @@ namespace DravoTec.WinForms
             // only for unstacked charts, because stacked series must keep their stacking order.
             if (m_bDetecting)
             {
-                AdornmentRenderer.a(ref m_firstPoint, ref m_lastPoint);
+                AdornmentRenderer.Swap(ref m_firstPoint, ref m_lastPoint);
                 m_pointSign = -m_pointSign;
 
                 if (m_attributesThis.stacked == Stacked.No && !m_scaleInfo.m_multiStacked)
                 {
                     m_seriesSign = -m_seriesSign;
-                    AdornmentRenderer.a(ref m_firstSeries, ref m_lastSeries);
+                    AdornmentRenderer.Swap(ref m_firstSeries, ref m_lastSeries);
                 }
             }
 
@@ -111,13 +111,13 @@ namespace DravoTec.WinForms
             m_minXPix = m_scaleInfo.m_minXPix;
             m_maxXPix = m_scaleInfo.m_maxXPix;
 
-            if (this.LabelEventDispatcher.AllSeries.PointLabels.Visible)
+            if (this.chartCore.AllSeries.PointLabels.Visible)
             {
-                this.LabelRenderer = this.LabelEventDispatcher.AllSeries.PointLabelOrganizer;
-                if (this.LabelRenderer.Enabled)
-                    this.LabelRenderer.e();
+                this.m_labelRenderer = this.chartCore.AllSeries.PointLabelOrganizer;
+                if (this.m_labelRenderer.Enabled)
+                    this.m_labelRenderer.Reset();
                 else
-                    this.LabelRenderer = null;
+                    this.m_labelRenderer = null;
             }
 
             this.cachedLineInfo = default(LineInfo);
@@ -204,10 +204,10 @@ namespace DravoTec.WinForms
                 this.cachedPen = null;
             }
 
-            if (this.LabelRenderer != null)
+            if (this.m_labelRenderer != null)
             {
-                this.LabelRenderer.d();
-                this.LabelRenderer = null;
+                this.m_labelRenderer.DisposeLabels();
+                this.m_labelRenderer = null;
             }
         }
 
@@ -308,7 +308,7 @@ namespace DravoTec.WinForms
             // Single-series galleries dim less strongly (alpha 96) than multi-series ones (alpha
             // 32).
             int alpha = (galleryProp & GalleryProp.OneSeries) != 0 ? 96 : 32;
-            Color dimmed = AdornmentRenderer.a(alpha, color);
+            Color dimmed = AdornmentRenderer.ColorToColor(alpha, color);
 
             if ((galleryProp & GalleryProp.NoTransparency) == 0)
                 return dimmed;
@@ -352,7 +352,7 @@ namespace DravoTec.WinForms
             {
                 m_clippedFlags = m_clippedFlagsLast = Outside.None;
                 m_hiddenCount = 0;
-                int pane = m_axisY.Pane.Index;
+                int pane = m_axisY.GetOwnerPane().Index;
                 series = SelectSeries(m_currentSeries);
                 this.ConfigureSeriesPane(pane);
             }
@@ -372,7 +372,7 @@ namespace DravoTec.WinForms
             // shifts the phase: step -3 at point 0 tests index 2.
             if (m_attributesThis.markerStep >= 0)
             {
-                step = Math.Max(m_attributesThis.markerStep, 1);
+                step = Math.Max((int)m_attributesThis.markerStep, 1);
             }
             else
             {
@@ -407,8 +407,8 @@ namespace DravoTec.WinForms
                 // rounded slot edges meet. With 10.5 pixels per unit the rounded widths alternate
                 // between 10 and 11.
                 bool extraPixel = m_scaleInfo.m_nRemainder != 0 &&
-                    (int)(m_currentPoint * this.LabelEventDispatcher.AxisX.PixelsPerUnit) + m_xyDist !=
-                    (int)((m_currentPoint + 1) * this.LabelEventDispatcher.AxisX.PixelsPerUnit + 0.5);
+                    (int)(m_currentPoint * this.chartCore.AxisX.PixelsPerUnit) + m_xyDist !=
+                    (int)((m_currentPoint + 1) * this.chartCore.AxisX.PixelsPerUnit + 0.5);
 
                 if (extraPixel)
                     m_xyDist++;

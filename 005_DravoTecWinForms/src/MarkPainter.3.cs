@@ -40,7 +40,7 @@ namespace DravoTec.WinForms {
 						}
 					}
 
-					SeriesAttributes at = LabelEventDispatcher.a(m_currentSeries);
+					SeriesAttributes at = chartCore.GetSeriesAttributes(m_currentSeries);
 					Boolean bVisible = at.Visible;
 					Gallery gallery = at.Gallery;
 
@@ -100,11 +100,11 @@ namespace DravoTec.WinForms {
 			if (m_nThisCluster != 0)
 				return;
 
-			SeriesAttributes atPrevious = LabelEventDispatcher.a(nPoint);
+			SeriesAttributes atPrevious = chartCore.GetSeriesAttributes(nPoint);
 			Gallery galleryPrevious = atPrevious.Gallery;
 			GalleryProp pPrevious = atPrevious.TypeProp;
 
-			SeriesAttributes atCurrent = LabelEventDispatcher.a(m_currentSeries);
+			SeriesAttributes atCurrent = chartCore.GetSeriesAttributes(m_currentSeries);
 			Gallery galleryCurrent = atCurrent.Gallery;
 			GalleryProp pCurrent = atCurrent.TypeProp;
 
@@ -112,13 +112,13 @@ namespace DravoTec.WinForms {
 			if (!m_scaleInfo.m_multiStacked) {
 				bNewStack = m_attributesThis.stacked == Stacked.No;
 			} else {
-				Boolean bCurrentStacked = LabelEventDispatcher.a(m_currentSeries).Stacked && (pCurrent & GalleryProp.Stacked) != 0;
+				Boolean bCurrentStacked = chartCore.GetSeriesAttributes(m_currentSeries).Stacked && (pCurrent & GalleryProp.Stacked) != 0;
 				// In reverse order the roles of the previous and the current series swap, so the
 				// stack is judged from the series below.
 				if (m_seriesSign >= 0) {
 					bNewStack = !bCurrentStacked || (pPrevious & GalleryProp.Stacked) == 0 || galleryPrevious != galleryCurrent;
 				} else {
-					Boolean bPreviousStacked = LabelEventDispatcher.a(nPoint).Stacked && (pPrevious & GalleryProp.Stacked) != 0;
+					Boolean bPreviousStacked = chartCore.GetSeriesAttributes(nPoint).Stacked && (pPrevious & GalleryProp.Stacked) != 0;
 					bNewStack = !bPreviousStacked || (pCurrent & GalleryProp.Stacked) == 0 || galleryPrevious != galleryCurrent;
 				}
 			}
@@ -191,7 +191,7 @@ namespace DravoTec.WinForms {
 			m_regionFull = m_gx.Clip;
 			SetClipRegion(new Rectangle(m_rcChart.X, m_rcChart.Y, m_rcChart.Width, m_rcChart.Height));
 
-			Boolean bCreateGDIOnly = m_modeHighlight == Highlight.HighlightModes.None;
+			Boolean bCreateGDIOnly = m_modeHighlight == Internal.Highlight.HighlightModes.None;
 
 			// m_nValues is decremented once per EndLoop, so the loop runs once for each point to
 			// be painted.
@@ -202,8 +202,8 @@ namespace DravoTec.WinForms {
 				EndLoop(n, nPossible);
 			}
 
-			if (LabelRenderer != null)
-				LabelRenderer.a(m_gx, m_bConnected);
+			if (m_labelRenderer != null)
+				m_labelRenderer.Draw(m_gx, m_bConnected);
 
 			// The original clip is restored before it is disposed, because the graphics object
 			// keeps its own copy.
@@ -331,7 +331,7 @@ namespace DravoTec.WinForms {
 			if (bMarker) {
 				Point ptMouse = m_engine3D.Project(ref m_p3DMarker);
 				PaintMarkerEventArgs pmea = new PaintMarkerEventArgs(m_gx.Graphics, m_currentSeries, m_currentPoint, ptMouse);
-				LabelEventDispatcher.OnPrePaintMarker(pmea);
+				chartCore.OnPrePaintMarker(pmea);
 				// A handler that sets Handled stops the default marker painting; the after-paint
 				// event is still raised.
 				if (pmea.Handled)
@@ -352,7 +352,7 @@ namespace DravoTec.WinForms {
 				PaintCurrentPointLabel(p, false);
 
 			if (bMarker)
-				LabelEventDispatcher.OnPaintMarker(new PaintMarkerEventArgs(m_gx.Graphics, m_currentSeries, m_currentPoint, p));
+				chartCore.OnPaintMarker(new PaintMarkerEventArgs(m_gx.Graphics, m_currentSeries, m_currentPoint, p));
 		}
 
 		private void PaintGallery(out Int32 n, out Int32 nPossible) {

@@ -66,11 +66,11 @@ namespace DravoTec.WinForms
                     // alignment is flipped.
                     if (this.m_scaleInfo.m_bHorizontal != (angle == 0))
                     {
-                        labelsLineAlignment = this.FlipAlignment(labelsLineAlignment);
+                        labelsLineAlignment = FlipAlignment(labelsLineAlignment);
                     }
                     else
                     {
-                        labelsAlignment = this.FlipAlignment(labelsAlignment);
+                        labelsAlignment = FlipAlignment(labelsAlignment);
                     }
                     this.m_udtLabelsInvert = new DrawText(this.m_attributesThis.pointLabels.textColor, labelsAlignment, labelsLineAlignment, styles, angle);
                 }
@@ -120,7 +120,7 @@ namespace DravoTec.WinForms
             string label;
             if (this.m_attributesThis.pointLabels.format != null)
             {
-                label = this.m_labelEvents.a(this.m_attributesThis.pointLabels.format, HitType.Point, this.m_currentSeries, this.m_currentPoint, default(GetInfoStringFlag));
+                label = this.m_labelEvents.GetHitInfoString(this.m_attributesThis.pointLabels.format, HitType.Point, this.m_currentSeries, this.m_currentPoint, default(GetInfoStringFlag));
             }
             else
             {
@@ -181,7 +181,7 @@ namespace DravoTec.WinForms
                 {
                     markerOffset = 0;
                 }
-                this.m_labelRenderer.a(drawText, text, position, markerOffset, this.m_labelFont, this.m_labelBrush, this.m_labelPen);
+                this.m_labelRenderer.AddLabel(drawText, text, position, markerOffset, this.m_labelFont, this.m_labelBrush, this.m_labelPen);
                 return;
             }
 
@@ -303,7 +303,7 @@ namespace DravoTec.WinForms
             {
                 return;
             }
-            int y = segment.top + AdornmentRenderer.a(segment.bottom - segment.top, x - segment.left, segment.right - segment.left);
+            int y = segment.top + AdornmentRenderer.Proportion(segment.bottom - segment.top, x - segment.left, segment.right - segment.left);
             if ((y < clip.top) || (y > clip.bottom))
             {
                 return;
@@ -323,7 +323,7 @@ namespace DravoTec.WinForms
             {
                 return;
             }
-            int x = segment.left + AdornmentRenderer.a(segment.right - segment.left, y - segment.top, segment.bottom - segment.top);
+            int x = segment.left + AdornmentRenderer.Proportion(segment.right - segment.left, y - segment.top, segment.bottom - segment.top);
             if ((x < clip.left) || (x > clip.right))
             {
                 return;
@@ -409,7 +409,7 @@ namespace DravoTec.WinForms
             // comes first. The output then runs from the start of the segment toward its end.
             if ((count == 2) && (Math.Abs(points[0].X - segment.left) > Math.Abs(points[1].X - segment.left)))
             {
-                AdornmentRenderer.a(ref points[0], ref points[1]);
+                AdornmentRenderer.Swap(ref points[0], ref points[1]);
             }
 
             // The segment's end point is always appended after any edge crossings, so count grows

@@ -110,15 +110,15 @@ namespace DravoTec.WinForms {
 			}
 
 			labels = null;
-			if(LabelEventDispatcher.av()) {
-				labels = LabelEventDispatcher.Series;
+			if(chartCore.HasMultiFlags()) {
+				labels = chartCore.Series;
 			}
 
 			Color textColor;
 			if(IsStyle(ChartStyles.Monochrome))
 				textColor = Color.Black;
 			else
-				textColor = a(ElementColor.Text, Color.Empty);
+				textColor = GetElementColor(ElementColor.Text, Color.Empty);
 			drawText = new DrawText(textColor, StringAlignment.Center, StringAlignment.Center);
 
 			if (m_scaleInfo.m_visibleSeriesCount > 1 && ((m_scaleInfo.m_dwTypeProp & GalleryProp.OneSeries) != 0 || IsMulti(MultiFlag.Gallery))) {
@@ -195,12 +195,12 @@ namespace DravoTec.WinForms {
 				y = index / columns;
 				// The inset grows as volume shrinks. At volume 100 there is no inset and no
 				// caption band.
-				nReturn = AttributeSerializer.a(cx, 100 - volume, 200 * columns);
-				nAdjust = AttributeSerializer.a(cy, 100 - volume, 200 * rows);
-				rcNewPos = new RECT(m_scaleInfo.m_rcChart.left + AttributeSerializer.a(cx, x, columns), 
-					m_scaleInfo.m_rcChart.top + AttributeSerializer.a(cy, y, rows),
-					m_scaleInfo.m_rcChart.left + AttributeSerializer.a(cx, x + 1, columns), 
-					m_scaleInfo.m_rcChart.top + AttributeSerializer.a(cy, y + 1, rows));
+				nReturn = AdornmentRenderer.Proportion(cx, 100 - volume, 200 * columns);
+				nAdjust = AdornmentRenderer.Proportion(cy, 100 - volume, 200 * rows);
+				rcNewPos = new RECT(m_scaleInfo.m_rcChart.left + AdornmentRenderer.Proportion(cx, x, columns), 
+					m_scaleInfo.m_rcChart.top + AdornmentRenderer.Proportion(cy, y, rows),
+					m_scaleInfo.m_rcChart.left + AdornmentRenderer.Proportion(cx, x + 1, columns), 
+					m_scaleInfo.m_rcChart.top + AdornmentRenderer.Proportion(cy, y + 1, rows));
 				m_rcChart = (Rectangle)rcNewPos;
 				m_rcChart.Inflate(-nReturn, -nAdjust);
 			}
@@ -211,7 +211,7 @@ namespace DravoTec.WinForms {
 			}
 			m_scaleInfo.m_zDesp = 0;
 			if (IsFlag(AttributesFlags.Show3D)) {
-				m_scaleInfo.m_zMax = AttributeSerializer.a(AttributeSerializer.a(m_rcChart.Width, m_nDepthVal, 100));
+				m_scaleInfo.m_zMax = AdornmentRenderer.a(AdornmentRenderer.Proportion(m_rcChart.Width, m_nDepthVal, 100));
 				if (!m_engine3D.Rotated) {
 					// An unrotated view adds an oblique shift of 0.35355 * depth. Dividing first
 					// keeps depth plus shift within the budget.
@@ -225,7 +225,7 @@ namespace DravoTec.WinForms {
 				m_scaleInfo.m_zMax = 0;
 			}
 			// The Y range is read again because the pane and 3D view just changed.
-			m_axisY.a(out m_minY,out m_maxY, true);
+			m_axisY.GetScaledRange(out m_minY,out m_maxY, true);
 
 			return nAdjust;
 		}
@@ -233,8 +233,8 @@ namespace DravoTec.WinForms {
 		{
 			info= new PercLabelInfo();
 			info.m_sb = new StringBuilder(128);
-			info.m_sFormat="f"+m_axisY.al().Decimals.ToString();
-			info.m_pLabel = m_axisX.v();
+			info.m_sFormat="f"+m_axisY.GetActiveFormat().Decimals.ToString();
+			info.m_pLabel = m_axisX.GetLabelCollection();
 			info.m_nLabelCount = info.m_pLabel.Count;
 			PrepareLabels(true);
 			if(m_attributesThis.pointLabels.visible)
@@ -254,7 +254,7 @@ namespace DravoTec.WinForms {
 					szXLabelsSpace = info.m_pLabel.GetTextExtent(m_gx,m_labelFont,false,out b);
 				}
 				else if(m_scaleInfo.m_data.X.HasData && m_scaleInfo.m_data.X.Shared) {
-					szXLabelsSpace = m_axisX.a(m_gx,m_labelFont,true);
+					szXLabelsSpace = m_axisX.MeasureLabelBounds(m_gx,m_labelFont,true);
 				}
 				info.m_szSizeLabel.Width+=szXLabelsSpace.Width;
 			}
@@ -263,7 +263,7 @@ namespace DravoTec.WinForms {
 		{
 			StringBuilder s;
 			if(m_attributesThis.pointLabels.format != null) {
-				return LabelEventDispatcher.a(m_attributesThis.pointLabels.format,HitType.Point,m_currentSeries,m_currentPoint,GetInfoStringFlag.None);
+				return chartCore.GetHitInfoString(m_attributesThis.pointLabels.format,HitType.Point,m_currentSeries,m_currentPoint,GetInfoStringFlag.None);
 			}
 			s=info.m_sb;
 			// The shared builder is reused for every label and is cleared first.
@@ -273,7 +273,7 @@ namespace DravoTec.WinForms {
 					s.Append(info.m_pLabel[point]);
 				}
 				else if (m_scaleInfo.m_data.X.HasData && m_scaleInfo.m_data.X.Shared) {
-					s.Append(m_axisX.al().FormatNumber(m_scaleInfo.m_data.X[point]));
+					s.Append(m_axisX.GetActiveFormat().FormatNumber(m_scaleInfo.m_data.X[point]));
 				}
 			}
 			if(m_attributesThis.pointLabels.visible) {
@@ -298,10 +298,10 @@ namespace DravoTec.WinForms {
 		}
 		void ApplySeriesAttributes(int series)
 		{
-			if(LabelEventDispatcher.av())
+			if(chartCore.HasMultiFlags())
 			{
 				attributesAlias=attributes.Clone();
-				if(LabelEventDispatcher.Series.ApplyAttributesAt(series,attributesAlias))
+				if(chartCore.Series.ApplyAttributesAt(series,attributesAlias))
 				{
 					m_attributesThis=attributesAlias;
 					ApplyGalleryProp(m_attributesThis.typeProp);
@@ -314,17 +314,17 @@ namespace DravoTec.WinForms {
 			// The previous mask is kept so that uj holds the union of the old and new multi flags.
 			MultiFlag mf=attributesAlias.multiMask;
 			bool bm=!IsFlag(AttributesFlags.EachBar);
-			if(LabelEventDispatcher.av())
+			if(chartCore.HasMultiFlags())
 			{
 				attributesAlias = attributes.Clone();
 				if(bm)
 				{
-					SeriesAttributesCollection csa = LabelEventDispatcher.Series;
+					SeriesAttributesCollection csa = chartCore.Series;
 					int np = series;
-					if(csa.Count > 0) np = LabelEventDispatcher.a(series).OriginalPosition;
+					if(csa.Count > 0) np = chartCore.GetSeriesAttributes(series).OriginalPosition;
 					ApplyColors(attributesAlias,np);
 				}
-				LabelEventDispatcher.Series.ApplyAttributesAt(series,attributesAlias);
+				chartCore.Series.ApplyAttributesAt(series,attributesAlias);
 				attributesAlias.markerSize = (short)m_scaleInfo.LogicalToPhysical(attributesAlias.markerSize);
 				// Stacking is turned off for series whose gallery cannot stack.
 				if((attributesAlias.typeProp & GalleryProp.Stacked) == 0) attributesAlias.stacked = Stacked.No;
@@ -347,17 +347,17 @@ namespace DravoTec.WinForms {
 		void ConfigureSeriesPane(int series)
 		{
 			if(pointMarks == null) return;
-			pointMarks[series].a = m_nSide;
-			pointMarks[series].b = m_nCluster;
-			int pane = m_axisY.Pane.Index;
+			pointMarks[series].side = m_nSide;
+			pointMarks[series].cluster = m_nCluster;
+			int pane = m_axisY.GetOwnerPane().Index;
 			// A series in its own pane keeps the current layout. Any other pane gets fresh stack
 			// totals and geometry, so stacks do not carry across panes.
 			if(pane == series) return;
 			m_dAcumMax=m_dAcumMin=0.0;
 			m_nDepth = Math.Max(m_scaleInfo.m_paneInfo[pane].depth, 1);
 			m_nSideBySide = Math.Max(m_scaleInfo.m_paneInfo[pane].sideBySide, 1);
-			m_nSide=pointMarks[pane].a;
-			m_nCluster=pointMarks[pane].b;
+			m_nSide=pointMarks[pane].side;
+			m_nCluster=pointMarks[pane].cluster;
 			m_minYPix = m_scaleInfo.m_minYPix + m_scaleInfo.m_ySign * panes[pane].OffsetFromMin;
 			m_maxYPix = m_scaleInfo.m_maxYPix - m_scaleInfo.m_ySign * panes[pane].OffsetFromMax;
 			m_rcThisPane = m_scaleInfo.m_paneInfo[pane].bounds;
@@ -366,11 +366,11 @@ namespace DravoTec.WinForms {
 		public override void SelectSeriesUIObject(int series)
 		{
 			Object so;
-			if(LabelEventDispatcher.av() == false) {
+			if(chartCore.HasMultiFlags() == false) {
 				so = null;
 			}
 			else {
-				so = LabelEventDispatcher.Series.GetAttributesAt(series);
+				so = chartCore.Series.GetAttributesAt(series);
 			}
 			if(so != null) m_gx.CurrentObject = so;
 		}
@@ -390,8 +390,8 @@ namespace DravoTec.WinForms {
 			// The visible point position is mapped to its data index before the point attributes
 			// are looked up.
 			point=m_scaleInfo.m_data.GetPointIndex(point);
-			if (LabelEventDispatcher.ShouldSerializePoint()) {
-				po = LabelEventDispatcher.Points.a(-1, point);
+			if (chartCore.ShouldSerializePoint()) {
+				po = chartCore.Points.GetAttributes(-1, point);
 			}
 			if(po != null) m_gx.CurrentObject = po;
 		}

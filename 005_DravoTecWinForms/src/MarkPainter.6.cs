@@ -12,8 +12,8 @@ namespace DravoTec.WinForms
         {
             if (m_bAxis)
             {
-                m_axisY.GetMinMax(out m_minY, out m_maxY, true);
-                m_axisX.GetMinMax(out m_minX, out m_maxX, true);
+                m_axisY.GetScaledRange(out m_minY, out m_maxY, true);
+                m_axisX.GetScaledRange(out m_minX, out m_maxX, true);
 
                 var topMax = m_axisY.Min;
                 var bottomMax = m_axisY.Max;
@@ -53,7 +53,7 @@ namespace DravoTec.WinForms
 
             // When per-point attributes exist, labels are prepared per point in SelectPoint
             // instead of once per series.
-            if (!LabelEventDispatcher.ShouldSerializePoint())
+            if (!chartCore.ShouldSerializePoint())
                 this.PrepareLabels(false);
         }
 
@@ -119,13 +119,13 @@ namespace DravoTec.WinForms
             var labelsChanged = false;
             var highlight = false;
 
-            if (LabelEventDispatcher.ShouldSerializePoint())
+            if (chartCore.ShouldSerializePoint())
             {
                 // A clone already exists when isBar; otherwise one is made before point attributes
                 // are written.
                 if (!isBar)
                     m_attributesThis = attributesAlias.Clone();
-                LabelEventDispatcher.Points.ApplyTo(series, point, m_attributesThis);
+                chartCore.Points.ApplyAttributes(series, point, m_attributesThis);
                 labelsChanged = true;
                 if (m_modeHighlight != 0)
                     highlight = true;
@@ -258,9 +258,9 @@ namespace DravoTec.WinForms
             if ((m_labelBackBrush == null && !m_attributesThis.pointLabels.backColor.IsEmpty) ||
                 (m_accumulatedMask & MultiFlag.PointLabelBackColor) != 0)
             {
-                // The old brush is disposed only when no LabelRenderer is set; with one, the
+                // The old brush is disposed only when no m_labelRenderer is set; with one, the
                 // reference is just replaced.
-                if (m_labelBackBrush != null && LabelRenderer == null)
+                if (m_labelBackBrush != null && m_labelRenderer == null)
                 {
                     m_labelBackBrush.Dispose();
                     m_labelBackBrush = null;
@@ -275,7 +275,7 @@ namespace DravoTec.WinForms
                 (MultiFlag.PointLabelBorderColor |
                  MultiFlag.PointLabelBorderWidth)) != 0)
             {
-                if (m_labelBorderPen != null && LabelRenderer == null)
+                if (m_labelBorderPen != null && m_labelRenderer == null)
                 {
                     m_labelBorderPen.Dispose();
                     m_labelBorderPen = null;
@@ -329,7 +329,7 @@ namespace DravoTec.WinForms
                 // With panes, fill gradients use the bounds of the Y axis's pane instead of the
                 // whole chart.
                 if (m_scaleInfo.m_paneInfo != null)
-                    bounds = m_scaleInfo.m_paneInfo[m_axisY.Pane.Index].bounds;
+                    bounds = m_scaleInfo.m_paneInfo[m_axisY.GetOwnerPane().Index].bounds;
                 else
                     bounds = m_rcChart;
 

@@ -1,6 +1,5 @@
 using System.Drawing;
 using DravoTec.WinForms.Internal;
-using DravoTec.WinForms.DataSources;
 
 namespace DravoTec.WinForms
 {
@@ -96,7 +95,7 @@ namespace DravoTec.WinForms
 			// When the 3D view is mirrored (m_x3DSig negative) the depth edge moves to the
 			// opposite side, so the side choice flips with back.
 			bool rightSide = (m_scaleInfo.m_x3DSig >= 0) ? back : !back;
-			PaneCollection panes = m_scaleInfo.m_bHorizontal ? LabelEventDispatcher.Panes : null;
+			PaneCollection panes = m_scaleInfo.m_bHorizontal ? chartCore.Panes : null;
 			foreach (Rectangle r in new PaneEnumerator(panes, m_scaleInfo))
 			{
 				if (!IsFlag(AttributesFlags.Show3D))
@@ -126,7 +125,7 @@ namespace DravoTec.WinForms
 
 		public void DrawSideWallLine(Pen pen, int x, bool back)
 		{
-			PaneCollection panes = m_scaleInfo.m_bHorizontal ? null : LabelEventDispatcher.Panes;
+			PaneCollection panes = m_scaleInfo.m_bHorizontal ? null : chartCore.Panes;
 			foreach (Rectangle r in new PaneEnumerator(panes, m_scaleInfo))
 			{
 				if (!IsFlag(AttributesFlags.Show3D))
@@ -190,7 +189,7 @@ namespace DravoTec.WinForms
 			Pen brushPen = new Pen(brush);
 			try
 			{
-				PaneCollection panes = m_scaleInfo.m_bHorizontal ? LabelEventDispatcher.Panes : null;
+				PaneCollection panes = m_scaleInfo.m_bHorizontal ? chartCore.Panes : null;
 				foreach (Rectangle r in new PaneEnumerator(panes, m_scaleInfo))
 				{
 					points[0].x = points[3].x = r.Left + 1;

@@ -25,7 +25,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 		{
 			// Horizontal charts get no pane list, so one wall covers the whole chart; otherwise
 			// one wall is drawn per pane, inset one pixel at top and bottom.
-			IEnumerator enumerator = new PaneEnumerator(m_scaleInfo.m_bHorizontal ? null : ue.Panes, m_scaleInfo).GetEnumerator();
+			IEnumerator enumerator = new PaneEnumerator(m_scaleInfo.m_bHorizontal ? null : chartCore.Panes, m_scaleInfo).GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
@@ -61,7 +61,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 
 	public override int GetReqSeries(int nSubType)
 	{
-		return ue.GetSeriesAttributes(nSubType).RequiredSeries;
+		return chartCore.GetSeriesAttributes(nSubType).RequiredSeries;
 	}
 
 	public void DrawCenteredText(Font font, string text)
@@ -69,7 +69,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 		Rectangle bounds = (Rectangle)m_scaleInfo.m_rcControl;
 		// Shrinks the bounds 10 pixels horizontally but grows them 10 pixels vertically.
 		bounds.Inflate(-10, 10);
-		DrawText drawText = new DrawText(a(ElementColor.Foreground, m_attributesThis.pointLabels.textColor), StringAlignment.Center, StringAlignment.Center, DrawTextStyles.WordBreak);
+		DrawText drawText = new DrawText(GetElementColor(ElementColor.Foreground, m_attributesThis.pointLabels.textColor), StringAlignment.Center, StringAlignment.Center, DrawTextStyles.WordBreak);
 		drawText.DrawString(m_gx, font, text, ref bounds);
 		drawText.Dispose();
 	}
@@ -77,12 +77,12 @@ internal sealed partial class MarkPainter : PaintMarkBase
 	public override Color PrimaryColor()
 	{
 		// Monochrome style forces white for both the primary and secondary colors.
-		return (!IsStyle(ChartStyles.Monochrome)) ? ((IAmbientDisplay)ud).GetElementColor(ElementColor.Back) : Color.White;
+		return (!IsStyle(ChartStyles.Monochrome)) ? ((IAmbientDisplay)chartCore).GetElementColor(ElementColor.Back) : Color.White;
 	}
 
 	public override Color SecondaryColor()
 	{
-		return (!IsStyle(ChartStyles.Monochrome)) ? ((IAmbientDisplay)ud).GetElementColor(ElementColor.Outline) : Color.White;
+		return (!IsStyle(ChartStyles.Monochrome)) ? ((IAmbientDisplay)chartCore).GetElementColor(ElementColor.Outline) : Color.White;
 	}
 
 	public void PaintBarBackground(PaintBar paintBar, IAdornment adornment, bool fillMargins, Point offset)
@@ -119,9 +119,9 @@ internal sealed partial class MarkPainter : PaintMarkBase
 				PaintInfo paintInfo = default(PaintInfo);
 				paintInfo.gx = m_gx;
 				paintInfo.adornmentInfo.ptOffset = offset;
-				paintInfo.adornmentInfo.host = ue;
+				paintInfo.adornmentInfo.host = chartCore;
 				paintInfo.paintBar = paintBar;
-				AdornmentRenderer.a(ref paintInfo, ref rect, adornment, backColor);
+				AdornmentRenderer.PaintBackground(ref paintInfo, ref rect, adornment, backColor);
 			}
 		}
 		m_engine3D.EraseBkgnd(m_gx, BackColor);
@@ -129,7 +129,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 
 	private bool HasVisibleLegend()
 	{
-		return ue.ShouldSerializeLegendBox() && ue.LegendBox.Visible;
+		return chartCore.ShouldSerializeLegendBox() && chartCore.LegendBox.Visible;
 	}
 
 	internal ILabelCollection GetLabelCollection()
@@ -153,9 +153,9 @@ internal sealed partial class MarkPainter : PaintMarkBase
 			return null;
 		}
 		ILabelCollection labelCollection = null;
-		if (ue.HasMultiFlags())
+		if (chartCore.HasMultiFlags())
 		{
-			labelCollection = ue.Series;
+			labelCollection = chartCore.Series;
 		}
 		if (labelCollection == null || labelCollection.Count == 0)
 		{
@@ -187,7 +187,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 			stringFormat.Alignment = ((!m_rotatedView || m_scaleInfo.m_zSig != m_scaleInfo.m_x3DSig) ? StringAlignment.Near : StringAlignment.Far);
 			stringFormat.LineAlignment = ((!bSpecial || m_engine3D.AngleX != 90) ? StringAlignment.Near : StringAlignment.Center);
 			Font font = m_axisX.Font;
-			Brush brush = new SolidBrush(this.a(ElementColor.AxisLabels, Color.Empty));
+			Brush brush = new SolidBrush(this.GetElementColor(ElementColor.AxisLabels, Color.Empty));
 			try
 			{
 				int series = m_scaleInfo.m_data.Series;
@@ -197,12 +197,12 @@ internal sealed partial class MarkPainter : PaintMarkBase
 				{
 					// Hidden series keep their band index i, so visible labels stay aligned with
 					// their series depth.
-					if (ue.GetSeriesAttributes(i).Visible)
+					if (chartCore.GetSeriesAttributes(i).Visible)
 					{
 						text = labelCollection[i];
 						if (bSpecial)
 						{
-							p3d.z = num2 * i + AdornmentRenderer.a(num2, i, series);
+							p3d.z = num2 * i + AdornmentRenderer.Proportion(num2, i, series);
 						}
 						else
 						{
@@ -227,7 +227,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 	private void DrawGridMarks()
 	{
 		// The loop marker shows only on screen and only in loop real-time mode.
-		if (m_scaleInfo.IsPrinting || ue.RealTime.Mode != RealTimeMode.Loop)
+		if (m_scaleInfo.IsPrinting || chartCore.RealTime.Mode != RealTimeMode.Loop)
 		{
 			return;
 		}
@@ -249,7 +249,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 			// spacing to fall between points.
 			m_xyIndex += m_scaleInfo.m_xSign * m_scaleInfo.m_xyDist / 2;
 		}
-		Pen pen = CreatePen(ue.RealTime.LoopMarker, ElementColor.Grid);
+		Pen pen = CreatePen(chartCore.RealTime.LoopMarker, ElementColor.Grid);
 		if (!m_scaleInfo.m_bHorizontal)
 		{
 			this.DrawSideWallLine(pen, m_xyIndex, false);
@@ -279,12 +279,12 @@ internal sealed partial class MarkPainter : PaintMarkBase
 			version = Environment.Version;
 			string text2 = string.Format(ambient.Culture, "Framework {0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
 			rect = (Rectangle)scaleInfo.m_rcControl;
-			DrawText drawText = new DrawText(AdornmentRenderer.a((int)(alpha * 255f), 0, 0, 0), StringAlignment.Far, StringAlignment.Far);
+			DrawText drawText = new DrawText(AdornmentRenderer.CloserColor((int)(alpha * 255f), 0, 0, 0), StringAlignment.Far, StringAlignment.Far);
 			drawText.DrawString(gx, ((IAmbientDisplay)ambient).AmbientFont, text2 + " - " + text, ref rect);
 			drawText.Dispose();
 			string stringFromTable = ambient.GetStringFromTable("Serial");
-			stringFromTable = string.Format(ambient.Culture, stringFromTable, chart.License.d());
-			drawText = new DrawText(AdornmentRenderer.a((int)(alpha * 255f), 0, 0, 0), StringAlignment.Far, StringAlignment.Near);
+			stringFromTable = string.Format(ambient.Culture, stringFromTable, chart.License.GenerateSerial());
+			drawText = new DrawText(AdornmentRenderer.CloserColor((int)(alpha * 255f), 0, 0, 0), StringAlignment.Far, StringAlignment.Near);
 			drawText.DrawString(gx, ((IAmbientDisplay)ambient).AmbientFont, stringFromTable, ref rect);
 			drawText.Dispose();
 		}
@@ -359,7 +359,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 	public IUIObject HitTest(int x, int y, out HitType hitType)
 	{
 		hitType = HitType.None;
-		if (!this.m())
+		if (!Validate())
 		{
 			return null;
 		}
@@ -382,7 +382,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 		{
 			// A border of at least 3 pixels makes thin outlines easier to hit; all fills are black
 			// so any drawn mark turns the white probe pixel non-white.
-			m_penBorder = AdornmentRenderer.a(Color.Black, (float)Math.Max(3, (int)ul.border.width));
+			m_penBorder = AdornmentRenderer.CreatePen(Color.Black, (float)Math.Max(3, (int)ul.border.width));
 			m_brushFill = Brushes.Black;
 			m_penMarker = Pens.Black;
 			m_penMarkerLeft = Pens.Black;

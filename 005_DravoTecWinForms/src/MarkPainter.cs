@@ -18,7 +18,7 @@ namespace DravoTec.WinForms {
         }
 
         public MarkPainter(Chart chart, bool detecting, bool sizing) {
-            LabelEventDispatcher = chart;
+            chartCore = chart;
             chartCore      = chart;
             m_culture      = chartCore.Culture;
             m_scaleInfo    = chartCore.ScaleInfo;
@@ -82,17 +82,17 @@ namespace DravoTec.WinForms {
                 m_attributesThis.markerSize);
             m_attributesThis.pointLabels.textColor = GetColor(ElementColor.PointLabelText,
                 attributes.pointLabels.textColor);
-            m_nDepthVal = LabelEventDispatcher.View3D.Depth;
-			m_rotatedView = LabelEventDispatcher.View3D.Rotated;
-            m_dwTypeExVal = LabelEventDispatcher.ExtraStyle;
+            m_nDepthVal = chartCore.View3D.Depth;
+			m_rotatedView = chartCore.View3D.Rotated;
+            m_dwTypeExVal = chartCore.ExtraStyle;
 
             globalMultiMask = chartCore.GlobalAttributes.multiMask;
             m_dwMultiMask = globalMultiMask;
 
 			ApplyGalleryProp(attributes.typeProp);
 
-            if (LabelEventDispatcher.ShouldSerializePanes() && (m_dwTypeProp & GalleryProp.Axis) != 0)
-                panes = LabelEventDispatcher.Panes;
+            if (chartCore.ShouldSerializePanes() && (m_dwTypeProp & GalleryProp.Axis) != 0)
+                panes = chartCore.Panes;
             else
                 panes = null;
             if (panes != null)
@@ -104,7 +104,7 @@ namespace DravoTec.WinForms {
             if ((m_dwTypeProp & GalleryProp.No3D) != 0)
 				attributes.flags &= ~AttributesFlags.Show3D;
 
-            Attributes3D view3D = LabelEventDispatcher.View3D;
+            Attributes3D view3D = chartCore.View3D;
             // When the gallery cannot show a rotated view, a plain enabled 3D view replaces the
             // user's one, so the rotation settings are dropped for this paint only.
             if ((m_dwTypeProp & GalleryProp.No3DView) != 0 && m_rotatedView)
@@ -150,7 +150,7 @@ namespace DravoTec.WinForms {
                     // A zero control height skips the depth calculation, which takes width and
                     // height together, and keeps the depth read from the view.
                     if (m_scaleInfo.m_rcControl.Height != 0)
-                        m_nDepthVal = AdornmentRenderer.a(100, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
+                        m_nDepthVal = AdornmentRenderer.Proportion(100, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
                     // The fallback layout makes panes paint only their Before stage and skip the
                     // After stage in PaintNextAxis.
                     useFallbackLayout = true;
@@ -203,10 +203,10 @@ namespace DravoTec.WinForms {
         /// </summary>
         bool Validate(bool recursive, out string message) {
             message = null;
-            if (LabelEventDispatcher.HasLicenseError) {
+            if (chartCore.HasLicenseError) {
                 if (recursive) {
                     string validationMsg;
-                    string name = LabelEventDispatcher.GetLicenseError(out validationMsg);
+                    string name = chartCore.GetLicenseError(out validationMsg);
                     message = chartCore.GetStringFromTable(name);
                     // The table string acts as a format pattern only when the licence check gave
                     // an extra message.
@@ -215,7 +215,7 @@ namespace DravoTec.WinForms {
                 }
                 return false;
             }
-            if (LabelEventDispatcher.IsSerializing
+            if (chartCore.IsSerializing
                 || m_scaleInfo.m_seriesCount == 0
                 || m_scaleInfo.m_pointCount == 0) {
                 if (recursive)
@@ -272,9 +272,9 @@ namespace DravoTec.WinForms {
             bool bMarksPrepared = bValidated ? PrepareMarks(bAxis) : false;
 
 			#region Drawing
-            string sig = LabelEventDispatcher.License.m();
+            string sig = ((ILicense)chartCore.License).Message;
             CustomPaintEventArgs cpe = new CustomPaintEventArgs(m_gx.Graphics, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
-            LabelEventDispatcher.OnPrePaint(cpe);
+            chartCore.OnPrePaint(cpe);
 
             // A handler that sets Handled replaces the axes, marks and error text, but the
             // post-paint event, notice text and watermark still follow.
@@ -290,8 +290,8 @@ namespace DravoTec.WinForms {
                     } else {
                         PaintSeriesLabels();
                     }
-                } else if (LabelEventDispatcher.CanDrawGraphics(m_gx) && !LabelEventDispatcher.License.b()) {
-                    DrawCenteredText(LabelEventDispatcher.Font, sError);
+                } else if (chartCore.CanDrawGraphics(m_gx) && !chartCore.License.CheckFeatureAccess(false)) {
+                    DrawCenteredText(chartCore.Font, sError);
                     // Clearing the notice keeps it from being drawn on top of the error text.
                     sig = null;
                 }
@@ -304,9 +304,9 @@ namespace DravoTec.WinForms {
             if (bMarksPrepared)
                 ReleaseResources();
 
-            LabelEventDispatcher.OnPostPaint(cpe);
+            chartCore.OnPostPaint(cpe);
 
-            if (sig != null && !LabelEventDispatcher.License.b(true))
+            if (sig != null && !chartCore.License.CheckFeatureAccess(true))
             {
                 // The notice sits in a band one font height tall along the bottom edge of the
                 // control, e.g. 0..400 high with a 13-pixel font gives the band 387..400.
@@ -327,8 +327,8 @@ namespace DravoTec.WinForms {
                 br.Dispose();
             }
 
-            if ((LabelEventDispatcher.License.f() & LicenseFeatures.z) != 0)
-                DrawWatermark(m_gx, LabelEventDispatcher, 0f);
+            if ((chartCore.License.GetFlags() & LicenseFeatures.Watermark) != 0)
+                DrawWatermark(m_gx, chartCore, 0f);
             #endregion
         }
         #region Axis paint support
@@ -339,16 +339,16 @@ namespace DravoTec.WinForms {
 
             if (axis && !IsStyle(ChartStyles.OnlyChart))
             {
-                LabelEventDispatcher.Panes.a(this, LabelEventDispatcher.PlotAreaBackground, !useFallbackLayout);
-                LabelEventDispatcher.AxesX.a(this);
+                chartCore.Panes.DrawAdornments(this, chartCore.PlotAreaBackground, !useFallbackLayout);
+                chartCore.AxesX.PrepareAxes(this);
 
                 // Under the fallback layout panes draw only their Before stage here; otherwise
                 // they draw axes, grids, labels, titles and custom grids in this first pass.
                 AxisPaint panePaint = useFallbackLayout
                     ? AxisPaint.Before
                     : AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before;
-                paint = LabelEventDispatcher.Panes.a(this, margins, panePaint);
-                paint |= LabelEventDispatcher.AxesX.a(this, margins, AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title |
+                paint = chartCore.Panes.DrawAxes(this, margins, panePaint);
+                paint |= chartCore.AxesX.CollectAxisPaint(this, margins, AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title |
                     AxisPaint.CustomGrid | AxisPaint.Before);
 
                 // Clustered 3D charts draw axis labels apart from the panes and axes.
@@ -362,15 +362,15 @@ namespace DravoTec.WinForms {
             #endregion // Axis painting
 
 			#region Axis titles painting
-            if (LabelEventDispatcher.ShouldSerializeTitles())
-                LabelEventDispatcher.Titles.b(this, margins);
+            if (chartCore.ShouldSerializeTitles())
+                chartCore.Titles.b(this, margins);
 			#endregion // Axis title painting
 
-            if (LabelEventDispatcher.ShouldSerializeExtensions())
+            if (chartCore.ShouldSerializeExtensions())
             {
                 // Extensions get the graphics, control rectangle, printing state and logical
                 // resolution in that order; the After call passes the same array layout.
-                LabelEventDispatcher.Extensions.InvokeExtensionMethod(ExtensionKind.Paint, IPaintXMethod.PaintBefore,
+                chartCore.Extensions.InvokeExtensionMethod(ExtensionKind.Paint, IPaintXMethod.PaintBefore,
                     new object[] { m_gx, (Rectangle)m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
             }
             return paint;
@@ -382,15 +382,15 @@ namespace DravoTec.WinForms {
                 // The After stage is replayed only if the first pass reported it was needed.
                 if ((paintEvt & AxisPaint.After) != 0) {
                     Rectangle[] margins = m_scaleInfo.GetMarginsArray();
-                    LabelEventDispatcher.AxesX.a(this, margins, paintEvt);
-                    LabelEventDispatcher.Panes.a(this, margins, useFallbackLayout ? AxisPaint.None : paintEvt);
+                    chartCore.AxesX.CollectAxisPaint(this, margins, paintEvt);
+                    chartCore.Panes.DrawAxes(this, margins, useFallbackLayout ? AxisPaint.None : paintEvt);
                 }
                 DrawGridMarks();
             }
 
-            if (LabelEventDispatcher.ShouldSerializeExtensions())
+            if (chartCore.ShouldSerializeExtensions())
             {
-                LabelEventDispatcher.Extensions.InvokeExtensionMethod(ExtensionKind.Paint, IPaintXMethod.PaintAfter,
+                chartCore.Extensions.InvokeExtensionMethod(ExtensionKind.Paint, IPaintXMethod.PaintAfter,
                     new object[] { m_gx, (Rectangle)m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
             }
         }

@@ -112,7 +112,7 @@ namespace DravoTec.WinForms
 				ObjFlags.Reuse | ObjFlags.SerializeCollectionAsSingleObject);
 			if ((contents & FileContents.Titles) != 0)
 			{
-				title = (Title)persistBase.Serialize("Title", title, "Title");
+				title = (Title)persistBase.Serialize("Title", title, "Title", ObjFlags.None);
 			}
 			persistBase.Serialize("Visible", ref this.visible, true);
 		}
@@ -204,7 +204,7 @@ namespace DravoTec.WinForms
 			if (!this.visible)
 				return;
 
-			this.axes.Paint(scaleInfo, graphics, flags, ref bounds);
+			this.axes.PaintAxes(scaleInfo, graphics, flags, ref bounds);
 		}
 
 		/// <summary>
@@ -239,7 +239,7 @@ namespace DravoTec.WinForms
 				PaintTitle(paintMark);
 			}
 
-			axisPaint = axes.PaintAxes(paintMark, clipRectangles, axisPaint);
+			axisPaint = axes.CollectAxisPaint(paintMark, clipRectangles, axisPaint);
 			return axisPaint;
 		}
 
@@ -261,7 +261,7 @@ namespace DravoTec.WinForms
 
 			if (paintGrid)
 			{
-				((AxisCollection)axes).a(paintMark);
+				((AxisCollection)axes).PrepareAxes(paintMark);
 			}
 		}
 
@@ -514,9 +514,9 @@ namespace DravoTec.WinForms
 			// In a rotated view no title is painted, matching what CalculateExtent reserves.
 			if (PaintTitleLocation(paintMark))
 			{
-				if ((paintMark.m_modeHighlight != ModeHighlight.None))
+				if ((paintMark.m_modeHighlight != Internal.Highlight.HighlightModes.None))
 				{
-					state = paintMark.m_highlightManager.Resolver.GetState(Highlight.HighlightType.Pane, this);
+					state = paintMark.m_highlightManager.Resolver.GetState(Internal.Highlight.HighlightType.Pane, this);
 				}
 				else
 				{
@@ -544,7 +544,7 @@ namespace DravoTec.WinForms
 			Rectangle rcTitle;
 			Rectangle rcPane;
 
-			hitElement = axes.HitTest(paintMark, clipRects, x, y, bWantText);
+			hitElement = axes.FindUIObjectAt(paintMark, clipRects, x, y, bWantText);
 			if (hitElement != null)
 			{
 				return hitElement;
@@ -699,12 +699,12 @@ namespace DravoTec.WinForms
 						else if(this.backColorValue.IsFromAmbient)
 						{
 							Color color = ((Chart)ambient).PlotAreaColor;
-							((Chart)ambient).PlotAreaColor = AdornmentRenderer.a(color.A, ambient.GetPaletteColor(eventArgs.nID2));
+							((Chart)ambient).PlotAreaColor = AdornmentRenderer.ColorToColor(color.A, ambient.GetPaletteColor(eventArgs.nID2));
 						}
 						else
 						{
 							Color baseColor = this.backColorValue.Get(null);
-							BackColor = AdornmentRenderer.a(baseColor.A, newColor);
+							BackColor = AdornmentRenderer.ColorToColor(baseColor.A, newColor);
 						}
 					}
 					return;

@@ -97,7 +97,7 @@ namespace DravoTec.WinForms
 				return false;
 			}
 
-			AttributeSerializer.a(text, out value);
+			AdornmentRenderer.a(text, out value);
 			return true;
 		}
 		bool					Internal.IPersistBase.Serialize(string name, ref int value, int defaultValue)
@@ -181,7 +181,7 @@ namespace DravoTec.WinForms
 				return false;
 			}
 
-			value			= AttributeSerializer.e(text);
+			value			= AdornmentRenderer.ParseColor(text);
 			return true;
 		}
 		bool					Internal.IPersistBase.Serialize(string name, ref Point value)
@@ -195,7 +195,7 @@ namespace DravoTec.WinForms
 				return false;
 			}
 
-			value			= AttributeSerializer.d(text);
+			value			= AdornmentRenderer.d(text);
 			return true;
 		}
 		bool					Internal.IPersistBase.Serialize(string name, ref Image value)

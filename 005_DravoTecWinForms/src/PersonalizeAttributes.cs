@@ -39,7 +39,7 @@ namespace DravoTec.WinForms
             persist.Serialize("Name", ref name);
             // Layout serialization stores each flag as its own named boolean. Other modes store
             // the whole flags value plus defaultName.
-            if ((persist.Flags & SerializeFlags.Layout) != 0)
+            if ((persist.Flags & PersFlags.Layout) != 0)
             {
                 Serialize(persist, "AutoLoad", PersonalizationFlags.AutoLoad, false);
                 Serialize(persist, "AutoSave", PersonalizationFlags.AutoSave, false);

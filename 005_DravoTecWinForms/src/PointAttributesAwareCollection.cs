@@ -71,7 +71,7 @@ namespace DravoTec.WinForms
             text = paintmk.m_attributesThis.text;
             altText = null;
             item = ili;
-            if ( paintmk.m_modeHighlight != HighlightMode.None ) {
+            if ( paintmk.m_modeHighlight != HighlightModes.None ) {
                 HighlightState state = paintmk.m_highlightManager.GetState(Internal.Highlight.HighlightType.Attributes, ili.Attributes);
                 paintmk.ApplyHighlight(state);
             }

@@ -236,14 +236,14 @@ namespace DravoTec.WinForms
 			activeColor=color;
 			ReleaseResources();
 			if(inner!=null) {
-				this.outlinePen=AdornmentRenderer.a(inner);
+				this.outlinePen=AdornmentRenderer.CreatePen(inner);
 			} else {
 				this.outlinePen=new Pen(color);
 			}
 			if(!attributes.Enabled) return;
 			if(attributes.Shadow==Shadow.None) {
 				this.sideFaceBrush=new SolidBrush(color);
-				this.sideFacePen=AdornmentRenderer.a(this.sideFaceBrush);
+				this.sideFacePen=AdornmentRenderer.CreatePen(this.sideFaceBrush);
 				return;
 			}
 			if(attributes.Enabled) {
@@ -256,22 +256,22 @@ namespace DravoTec.WinForms
 					// axes the same way.
 					IsVisible(50,0,0,out p);
 					p.z=Math.Abs(p.z)+50;
-					this.sideFaceBrush=new SolidBrush(AdornmentRenderer.a(alpha,r*p.z/100,gr*p.z/100,b*p.z/100));
+					this.sideFaceBrush=new SolidBrush(AdornmentRenderer.CloserColor(alpha,r*p.z/100,gr*p.z/100,b*p.z/100));
 					IsVisible(0,-50,0,out p);
 					p.z=Math.Abs(p.z)+50;
-					this.topFaceBrush=new SolidBrush(AdornmentRenderer.a(alpha,r*p.z/100,gr*p.z/100,b*p.z/100));
+					this.topFaceBrush=new SolidBrush(AdornmentRenderer.CloserColor(alpha,r*p.z/100,gr*p.z/100,b*p.z/100));
 					IsVisible(0,0,-50,out p);
 					p.z=Math.Abs(p.z)+50;
-					this.frontFaceBrush=new SolidBrush(AdornmentRenderer.a(alpha,r*p.z/100,gr*p.z/100,b*p.z/100));
-					this.frontFacePen=AdornmentRenderer.a(this.frontFaceBrush);
+					this.frontFaceBrush=new SolidBrush(AdornmentRenderer.CloserColor(alpha,r*p.z/100,gr*p.z/100,b*p.z/100));
+					this.frontFacePen=AdornmentRenderer.CreatePen(this.frontFaceBrush);
 				} else {
 					Color color2,color4;
 					AdornmentRenderer.b(color,out color2,out color4);
 					this.sideFaceBrush=new SolidBrush(color4);
 					this.topFaceBrush=new SolidBrush(color2);
 				}
-				this.sideFacePen=AdornmentRenderer.a(this.sideFaceBrush);
-				this.topFacePen=AdornmentRenderer.a(this.topFaceBrush);
+				this.sideFacePen=AdornmentRenderer.CreatePen(this.sideFaceBrush);
+				this.topFacePen=AdornmentRenderer.CreatePen(this.topFaceBrush);
 			} else if(be==BorderEffect.Raised) {
 				Color color1,color2,color3,color4;
 				AdornmentRenderer.a(color,out color1,out color2,out color3,out color4);
@@ -380,9 +380,9 @@ namespace DravoTec.WinForms
 			Brush fill,Pen pen,DravoTec.WinForms.Internal.Face face,DravoTec.WinForms.Internal.Flag3D flags,BorderEffect bkgEffect
 			) {
 			int minY=start.y,maxY=end.y;
-			if(maxY<minY) AdornmentRenderer.a(ref minY,ref maxY);
+			if(maxY<minY) AdornmentRenderer.Swap(ref minY,ref maxY);
 			int x1=start.x,x2=end.x;
-			if(x2<x1) AdornmentRenderer.a(ref x1,ref x2);
+			if(x2<x1) AdornmentRenderer.Swap(ref x1,ref x2);
 			int w=x2-x1;
 			int h=maxY-minY;
 			if(fill!=null) g.FillRectangle(fill,x1,minY,w,h);
@@ -452,8 +452,8 @@ namespace DravoTec.WinForms
 					((int)face>>2 & LowSwapFaces) |
 					((int)face<<2 & HighSwapFaces));
 			}
-			if(start.x>end.x) AdornmentRenderer.a(ref start.x,ref end.x);
-			if(start.z>end.z) AdornmentRenderer.a(ref start.z,ref end.z);
+			if(start.x>end.x) AdornmentRenderer.Swap(ref start.x,ref end.x);
+			if(start.z>end.z) AdornmentRenderer.Swap(ref start.z,ref end.z);
 			// Normalizes so start.y is the upper edge. When the edges are swapped, the trapezoid
 			// factors swap and change sign, so the slanted shape keeps its geometry.
 			if(start.y>end.y+hTrapFactor || start.y+wTrapFactor>end.y) {
@@ -490,7 +490,7 @@ namespace DravoTec.WinForms
 			Pen capPen=this.topFacePen;
 			Pen frontPen=null;
 			if(frontBrush!=null) {
-				frontPen=AdornmentRenderer.a(frontBrush);
+				frontPen=AdornmentRenderer.CreatePen(frontBrush);
 				if((flags & DravoTec.WinForms.Internal.Flag3D.Horizontal)!=0) {
 					sideBrush=frontBrush;
 					sidePen=frontPen;
@@ -861,10 +861,10 @@ namespace DravoTec.WinForms
 				int halfDepth=(end.z-start.z)/2;
 				if(hTrapFactor!=0) {
 					int length=horizontal?end.x-start.x:end.y-start.y;
-					startInsetZ=AdornmentRenderer.a(wTrapFactor+length,halfDepth,hTrapFactor);
-					endInsetZ=AdornmentRenderer.a(wTrapFactor,halfDepth,hTrapFactor);
-					startInsetX=AdornmentRenderer.a(wTrapFactor+length,halfWidth,hTrapFactor);
-					endInsetX=AdornmentRenderer.a(wTrapFactor,halfWidth,hTrapFactor);
+					startInsetZ=AdornmentRenderer.Proportion(wTrapFactor+length,halfDepth,hTrapFactor);
+					endInsetZ=AdornmentRenderer.Proportion(wTrapFactor,halfDepth,hTrapFactor);
+					startInsetX=AdornmentRenderer.Proportion(wTrapFactor+length,halfWidth,hTrapFactor);
+					endInsetX=AdornmentRenderer.Proportion(wTrapFactor,halfWidth,hTrapFactor);
 				} else {
 					startInsetZ=halfDepth;
 					startInsetX=halfWidth;
@@ -1074,7 +1074,7 @@ namespace DravoTec.WinForms
 				// Horizontal pyramids are built upright and turned a quarter around the center
 				RotateQuarter(ref start,midX,midY);
 				RotateQuarter(ref end,midX,midY);
-				if(start.x>end.x) AdornmentRenderer.a(ref start.x,ref end.x);
+				if(start.x>end.x) AdornmentRenderer.Swap(ref start.x,ref end.x);
 				if(oddInCenter) end.y--;
 			}
 			bool reversed=start.y>end.y;
@@ -1089,11 +1089,11 @@ namespace DravoTec.WinForms
 				for(int i=0; i<sides; ++i) topRing[i]=bottomRing[i];
 				for(int i=0; i<sides; ++i) topRing[i].y=start.y;
 			} else {
-				int insetX=AdornmentRenderer.a(wTrapFactor,halfWidth,hTrapFactor);
-				int insetZ=AdornmentRenderer.a(wTrapFactor,halfDepth,hTrapFactor);
+				int insetX=AdornmentRenderer.Proportion(wTrapFactor,halfWidth,hTrapFactor);
+				int insetZ=AdornmentRenderer.Proportion(wTrapFactor,halfDepth,hTrapFactor);
 				count=BuildRing(sides,midX,end.y,midZ,halfWidth-insetX,halfDepth-insetZ,bottomRing,out step,-1);
-				insetX=AdornmentRenderer.a(wTrapFactor+height,halfWidth,hTrapFactor);
-				insetZ=AdornmentRenderer.a(wTrapFactor+height,halfDepth,hTrapFactor);
+				insetX=AdornmentRenderer.Proportion(wTrapFactor+height,halfWidth,hTrapFactor);
+				insetZ=AdornmentRenderer.Proportion(wTrapFactor+height,halfDepth,hTrapFactor);
 				if(horizontal) pointed=hTrapFactor-wTrapFactor==end.x-start.x;
 				else pointed=hTrapFactor-wTrapFactor==end.y-start.y;
 				if(!pointed) BuildRing(sides,midX,start.y,midZ,halfWidth-insetX,halfDepth-insetZ,topRing,out step,-1);
@@ -1150,7 +1150,7 @@ namespace DravoTec.WinForms
 					// Swapping the indices reverses the winding for upside-down shapes so
 					// IsPlaneVisible still reports front faces as visible. In that case current is
 					// not advanced here, because the swap already moved it.
-					if(reversed) AdornmentRenderer.a(ref current,ref next);
+					if(reversed) AdornmentRenderer.Swap(ref current,ref next);
 					BuildFacePoints(pointed,pPs,ref start,ref end,bottomRing,topRing,current,next);
 					if(horizontal) {
 						for(int i=0; i<faceVertexCount; ++i) RotateQuarter(ref pPs[i],midX,midY);
@@ -1284,7 +1284,7 @@ namespace DravoTec.WinForms
 			} else {
 				k=count-index;
 			}
-			return AdornmentRenderer.a(alpha,r-k*r*4/divisor,g-k*g*4/divisor,b-k*b*4/divisor);
+			return AdornmentRenderer.CloserColor(alpha,r-k*r*4/divisor,g-k*g*4/divisor,b-k*b*4/divisor);
 		}
 		public void Sphere(DravoTec.WinForms.Internal.IGraphicsEx g,DravoTec.WinForms.Internal.Point3D start,int diameter,Brush sBrush,Pen outline) {
 			if(diameter==0)
@@ -1472,7 +1472,7 @@ namespace DravoTec.WinForms
 					path.AddArc(bounds.Left,bounds.Top,bounds.Width,bounds.Height,from,to-from);
 					path.AddArc(outerBottom.Left,outerBottom.Top,outerBottom.Width,outerBottom.Height,to,from-to);
 					path.CloseFigure();
-					path.FillMode=FillMode.Winding;
+					path.FillMode=System.Drawing.Drawing2D.FillMode.Winding;
 					g.FillPath(sideBrush,path);
 					if((flags & DravoTec.WinForms.Internal.Flag3D.InternalBorder)==0) {
 						g.DrawArc(outer,bounds.Left,bounds.Top,bounds.Width,bounds.Height,from,to-from);

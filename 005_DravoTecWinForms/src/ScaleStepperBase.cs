@@ -168,6 +168,9 @@ namespace DravoTec.WinForms {
 			: base(axis, data, itemsCountToScroll) {
 		}
 
+		// Declared for AxisLayoutInfo; its logic comes with the base library ([chart-2]).
+		public virtual bool UsesDataRange() { throw new NotImplementedException(); }
+
 		public virtual void AdjustLogRange(ref double min, ref double max) {
 			bool forceZero = (this.ValueAxis.Style & AxisStyles.ForceZero) != 0;
 			double logBase = this.ValueAxis.LogBase;

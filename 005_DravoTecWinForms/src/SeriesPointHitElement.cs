@@ -39,8 +39,8 @@ namespace DravoTec.WinForms
 				if(paa!=null && point!=-1)
 				{
 					if(series!=-1)
-						m_attributes[index++] = paa.GetAttributesAt(series, point);
-					m_attributes[index++] = paa.GetAttributesAt(-1, point);
+						m_attributes[index++] = paa.GetAttributes(series, point);
+					m_attributes[index++] = paa.GetAttributes(-1, point);
 				}
 				if(saa!=null && series!=-1)
 					m_attributes[index++] = saa.GetAttributesAt(series);
@@ -257,7 +257,7 @@ namespace DravoTec.WinForms
 			if (scale.m_bUseXData)
 				m_dragOffsetValueX = (axisX.LogBase == 0.0)? dValuex - scale.m_data.X[m_series, m_point]: 0;
 
-			m_cts.AllSeries.PointLabelOrganizer.BeginTrack();
+			m_cts.AllSeries.PointLabelOrganizer.DisableAutoArrange();
 			if (scale.m_bUseXData)
 				return UITrackDirection.Both;
 			if (scale.m_bHorizontal)
@@ -315,11 +315,11 @@ namespace DravoTec.WinForms
 					string szMsg = null;
 					if(scale.m_bUseXData)
 						szMsg = string.Format(provider, "{0},{1}",
-							axisX.GetLabelFormatter().FormatNumber(dValuex),
-							axisY.GetLabelFormatter().FormatNumber(dValuey));
+							axisX.GetActiveFormat().FormatNumber(dValuex),
+							axisY.GetActiveFormat().FormatNumber(dValuey));
 					else
-						szMsg = axisY.GetLabelFormatter().FormatNumber(dValuey);
-					m_cts.DrawWindow.UpdateToolTip(szMsg);
+						szMsg = axisY.GetActiveFormat().FormatNumber(dValuey);
+					m_cts.DrawWindow.RefreshTip(szMsg);
 				}
 				// With X data, both coordinates may move, so a wider repaint is requested.
 				// Otherwise only the point is invalidated, along with its connecting line when the
@@ -339,10 +339,10 @@ namespace DravoTec.WinForms
 			m_movingRect = Rectangle.Empty;
 			if(scale.IsStyle(ChartStyles.ToolTips))
 			{
-				m_cts.DrawWindow.HideToolTip();
+				m_cts.DrawWindow.HideTip();
 			}
 
-			m_cts.AllSeries.PointLabelOrganizer.EndTrack();
+			m_cts.AllSeries.PointLabelOrganizer.RestoreAutoArrange();
 		}
 		#endregion
 
@@ -362,7 +362,7 @@ namespace DravoTec.WinForms
 			// highlight then resolves to just that point's attributes.
 			if( m_cts.ShouldSerializePoint() && !m_cts.Highlight.IgnorePointAttributes )
 			{
-				aBar = m_cts.Points.GetAttributesAt( nSeries, nPoint );
+				aBar = m_cts.Points.GetAttributes( nSeries, nPoint );
 				if( aBar != null )
 				{
 					e.Resolver = new PointAttributesResolver( m_cts, aBar );

@@ -89,14 +89,14 @@ namespace DravoTec.WinForms
 				m_alignment = (StringAlignment)p.Serialize("Alignment", m_alignment, m_alignmentDefault);
 				m_lineAlignment = (StringAlignment)p.Serialize("LineAlignment", m_lineAlignment, m_lineAlignmentDefault);
                 m_link = Link.ReadLink(p, m_link);
-				if ((p.Flags & SerializeFlags.Lightweight) == SerializeFlags.None)
+				if ((p.Flags & PersFlags.Lightweight) == PersFlags.None)
 					this.m_flags = (TitleFlags)p.Serialize("Flags", m_flags, TitleFlags.Default);
 				else
 				{
 					// Lightweight files store only the PlotAreaOnly and RichText bits as separate
 					// attributes instead of the whole flag set.
-					this.m_flags = (TitleFlags)AttributeSerializer.SerializeBit(p, "PlotAreaOnly", (uint)m_flags, 1u, true, true);
-					this.m_flags = (TitleFlags)AttributeSerializer.SerializeBit(p, "RichText", (uint)m_flags, 16u, false, true);
+					this.m_flags = (TitleFlags)AdornmentRenderer.SerializeFlag(p, "PlotAreaOnly", (uint)m_flags, 1u, true, true);
+					this.m_flags = (TitleFlags)AdornmentRenderer.SerializeFlag(p, "RichText", (uint)m_flags, 16u, false, true);
 				}
 				p.Serialize("Indentation", ref m_indentation, DEFAULT_INDENTATION);
 				p.Serialize("Separation", ref m_lineSpacing, DEFAULT_MARGIN);
@@ -165,10 +165,10 @@ namespace DravoTec.WinForms
 					StartEditing();
 					break;
 				case CommandId.TextColor:
-					TextColor = AttributeSerializer.ColorToColor(TextColor.A, m_ambient.GetPaletteColor(e.nID2));
+					TextColor = AdornmentRenderer.ColorToColor(TextColor.A, m_ambient.GetPaletteColor(e.nID2));
 					break;
 				case CommandId.Font:
-					Font = AttributeSerializer.EditFont(Font, ref breakLoop);
+					Font = AdornmentRenderer.ShowFontDialog(Font, ref breakLoop);
 					break;
 				default:
 					e.bContinue = true;
@@ -489,7 +489,7 @@ namespace DravoTec.WinForms
 					r.Height -= shift;
 				// The rectangle is swapped to the unrotated text's frame before drawing at an
 				// angle.
-				AttributeSerializer.Swap(ref r);
+				AdornmentRenderer.Swap(ref r);
 			}
 			else
 			{
@@ -534,7 +534,7 @@ namespace DravoTec.WinForms
 			// With rotate set, a side-docked title swaps width and height so the size is in chart
 			// coordinates.
 			if (rotate && this.IsVertical)
-				AttributeSerializer.Swap(ref result);
+				AdornmentRenderer.Swap(ref result);
 			
 			return result;
 		}
@@ -556,7 +556,7 @@ namespace DravoTec.WinForms
 					Size r = this.GetMetrics(gx, false);
 
 					maxWidth = Math.Max(maxWidth, r.Width);
-					AttributeSerializer.MeasureMaxSize(ref rc, (RepaintFlags)((int)flag & (int)all), r.Height);
+					AdornmentRenderer.DeflateMargins(ref rc, (RepaintFlags)((int)flag & (int)all), r.Height);
 				}
 			}
 		}
@@ -629,7 +629,7 @@ namespace DravoTec.WinForms
 		{
 			get
 			{
-				return AttributeSerializer.IsDockVertical(m_dock);
+				return AdornmentRenderer.IsVerticalDock(m_dock);
 			}
 		}
 		internal DockArea Dock

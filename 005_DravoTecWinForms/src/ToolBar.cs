@@ -83,7 +83,7 @@ namespace DravoTec.WinForms {
     
     void IPersistable.Serialize(bool writing, IPersistBase p) {
       Serialize(writing, p);
-      if ((p.Flags & PersistFlags.Layout) != 0)
+      if ((p.Flags & PersFlags.Layout) != 0)
         return;
       flags = (ToolBarState)p.Serialize("Flags", flags, default(ToolBarState));
       commands = (ICommandCollection)p.Serialize("Commands", commands, null, default(ObjFlags));
@@ -236,9 +236,9 @@ namespace DravoTec.WinForms {
       return 0;
     }
 
-    bool ITipSource.HasToolTips() { return (flags & ToolBarState.NoImages) == 0; }
+    bool ITipSource.ToolTipsEnabled() { return (flags & ToolBarState.NoImages) == 0; }
       
-    string ITipSource.GetToolTip(Point point) {
+    string ITipSource.GetTip(Point point) {
       ICommand cmd;
       if (mouseOnIndex < 0)
         return null;

@@ -65,7 +65,7 @@ namespace DravoTec.WinForms
 		private void OnDelayElapsed (object sender, EventArgs e)
 		{
 			Point point = owner.PointToClient (Control.MousePosition);
-			string text = tipSource.a (point);
+			string text = tipSource.GetTip (point);
 			int interval;
 			if (string.IsNullOrEmpty (text)) {
 				HideToolTip ();
@@ -96,7 +96,7 @@ namespace DravoTec.WinForms
 				isShown = false;
 				return true;
 			}
-			if (tipSource.a ()) {
+			if (tipSource.ToolTipsEnabled ()) {
 				if (delayTimer != null)
 					delayTimer.a ();
 			} else {

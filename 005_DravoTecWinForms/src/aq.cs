@@ -215,7 +215,7 @@ namespace DravoTec.WinForms {
                 command = commands.GetCommandFromIndex(selectorIndex);
                 if ((command.Style & CommandStyles.Selector) != 0) {
                     ICommand selector = command;
-                    if ((selector.State & CommandState.Press) != 0)
+                    if ((selector.State & CommandStates.Press) != 0)
                         selection = command.SubCommands;
                 }
             }

@@ -1,6 +1,6 @@
 namespace CL_Works_Pro
 {
-    class CConfigMenu
+    public class CConfigMenu
     {
         /// <summary>
         /// The numbering starts at 1, so 0 matches no submenu.

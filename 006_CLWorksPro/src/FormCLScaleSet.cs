@@ -114,7 +114,7 @@ namespace CL_Works_Pro
 
         private void OnSendMessage(string strMessage)
         {
-            m_frmMainFrame.ShowMessageOnStatus(AppFunctions.GetCaption(AppCaptionCategory.Common,"SAVE_SUCCESS","Saved."));
+            m_frmMainFrame.ShowMessageOnStatus(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption,"SAVE_SUCCESS","Saved."));
         }
         #endregion
 

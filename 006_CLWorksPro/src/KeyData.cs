@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using ZALDETORUtil;
 using AlteVik;
 using CL_Works_Pro;
 using KeyPad;
 using SerializeableKeyPad;
 
+[Serializable]
 public class KeyPadDataV2 :
     IKeypadData
 {
@@ -49,6 +49,14 @@ public class KeyPadDataV2 :
         PLUCountPerPage = KeypadInfo.Get(Model, Type, "PLU_COUNT_PER_PAGE").ToType<int>();
         Width = KeypadInfo.Get(Model, Type, "KEYPAD_SIZE").ToType<Size>().Width;
         Initialize();
+    }
+    /// <summary>
+    /// Keypad data of a scale to be filled from the scale (Key V2 upload).
+    /// </summary>
+    public KeyPadDataV2(int nModel, int nType, bool isUseSubCategory)
+        : this((ScaleModel)nModel, (ScaleType)nType)
+    {
+        IsUseSubCategory = isUseSubCategory;
     }
     /// <summary>
     /// The model and type come from the loaded data, so the per-page key count and width follow it;
@@ -177,7 +185,7 @@ public class KeyPadDataV2 :
         // Category codes are 1-based and stored at index code minus one; codes outside 1 to
         // INDEX_CATEGORY_CODE are rejected and return false. An existing category at that code is
         // replaced, pages included.
-        if (nCategoryCode.IsBetween(1, KeypadTools.INDEX_CATEGORY_CODE))
+        if (nCategoryCode.IsBetween(1, KeypadTools.INDEX_CATEGORY_CODE, true))
         {
             int nCategoryIndex = nCategoryCode - 1;
             if (KeypadData.CategoryData == null)
@@ -202,8 +210,8 @@ public class KeyPadDataV2 :
         
         // Page codes are 1-based and limited by nPageMaxCode, which also sets the length of a
         // newly created page array.
-        if (nCategoryCode.IsBetween(KeypadTools.CATEGORY_MIN_CODE, KeypadTools.INDEX_CATEGORY_CODE) &&
-            nPageCode.IsBetween(KeypadTools.PAGE_MIN_VALUE, nPageMaxCode))
+        if (nCategoryCode.IsBetween(KeypadTools.CATEGORY_MIN_CODE, KeypadTools.INDEX_CATEGORY_CODE, true) &&
+            nPageCode.IsBetween(KeypadTools.PAGE_MIN_VALUE, nPageMaxCode, true))
         {
             int nCategoryIndex = nCategoryCode - 1;
 
@@ -394,11 +402,44 @@ public class KeyPadDataV2 :
 
         return list;
     }
+    /// <summary>
+    /// Code of the nSeq-th existing category (0-based, in code order), -1 when there is none.
+    /// </summary>
+    public int GetNextCategoryCode(int nSeq)
+    {
+        List<int> list = GetCategoryCodeList();
+        return nSeq.IsBetween(0, list.Count - 1, true) ? list[nSeq] : -1;
+    }
+    /// <summary>
+    /// Category and page index of the nSeq-th existing page, walking the pages of every category
+    /// in code order; false when there is none.
+    /// </summary>
+    public bool GetNextCategoryAndPage(int nSeq, out int nCategoryIndex, out int nPageIndex)
+    {
+        nCategoryIndex = -1;
+        nPageIndex = -1;
+
+        int nCount = 0;
+        foreach (int nCategoryCode in GetCategoryCodeList())
+        {
+            foreach (int nPageCode in GetPageCodeList(nCategoryCode - 1))
+            {
+                if (nCount == nSeq)
+                {
+                    nCategoryIndex = nCategoryCode - 1;
+                    nPageIndex = nPageCode - 1;
+                    return true;
+                }
+                nCount++;
+            }
+        }
+        return false;
+    }
     public List<int> GetPageCodeList(int nCategoryIndex)
     {
         List<int> list = new List<int>();
 
-        if (nCategoryIndex.IsBetween(0, KeypadData.CategoryData.Length - 1) &&
+        if (nCategoryIndex.IsBetween(0, KeypadData.CategoryData.Length - 1, true) &&
             KeypadData.CategoryData[nCategoryIndex].PageData != null)
         {
             foreach (var page in KeypadData.CategoryData[nCategoryIndex].PageData)
@@ -419,6 +460,17 @@ public class KeyPadDataV2 :
     }
     public void InsertKeyData(int nCategoryIndex, int n1DIndex, bool blInsertOnTheLeft)
     {
+        // The keys of the page from the insert point move one slot on; the last key drops off.
+        int nPageIndex = n1DIndex / PLUCountPerPage;
+        int nIndex = n1DIndex % PLUCountPerPage + (blInsertOnTheLeft ? 0 : 1);
+        SerializeablePageData page = GetPage(nCategoryIndex, nPageIndex);
+        if (page == null || page.KeyData == null || nIndex >= page.KeyData.Length)
+            return;
+        for (int i = page.KeyData.Length - 1; i > nIndex; i--)
+            page.KeyData[i] = page.KeyData[i - 1];
+        page.KeyData[nIndex] = new SerializableKeyData((byte)(nIndex + 1), page) { KeySize = (byte)MergyFigure.NxN, FontSize = (byte)KeypadTools.DEFAULT_FONT_SIZE, SpeedKeyName = string.Empty };
+        for (int i = 0; i < page.KeyData.Length; i++)
+            if (page.KeyData[i] != null) page.KeyData[i].No = (byte)(i + 1);
     }
     public void DeleteKeyData(int nCategory, int nPage, int nY, int nX)
     {
@@ -426,6 +478,17 @@ public class KeyPadDataV2 :
     }
     public void DeleteKeyData(int nCategoryIndex, int n1DIndex)
     {
+        // The keys after the deleted one move one slot back; the page ends with an empty key.
+        int nPageIndex = n1DIndex / PLUCountPerPage;
+        int nIndex = n1DIndex % PLUCountPerPage;
+        SerializeablePageData page = GetPage(nCategoryIndex, nPageIndex);
+        if (page == null || page.KeyData == null || nIndex >= page.KeyData.Length)
+            return;
+        for (int i = nIndex; i < page.KeyData.Length - 1; i++)
+            page.KeyData[i] = page.KeyData[i + 1];
+        page.KeyData[page.KeyData.Length - 1] = new SerializableKeyData((byte)page.KeyData.Length, page) { KeySize = (byte)MergyFigure.NxN, FontSize = (byte)KeypadTools.DEFAULT_FONT_SIZE, SpeedKeyName = string.Empty };
+        for (int i = 0; i < page.KeyData.Length; i++)
+            if (page.KeyData[i] != null) page.KeyData[i].No = (byte)(i + 1);
     }
     public bool DeletePageData(int nCategoryCode, int nPageCode)
     {
@@ -437,8 +500,8 @@ public class KeyPadDataV2 :
 
         // The last remaining page of a category is never deleted; deletion needs at least two
         // pages.
-        if (nCategoryIndex.IsBetween(0, KeypadData.CategoryData.Length - 1) &&
-            nPageIndex.IsBetween(0, KeypadData.CategoryData[nCategoryIndex].PageData.Length - 1) &&
+        if (nCategoryIndex.IsBetween(0, KeypadData.CategoryData.Length - 1, true) &&
+            nPageIndex.IsBetween(0, KeypadData.CategoryData[nCategoryIndex].PageData.Length - 1, true) &&
             pages.Count > 1)
         {
             KeypadData.CategoryData[nCategoryIndex].PageData[nPageIndex] = null;
@@ -452,7 +515,7 @@ public class KeyPadDataV2 :
         var nCategoryIndex = nCategoryCode - 1;
 
         // The last remaining category is never deleted.
-        if (nCategoryIndex.IsBetween(0, KeypadData.CategoryData.Length - 1) && GetCategoryCodeList().Count > 1)
+        if (nCategoryIndex.IsBetween(0, KeypadData.CategoryData.Length - 1, true) && GetCategoryCodeList().Count > 1)
         {
             KeypadData.CategoryData[nCategoryIndex] = null;
             result = true;

@@ -368,7 +368,6 @@ namespace CL_Works_Pro
             this.Controls.Add(this.btnRefresh);
             this.Controls.Add(this.txtExcelFilePath);
             this.Controls.Add(this.groupBox1);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
             this.MaximumSize = new System.Drawing.Size(631, 1500);
             this.MinimizeBox = false;

@@ -6,15 +6,12 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using CLLauncher;
-using ZALDETORUserControl;
 
-using ZALDETORLib;
 using GarveLor;
-using ZALDETORMdbLink;
 using Zaldetor;
 using AlteVik;
 using AD = AlteVik.AppDefines;
+using AppStyle = AlteVik.AppStyle;
 using FM = AlteVik.AppFunctions;
 
 namespace CL_Works_Pro
@@ -65,30 +62,30 @@ namespace CL_Works_Pro
         // 캡션 글
         private void LoadCaption()
         {
-            this.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "TITLE_IMPORT_CSV_FILE", "Import CSV File");
+            this.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "TITLE_IMPORT_CSV_FILE", "Import CSV File");
             
-            this.lblFilePath.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "FILE_PATH", "File Path");
-            this.txtDataCount.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "DATACOUNT", "PLU Data (Total Count: 3)");
-            this.txtSelectedRow.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "SELECT_DEFAULT", "No Select");
+            this.lblFilePath.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "FILE_PATH", "File Path");
+            this.txtDataCount.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "DATACOUNT", "PLU Data (Total Count: 3)");
+            this.txtSelectedRow.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "SELECT_DEFAULT", "No Select");
 
-            this.lblStartRow.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "START_ROW", "Start Row:");
-            this.lblDelimiter.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "DELIMITER", "Delimiter:");
-            this.lblCommentSymbol.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "COMMENT_SYMBOL", "Comment Symbol:");
-            this.lblSelectedValue.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "SELECTED_VALUE", "Selected Value");
+            this.lblStartRow.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "START_ROW", "Start Row:");
+            this.lblDelimiter.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "DELIMITER", "Delimiter:");
+            this.lblCommentSymbol.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "COMMENT_SYMBOL", "Comment Symbol:");
+            this.lblSelectedValue.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "SELECTED_VALUE", "Selected Value");
 
-            this.btnRefresh.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "BTN_REFRESH", "Refresh");
-            this.btnSave.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "BTN_SAVE", "Save");
-            this.btnDefault.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "BTN_DEFAULT", "Default");
-            this.btnOK.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "BTN_OK", "OK");
-            this.btnCancel.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "BTN_CANCEL", "Cancel");
+            this.btnRefresh.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "BTN_REFRESH", "Refresh");
+            this.btnSave.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "BTN_SAVE", "Save");
+            this.btnDefault.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "BTN_DEFAULT", "Default");
+            this.btnOK.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "BTN_OK", "OK");
+            this.btnCancel.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "BTN_CANCEL", "Cancel");
 
-            this.txtSelectedRow.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "SELECT_DEFAULT", "No Select");
-            this.lblFileRowCount.Text = FM.GetCaption(AD.AppCaptionCategory.MSG01, "FILE_ROW_COUNT", "0/0");
+            this.txtSelectedRow.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "SELECT_DEFAULT", "No Select");
+            this.lblFileRowCount.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "FILE_ROW_COUNT", "0/0");
 
-            this.DgvPLUList.Columns[COLUMN_CSV_NO].HeaderText = FM.GetCaption(AD.AppCaptionCategory.MSG01, "COLUMN_NO", "No");
-            this.DgvPLUList.Columns[COLUMN_CSV_ID].HeaderText = FM.GetCaption(AD.AppCaptionCategory.MSG01, "COLUMN_ID", "ID");
-            this.DgvPLUList.Columns[COLUMN_CSV_VALUE].HeaderText = FM.GetCaption(AD.AppCaptionCategory.MSG01, "COLUMN_VALUE", "Value");
-            this.DgvPLUList.Columns[COLUMN_CSV_FIELD_NAME].HeaderText = FM.GetCaption(AD.AppCaptionCategory.MSG01, "COLUMN_FIELD_NAME", "Field Name");
+            this.DgvPLUList.Columns[COLUMN_CSV_NO].HeaderText = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "COLUMN_NO", "No");
+            this.DgvPLUList.Columns[COLUMN_CSV_ID].HeaderText = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "COLUMN_ID", "ID");
+            this.DgvPLUList.Columns[COLUMN_CSV_VALUE].HeaderText = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "COLUMN_VALUE", "Value");
+            this.DgvPLUList.Columns[COLUMN_CSV_FIELD_NAME].HeaderText = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "COLUMN_FIELD_NAME", "Field Name");
 
 
         }
@@ -154,7 +151,7 @@ namespace CL_Works_Pro
             // dictionary key is the field code, and Add throws if two fields share a code.
             foreach(FieldInfo field in AppInformation.GetPLUFieldSchema().Values)
             {
-                strCaptionValue = FM.GetCaption(AD.AppCaptionCategory.EGST, field.strName, field.strName);
+                strCaptionValue = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, field.strName, field.strName);
 
                 if(!string.IsNullOrEmpty(strCaptionValue))
                 {
@@ -336,7 +333,7 @@ namespace CL_Works_Pro
         private void btnSave_Click(object sender, EventArgs e)
         {
             SetConfiguration();
-            lblStatusMessage.Text = FM.GetCaption(AD.AppCaptionCategory.EGST, "SAVE_SUCCESS", "Saved.");
+            lblStatusMessage.Text = FM.GetCaption(AD.AppCaptionCategory.CSVImportForm, "SAVE_SUCCESS", "Saved.");
         }
 
 
@@ -493,10 +490,7 @@ namespace CL_Works_Pro
                 txtCommentSymbol.Text = nCheckvalue;
             }
             m_strCommentSymbol = nCheckvalue;
-            // This copies the delimiter, not the comment symbol. Comment detection uses the
-            // m_strCommentSymbol string instead, so chCommentSymbol has no effect on which lines
-            // are skipped.
-            chCommentSymbol = m_chDelimeter;
+            chCommentSymbol = m_strCommentSymbol[0];
 
             r_index = 0;
             using (StreamReader sr = new StreamReader(m_clExcelInfo.m_strExcelFileName, Encoding.GetEncoding(AppInformation.AppLanguageCode)))

@@ -12,6 +12,7 @@ using CLLauncher;
 
 using System.Data.OleDb;
 using CL_Works_Pro.Properties;
+using AppDefines = AlteVik.AppDefines;
 
 
 namespace CL_Works_Pro
@@ -31,8 +32,8 @@ namespace CL_Works_Pro
 
             // Right-to-left layout is applied only for the two country codes listed. It runs after
             // LoadCaption so it covers the captioned controls.
-            if (AppInformation.AppCountryCode == AppCountryCodeName.AppCountryCode_IR ||
-                AppInformation.AppCountryCode == AppCountryCodeName.AppCountryCode_ARABIA)
+            if (AppInformation.AppCountryCode == AppCountryCodeName.IR ||
+                AppInformation.AppCountryCode == AppCountryCodeName.AR)
             {
                 AppFunctions.SetRTLToAllControl(this.Controls);
             }
@@ -85,21 +86,21 @@ namespace CL_Works_Pro
         /// </summary>
         public void LoadCaption()
         {
-            tabDBSetting.TabPages["tabMDB"].Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "TAB_MDB", "MDB Connection Information");
-            tabDBSetting.TabPages["tabSQL"].Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "TAB_SQL", "MS-SQL Connection Information");
-            tabDBSetting.TabPages["tabOracle"].Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "TAB_ORACLE", "ORACLE Connection Information");
+            tabDBSetting.TabPages["tabMDB"].Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "TAB_MDB", "MDB Connection Information");
+            tabDBSetting.TabPages["tabSQL"].Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "TAB_SQL", "MS-SQL Connection Information");
+            tabDBSetting.TabPages["tabOracle"].Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "TAB_ORACLE", "ORACLE Connection Information");
 
-            lblMDBPath.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "PATH", "Path:");
-            lblMDBPassword.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "PASSWORD", "Password:");
+            lblMDBPath.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "PATH", "Path:");
+            lblMDBPassword.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "PASSWORD", "Password:");
 
-            lblSQLServerName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "SERVER_NAME", "Server Name(IP):");
-            lblSQLInitialCatalog.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "INITIAL_CATALOG", "Initial Catalog:");
-            lblSQLUserID.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "USER_ID", "User ID:");
-            lblSQLPassword.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "PASSWORD", "Password:");
+            lblSQLServerName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "SERVER_NAME", "Server Name(IP):");
+            lblSQLInitialCatalog.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "INITIAL_CATALOG", "Initial Catalog:");
+            lblSQLUserID.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "USER_ID", "User ID:");
+            lblSQLPassword.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "PASSWORD", "Password:");
 
-            lblOracleUserID.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "USER_ID", "User ID:");
-            lblOraclePassword.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "PASSWORD", "Password:");
-            lblOracleTNSName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "TNS_NAME", "TNS Name:");
+            lblOracleUserID.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "USER_ID", "User ID:");
+            lblOraclePassword.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "PASSWORD", "Password:");
+            lblOracleTNSName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "TNS_NAME", "TNS Name:");
         }
 
         public bool ConfirmCloseForm()
@@ -117,19 +118,19 @@ namespace CL_Works_Pro
         /// </summary>
         private void btnMDB_Click(object sender, EventArgs e)
         {
-            m_nDBType = AppDefines.AppDBType.AppDB_MDB;
+            m_nDBType = AppDefines.AppDBType.MDB;
             ProcUpdateDBSetting();
         }
 
         private void btnSQLServer_Click(object sender, EventArgs e)
         {
-            m_nDBType = AppDefines.AppDBType.AppDB_SQLSERVER;
+            m_nDBType = AppDefines.AppDBType.MSSQL;
             ProcUpdateDBSetting();
         }
 
         private void btnOracle_Click(object sender, EventArgs e)
         {
-            m_nDBType = AppDefines.AppDBType.AppDB_ORACLE;
+            m_nDBType = AppDefines.AppDBType.ORACLE;
             ProcUpdateDBSetting();
         }
 
@@ -145,19 +146,19 @@ namespace CL_Works_Pro
             switch (m_nDBType)
             {
                 // NONE falls through to MDB, so an unset type still shows and loads the MDB page.
-                case AppDefines.AppDBType.AppDB_NONE:
-                case AppDefines.AppDBType.AppDB_MDB:
+                case AppDefines.AppDBType.None:
+                case AppDefines.AppDBType.MDB:
                     this.tabDBSetting.TabPages.Add(tabMDB);
                     InitMDBDatabase();
                     break;
-                case AppDefines.AppDBType.AppDB_ORACLE:
+                case AppDefines.AppDBType.ORACLE:
                     this.tabDBSetting.TabPages.Add(tabORACLE);
                     break;
-                case AppDefines.AppDBType.AppDB_SQLSERVER:
+                case AppDefines.AppDBType.MSSQL:
                     this.tabDBSetting.TabPages.Add(tabSQL);
                     break;
                 // MySQL has no page, so after this call the tab control is left with no pages.
-                case AppDefines.AppDBType.AppDB_MYSQL:
+                case AppDefines.AppDBType.MySQL:
                     break;
             }
         }
@@ -174,14 +175,14 @@ namespace CL_Works_Pro
             // page for it.
             switch (m_nDBType)
             {
-                case AppDefines.AppDBType.AppDB_NONE:
-                case AppDefines.AppDBType.AppDB_MDB:
+                case AppDefines.AppDBType.None:
+                case AppDefines.AppDBType.MDB:
                     bResult = ProcSaveMDBSetting();
                     break;
-                case AppDefines.AppDBType.AppDB_ORACLE:
+                case AppDefines.AppDBType.ORACLE:
                     break;
-                case AppDefines.AppDBType.AppDB_MYSQL:
-                case AppDefines.AppDBType.AppDB_SQLSERVER:
+                case AppDefines.AppDBType.MySQL:
+                case AppDefines.AppDBType.MSSQL:
                     break;
             }
 
@@ -198,6 +199,9 @@ namespace CL_Works_Pro
         /// </summary>
         private void InitMDBDatabase()
         {
+            // With no main DB set yet (type NONE) the page starts empty.
+            if (AppDatabase.AppDBConnectInfo() == null)
+                return;
             txtMDBPath.Text = AppDatabase.GetMainDBSourcePath();                            // MDB 파일 경로
             txtMDBPassword.Text = AppDatabase.GetMainDBPassword();                          // MDB 파일 비밀번호
         }
@@ -231,21 +235,21 @@ namespace CL_Works_Pro
         {
             if (ProcCheckMDBConnection())
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "CONNECT_RESULT_OK", "Database connection is successed."), 
-                    AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "DBTEST_TITLE", "Database connection"),
+                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "CONNECT_RESULT_OK", "Database connection is successed."), 
+                    AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "DBTEST_TITLE", "Database connection"),
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "CONNECT_RESULT_NO", "Could not connect to database."), 
-                    AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "DBTEST_TITLE", "Database connection"),
+                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "CONNECT_RESULT_NO", "Could not connect to database."), 
+                    AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "DBTEST_TITLE", "Database connection"),
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
         /// <summary>
-        /// This opens a new CDBManager on every call, with the text box values placed over the
-        /// stored OLE DB connection info. It returns true only when OpenDB reports
+        /// This opens a new CDBManager on every call, with the text box values in an OLE DB
+        /// connection info of its own. It returns true only when OpenDB reports
         /// DB_CONNECTION_OK.
         /// </summary>
         private bool ProcCheckMDBConnection()
@@ -254,15 +258,14 @@ namespace CL_Works_Pro
             bool bConnect = false;
 
             m_DBConnection = new CDBManager();
-            // The cast assumes AppDBConnectInfo returns a ConnectInfo_OLEDB. Any other type throws
-            // InvalidCastException here.
-            ConnectInfo_OLEDB stMDBConnection = (ConnectInfo_OLEDB)AppDatabase.AppDBConnectInfo();
+            // A new connection info, so that the test leaves the stored main DB settings as they are.
+            ConnectInfo_OLEDB stMDBConnection = new ConnectInfo_OLEDB();
             stMDBConnection.strDataSource = txtMDBPath.Text;                // DB Source Path
             stMDBConnection.strDBPassword = txtMDBPassword.Text;            // DB PASSWORD
 
-            // The connection and database type come from the stored main settings, not from
-            // m_nDBType. Only the source path and password come from the form.
-            if (m_DBConnection.OpenDB((Byte)AppDatabase.GetMainDBConnectionType(), (Byte)AppDatabase.GetMainDatabaseType(), stMDBConnection, out nResult) == (int)CDBDefine.DB_RETURNS.DB_CONNECTION_OK)
+            // This is the MDB page: the file is tested as an MDB over OLE DB, also while no main DB
+            // is set yet (type NONE).
+            if (m_DBConnection.OpenDB((Byte)AppDefines.AppDBConnectionType.OleDB, (Byte)AppDefines.AppDBType.MDB, stMDBConnection, out nResult) == (int)CDBDefine.DB_RETURNS.DB_CONNECTION_OK)
             {
                 bConnect = true;
             }
@@ -280,14 +283,14 @@ namespace CL_Works_Pro
 
             if (ProcCheckMDBConnection())
             {
-                bResult = AppFunctions.SetMainDBInfo((Byte)AppDefines.AppDBType.AppDB_MDB, txtMDBPath.Text, txtMDBPassword.Text);
+                bResult = AppFunctions.SetMainDBInfo((Byte)AppDefines.AppDBType.MDB, txtMDBPath.Text, txtMDBPassword.Text);
                 frmLauncher = new frmLauncher();
                 bResult = frmLauncher.DoUpdates();
             }
             else
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "CONNECT_RESULT_NO", "Could not connect to database."), 
-                    AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CONFIG_DATABASE, "DBTEST_TITLE", "Database connection"),
+                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "CONNECT_RESULT_NO", "Could not connect to database."), 
+                    AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DatabaseSetForm, "DBTEST_TITLE", "Database connection"),
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 bResult = false;
             }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using AlteVik;
 using ExcelManager;
-using ZaldetorLib;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -47,8 +47,8 @@ namespace CL_Works_Pro
 			LoadCaption();
 			// These two regions get right-to-left layout on every control after the captions are
 			// loaded.
-			if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.CountryBIHBL
-				|| AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.CountrySLV)
+			if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.BA
+				|| AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.SV)
 			{
 				// Mirroring is applied to the form's top-level controls after all layout and
 				// caption setup is done.
@@ -68,7 +68,6 @@ namespace CL_Works_Pro
 			cmbNutriDecimal.Text = AppInformation.AppNutritionDecimal.ToString();
 			cmbIngredientSize.Text = AppInformation.AppIngredientSize.ToString();
             cmbPLUNameSize.Text = AppInformation.AppPLUNameSize.ToString();
-			cmbPriceDecimal.Text = AppInformation.AppIngredientSize.ToString();
 			checkUseDecimalPriceOnExcelImport.Checked = AppInformation.AppUseDecimalPointOnImport == 1;
             // When this box becomes checked, CheckedChanged fires and disables the nutrition
             // decimal controls, even though the box is hidden on the next line.
@@ -80,15 +79,15 @@ namespace CL_Works_Pro
             chkUseOz.Location = new Point(25, 141);
             chkUseOz.Visible = false;
 
-            cmbDateFormat.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "DATEFORMAT_SHORT", "ShortDate Format"));
-			cmbDateFormat.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "DATEFORMAT_LONG", "LongDate Format"));
+            cmbDateFormat.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "DATEFORMAT_SHORT", "ShortDate Format"));
+			cmbDateFormat.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "DATEFORMAT_LONG", "LongDate Format"));
             // Items is indexed by the stored enum value, so AppDateFormat must be 0 or 1 here or
             // this throws. On a DropDownList, setting Text selects the matching item, which also
             // raises SelectedIndexChanged and refreshes the date preview.
             cmbDateFormat.Text = cmbDateFormat.Items[(int)AppInformation.AppDateFormat].ToString();
 
-            cmbTimeFormat.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "TIMEFORMAT_SHORT", "ShortTime Format"));
-			cmbTimeFormat.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "TIMEFORMAT_LONG", "LongTime Format"));
+            cmbTimeFormat.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "TIMEFORMAT_SHORT", "ShortTime Format"));
+			cmbTimeFormat.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "TIMEFORMAT_LONG", "LongTime Format"));
 			// The same rule applies to AppTimeFormat: the item order must follow the TimePattern
 			// enum, because saving casts SelectedIndex straight back to it.
 			cmbTimeFormat.Text = cmbTimeFormat.Items[(int)AppInformation.AppTimeFormat].ToString();
@@ -117,18 +116,18 @@ namespace CL_Works_Pro
         {
             switch (appCountryCodeName)
             {
-                case AppDefines.AppCountryCodeName.CountryPEL:
+                case AppDefines.AppCountryCodeName.PE:
                     chkUseOz.Visible = true;
                     // The nutrition decimal control is only disabled, not cleared, so its current
                     // text is still saved.
                     cmbNutriDecimal.Enabled = false;
                     break;
-                case AppDefines.AppCountryCodeName.CountryCZ:
+                case AppDefines.AppCountryCodeName.CZ:
                     // Only this region can toggle EU nutrition, and checking it locks the
                     // nutrition decimal point.
                     chkApplyEURegulation.Visible = true;
                     break;
-                case AppDefines.AppCountryCodeName.CountryVEN:
+                case AppDefines.AppCountryCodeName.VE:
                     chkUseOz.Visible = true;
                     cmbNutriDecimal.Enabled = false;
                     break;
@@ -164,20 +163,20 @@ namespace CL_Works_Pro
         public void LoadCaption()
 		{
 			// Load caption..
-			grpGeneral.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "GENERAL", "General");
-			lblPriceDecimal.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "PRICE_DEC_POINT", "Price Decimal Point:");
-			lblWeightDecimal.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "WEIGHT_DEC_POINT", "Weight Decimal Point:");
-			lblNutriDecimal.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "NUTRI_DEC_POINT", "Nutrition Decimal Point:");
-			lblIngredientSize.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "ING_SIZE", "Ingredient Size:");
-			grpDateTimePattern.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "DATETIME_PATTERN", "Date/Time Pattern"); 
-			lblDateFormat.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "DATE_FORMAT", "Date Format:");
-			lblTimeFormat.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "TIME_FORMAT", "Time Format:");
-            grpCommCL8000.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "CL8000_COMM", "CL8000 Communication");
-            lblAmountData.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, "AMOUNT_OF_DATA_CL8000", "Amount of data simultaneously");
+			grpGeneral.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "GENERAL", "General");
+			lblPriceDecimal.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "PRICE_DEC_POINT", "Price Decimal Point:");
+			lblWeightDecimal.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "WEIGHT_DEC_POINT", "Weight Decimal Point:");
+			lblNutriDecimal.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "NUTRI_DEC_POINT", "Nutrition Decimal Point:");
+			lblIngredientSize.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "ING_SIZE", "Ingredient Size:");
+			grpDateTimePattern.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "DATETIME_PATTERN", "Date/Time Pattern"); 
+			lblDateFormat.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "DATE_FORMAT", "Date Format:");
+			lblTimeFormat.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "TIME_FORMAT", "Time Format:");
+            grpCommCL8000.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "CL8000_COMM", "CL8000 Communication");
+            lblAmountData.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, "AMOUNT_OF_DATA_CL8000", "Amount of data simultaneously");
 
             // This runs after the explicit captions, so any text it assigns to the same controls
             // replaces them.
-            AppFunctions.SetCaption(AppDefines.AppCaptionCategory.ConfigGeneral, this);
+            AppFunctions.SetCaption(AppDefines.AppCaptionCategory.GeneralSetForm, this);
 		}
 
         #region Implementations of IOtherFunctions interface

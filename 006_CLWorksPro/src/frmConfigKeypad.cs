@@ -2,6 +2,7 @@ using AlteVik;
 using AlteVik.AppDefines;
 using System;
 using System.Windows.Forms;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -51,7 +52,7 @@ namespace CL_Works_Pro
 
         public void LoadCaption()
         {
-            AppFunctions.SetCaption(AppDefines.AppCaptionCategory.frmConfigKeypad, this);
+            AppFunctions.SetCaption(AppDefines.AppCaptionCategory.KeypadSetForm, this);
         }
         /// <summary>
         /// Only FUNC_F4 saves the settings. Every other code returns false and changes nothing.
@@ -62,7 +63,7 @@ namespace CL_Works_Pro
 
             switch (functions)
             {
-                case AppDefines.AppFuncCode.FUNC_F4:
+                case AppDefines.AppFuncCode.F4:
                     bStatus = ProcSaveGeneralSetting();
                     break;
             }

@@ -3,11 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Zaldetor;
-using static Zaldetor.LibDefine;
+using FieldLevels = Zaldetor.LibDefines.FieldLevelType;
 using static Zaldetor.LibConfig;
-using static Zaldetor.DefaultPLUFieldSchema;
-using static DBConverter.LibDefine;
-using static AlteVik.AppDefines;
+using AlteVik.AppDefines;
 using static AlteVik.AppFunctions;
 using static AlteVik.WinAPI;
 using static AlteVik.AppInformation;
@@ -31,10 +29,10 @@ namespace CL_Works_Pro
         private System.Windows.Forms.Panel pnlFieldList;
         private System.Windows.Forms.Label lblFieldSelTitle;
         private System.Windows.Forms.CheckBox chkUseLogistics;
-        private CASUC.ZALDETORCheckedListBox chkListPLUField;
+        private System.Windows.Forms.CheckedListBox chkListPLUField;
         private System.Windows.Forms.Label lblLogisticsField;
         private System.Windows.Forms.Panel pnlLogisticsField;
-        private CASUC.ZALDETORCheckedListBox chkListLogiticsPLUField;
+        private System.Windows.Forms.CheckedListBox chkListLogiticsPLUField;
         private System.Windows.Forms.CheckBox chkUseDisclosureMeatPrice;
         private System.Windows.Forms.ColorDialog colorDialog1;
         private System.Windows.Forms.CheckBox chkUsePackingPrice;
@@ -60,7 +58,7 @@ namespace CL_Works_Pro
             LoadCaption();
             InitializeFieldSelection();
             // RTL is applied last so it also covers the controls filled in by the steps above.
-            if (AlteVik.AppInformation.AppCountryCode == AppCountryCodeName.ARAB || AlteVik.AppInformation.AppCountryCode == AppCountryCodeName.IRAN)
+            if (AlteVik.AppInformation.AppCountryCode == AppCountryCodeName.AR || AlteVik.AppInformation.AppCountryCode == AppCountryCodeName.IR)
             {
                 AlteVik.AppFunctions.SetRTLToAllControl(this.Controls);
             }
@@ -104,24 +102,24 @@ namespace CL_Works_Pro
             // disclosed-meat-price option; every other country hides both.
             switch (AlteVik.AppInformation.AppCountryCode)
             {
-                case AppCountryCodeName.DEFAULT:
+                case AppCountryCodeName.UN:
                     chkUsePackingPrice.Hide();
                     chkUseDisclosureMeatPrice.Hide();
                     break;
-                case AppCountryCodeName.KOREA:
+                case AppCountryCodeName.KR:
                     chkUsePackingPrice.Show();
                     chkUseDisclosureMeatPrice.Hide();
                     break;
-                case AppCountryCodeName.CHINA:
+                case AppCountryCodeName.CN:
                     chkUseDisclosureMeatPrice.Show();
                     chkUsePackingPrice.Hide();
                     break;
-                case AppCountryCodeName.RUSSIA:
+                case AppCountryCodeName.RU:
                     chkUseLogistics.Show();
                     chkUsePackingPrice.Hide();
                     chkUseDisclosureMeatPrice.Hide();
                     break;
-                case AppCountryCodeName.EUROPE:
+                case AppCountryCodeName.EU:
                     chkUsePackingPrice.Hide();
                     chkUseDisclosureMeatPrice.Hide();
                     break;
@@ -134,13 +132,13 @@ namespace CL_Works_Pro
 
         public void LoadCaption()
         {
-            lblFieldSelTitle.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.Form_ConfigPLUField, "FIELD_SEL_TITLE", "Select PLU Fields");
-            btnSelectAll.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.Form_ConfigPLUField, "BTN_SELECT_ALL", "Select All");
-            btnClearAll.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.Form_ConfigPLUField, "BTN_CLEAR_ALL", "Clear All");
-            btnDefault.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.Form_ConfigPLUField, "BTN_DEFAULT", "Default");
-            btnRestore.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.Form_ConfigPLUField, "BTN_RESTORE", "Restore");
-            chkUseLogistics.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.Form_ConfigPLUField, "USE_LOGISTICS_FIELDS", "Use Logistics Fields");
-            chkUseDisclosureMeatPrice.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.Form_ConfigPLUField, "USE_DISCLOSURE_MEAT_PRICE", "Use Disclosure Meat Price");
+            lblFieldSelTitle.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.PLUFieldSetForm, "FIELD_SEL_TITLE", "Select PLU Fields");
+            btnSelectAll.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.PLUFieldSetForm, "BTN_SELECT_ALL", "Select All");
+            btnClearAll.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.PLUFieldSetForm, "BTN_CLEAR_ALL", "Clear All");
+            btnDefault.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.PLUFieldSetForm, "BTN_DEFAULT", "Default");
+            btnRestore.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.PLUFieldSetForm, "BTN_RESTORE", "Restore");
+            chkUseLogistics.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.PLUFieldSetForm, "USE_LOGISTICS_FIELDS", "Use Logistics Fields");
+            chkUseDisclosureMeatPrice.Text = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.PLUFieldSetForm, "USE_DISCLOSURE_MEAT_PRICE", "Use Disclosure Meat Price");
         }
 
         public bool ConfirmCloseForm()
@@ -424,7 +422,7 @@ namespace CL_Works_Pro
                 // Mandatory fields keep their check and the user gets a warning instead.
                 if (aFieldInfo.nLevel == (int)FieldLevels.Lv1)
                 {
-                    MessageBox.Show(GetCaption(AppCaptionCategory.Form_ConfigPLUField, "MSG_UNCHECH_FIELD", "This field can not be unchecked."),
+                    MessageBox.Show(GetCaption(AppCaptionCategory.PLUFieldSetForm, "MSG_UNCHECH_FIELD", "This field can not be unchecked."),
                         "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     AuthorizeListPLUFieldCheck = false;
                     return;
@@ -476,7 +474,7 @@ namespace CL_Works_Pro
             {
                 if (aFieldInfo.nLevel == (int)FieldLevels.Lv1)
                 {
-                    MessageBox.Show(GetCaption(AppCaptionCategory.Form_ConfigPLUField, "MSG_UNCHECH_FIELD", "This field can not be unchecked."),
+                    MessageBox.Show(GetCaption(AppCaptionCategory.PLUFieldSetForm, "MSG_UNCHECH_FIELD", "This field can not be unchecked."),
                         "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     AuthorizeListPLULogisticsCheck = false;
                     return;
@@ -540,7 +538,7 @@ namespace CL_Works_Pro
                     chkListLogiticsPLUField.SetItemCheckState(nIndex, CheckState.Unchecked);
             }
 
-            MessageBox.Show(GetCaption(AppCaptionCategory.Form_ConfigPLUField, "MESSAGE01", "You can not uncheck the essential field"), 
+            MessageBox.Show(GetCaption(AppCaptionCategory.PLUFieldSetForm, "MESSAGE01", "You can not uncheck the essential field"), 
                 "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
@@ -709,12 +707,12 @@ namespace CL_Works_Pro
             this.btnClearAll = new System.Windows.Forms.Button();
             this.btnSelectAll = new System.Windows.Forms.Button();
             this.pnlFieldList = new System.Windows.Forms.Panel();
-            this.chkListPLUField = new CASUC.ZALDETORCheckedListBox();
+            this.chkListPLUField = new System.Windows.Forms.CheckedListBox();
             this.lblFieldSelTitle = new System.Windows.Forms.Label();
             this.chkUseLogistics = new System.Windows.Forms.CheckBox();
             this.lblLogisticsField = new System.Windows.Forms.Label();
             this.pnlLogisticsField = new System.Windows.Forms.Panel();
-            this.chkListLogiticsPLUField = new CASUC.ZALDETORCheckedListBox();
+            this.chkListLogiticsPLUField = new System.Windows.Forms.CheckedListBox();
             this.chkUseDisclosureMeatPrice = new System.Windows.Forms.CheckBox();
             this.colorDialog1 = new System.Windows.Forms.ColorDialog();
             this.chkUsePackingPrice = new System.Windows.Forms.CheckBox();

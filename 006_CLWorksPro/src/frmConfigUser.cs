@@ -7,8 +7,8 @@ using System.Drawing;
 
 using DBManager;
 using AlteVik;
-using SerializableKeyPadData;
 using AlteVik.AppDefines;
+using AppStyle = AlteVik.AppStyle;
 
 namespace CL_Works_Pro
 {
@@ -70,8 +70,8 @@ namespace CL_Works_Pro
             // Set Grid Style
             AppStyle.GridStyle.InitStyle(this.dgvDataView);
             this.LoadCaptionUserListView();
-            if (AppInformation.AppCountryCode == AppCountryCodeName.Arab ||
-                AppInformation.AppCountryCode == AppCountryCodeName.Hebrew)
+            if (AppInformation.AppCountryCode == AppCountryCodeName.AR ||
+                AppInformation.AppCountryCode == AppCountryCodeName.IL)
             { 
                 AppFunctions.SetRTLToAllControl(this.Controls);
             }
@@ -124,7 +124,7 @@ namespace CL_Works_Pro
         /// </summary>
         public void LoadCaption()
         {
-            AppFunctions.SetCaption(AppCaptionCategory.ConfigUser, this);
+            AppFunctions.SetCaption(AppCaptionCategory.ConfigUserForm, this);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace CL_Works_Pro
             m_DBManager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(),
                                (byte)AppDatabase.GetMainDatabaseType(),
                                (object)AppDatabase.AppDBConnectInfo(),
-                               ref m_nDBID);
+                               out m_nDBID);
 
             if (m_nDBID > 0)
             {
@@ -163,7 +163,7 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Common, "ERROR_DB_READ", "Read Database is failed."),
+                    MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed."),
                                     "CL-Works Pro",
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
@@ -205,7 +205,7 @@ namespace CL_Works_Pro
                     }
                     else
                     {
-                        MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Common, "ERROR_DB_READ", "Read Database is failed."),
+                        MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed."),
                                         "CL-Works Pro",
                                         MessageBoxButtons.OK,
                                         MessageBoxIcon.Error);
@@ -213,7 +213,7 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Common, "ERR_FAIL", "Failed!"),
+                    MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERR_FAIL", "Failed!"),
                                     "CL-Works Pro",
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
@@ -221,7 +221,7 @@ namespace CL_Works_Pro
             }
             else
             {
-                MessageBox.Show(string.Format("ID : {0}\n\n",user.UserID) + AppFunctions.GetCaption(AppCaptionCategory.Common,"", "Already Exists!"),
+                MessageBox.Show(string.Format("ID : {0}\n\n",user.UserID) + AppFunctions.GetCaption(AppCaptionCategory.CommonCaption,"", "Already Exists!"),
                                 "CL-Works Pro",
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
@@ -301,7 +301,7 @@ namespace CL_Works_Pro
                     }
                     else
                     {
-                        MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Common, "ERROR_DB_READ", "Read Database is failed."),
+                        MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed."),
                                         "CL-Works Pro",
                                         MessageBoxButtons.OK,
                                         MessageBoxIcon.Error);
@@ -311,7 +311,7 @@ namespace CL_Works_Pro
                 {
                     //ERR_FAIL
 
-                    MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Common,"ERR_FAIL","Failed!"),
+                    MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption,"ERR_FAIL","Failed!"),
                                     "CL-Works Pro",
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
@@ -371,14 +371,14 @@ namespace CL_Works_Pro
 
             if (strUserID == ADMIN_USER_ID)
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Common,"ERR_CAN_NOT_ADMIN_USER","Admin can not be deleted."),
+                MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption,"ERR_CAN_NOT_ADMIN_USER","Admin can not be deleted."),
                                 "CL-Works Pro",
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
             }
             else
             {
-                DialogResult answer = MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Common,"MSG_DELETE_USER","Are you sure to delete user?"),
+                DialogResult answer = MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption,"MSG_DELETE_USER","Are you sure to delete user?"),
                                                         "CL-Works Pro",
                                                         MessageBoxButtons.YesNo,
                                                         MessageBoxIcon.Question);
@@ -394,7 +394,7 @@ namespace CL_Works_Pro
                         }
                         else
                         {
-                            MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Common, "ERROR_DB_READ", "Read Database is failed."),
+                            MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed."),
                                             "CL-Works Pro",
                                             MessageBoxButtons.OK,
                                             MessageBoxIcon.Error);

@@ -96,7 +96,6 @@ namespace CL_Works_Pro
             this.Controls.Add(this.lblTextLength);
             this.Controls.Add(this.btnOK);
             this.Controls.Add(this.btnCancel);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MinimumSize = new System.Drawing.Size(497, 354);
             this.Name = "frmDIngredientEdit";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;

@@ -1,9 +1,9 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using ZALDETORUserControl;
 using AlteVik;
 using DBManager;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -96,8 +96,8 @@ namespace CL_Works_Pro
         /// </summary>
         private void LoadCaption()
         {
-            btnOK.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.BUTTON, "BTN_OK", "OK");
-            btnCancel.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.BUTTON, "BTN_CANCEL", "Cancel");
+            btnOK.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DirectIngredientEditorForm, "BTN_OK", "OK");
+            btnCancel.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DirectIngredientEditorForm, "BTN_CANCEL", "Cancel");
         }
 
         /// <summary>
@@ -108,23 +108,23 @@ namespace CL_Works_Pro
             //Direct Ingredient 입력 상한치 구분
             switch (AlteVik.AppInformation.AppCountryCode)
             {
-                case AppDefines.AppCountryCodeName.KOREA:
+                case AppDefines.AppCountryCodeName.KR:
                     // The config value DIRECT_INGREDIENT_SIZE overrides the country default for
                     // every country. The default string is used only when the key is absent.
                     m_nMaxLength = AlteVik.WinAPI.GetInIIntValue("APP", "DIRECT_INGREDIENT_SIZE", "300", AlteVik.AppPath.AppConfigFilePath);
                     break;
-                case AppDefines.AppCountryCodeName.FRANCE:
-                case AppDefines.AppCountryCodeName.SPAIN:
-                case AppDefines.AppCountryCodeName.INDIA:
+                case AppDefines.AppCountryCodeName.FR:
+                case AppDefines.AppCountryCodeName.ES:
+                case AppDefines.AppCountryCodeName.IN:
                 case AppDefines.AppCountryCodeName.UK:
                     m_nMaxLength = AlteVik.WinAPI.GetInIIntValue("APP", "DIRECT_INGREDIENT_SIZE", "2100", AlteVik.AppPath.AppConfigFilePath);
                     break;
-                case AppDefines.AppCountryCodeName.TAIWAN:
+                case AppDefines.AppCountryCodeName.TW:
                     m_nMaxLength = AlteVik.WinAPI.GetInIIntValue("APP", "DIRECT_INGREDIENT_SIZE", "1050", AlteVik.AppPath.AppConfigFilePath);
                     break;
-                case AppDefines.AppCountryCodeName.CHINA:
+                case AppDefines.AppCountryCodeName.CN:
                 case AppDefines.AppCountryCodeName.HK:
-                case AppDefines.AppCountryCodeName.THAILAND:
+                case AppDefines.AppCountryCodeName.TH:
                     m_nMaxLength = AlteVik.WinAPI.GetInIIntValue("APP", "DIRECT_INGREDIENT_SIZE", "2100", AlteVik.AppPath.AppConfigFilePath);
                     break;
                 default:
@@ -156,8 +156,8 @@ namespace CL_Works_Pro
             txtDirectIngredient.MaxLength = m_nMaxLength - m_nDirectIngredientLength;
 
             // 베트남과 이집트는 RTL로 변경
-            if (AlteVik.AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.VIETNAM ||
-                AlteVik.AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.EGYPT)
+            if (AlteVik.AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.VN ||
+                AlteVik.AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.EG)
             {
                 // Runs after all other control setup so the right-to-left setting covers every
                 // control already added.

@@ -30,7 +30,6 @@ namespace CL_Works_Pro
         {
             this.components = new System.ComponentModel.Container();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmData));
             this.pnlDataType = new System.Windows.Forms.Panel();
             this.tableLayoutPanelSubMenu = new System.Windows.Forms.TableLayoutPanel();
             this.dgvDataType = new System.Windows.Forms.DataGridView();
@@ -74,7 +73,8 @@ namespace CL_Works_Pro
             this.tableLayoutPanelSubMenu.RowCount = 3;
             this.tableLayoutPanelSubMenu.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 51F));
             this.tableLayoutPanelSubMenu.RowStyles.Add(new System.Windows.Forms.RowStyle());
-            this.tableLayoutPanelSubMenu.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            // The menu grid takes the rest of the height (Mono gives a panel's spare height to no row).
+            this.tableLayoutPanelSubMenu.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanelSubMenu.Size = new System.Drawing.Size(220, 550);
             this.tableLayoutPanelSubMenu.TabIndex = 0;
             // 
@@ -144,9 +144,7 @@ namespace CL_Works_Pro
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
-            this.imageList1.Images.SetKeyName(0, "32x32.png");
             // 
             // dataGridViewImageColumn1
             // 

@@ -1,5 +1,5 @@
 using AlteVik;
-using ZALDETORUserControl;
+using AppDefines = AlteVik.AppDefines;
 using CL_Works_Pro.Properties;
 using DBManager;
 using System;
@@ -81,10 +81,10 @@ namespace CL_Works_Pro
                 case AppDefines.DataSubMenuCode.Group:          // "물품군"
                     frmDataSub = new frmDataGroup(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.Tax:            // "부가세"
+                case AppDefines.DataSubMenuCode.TaxRate:            // "부가세"
                     frmDataSub = new frmDataTax(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.Message:            // "판매단위"
+                case AppDefines.DataSubMenuCode.LabelSaleMessage:            // "판매단위"
                     frmDataSub = new frmDataSaleMsg(frmMainFrame, this);
                     break;
                 case AppDefines.DataSubMenuCode.Origin:         // "원산지"
@@ -96,46 +96,46 @@ namespace CL_Works_Pro
                 case AppDefines.DataSubMenuCode.Tare:           // "용기"
                     frmDataSub = new frmDataTare(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.Symbol:         // "기호"
+                case AppDefines.DataSubMenuCode.PCS:         // "기호"
                     frmDataSub = new frmDataSymbol(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.IngredientData:         // "성분명"
+                case AppDefines.DataSubMenuCode.Ingredient:         // "성분명"
                     frmDataSub = new frmDataIngredient(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.NutritionList:    // "영양성분"
+                case AppDefines.DataSubMenuCode.Nutrition:    // "영양성분"
                     frmDataSub = new frmDataNutri(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.HACCP_Info:     // "이력추적"
+                case AppDefines.DataSubMenuCode.Traceability:     // "이력추적"
                     frmDataSub = new frmDataTraceability(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.Slaughterhouse:     // "도살장"
+                case AppDefines.DataSubMenuCode.SlaughterHouse:     // "도살장"
                     frmDataSub = new frmDataSlaughterHouse(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.Cuttinghall:     // "발골장"
+                case AppDefines.DataSubMenuCode.CuttingHall:     // "발골장"
                     frmDataSub = new frmDataCuttinghall(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.CountryInfo:    // "국가정보"
+                case AppDefines.DataSubMenuCode.Country:    // "국가정보"
                     frmDataSub = new frmDataCountry(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.KOR_HACCP_Info:     // "이력추적(099)"
+                case AppDefines.DataSubMenuCode.KrTraceability:     // "이력추적(099)"
                     frmDataSub = new frmDataKTraceability(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.KOR_Slaughterhouse:     // "도축장(099)"
+                case AppDefines.DataSubMenuCode.KrSlaughter:     // "도축장(099)"
                     frmDataSub = new frmDataKSlaught(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.KOR_Use_Info:     // "용도(099)"
+                case AppDefines.DataSubMenuCode.KrUse:     // "용도(099)"
                     frmDataSub = new frmDataKUse(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.KOR_Part_Info:     // "부위(099)"
+                case AppDefines.DataSubMenuCode.KrPart:     // "부위(099)"
                     frmDataSub = new frmDataKPart(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.KOR_Grade_Info:     // "등급(099)"
+                case AppDefines.DataSubMenuCode.KrGrade:     // "등급(099)"
                     frmDataSub = new frmDataKGrade(frmMainFrame, this);
                     break;
                 case AppDefines.DataSubMenuCode.DiscountKey:    // "할인판매키"
                     frmDataSub = new frmDataDiscountKey(frmMainFrame, this);
                     break;
-                case AppDefines.DataSubMenuCode.TTF_Font:       // "POPUP DESIGN TAG FONT"
+                case AppDefines.DataSubMenuCode.TTFFont:       // "POPUP DESIGN TAG FONT"
                     frmDataSub = new frmDataTTFFont(frmMainFrame, this);
                     #region 메인 버튼들 중 사용하지 않는 버튼을 disable 상태로 한다.
                     frmMainFrame.SetMenuButtonEnable(CMainMenu.MainMenuCode.DataSave, false);
@@ -217,11 +217,11 @@ namespace CL_Works_Pro
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_GroupCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.Tax:
+                        case AppDefines.DataSubMenuCode.TaxRate:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_TaxCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.Message:
+                        case AppDefines.DataSubMenuCode.LabelSaleMessage:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_SaleMsgCount
                                                            , 0, null, out dtMainData);
                             break;
@@ -237,55 +237,55 @@ namespace CL_Works_Pro
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_TareCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.Symbol:
+                        case AppDefines.DataSubMenuCode.PCS:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_PcsUnitCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.IngredientData:
+                        case AppDefines.DataSubMenuCode.Ingredient:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_IngredientCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.NutritionList:
+                        case AppDefines.DataSubMenuCode.Nutrition:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_NutritionCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.HACCP_Info:
+                        case AppDefines.DataSubMenuCode.Traceability:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_TraceabilityCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.Slaughterhouse:
+                        case AppDefines.DataSubMenuCode.SlaughterHouse:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_SlaughterHouseCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.Cuttinghall:
+                        case AppDefines.DataSubMenuCode.CuttingHall:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_CuttinghallCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.CountryInfo:
+                        case AppDefines.DataSubMenuCode.Country:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_CountryInfoCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.KOR_HACCP_Info:
+                        case AppDefines.DataSubMenuCode.KrTraceability:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_KorHACCPCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.KOR_Slaughterhouse:
+                        case AppDefines.DataSubMenuCode.KrSlaughter:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_KorSlaughterCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.KOR_Use_Info:
+                        case AppDefines.DataSubMenuCode.KrUse:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_KorUseCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.KOR_Part_Info:
+                        case AppDefines.DataSubMenuCode.KrPart:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_KorPartCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.KOR_Grade_Info:
+                        case AppDefines.DataSubMenuCode.KrGrade:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_KorGradeCount
                                                            , 0, null, out dtMainData);
                             break;
-                        case AppDefines.DataSubMenuCode.TTF_Font:
+                        case AppDefines.DataSubMenuCode.TTFFont:
                             ret = m_MainDBManager.SelectCmd(m_nDBID, (int)AppDefines.QueryCmd.DB_M_Select_DisplayFontCount
                                                           , 0, null, out dtMainData);
 
@@ -371,13 +371,13 @@ namespace CL_Works_Pro
                     case AppDefines.DataSubMenuCode.Group:
                         surImage = Resources.sub_icon_group;
                         break;
-                    case AppDefines.DataSubMenuCode.CountryInfo:
+                    case AppDefines.DataSubMenuCode.Country:
                         surImage = Resources.sub_icon_country;
                         break;
-                    case AppDefines.DataSubMenuCode.Tax:
+                    case AppDefines.DataSubMenuCode.TaxRate:
                         surImage = Resources.sub_icon_tax;
                         break;
-                    case AppDefines.DataSubMenuCode.Message:
+                    case AppDefines.DataSubMenuCode.LabelSaleMessage:
                         surImage = Resources.sub_icon_message;
                         break;
                     case AppDefines.DataSubMenuCode.Origin:
@@ -389,40 +389,40 @@ namespace CL_Works_Pro
                     case AppDefines.DataSubMenuCode.Tare:
                         surImage = Resources.sub_icon_tare;
                         break;
-                    case AppDefines.DataSubMenuCode.Symbol:
+                    case AppDefines.DataSubMenuCode.PCS:
                         surImage = Resources.sub_icon_pcsunit;
                         break;
-                    case AppDefines.DataSubMenuCode.IngredientData:
+                    case AppDefines.DataSubMenuCode.Ingredient:
                         surImage = Resources.sub_icon_ingredient;
                         break;
-                    case AppDefines.DataSubMenuCode.NutritionList:
+                    case AppDefines.DataSubMenuCode.Nutrition:
                         surImage = Resources.sub_icon_nutri;
                         break;
-                    case AppDefines.DataSubMenuCode.HACCP_Info:
+                    case AppDefines.DataSubMenuCode.Traceability:
                         surImage = Resources.sub_icon_traceability;
                         break;
-                    case AppDefines.DataSubMenuCode.Slaughterhouse:
+                    case AppDefines.DataSubMenuCode.SlaughterHouse:
                         surImage = Resources.sub_icon_slaughter;
                         break;
-                    case AppDefines.DataSubMenuCode.Cuttinghall:
+                    case AppDefines.DataSubMenuCode.CuttingHall:
                         surImage = Resources.sub_icon_cuttinghall;
                         break;
-                    case AppDefines.DataSubMenuCode.KOR_HACCP_Info:
+                    case AppDefines.DataSubMenuCode.KrTraceability:
                         surImage = Resources.sub_icon_traceability;
                         break;
-                    case AppDefines.DataSubMenuCode.KOR_Slaughterhouse:
+                    case AppDefines.DataSubMenuCode.KrSlaughter:
                         surImage = Resources.sub_icon_slaughter;
                         break;
-                    case AppDefines.DataSubMenuCode.KOR_Use_Info:
+                    case AppDefines.DataSubMenuCode.KrUse:
                         surImage = Resources.sub_icon_use;
                         break;
-                    case AppDefines.DataSubMenuCode.KOR_Part_Info:
+                    case AppDefines.DataSubMenuCode.KrPart:
                         surImage = Resources.sub_icon_meatpart;
                         break;
-                    case AppDefines.DataSubMenuCode.KOR_Grade_Info:
+                    case AppDefines.DataSubMenuCode.KrGrade:
                         surImage = Resources.sub_icon_grade;
                         break;
-                    case AppDefines.DataSubMenuCode.TTF_Font:
+                    case AppDefines.DataSubMenuCode.TTFFont:
                         surImage = Resources.sub_icon_ttf_font;
                         break;
                     default:
@@ -449,10 +449,10 @@ namespace CL_Works_Pro
                 case AppDefines.DataSubMenuCode.Group:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_group_select;
                     break;
-                case AppDefines.DataSubMenuCode.Tax:
+                case AppDefines.DataSubMenuCode.TaxRate:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_tax_select;
                     break;
-                case AppDefines.DataSubMenuCode.Message:
+                case AppDefines.DataSubMenuCode.LabelSaleMessage:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_message_select;
                     break;
                 case AppDefines.DataSubMenuCode.Origin:
@@ -464,7 +464,7 @@ namespace CL_Works_Pro
                 case AppDefines.DataSubMenuCode.Tare:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_tare_select;
                     break;
-                case AppDefines.DataSubMenuCode.Symbol:
+                case AppDefines.DataSubMenuCode.PCS:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_pcsunit_select;
                     break;
                 case AppDefines.DataSubMenuCode.Discount:
@@ -473,40 +473,40 @@ namespace CL_Works_Pro
                 case AppDefines.DataSubMenuCode.DiscountKey:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_discount_key_select;
                     break;
-                case AppDefines.DataSubMenuCode.IngredientData:
+                case AppDefines.DataSubMenuCode.Ingredient:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_ingredient_select;
                     break;
-                case AppDefines.DataSubMenuCode.NutritionList:
+                case AppDefines.DataSubMenuCode.Nutrition:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_nutri_select;
                     break;
-                case AppDefines.DataSubMenuCode.HACCP_Info:
+                case AppDefines.DataSubMenuCode.Traceability:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_traceability_select;
                     break;
-                case AppDefines.DataSubMenuCode.CountryInfo:
+                case AppDefines.DataSubMenuCode.Country:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_country_select;
                     break;
-                case AppDefines.DataSubMenuCode.Slaughterhouse:
+                case AppDefines.DataSubMenuCode.SlaughterHouse:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_slaughter_select;
                     break;
-                case AppDefines.DataSubMenuCode.Cuttinghall:
+                case AppDefines.DataSubMenuCode.CuttingHall:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_cuttinghall_select;
                     break;
-                case AppDefines.DataSubMenuCode.KOR_HACCP_Info:
+                case AppDefines.DataSubMenuCode.KrTraceability:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_traceability_select;
                     break;
-                case AppDefines.DataSubMenuCode.KOR_Slaughterhouse:
+                case AppDefines.DataSubMenuCode.KrSlaughter:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_slaughter_select;
                     break;
-                case AppDefines.DataSubMenuCode.KOR_Use_Info:
+                case AppDefines.DataSubMenuCode.KrUse:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_use_select;
                     break;
-                case AppDefines.DataSubMenuCode.KOR_Part_Info:
+                case AppDefines.DataSubMenuCode.KrPart:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_meatpart_select;
                     break;
-                case AppDefines.DataSubMenuCode.KOR_Grade_Info:
+                case AppDefines.DataSubMenuCode.KrGrade:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_grade_select;
                     break;
-                case AppDefines.DataSubMenuCode.TTF_Font:
+                case AppDefines.DataSubMenuCode.TTFFont:
                     dgvDataType[0, menuIndex].Value = Resources.sub_icon_ttf_font_select;
                     break;
                 default:
@@ -714,10 +714,10 @@ namespace CL_Works_Pro
             // CL-Works 서브 메뉴의 폼을 보여주고 서브 메뉴의 Title에 선택한 서브 메뉴를 표시한다.
             this.lblSubTitle.Text = strCutText;
             AppDefines.DataSubMenuCode enumCode;
-            // The index is read from the grid's selected row, not from rowIndex. RowEnter fires
-            // before the selection moves, so this can differ from the row entered. The
-            // SelectionChanged handler then pins the selection to this index.
-            m_lastMenuIndex = this.dgvDataType.SelectedRows[0].Index;
+            // The index is the row entered. RowEnter fires before the selection moves, so the
+            // selected row is still the old one here; the SelectionChanged handler then pins the
+            // selection to this index.
+            m_lastMenuIndex = rowIndex;
 
             // The map is searched by display title, so two menu entries with the same title would
             // always open the first one's form.

@@ -4,7 +4,8 @@ using System.Data;
 using System.Windows.Forms;
 using AlteVik;
 using AlteVik.AppDefines;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
+using CommManager;
 using DBManager;
 using System.Linq;
 
@@ -12,6 +13,313 @@ namespace CL_Works_Pro
 {
     public partial class frmDataNutri : Form, AlteVik.AppDefines.IDataTransaction
     {
+        #region 멤버 변수
+        // CL-Works 메인화면의 클래스
+        private frmMain frmMainFrame;
+        // CL-Works 데이터 작업의 메뉴 화면
+        private frmData m_frmData;
+
+        private CDBManager m_MainDBManager = new CDBManager();
+        private int m_nDBID;
+        // TbNutriFact 의 전체 데이터 (grid 의 DataSource)
+        private DataTable m_dtData;
+        // 편집 창에서 새로 추가한 Row
+        private DataRow m_drNewRow;
+        // 체크한 Row 의 개수
+        private int m_nCheckedData;
+        // Excel 가져오기 중
+        private bool m_nUpdateData;
+        // Excel 가져오기/내보내기
+        private CDataExcelManager m_clExcelManager = new CDataExcelManager();
+
+        private frmEditNutri m_frmEdit;
+        private frmEditNutriUS_CA m_frmEditUS_CA;
+        private frmEditNutrifactEU m_frmEditEU;
+
+        private const string NUTRI_TABLE_NAME = "TbNutriFact";
+        #endregion
+
+        public frmDataNutri(frmMain fMain, frmData fData)
+        {
+            frmMainFrame = fMain;
+            m_frmData = fData;
+
+            InitializeComponent();
+
+            m_MainDBManager.OpenDB((byte)AppDatabase.GetMainDBConnectionType()
+                                  , (byte)AppDatabase.GetMainDatabaseType()
+                                  , AppDatabase.AppDBConnectInfo()
+                                  , out m_nDBID);
+            LoadData();
+            LoadCaption();
+        }
+
+        #region 클래스 틀
+        /// <summary>
+        /// Reads TbNutriFact into the grid, behind a check column with its header check box.
+        /// </summary>
+        private void LoadData()
+        {
+            DataTable dtData = null;
+            if (m_nDBID > 0 && m_MainDBManager.SelectCmd(m_nDBID, NUTRI_TABLE_NAME, out dtData) == 1 && dtData != null)
+                m_dtData = dtData;
+            else
+                m_dtData = new DataTable(NUTRI_TABLE_NAME);
+
+            dgvDataView.Columns.Clear();
+            DataGridViewCheckBoxColumn colCheck = new DataGridViewCheckBoxColumn();
+            colCheck.Name = "colCheck";
+            colCheck.HeaderText = "";
+            colCheck.Width = 30;
+            dgvDataView.Columns.Add(colCheck);
+            dgvDataView.DataSource = m_dtData;
+            foreach (DataGridViewColumn col in dgvDataView.Columns)
+                col.ReadOnly = col.Index != 0;
+
+            CheckBox hcb = new CheckBox();
+            hcb.Name = "CheckBoxHeader";
+            hcb.Size = new System.Drawing.Size(15, 15);
+            hcb.Location = new System.Drawing.Point(8, 4);
+            hcb.CheckedChanged += (s, e) =>
+            {
+                if (hcb.Focused)
+                {
+                    foreach (DataGridViewRow row in dgvDataView.Rows)
+                        row.Cells[0].Value = hcb.Checked;
+                    dgvDataView.EndEdit();
+                }
+            };
+            dgvDataView.Controls.Add(hcb);
+
+            m_nCheckedData = 0;
+            UpdateStatusInfor();
+        }
+
+        /// <summary>
+        /// Stores one nutrition row from the edit dialog: the row of its code is changed, or a
+        /// new row is added, and the table is written back.
+        /// </summary>
+        /// <param name="values">column name -> value (Code among them)</param>
+        public bool SaveNutriData(System.Collections.Generic.Dictionary<string, object> values)
+        {
+            int nCode = Convert.ToInt32(values["Code"]);
+            DataRow drTarget = m_dtData.AsEnumerable().FirstOrDefault(dr => dr.RowState != DataRowState.Deleted
+                                                                          && Convert.ToInt32(dr["Code"]) == nCode);
+            bool blNew = drTarget == null;
+            if (blNew)
+                drTarget = m_dtData.NewRow();
+
+            foreach (var item in values)
+            {
+                if (m_dtData.Columns.Contains(item.Key))
+                    drTarget[item.Key] = item.Value ?? DBNull.Value;
+            }
+            if (blNew)
+            {
+                m_drNewRow = drTarget;
+                m_dtData.Rows.Add(drTarget);
+            }
+
+            if (m_nDBID <= 0 || m_MainDBManager.ExcuteCmd(m_nDBID, NUTRI_TABLE_NAME, m_dtData) != 1)
+            {
+                m_dtData.RejectChanges();
+                m_drNewRow = null;
+                return false;
+            }
+            m_dtData.AcceptChanges();
+            m_drNewRow = null;
+
+            if (m_dtData.DefaultView.RowFilter != "")
+                ProcResetFilter(nCode);
+            UpdateStatusInfor();
+            UpdateSubMenuCount();
+            return true;
+        }
+
+        /// <summary>
+        /// Opens the edit dialog of the row, filled from the same record the scales get.
+        /// </summary>
+        private void ProcEditData(int nRowIndex)
+        {
+            if (nRowIndex < 0 || nRowIndex >= dgvDataView.Rows.Count)
+                return;
+            DataGridViewRow dgRow = dgvDataView.Rows[nRowIndex];
+            if (AlteVik.AppInformation.AppApplyEURegulation == 0)
+            {
+                switch (AlteVik.AppInformation.AppCountryCode)
+                {
+                    case AlteVik.AppDefines.AppCountryCodeName.US:
+                    case AlteVik.AppDefines.AppCountryCodeName.CA:
+                        m_frmEditUS_CA = new frmEditNutriUS_CA(this);
+                        m_frmEditUS_CA.m_blNew = false;
+                        m_frmEditUS_CA.SetFormDataToEdit(GetNutritionFromDataRow_UK(dgRow));
+                        m_frmEditUS_CA.ShowDialog();
+                        break;
+                    default:
+                        m_frmEdit = new frmEditNutri(this);
+                        m_frmEdit.m_blNew = false;
+                        m_frmEdit.SetFormDataToEdit(GetNutritionFromDataRow_UK(dgRow));
+                        m_frmEdit.ShowDialog();
+                        break;
+                }
+            }
+            else
+            {
+                m_frmEditEU = new frmEditNutrifactEU(this);
+                m_frmEditEU.AddData = false;
+                m_frmEditEU.SetFormDataToEdit(GetNutritionFromDataRow_EU(dgRow));
+                m_frmEditEU.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Sends every nutrition row to the scales, as the EU or the other record.
+        /// </summary>
+        public bool ProcSendToScale()
+        {
+            ProcSearchData(true);
+            if (dgvDataView.Rows.Count == 0)
+                return false;
+            // CommManager reads Nutrition[] or NutritionEU[] as the EU rule says.
+            object obSend;
+            if (AlteVik.AppInformation.AppApplyEURegulation == 0)
+                obSend = dgvDataView.Rows.Cast<DataGridViewRow>().Select(r => GetNutritionFromDataRow_UK(r)).ToArray();
+            else
+                obSend = dgvDataView.Rows.Cast<DataGridViewRow>().Select(r => GetNutritionFromDataRow_EU(r)).ToArray();
+            frmMainFrame.SendTransDataToScale(TransType.Download, DataType.DATA_NUTRITION, obSend);
+            return true;
+        }
+
+        private void UpdateStatusInfor()
+        {
+            lblStatus.Text = string.Format("{0} / {1}", m_dtData.DefaultView.Count,
+                                           m_dtData.AsEnumerable().Count(dr => dr.RowState != DataRowState.Deleted));
+        }
+
+        private void UpdateSubMenuCount()
+        {
+            if (m_frmData != null)
+                m_frmData.SetSubMenuItemCount(m_dtData.AsEnumerable().Count(dr => dr.RowState != DataRowState.Deleted));
+        }
+
+        /// <summary>
+        /// Ends the grid's current edit; false when it cannot be committed.
+        /// </summary>
+        private bool CommitCurrentEdit(bool blShowMessage)
+        {
+            try
+            {
+                if (dgvDataView.IsCurrentCellInEditMode)
+                    dgvDataView.EndEdit();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                if (blShowMessage)
+                    MessageBox.Show(ex.Message, "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
+        }
+
+        private void dgvDataView_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            // 체크 박스는 클릭 즉시 값을 반영한다.
+            if (e.ColumnIndex == 0 && e.RowIndex >= 0)
+                dgvDataView.CommitEdit(DataGridViewDataErrorContexts.Commit);
+        }
+
+        private void dgvDataView_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex != 0)
+                return;
+            m_nCheckedData = 0;
+            foreach (DataGridViewRow row in dgvDataView.Rows)
+            {
+                if (Convert.ToBoolean(row.Cells[0].Value))
+                    m_nCheckedData++;
+            }
+        }
+
+        private void dgvDataView_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex != 0)
+                ProcEditData(e.RowIndex);
+        }
+
+        private void btnImport_Click(object sender, EventArgs e)
+        {
+            ProcExcelImport();
+        }
+
+        private void btnExport_Click(object sender, EventArgs e)
+        {
+            ProcExcelExport();
+        }
+        #endregion
+
+        #region IDataTransaction
+        /// <summary>
+        /// The main window's buttons: Download (to the scales), Delete (checked rows), DeleteAll,
+        /// Import and Export (Excel).
+        /// </summary>
+        public bool OnCallFunctions(AppFuncCode functions)
+        {
+            switch (functions)
+            {
+                case AppFuncCode.Download:
+                    return ProcSendToScale();
+                case AppFuncCode.Delete:
+                    return ProcDeleteDataFromDB(false) > 0;
+                case AppFuncCode.DeleteAll:
+                    return ProcDeleteDataFromDB(true) > 0;
+                case AppFuncCode.Import:
+                    ProcExcelImport();
+                    break;
+                case AppFuncCode.Export:
+                    ProcExcelExport();
+                    break;
+            }
+            return true;
+        }
+
+        public bool SendDataToMain(AppFuncCode functions)
+        {
+            return true;
+        }
+
+        public void ReceiveDataFromMain(StRecvDataFromScale recvData)
+        {
+        }
+
+        public void LoadCaption()
+        {
+            AppCaptionCategory cat = AppCaptionCategory.NutritionForm;
+            cmbSearchType.Items.Clear();
+            cmbSearchType.Items.Add(AlteVik.AppFunctions.GetCaption(cat, "CODE", "Code"));
+            cmbSearchType.Items.Add(AlteVik.AppFunctions.GetCaption(cat, "DESCRIPTION", "Description"));
+            cmbSearchType.SelectedIndex = 1;
+            btnSearch.Text = AlteVik.AppFunctions.GetCaption(cat, "SEARCH", "Search");
+            btnShowAll.Text = AlteVik.AppFunctions.GetCaption(cat, "SHOW_ALL", "Show all");
+            btnAdd.Text = AlteVik.AppFunctions.GetCaption(cat, "ADD", "Add");
+            btnDelete.Text = AlteVik.AppFunctions.GetCaption(cat, "DELETE", "Delete");
+            btnImport.Text = AlteVik.AppFunctions.GetCaption(cat, "EXCEL_IMPORT", "Excel import");
+            btnExport.Text = AlteVik.AppFunctions.GetCaption(cat, "EXCEL_EXPORT", "Excel export");
+            foreach (DataGridViewColumn col in dgvDataView.Columns)
+            {
+                if (!string.IsNullOrEmpty(col.DataPropertyName))
+                    col.HeaderText = AlteVik.AppFunctions.GetCaption(cat, col.DataPropertyName, col.DataPropertyName);
+            }
+        }
+
+        /// <summary>
+        /// Nutrition rows are saved as soon as their edit dialog closes, so nothing is left to ask.
+        /// </summary>
+        public bool ConfirmCloseForm()
+        {
+            return CommitCurrentEdit(true);
+        }
+        #endregion
+
         #region 멤버 함수
         /// <summary>
         /// Builds a non-EU nutrition record from one grid row. Decimal columns are stored as
@@ -127,17 +435,16 @@ namespace CL_Works_Pro
                 ? Convert.ToString(dgRow.Cells["ServPer"].Value)
                 : string.Empty;
             tmp.nServingUnit = (dgRow.Cells["NutriUnit"].Value != System.DBNull.Value) ? Convert.ToUInt32(dgRow.Cells["NutriUnit"].Value) : 0;
-            // Unlike the non-EU path, serving size, base size and calories are converted directly
-            // with no float step or scaling. A fractional text value here throws FormatException
-            // instead of being rounded.
+            // Serving size, base size and calories are whole numbers with no scaling. As on the
+            // non-EU path they go through float first, so a fractional value is rounded.
             tmp.nServingSize = (dgRow.Cells["ServSize"].Value != System.DBNull.Value)
-                ? Convert.ToUInt32(dgRow.Cells["ServSize"].Value)
+                ? Convert.ToUInt32(Convert.ToSingle(dgRow.Cells["ServSize"].Value))
                 : 0;
             tmp.nBaseSize = (dgRow.Cells["BaseSize"].Value != System.DBNull.Value)
-                ? Convert.ToUInt32(dgRow.Cells["BaseSize"].Value)
+                ? Convert.ToUInt32(Convert.ToSingle(dgRow.Cells["BaseSize"].Value))
                 : 0;
             tmp.arrValue[0] = (dgRow.Cells["Calories"].Value != System.DBNull.Value)
-                ? Convert.ToUInt32(dgRow.Cells["Calories"].Value)
+                ? Convert.ToUInt32(Convert.ToSingle(dgRow.Cells["Calories"].Value))
                 : 0;
             // Fats, protein, salt and several micronutrients keep two decimal places, and
             // carbohydrates, sugars, polyols, starch, fibre and the others keep one. For example,
@@ -281,7 +588,7 @@ namespace CL_Works_Pro
             // Codes above 500 are refused and no dialog opens.
             if (nNewCode > 500)
             {
-                MessageBox.Show(AlteVik.AppFunctions.GetCaption(AppCaptionCategory.CDEFAULT, "CODE_RANGE_OVER", "Data Full"),
+                MessageBox.Show(AlteVik.AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "CODE_RANGE_OVER", "Data Full"),
                     "CL-Works Pro",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
@@ -294,8 +601,8 @@ namespace CL_Works_Pro
                 // one.
                 switch (AlteVik.AppInformation.AppCountryCode)
                 {
-                    case AlteVik.AppDefines.AppCountryCodeName.CODE_USA:
-                    case AlteVik.AppDefines.AppCountryCodeName.CODE_CANADA:
+                    case AlteVik.AppDefines.AppCountryCodeName.US:
+                    case AlteVik.AppDefines.AppCountryCodeName.CA:
                         m_frmEditUS_CA = new frmEditNutriUS_CA(this);
                         m_frmEditUS_CA.m_blNew = true;
                         tmpData.nNo = Convert.ToUInt32(nNewCode);
@@ -359,14 +666,14 @@ namespace CL_Works_Pro
 
             if (!nIsAll && m_nCheckedData < 1)
             {
-                MessageBox.Show(AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CALERT,
+                MessageBox.Show(AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption,
                     "CHECK_DELDATA", "Please check data to delete."),
                     "CL-Works Pro",
                     System.Windows.Forms.MessageBoxButtons.OK,
                     System.Windows.Forms.MessageBoxIcon.Information);
                 return nRes;
             }
-            if (System.Windows.Forms.MessageBox.Show(AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CALERT,
+            if (System.Windows.Forms.MessageBox.Show(AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption,
                 "CONFIRM_DELETE", "Data will be deleted from the Database. Are you sure you want to delete the Data?"),
                 "CL-Works Pro",
                 System.Windows.Forms.MessageBoxButtons.YesNo,
@@ -567,6 +874,12 @@ namespace CL_Works_Pro
                 1,
                 m_dtData);
             m_nUpdateData = false;
+            // The imported rows are written to the table, as the edit dialog's rows are.
+            if (m_dtData.GetChanges() != null && m_MainDBManager.ExcuteCmd(m_nDBID, NUTRI_TABLE_NAME, m_dtData) == 1)
+            {
+                m_dtData.AcceptChanges();
+                UpdateSubMenuCount();
+            }
             UpdateStatusInfor();
         }
 

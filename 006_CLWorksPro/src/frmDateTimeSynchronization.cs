@@ -5,6 +5,7 @@ using AlteVik;
 using CommManager;
 using Zaldetor.Scale.Data;
 using Zaldetor.Scale.Data.Structure;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -61,8 +62,8 @@ namespace CL_Works_Pro
             this.StartCurrentTimeTimer();
             this.LoadCaption();
             // Right-to-left layout applies only to these two country codes.
-            if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.ARABIAN ||
-                AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.IRANIANS)
+            if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.AR ||
+                AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.IR)
             {
                 AppFunctions.SetRTLToAllControl(this.Controls);
             }
@@ -75,10 +76,10 @@ namespace CL_Works_Pro
 
             switch (functions)
             {
-                case AppDefines.AppFuncCode.DATA_DOWNLOAD_ALL: // down
+                case AppDefines.AppFuncCode.Download: // down
                     this.StartDateTimeSyncDownload();
                     break;
-                case AppDefines.AppFuncCode.DATA_UPLOAD_ALL: // up
+                case AppDefines.AppFuncCode.Upload: // up
                     this.StartDateTimeSyncUploadAll();
                     break;
                 default:
@@ -130,7 +131,7 @@ namespace CL_Works_Pro
         public void LoadCaption()
         {
             // Text : 캡션 로딩
-            this.lblCurrentDateTime.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.FRM_TOTAL, "LABEL_CURRENT_DATE_TIME", "Current Date/Time");
+            this.lblCurrentDateTime.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DateTimeSync, "LABEL_CURRENT_DATE_TIME", "Current Date/Time");
         }
 
         public bool ConfirmCloseForm()
@@ -159,18 +160,18 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.FRM_TOTAL, "MSG_CHECK_DATE_TIME_FORMAT",
+                    MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DateTimeSync, "MSG_CHECK_DATE_TIME_FORMAT",
                                                           "Check DateTime Format"),
-                                                          AppInformation.AppName,
+                                                          AppDefines.AppInfo.ProductName,
                                                           MessageBoxButtons.OK,
                                                           MessageBoxIcon.Error );
                 }
             }
             else
             {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.FRM_TOTAL, "MSG_CHECK_DATE_TIME_FORMAT",
+                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DateTimeSync, "MSG_CHECK_DATE_TIME_FORMAT",
                                                       "Check DateTime Format"),
-                                                      AppInformation.AppName,
+                                                      AppDefines.AppInfo.ProductName,
                                                       MessageBoxButtons.OK,
                                                       MessageBoxIcon.Error);
             }

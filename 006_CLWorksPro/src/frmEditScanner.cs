@@ -1,3 +1,5 @@
+using AppDefines = AlteVik.AppDefines;
+using AppStyle = AlteVik.AppStyle;
 namespace CL_Works_Pro
 {
     using Zaldetor.Common;
@@ -102,7 +104,7 @@ namespace CL_Works_Pro
             this.LoadDataFromDB();
             // Right-to-left layout is applied last, after every control has been created and
             // captioned, so it reaches all of them.
-            if ((AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.English_ARABIC) || (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.English_PERSIAN))
+            if ((AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.AR) || (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.IR))
             {
                 AppFunctions.SetRTLToAllControl(base.Controls);
             }
@@ -127,7 +129,7 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MAIN_BTN, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
         }
@@ -209,8 +211,8 @@ namespace CL_Works_Pro
         private void InitToolStrip()
         {
             this.InitCmbDept();
-            this.cmbSearchType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "PLU_NO", "Code"));
-            this.cmbSearchType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "PLU_NAME", "Name"));
+            this.cmbSearchType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "PLU_NO", "Code"));
+            this.cmbSearchType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "PLU_NAME", "Name"));
             this.cmbSearchType.SelectedIndex = 0;
         }
 
@@ -503,7 +505,7 @@ namespace CL_Works_Pro
             // stays unbound, and m_dtEdit stays null for later searches.
             if (this.m_nDBID == 0)
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MAIN_BTN, "ERROR_DB_OPEN", "Open Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "ERROR_DB_OPEN", "Open Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return num;
             }
             DataTable dataByAdapter = null;
@@ -524,7 +526,7 @@ namespace CL_Works_Pro
                 this.m_dtEdit.RowChanged += new DataRowChangeEventHandler(this.m_dtEdit_RowChanged);
                 return num;
             }
-            MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MAIN_BTN, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             return num;
         }
 
@@ -549,27 +551,27 @@ namespace CL_Works_Pro
             this.m_dtPLUType.Clear();
             this.m_dtPLUType.Columns.Add("ID", typeof(int));
             this.m_dtPLUType.Columns.Add("Name", typeof(string));
-            this.m_dtPLUType.Rows.Add(new object[] { 1, string.Format("1. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COMMON, "TYPE_WEIGHT", "Weight")) });
-            this.m_dtPLUType.Rows.Add(new object[] { 2, string.Format("2. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COMMON, "TYPE_COUNT", "Count")) });
-            this.m_dtPLUType.Rows.Add(new object[] { 3, string.Format("3. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COMMON, "TYPE_PCS", "PCS")) });
+            this.m_dtPLUType.Rows.Add(new object[] { 1, string.Format("1. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_WEIGHT", "Weight")) });
+            this.m_dtPLUType.Rows.Add(new object[] { 2, string.Format("2. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_COUNT", "Count")) });
+            this.m_dtPLUType.Rows.Add(new object[] { 3, string.Format("3. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_PCS", "PCS")) });
         }
 
         private void LoadCaption()
         {
-            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CODESCAN, "SCANNERMAP", "Scanner Map");
-            this.lbDept.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "DEPT_NO", "Dept No");
-            this.lbPlu.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "PLU_NO", "PLU No");
-            this.lbSelectedDept.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "DEPT_NO", "Dept No") + ":";
-            this.lbSelectedPluNo.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "PLU_NO", "PLU No") + ":";
-            this.lbSelectedPluName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "PLU_NAME", "Name") + ":";
-            this.lbSelectedPluType.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "PLU_TYPE", "PLU Type") + ":";
-            this.btnSearch.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CODESCAN, "SEARCH", "Search");
-            this.btnShowAll.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CODESCAN, "SHOWALL", "Show All");
-            this.btnOk.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MAIN_BTN, "BTN_OK", "OK");
-            this.btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MAIN_BTN, "BTN_CANCEL", "Cancel");
-            this.btnCheck.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "BTN_CHECK", "Check");
-            this.lblScanCode.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CODESCAN, "CODE", "Code") + ":";
-            this.lblMappingCode.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "MAPPING_CODE", "Mapping Code") + ":";
+            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ScannerMapForm, "SCANNERMAP", "Scanner Map");
+            this.lbDept.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "DEPT_NO", "Dept No");
+            this.lbPlu.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "PLU_NO", "PLU No");
+            this.lbSelectedDept.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "DEPT_NO", "Dept No") + ":";
+            this.lbSelectedPluNo.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "PLU_NO", "PLU No") + ":";
+            this.lbSelectedPluName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "PLU_NAME", "Name") + ":";
+            this.lbSelectedPluType.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "PLU_TYPE", "PLU Type") + ":";
+            this.btnSearch.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ScannerMapForm, "SEARCH", "Search");
+            this.btnShowAll.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ScannerMapForm, "SHOWALL", "Show All");
+            this.btnOk.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "BTN_OK", "OK");
+            this.btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "BTN_CANCEL", "Cancel");
+            this.btnCheck.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "BTN_CHECK", "Check");
+            this.lblScanCode.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ScannerMapForm, "CODE", "Code") + ":";
+            this.lblMappingCode.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "MAPPING_CODE", "Mapping Code") + ":";
         }
 
         /// <summary>
@@ -610,7 +612,7 @@ namespace CL_Works_Pro
 
         private int OpenMainDB()
         {
-            return this.m_MainDBManager.OpenDB(AppDatabase.GetMainDBConnectionType(), AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), out this.m_nDBID);
+            return this.m_MainDBManager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), out this.m_nDBID);
         }
 
         private void ProcSearchData(bool blAll = false)
@@ -695,15 +697,15 @@ namespace CL_Works_Pro
             switch (type)
             {
                 case 1:
-                    this.txtSelectedPluType.Text = string.Format("1. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COMMON, "TYPE_WEIGHT", "Weight"));
+                    this.txtSelectedPluType.Text = string.Format("1. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_WEIGHT", "Weight"));
                     break;
 
                 case 2:
-                    this.txtSelectedPluType.Text = string.Format("2. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COMMON, "TYPE_COUNT", "Count"));
+                    this.txtSelectedPluType.Text = string.Format("2. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_COUNT", "Count"));
                     break;
 
                 case 3:
-                    this.txtSelectedPluType.Text = string.Format("3. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COMMON, "TYPE_PCS", "PCS"));
+                    this.txtSelectedPluType.Text = string.Format("3. {0}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_PCS", "PCS"));
                     break;
             }
         }
@@ -719,8 +721,8 @@ namespace CL_Works_Pro
                 this.lbDept.Visible = true;
                 this.lbPlu.Visible = true;
                 this.txtPlu.Visible = true;
-                this.lbDept.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "DEPT_NO", "Dept No");
-                this.lbPlu.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "PLU_NO", "PLU No");
+                this.lbDept.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "DEPT_NO", "Dept No");
+                this.lbPlu.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "PLU_NO", "PLU No");
             }
             else
             {
@@ -730,7 +732,7 @@ namespace CL_Works_Pro
                 this.lbDept.Visible = true;
                 this.lbPlu.Visible = false;
                 this.txtPlu.Visible = true;
-                this.lbDept.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CODESCAN, "NAME", "Name");
+                this.lbDept.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ScannerMapForm, "NAME", "Name");
             }
             // The search text is cleared because a name typed earlier would not be valid as a
             // number in code mode.
@@ -818,7 +820,7 @@ namespace CL_Works_Pro
                     // not report it.
                     if (this.m_blNew && this.m_frmParent.m_dtData.Rows.Contains(keys))
                     {
-                        MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "MSG_SAMEKEY", "This Code is already present."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "MSG_SAMEKEY", "This Code is already present."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
                     }
                     // In edit mode the existing parent row is updated in place, and its scan code
@@ -884,12 +886,12 @@ namespace CL_Works_Pro
         {
             if (isExist)
             {
-                this.lblMessage.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "MSG_EXIST", "The code already exists.");
+                this.lblMessage.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "MSG_EXIST", "The code already exists.");
                 this.lblMessage.ForeColor = Color.Red;
             }
             else
             {
-                this.lblMessage.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLU_REGIST, "MSG_USE_CODE", "The code is available.");
+                this.lblMessage.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PLUForm, "MSG_USE_CODE", "The code is available.");
                 this.lblMessage.ForeColor = Color.Blue;
             }
         }

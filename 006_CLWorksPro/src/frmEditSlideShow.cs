@@ -5,6 +5,8 @@ using System.IO;
 using System.Windows.Forms;
 
 using AlteVik;
+using AppDefines = AlteVik.AppDefines;
+using AppStyle = AlteVik.AppStyle;
 
 namespace CL_Works_Pro
 {
@@ -74,22 +76,22 @@ namespace CL_Works_Pro
             InitGridView();
             RefreshDgvOfSlideShow(m_lstFiles);
 
-            if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.IRAN || AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.ARAB)
+            if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.IR || AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.AR)
             {
                 AppFunctions.SetRTLToAllControl(Controls);
             }
         }
         public void LoadCaption()
         {
-            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Slideshow, "SLIDESHOW", "Movie & Slide Show");
+            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "SLIDESHOW", "Movie & Slide Show");
             // Must run before InitGridView, which reads this entry for the header text.
             // Dictionary.Add throws if this runs twice on the same form.
-            m_mapCaption.Add(CaptionNum.capList_File, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.FileProperties, "FILE", "File"));
+            m_mapCaption.Add(CaptionNum.capList_File, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "FILE", "File"));
 
-            this.btnAdd.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Slideshow, "ADD", "Add");
-            this.btnDelete.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Slideshow, "DELETE", "Delete");
-            this.btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Slideshow, "OK", "OK");
-            this.btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Slideshow, "CANCEL", "Cancel");
+            this.btnAdd.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "ADD", "Add");
+            this.btnDelete.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "DELETE", "Delete");
+            this.btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "OK", "OK");
+            this.btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "CANCEL", "Cancel");
         }
 
         private void InitGridView()
@@ -188,12 +190,12 @@ namespace CL_Works_Pro
                         // fit.
                         if (strLastFile != string.Empty)
                         {
-                            MessageBox.Show(this, string.Format(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.FileProperties, "MSG_ADD_UP_TO", "Add up to '{0}'."), strLastFile), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(this, string.Format(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "MSG_ADD_UP_TO", "Add up to '{0}'."), strLastFile), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             break;
                         }
                         else
                         {
-                            MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.FileProperties, "MSG_CANT_ADD", "Can't add anymore"), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "MSG_CANT_ADD", "Can't add anymore"), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             break;
                         }
                     }
@@ -255,7 +257,7 @@ namespace CL_Works_Pro
 
             if (!String.IsNullOrEmpty(strUnSupportedFileName))
             {
-                MessageBox.Show(string.Format("{0}\nFile : {1}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.FileProperties, "MSG_NOT_SUPPORT", "The file is not supported."), strUnSupportedFileName), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(string.Format("{0}\nFile : {1}", AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SlideShowForm, "MSG_NOT_SUPPORT", "The file is not supported."), strUnSupportedFileName), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             return lstTempStrOfSelectedFile;
@@ -351,7 +353,7 @@ namespace CL_Works_Pro
                     {
                         // The last segment after '.' is taken as the extension, so a name needs at
                         // least one dot to be kept.
-                        strArr = Extensions.SplitCSVString(strFilePath, cChar);
+                        strArr = AlteVik.Extensions.SplitCSVString(strFilePath, cChar);
 
                         if (strArr.Length >= 2 && strArr[strArr.Length - 1] != null)
                         {
@@ -379,7 +381,7 @@ namespace CL_Works_Pro
 
             if (!string.IsNullOrEmpty(strFile))
             {
-                strArr = Extensions.SplitCSVString(strFile, cChar);
+                strArr = AlteVik.Extensions.SplitCSVString(strFile, cChar);
 
                 if (strArr.Length >= 2 && strArr[strArr.Length - 1] != null)
                 {
@@ -404,7 +406,7 @@ namespace CL_Works_Pro
 
             foreach (string strReceivedFile in lstFiles)
             {
-                strArr = Extensions.SplitCSVString(strReceivedFile, cChar);
+                strArr = AlteVik.Extensions.SplitCSVString(strReceivedFile, cChar);
 
                 if (strArr.Length >= 2 && strArr[1] != null)
                 {
@@ -478,7 +480,7 @@ namespace CL_Works_Pro
             // is trimmed at the same index, so list entry i must stay paired with grid row i.
             for (int i = this.dgvSlideShowFileList.Rows.Count - 1; i >= 0; i--)
             {
-                if (Extensions.ToType<bool>(this.dgvSlideShowFileList.Rows[i].Cells[COLUMN_CHECKK].Value, false) && this.dgvSlideShowFileList.Rows[i].Cells[COLUMN_FILE].Value.ToString() != null)
+                if (AlteVik.Extensions.ToType<bool>(this.dgvSlideShowFileList.Rows[i].Cells[COLUMN_CHECKK].Value, false) && this.dgvSlideShowFileList.Rows[i].Cells[COLUMN_FILE].Value.ToString() != null)
                 {
                     m_lstFiles.RemoveAt(i);
                     this.dgvSlideShowFileList.Rows.RemoveAt(i);

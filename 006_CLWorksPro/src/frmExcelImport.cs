@@ -10,6 +10,7 @@ using Excel = Microsoft.Office.Interop.Excel;
 using AlteVik;
 using GarveLor;
 using Zaldetor;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -39,21 +40,21 @@ namespace CL_Works_Pro
        
         private void LoadCaption()
         {
-            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "EXCEL_IMPORT", "Excel Import");
-            lblFileName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "FILE_NAME", "File Name");
-            lblSheetName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "SHEET_NAME", "Sheet Name");
-            this.lblExcelList.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "EXCEL_LIST", "Excel List");
-            this.lblMatchList.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "MATCH_LIST", "Associated field name pairs");
-            this.chUseFiledMatch.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "CHECK_FIELD_MATCH", "Try to use field ID in excel field");
-            toolTip1.SetToolTip(this.btnDefaultField, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "DEFAULT_FIELD", "Default Field"));
-            toolTip1.SetToolTip(this.btnResetField, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "RESET_FIELD", "Reset Field"));
-            DgvExcelColList.Columns["colFieldName"].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "EXCEL_FIELD_NAME", "Excel field name");
-            DgvPairList.Columns["colAppField"].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "APP_FIELD_NAME", "App. field name");
-            DgvPairList.Columns["colExcelField"].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "EXCEL_FIELD_NAME", "Excel field name");
-            this.btnSaveSetting.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "BTN_SAVE", "Save");
-            this.btnLoadSetting.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "BTN_LOAD", "Load");
-            this.btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "BTN_OK", "OK");
-            this.btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COM, "BTN_CANCEL", "Cancel");
+            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "EXCEL_IMPORT", "Excel Import");
+            lblFileName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "FILE_NAME", "File Name");
+            lblSheetName.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "SHEET_NAME", "Sheet Name");
+            this.lblExcelList.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "EXCEL_LIST", "Excel List");
+            this.lblMatchList.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "MATCH_LIST", "Associated field name pairs");
+            this.chUseFiledMatch.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "CHECK_FIELD_MATCH", "Try to use field ID in excel field");
+            toolTip1.SetToolTip(this.btnDefaultField, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "DEFAULT_FIELD", "Default Field"));
+            toolTip1.SetToolTip(this.btnResetField, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "RESET_FIELD", "Reset Field"));
+            DgvExcelColList.Columns["colFieldName"].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "EXCEL_FIELD_NAME", "Excel field name");
+            DgvPairList.Columns["colAppField"].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "APP_FIELD_NAME", "App. field name");
+            DgvPairList.Columns["colExcelField"].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "EXCEL_FIELD_NAME", "Excel field name");
+            this.btnSaveSetting.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "BTN_SAVE", "Save");
+            this.btnLoadSetting.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "BTN_LOAD", "Load");
+            this.btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "BTN_OK", "OK");
+            this.btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "BTN_CANCEL", "Cancel");
         }
 
         private void frmExcelImport_Load(object sender, EventArgs e)
@@ -130,7 +131,7 @@ namespace CL_Works_Pro
             if (nUseOpenFileDlg)
             {
                 OpenFileDialog opDlg = new OpenFileDialog();
-                opDlg.Title = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.HELP, "IMPORT_EXCEL_TITLE", "Please select a excel file");
+                opDlg.Title = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "IMPORT_EXCEL_TITLE", "Please select a excel file");
                 opDlg.Filter = m_clExcelInfo.GetFileDialogFilterString(m_clExcelInfo.m_nExcelWorkType);
                 ret = opDlg.ShowDialog();
 
@@ -159,6 +160,14 @@ namespace CL_Works_Pro
                     DgvExcelColList.Rows.Clear();
 
                     ProLoadXLColumnToList();
+                    InitPairInformation();
+                }
+                else
+                {
+                    // A workbook with no sheet: the earlier file's sheets, columns and pairs go,
+                    // so OK stays off.
+                    cmbSheetNames.Items.Clear();
+                    DgvExcelColList.Rows.Clear();
                     InitPairInformation();
                 }
             }
@@ -200,7 +209,9 @@ namespace CL_Works_Pro
         {
             try
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
+                // Only Office's interop objects are COM objects; the Excel stand-in's are not.
+                if (System.Runtime.InteropServices.Marshal.IsComObject(obj))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
                 obj = null;
             }
             catch (Exception ex)
@@ -300,7 +311,7 @@ namespace CL_Works_Pro
                 // same column is refused.
                 if (CheckSameFieldNumber(nColIndex))
                 {
-                    MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.HELP, "MGS_EXCEL_SAMECODE", "This field is already paired."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "MGS_EXCEL_SAMECODE", "This field is already paired."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
 
@@ -452,7 +463,7 @@ namespace CL_Works_Pro
             }
 
             File.WriteAllLines(strFilePath, arrStr);
-            MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.HELP, "MSG_EXCEL_SET", "Current setting is saved."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "MSG_EXCEL_SET", "Current setting is saved."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         // Load current Pair setting
@@ -512,7 +523,7 @@ namespace CL_Works_Pro
             }
             else
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.HELP, "ERR_EXCEL_NOSETFILE", "There is no setting file."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "ERR_EXCEL_NOSETFILE", "There is no setting file."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             btnOK.Enabled = ValidPairedColumns();
@@ -711,7 +722,7 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.HELP, "MSG_EXCEL_PAIR_ERROR", "Does not match the number of rows."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ExcelImportForm, "MSG_EXCEL_PAIR_ERROR", "Does not match the number of rows."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             }
             else

@@ -2,14 +2,8 @@ namespace CL_Works_Pro
 {
     using AlteVik;
     using AlteVik.AppDefines;
-    using ZALDETORLib;
-    using ZALDETORUserControl;
-    using CL_Works_Pro.Resources.Globalization;
-    using CLLauncher.CLControls;
     using CommManager;
     using DBManager;
-    using DBManager.Accessory;
-    using DGVPrinterHelper;
     using ExcelManager;
     using Excel = Microsoft.Office.Interop.Excel;
     using KeyPad;
@@ -21,7 +15,6 @@ namespace CL_Works_Pro
     using System.Drawing.Imaging;
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
-    using Telerik.WinControls.UI.Localization;
 
     public partial class frmKeyPad : Form, IDataTransaction
     {

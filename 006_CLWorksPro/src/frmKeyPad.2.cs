@@ -1,11 +1,8 @@
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
 using AlteVik;
-using AlteVik.AppDB;
 using AlteVik.AppDefines;
-using AlteVik.AppMessage;
 using AlteVik.AppScale;
-using ZALDETORUserControl;
-using CL_Works_Pro.KeyPad;
+using KeyPad;
 using CommManager;
 using DBManager;
 using ExcelManager;
@@ -40,12 +37,12 @@ namespace CL_Works_Pro
         {
             // For Poland, CL3000 is handled as CL5200 and CL5000 as CL5500. ReceiveDataFromMain2
             // has its own mapping, which also sends a Polish CL3000 hanging scale to CL5500.
-            if (AppInformation.AppCountryCode == AppCountryCodeName.Poland && scaleModel == ScaleModel.CL3000)
+            if (AppInformation.AppCountryCode == AppCountryCodeName.PL && scaleModel == ScaleModel.CL3000)
             {
                 scaleModel = ScaleModel.CL5200;
             }
             // ▼ポーランドバージョンのCL5000 はCL5500扱いとする。
-            else if (AppInformation.AppCountryCode == AppCountryCodeName.Poland && scaleModel == ScaleModel.CL5000)
+            else if (AppInformation.AppCountryCode == AppCountryCodeName.PL && scaleModel == ScaleModel.CL5000)
             {
                 scaleModel = ScaleModel.CL5500;
             }
@@ -288,7 +285,7 @@ namespace CL_Works_Pro
             }
             else
             {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.AC7, "MSG_MODEL_TYPE_MISMATCHED", "Model or Type Mismatched!"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_MODEL_TYPE_MISMATCHED", "Model or Type Mismatched!"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -330,7 +327,7 @@ namespace CL_Works_Pro
                 ScaleModel scaleModel = (map == null) ? ScaleModel.None : map.strModel.ToEnum(ScaleModel.None);
                 // A scale that is not found gives type 0.
                 ScaleType scaleType = (ScaleType)((map == null) ? 0 : map.nType);
-                if (AppInformation.AppCountryCode == AppCountryCodeName.Poland && scaleModel == ScaleModel.CL3000)
+                if (AppInformation.AppCountryCode == AppCountryCodeName.PL && scaleModel == ScaleModel.CL3000)
                 {
                     if (scaleType == ScaleType.Hanging)
                     {
@@ -341,7 +338,7 @@ namespace CL_Works_Pro
                         scaleModel = ScaleModel.CL5200;
                     }
                 }
-                else if (AppInformation.AppCountryCode == AppCountryCodeName.Poland && scaleModel == ScaleModel.CL5000)
+                else if (AppInformation.AppCountryCode == AppCountryCodeName.PL && scaleModel == ScaleModel.CL5000)
                 {
                     scaleModel = ScaleModel.CL5500;
                 }
@@ -503,7 +500,7 @@ namespace CL_Works_Pro
                 else
                 {
                     // On a mismatch the error is shown and nothing is applied.
-                    MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.AC7, "MSG_MODEL_TYPE_MISMATCHED", "Model or Type Mismatched!"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_MODEL_TYPE_MISMATCHED", "Model or Type Mismatched!"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
             }

@@ -1,9 +1,6 @@
 using AlteVik;
 using AlteVik.AppDefines;
-using ZALDETORCommManager.Common;
 using GarveLor;
-using ZALDETORLogger;
-using CASUC;
 using DBManager;
 using KeyPad;
 using Microsoft.Office.Interop.Excel;
@@ -19,7 +16,7 @@ namespace CL_Works_Pro
         private bool ProcImportExcelFile()
         {
             bool flag = false;
-            Dictionary<string, string> dictionary = m_clExcelInfo.m_mapAppFieldToXlField;
+            Dictionary<int, int> dictionary = m_clExcelInfo.m_mapAppFieldToXlField;
             Microsoft.Office.Interop.Excel.Application application;
             Workbook workbook;
             Worksheet worksheet = null;
@@ -82,7 +79,7 @@ namespace CL_Works_Pro
             }
             if (worksheet == null)
             {
-                m_dlgExcelStatus.SetResult(false, AppFunctions.GetCaption((AppCaptionCategory)IMAGE_LIST_MAX_INDEX, "ERR_XLIMPORT_NOSHEET", "Could not find excel sheet."));
+                m_dlgExcelStatus.SetResult(false, AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERR_XLIMPORT_NOSHEET", "Could not find excel sheet."));
                 workbook.Close(false, Type.Missing, Type.Missing);
                 application.Quit();
                 releaseObject(workbook);
@@ -167,7 +164,7 @@ namespace CL_Works_Pro
                     SelectAllKey();
                     ClearKeySelection();
                 }
-                m_dlgExcelStatus.SetResult(true, AppFunctions.GetCaption((AppCaptionCategory)IMAGE_LIST_MAX_INDEX, "MSG_XLIMPORE_COMPLETE", "Excel import complete."));
+                m_dlgExcelStatus.SetResult(true, AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "MSG_XLIMPORE_COMPLETE", "Excel import complete."));
             }
             catch (Exception exception)
             {

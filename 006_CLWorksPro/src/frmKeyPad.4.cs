@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Common;
 using DBManager;
 using AlteVik;
-using DBConverter;
 using KeyPad;
 using System.Drawing;
 using SerializeableKeyPad;
@@ -35,7 +33,7 @@ namespace CL_Works_Pro
                 // leaves the panel suspended.
                 if (!CheckImageFile(ofdPicture.FileName))
                 {
-                    MessageBox.Show(AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.Keypad, "MSG_WRONG_IMAGE_ADD", "Wrong image is added in the Keypad"),
+                    MessageBox.Show(AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.KeyPadForm, "MSG_WRONG_IMAGE_ADD", "Wrong image is added in the Keypad"),
                         Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
@@ -235,7 +233,7 @@ namespace CL_Works_Pro
         private void InsertCtrlKeyOnLeft(CtrlKeyMain key)
         {
             if (MessageBox.Show(this,
-                AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.Keypad, "MSG_CONFIRM_LAST_DATA_LOST", "Last KEY DATA in the end of the page will be lost! Continue?"),
+                AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.KeyPadForm, "MSG_CONFIRM_LAST_DATA_LOST", "Last KEY DATA in the end of the page will be lost! Continue?"),
                 "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 m_blModified = true;
@@ -258,7 +256,7 @@ namespace CL_Works_Pro
         private void InsertCtrlKeyOnRight(CtrlKeyMain key)
         {
             if (MessageBox.Show(this,
-                 AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.Keypad, "MSG_CONFIRM_LAST_DATA_LOST", "Last KEY DATA in the end of the page will be lost! Continue?"),
+                 AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.KeyPadForm, "MSG_CONFIRM_LAST_DATA_LOST", "Last KEY DATA in the end of the page will be lost! Continue?"),
                  "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 m_blModified = true;

@@ -8,12 +8,10 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using AlteVik;
-using ZaldetorLib;
-using ZALDETORUserControl;
 using DBManager;
 using ExcelManager;
 using KeyPad;
-using KeyPad.Design;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -424,7 +422,7 @@ namespace CL_Works_Pro
                 MessageBoxButtons btns = MessageBoxButtons.YesNoCancel;
                 MessageBoxIcon ico = MessageBoxIcon.Question;
 
-                DialogResult dr = MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "MSG_CONFIRM_SAVE", "Save changes?"), "CL-Works Pro", btns, ico);
+                DialogResult dr = MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "MSG_CONFIRM_SAVE", "Save changes?"), "CL-Works Pro", btns, ico);
                 switch (dr)
                 {
                     case DialogResult.No:
@@ -455,13 +453,11 @@ namespace CL_Works_Pro
             // LoadKeyPadFile.
             if (LoadKeyPadFile(strFileName))
             {
-                // A successful load sets the modified flag to true, so the next open, new or
-                // export will prompt to save.
-                m_blModified = true;
+                // A freshly loaded layout has no unsaved changes.
+                m_blModified = false;
+                blResult = true;
             }
 
-            // blResult is never assigned after its initialisation, so this method always returns
-            // false, whatever the load outcome.
             return blResult;
         }
 
@@ -515,7 +511,7 @@ namespace CL_Works_Pro
                     HideLoading();
                     // The failure message offers Yes and No buttons, and whatever the user picks
                     // is ignored.
-                    MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "SAVE_ERROR", "Save failed!"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
+                    MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "SAVE_ERROR", "Save failed!"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
                 }
             }
             return blResult;
@@ -590,7 +586,7 @@ namespace CL_Works_Pro
                 MessageBoxButtons btns = MessageBoxButtons.YesNoCancel;
                 MessageBoxIcon ico = MessageBoxIcon.Question;
 
-                DialogResult dr = MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "MSG_CONFIRM_SAVE", "Save changes?"), "CL-Works Pro", btns, ico);
+                DialogResult dr = MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "MSG_CONFIRM_SAVE", "Save changes?"), "CL-Works Pro", btns, ico);
                 switch (dr)
                 {
                     case DialogResult.Yes:
@@ -796,12 +792,12 @@ namespace CL_Works_Pro
                 HandleKPDFile.CloseWorkspace(out strErrStrList);
 
                 HideLoading();
-                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "IMPORT_COMPLETE", "Import complete."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "IMPORT_COMPLETE", "Import complete."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
                 HideLoading();
-                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "IMPORT_ERROR", string.Format("Import Error!\n{0}", strErrStrList)), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "IMPORT_ERROR", string.Format("Import Error!\n{0}", strErrStrList)), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 HandleKPDFile.CloseWorkspace(out strErrStrList);
             }
             return blResult;
@@ -820,7 +816,7 @@ namespace CL_Works_Pro
 
             if (m_blModified)
             {
-                DialogResult dr = MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "MSG_CONFIRM_SAVE", "Save changes?"), "CL-Works Pro", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                DialogResult dr = MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "MSG_CONFIRM_SAVE", "Save changes?"), "CL-Works Pro", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 switch (dr)
                 {
                     case DialogResult.No:
@@ -850,7 +846,7 @@ namespace CL_Works_Pro
 
             if (m_blModified)
             {
-                DialogResult dr = MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "MSG_CONFIRM_SAVE", "Save changes?"), "CL-Works Pro", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                DialogResult dr = MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "MSG_CONFIRM_SAVE", "Save changes?"), "CL-Works Pro", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 switch (dr)
                 {
                     case DialogResult.No:
@@ -872,7 +868,7 @@ namespace CL_Works_Pro
             {
                 blResult = false;
                 strErrStrList = "Saved file does not exists!";
-                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "EXPORT_ERROR", string.Format("Export Error!\n{0}", strErrStrList)), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "EXPORT_ERROR", string.Format("Export Error!\n{0}", strErrStrList)), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             if (!blResult)
             {
@@ -902,11 +898,11 @@ namespace CL_Works_Pro
 
             if (blResult)
             {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "EXPORT_COMPLETE", "Export complete."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "EXPORT_COMPLETE", "Export complete."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "EXPORT_ERROR", string.Format("Export Error!\n{0}", strErrStrList)), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "EXPORT_ERROR", string.Format("Export Error!\n{0}", strErrStrList)), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             return blResult;
         }

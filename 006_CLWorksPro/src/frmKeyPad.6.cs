@@ -12,12 +12,8 @@ using System.Windows.Forms;
 using AlteVik;
 using AlteVik.AppDefines;
 using DBManager;
-using SerializableKeyPad;
-using KeypadControls;
 using KeyPad;
 using SerializeableKeyPad;
-using DGVPrinterHelper;
-using KeypadDataConverter;
 
 namespace CL_Works_Pro
 {
@@ -85,16 +81,18 @@ namespace CL_Works_Pro
             string strMsg = string.Empty;
 
             this.ShowLoading("");
-            // m_currKeyPadData is replaced even when loading fails, so the old layout data is no
-            // longer kept in memory.
-            if (HandleKPDFile.DeserializeKeyPadDataFile(strKPDFile, out m_currKeyPadData, out strMsg) == false)
+            // The layout being edited is kept when the file cannot be read.
+            IKeypadData loadedData;
+            if (HandleKPDFile.DeserializeKeyPadDataFile(strKPDFile, out loadedData, out strMsg) == false)
             {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "MSG_OPEN_FAILED", "Open Failed!"),
+                HideLoading();
+                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_OPEN_FAILED", "Open Failed!"),
                                     "CL-Works Pro",
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
                 return false;
             }
+            m_currKeyPadData = loadedData;
 
             if (DrawKeyPadDataFile(m_currKeyPadData))
             {
@@ -156,9 +154,9 @@ namespace CL_Works_Pro
             // Placeholders 0 to 2 are the captions and 3 to 5 are the values, giving "Model [ x ]
             // | Type [ y ] | File [ z ] |".
             string strMsg = string.Format(@"{0} [ {3} ]    |    {1} [ {4} ]    |    {2} [ {5} ]    |",
-                AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "SCALE_MODEL", "Model"),
-                AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "SCALE_TYPE", "Type"),
-                AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "KPD_FILE", "File"),
+                AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "SCALE_MODEL", "Model"),
+                AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "SCALE_TYPE", "Type"),
+                AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "KPD_FILE", "File"),
                 data.Model,
                 KeypadTools.dicScaleTypeName[data.Type],
                 strFileName);
@@ -177,25 +175,25 @@ namespace CL_Works_Pro
             // SelectCmd returns 1 on success. Any other value only shows a message, and tbl is
             // whatever SelectCmd handed back.
             if (m_MainDB.SelectCmd(m_nDBID, (int)PluDataType.TbItemNo, (int)PluFieldType.ALL, null, out tbl) != 1)
-                MessageBox.Show(this, "[PLU] " + AppFunctions.GetCaption((AppCaptionCategory)IMAGE_LIST_MAX_INDEX, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, "[PLU] " + AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         private void LoadDeptDataFromDB(out DataTable tbl)
         {
-            if (m_MainDB.SelectCmd(m_nDBID, (int)FuncDataType.BcdData, (int)DeptDataFieldType.DeptNo_Name1_PluCode, null, out tbl) != 1)
-                MessageBox.Show(this, "[DEPT]" + AppFunctions.GetCaption((AppCaptionCategory)IMAGE_LIST_MAX_INDEX, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            if (m_MainDB.SelectCmd(m_nDBID, (int)FuncDataType.DeptData, (int)DeptDataFieldType.DeptNo_Name1_PluCode, null, out tbl) != 1)
+                MessageBox.Show(this, "[DEPT]" + AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         private void LoadTareDataFromDB(out DataTable tbl)
         {
             if (m_MainDB.SelectCmd(m_nDBID, (int)FuncDataType.TareData, (int)TareDataFieldType.TareID_Name1, null, out tbl) != 1)
-                MessageBox.Show(this, "[TARE]" + AppFunctions.GetCaption((AppCaptionCategory)IMAGE_LIST_MAX_INDEX, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, "[TARE]" + AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         private void LoadCategoryNameFromDB(out DataTable tbl)
         {
             if (m_MainDB.SelectCmd(m_nDBID, "TbCategoryName", out tbl) != 1)
-                MessageBox.Show(this, "[Category]" + AppFunctions.GetCaption((AppCaptionCategory)IMAGE_LIST_MAX_INDEX, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, "[Category]" + AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         #endregion
@@ -240,7 +238,7 @@ namespace CL_Works_Pro
                 m_nCurrPageIndex = 0;
             else
                 m_nCurrPageIndex = 1;
-            LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, 0, m_nCurrPageIndex, CurrentScaleFactor, rdoShowPLU.Checked ? ValueIndicatorDataType.PLU_CODE : ValueIndicatorDataType.PLU_NAME, 0);
+            LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, 0, m_nCurrPageIndex, CurrentScaleFactor, rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo, 0);
         }
         #endregion
 
@@ -264,12 +262,12 @@ namespace CL_Works_Pro
                 switch (col.DataPropertyName)
                 {
                     case "PluNo":
-                        col.HeaderText = AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "PLU_NO", "PluNo");
+                        col.HeaderText = AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "PLU_NO", "PluNo");
                         col.MinimumWidth = 50;
                         col.Width = 80;
                         break;
                     case "Name1":
-                        col.HeaderText = AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "NAME", "Name1");
+                        col.HeaderText = AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "NAME", "Name1");
                         col.MinimumWidth = 50;
                         col.Width = 320;
                         break;
@@ -348,7 +346,7 @@ namespace CL_Works_Pro
                 // is the caption key. Reading it back as hex gives 26 again.
                 string strCaptionIndex = string.Format("{0:X4}", (dgvData.Rows[e.RowIndex].Cells[KeypadTools.FIELD_CODE] as DataGridViewCell).Value.ToType<int>(0));
                 int nCaptionCode = strCaptionIndex.ConvertHexStringTo<int>(0);
-                string strCaption = AppFunctions.GetCaption(AppCaptionCategory.FunctionKeyCaption,
+                string strCaption = AppFunctions.GetCaption(AppCaptionCategory.KeypadFunction,
                     strCaptionIndex, string.Empty);
                 frmEditFunctionKeyCaption frm = new frmEditFunctionKeyCaption(strCaptionIndex, strCaption);
                 if (frm.ShowDialog() == DialogResult.OK)
@@ -369,7 +367,7 @@ namespace CL_Works_Pro
         {
             if(m_blModified)
             {               
-                switch (MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "MSG_CONFIRM_SAVE", "Save changes?"),
+                switch (MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CONFIRM_SAVE", "Save changes?"),
                                             "CL-Works Pro",
                                             MessageBoxButtons.YesNoCancel,
                                             MessageBoxIcon.Question))
@@ -412,13 +410,13 @@ namespace CL_Works_Pro
                             {
                                 break;
                             }
-                            if (key.KeyType == (int)KeyPad.KeyItem.Function)
+                            if (key.KeyType == (int)KeyPadDataV2.KeyType.Function)
                             {
                                 if (key.KeyValue == code)
                                 {
                                     // The "_NEW" caption entry is used when it exists. Otherwise
                                     // the name comes from GetFunctionCaption.
-                                    key.SpeedKeyName = AppFunctions.GetCaption(AppCaptionCategory.FunctionKeyCaption,
+                                    key.SpeedKeyName = AppFunctions.GetCaption(AppCaptionCategory.KeypadFunction,
                                                     string.Format("{0:X4}_NEW", code), strNewName);
                                 }
                             }
@@ -474,7 +472,7 @@ namespace CL_Works_Pro
             }
             else
             {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "MSG_INVALID_FILE", "Invalid File") + Environment.NewLine + strFile, "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_INVALID_FILE", "Invalid File") + Environment.NewLine + strFile, "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -487,7 +485,7 @@ namespace CL_Works_Pro
         {
             if(CheckImageFile(strFile) == false)
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "MSG_WRONG_IMAGE_ADD", "Wrong image is added in the Keypad"),
+                MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_WRONG_IMAGE_ADD", "Wrong image is added in the Keypad"),
                     Application.ProductName,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -536,7 +534,7 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "MSG_INVALID_ITEM", "Invalid Item"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_INVALID_ITEM", "Invalid Item"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
             }
@@ -554,13 +552,13 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "MSG_INVALID_ITEM", "Invalid Item"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_INVALID_ITEM", "Invalid Item"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
             }
             else
             {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KPD_FILE, "MSG_INVALID_OBJ", "Invalid Object"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_INVALID_OBJ", "Invalid Object"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
         }

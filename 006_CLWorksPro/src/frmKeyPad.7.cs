@@ -1,12 +1,8 @@
 using AlteVik;
 using AlteVik.AppDefines;
-using AlteVik.KeyBoards;
-using BraroNia;
 using CommManager;
-using DBConverter;
 using DBManager;
 using KeyPad;
-using SerializableKeyPadData;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -323,7 +319,7 @@ namespace CL_Works_Pro
                     {
                         tabLeft.TabPages.Remove(tabCategoryPage);
                     }
-					if(AppInformation.AppCountryCode == AppCountryCodeName.JAPAN)
+					if(AppInformation.AppCountryCode == AppCountryCodeName.JP)
 					{
 						btnPLUAutoAssignment.Visible = true;
 					}
@@ -495,7 +491,7 @@ namespace CL_Works_Pro
 								m_nCurrPageIndex = 0;		//Merge werid screen
 								ShowCurrentCategoryAndPage();
 								LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), 0);
+									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 							}
 							else if (0 < nAmount)
 							{
@@ -519,7 +515,7 @@ namespace CL_Works_Pro
 								m_nCurrPageIndex = 0;      //Merge werid screen
 								ShowCurrentCategoryAndPage();
 								LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), 0);
+									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 							}
 						}
 					} else if (m_currKeyPadData is KeyPadData)
@@ -536,7 +532,7 @@ namespace CL_Works_Pro
 							m_nCurrPageIndex = 0;
 							ShowCurrentCategoryAndPage();
 							LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-								(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), 0);
+								(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 						}
                         else if (0 < nAmount && 0 < m_nCurrCategoryIndex)
                         {
@@ -546,7 +542,7 @@ namespace CL_Works_Pro
 							m_nCurrPageIndex = 0;
 							ShowCurrentCategoryAndPage();
 							LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-								(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), 0);
+								(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 						}
 					}
 					break;
@@ -566,7 +562,7 @@ namespace CL_Works_Pro
 								m_CurrSpeedKeyIndex++;
 								ShowCurrentCategoryAndPage();
 								LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), m_CurrSpeedKeyIndex);
+									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), m_CurrSpeedKeyIndex);
 							}
 							else if (nAmount < 0	// PAGE DOWN.
 									&& m_CurrSpeedKeyIndex >= 1)
@@ -576,7 +572,7 @@ namespace CL_Works_Pro
 								m_CurrSpeedKeyIndex--;
 								ShowCurrentCategoryAndPage();
 								LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), m_CurrSpeedKeyIndex);
+									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), m_CurrSpeedKeyIndex);
 							}
 						}
 						else
@@ -593,7 +589,7 @@ namespace CL_Works_Pro
 									m_nCurrPageIndex = nNewPage - 1;
 									ShowCurrentCategoryAndPage();
 									LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-										(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), 0);
+										(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 								}
 							}
 							else if (0 > nAmount)
@@ -606,7 +602,7 @@ namespace CL_Works_Pro
 									m_nCurrPageIndex = nNewPage - 1;
 									ShowCurrentCategoryAndPage();
 									LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-										(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), 0);
+										(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 								}
 							}
 						}
@@ -625,7 +621,7 @@ namespace CL_Works_Pro
 								m_nCurrPageIndex += 1;
 								ShowCurrentCategoryAndPage();
 								LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), 0);
+									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 							}
                         }
                         else if (0 > nAmount)
@@ -637,7 +633,7 @@ namespace CL_Works_Pro
 								m_nCurrPageIndex -= 1;
 								ShowCurrentCategoryAndPage();
 								LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
-									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLU : ValueIndicatorDataType.Department), 0);
+									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 							}
                         }
                     }

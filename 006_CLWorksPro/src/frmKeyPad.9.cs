@@ -7,20 +7,16 @@ using System.Text;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using System.Data.SqlClient;
 using System.IO;
 using System.Xml.Serialization;
 using KeyPad;
 using AlteVik;
 using AlteVik.AppDefines;
-using AlteVik.AppFunctions;
+using static AlteVik.AppFunctions;
 using AlteVik.AppStyle;
-using KeyPad.Objects;
-using AppSetting;
 using SerializeableKeyPad;
 
 using DBManager;
-using ExcelAutomation;
 
 namespace CL_Works_Pro
 {
@@ -153,7 +149,7 @@ namespace CL_Works_Pro
                         string.Format("{0}. {1}",
                          keyPadData.KeypadData.CategoryData[nCategoryCode - 1].Code,
                          keyPadData.KeypadData.CategoryData[nCategoryCode - 1].Name) :
-                         AppFunctions.GetCaption(AppCaptionCategory.Common, "INDEX_CATEGORY ", "100. Index Category");
+                         AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "INDEX_CATEGORY ", "100. Index Category");
 
                     lblSelectedCategory.Text = strCategory;
                     lblSelectedCategory2.Text = strCategory;
@@ -661,8 +657,8 @@ namespace CL_Works_Pro
 
         private void contextMenuStripCategory_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            AppFunctions.GetCaption(AppCaptionCategory.Common, "POP_MENU_CATEGORY_EDIT", "Edit Category");
-            AppFunctions.GetCaption(AppCaptionCategory.Common, "POP_MENU_CATEGORY_DELETE", "Delete Category");
+            AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "POP_MENU_CATEGORY_EDIT", "Edit Category");
+            AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "POP_MENU_CATEGORY_DELETE", "Delete Category");
 
             if (chkIndexCategory.CheckState == CheckState.Checked)
             {
@@ -679,8 +675,8 @@ namespace CL_Works_Pro
 
         private void contextMenuStripPage_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            AppFunctions.GetCaption(AppCaptionCategory.Common, "POP_MENU_PAGE_EDIT", "Edit Page");
-            AppFunctions.GetCaption(AppCaptionCategory.Common, "POP_MENU_PAGE_DELETE", "Delete Page");
+            AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "POP_MENU_PAGE_EDIT", "Edit Page");
+            AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "POP_MENU_PAGE_DELETE", "Delete Page");
         }
         #endregion
 

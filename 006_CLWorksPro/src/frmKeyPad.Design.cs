@@ -2,31 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ZALDETORUserControl;
-using DGVPrinterHelper;
 using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.IO;
 
-using ZaldetorLib;
-using CBResource;
 using AlteVik;
-using AlteVik.AppUIHelper;
 using AlteVik.AppDefines;
 using CommManager;
-using Zaldetor.Scale.Data.Structure;
-using Zaldetor.TWG.Commu.Etc;
-using Zaldetor.Scale.Conversion.Scale.Keypad;
+using static Zaldetor.Scale.Data.Structure;
 
 using KeyPad;
 using SerializeableKeyPad;
 using ExcelManager;
-using Dpi = ZALDETORResize.DpiResize;
-using Dgs = ZALDETORResize.DisplayGoldenSize;
 
-using Keypad8000 = Zaldetor.Scale.Conversion.Scale.Keypad.CLKeypad8000;
+using AppScale = AlteVik.AppScale;
 
 namespace CL_Works_Pro
 {
@@ -37,7 +28,6 @@ namespace CL_Works_Pro
     {
         #region Constants
 
-        private const int IMAGE_LIST_MAX_INDEX = 999;        // 이미지 리스트 최대 Index(키패드 상에 표시되는 최대치)
 
         #endregion Constants
 
@@ -307,8 +297,8 @@ namespace CL_Works_Pro
                             plu.nDepart = (ushort)nDepartmentNo;
                             plu.nPLU = keyPadData.PLUNo[i][j];
 
-                            if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.LAN ||
-                                 AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.WLAN)
+                            if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP ||
+                                 AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP)
                             {
                                 // 무선 or 유선시에만 저장
                                 lstPLU.Add(plu);
@@ -320,8 +310,8 @@ namespace CL_Works_Pro
                                 Plu_image img = new Plu_image();
                                 img.strName = strImgLocation;
 
-                                if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.LAN ||
-                                     AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.WLAN)
+                                if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP ||
+                                     AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP)
                                 {
                                     // 무선 or 유선시에만 저장
                                     lstImage.Add(img);
@@ -335,7 +325,7 @@ namespace CL_Works_Pro
                             plu.nDepart = (ushort)nDepartmentNo;
                             plu.nPLU = keyPadData.PLUNo[i][j];
 
-                            if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.LAN)
+                            if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP)
                             {
                                 lstPLU.Add(plu);
                             }
@@ -402,7 +392,7 @@ namespace CL_Works_Pro
 
                                     // For this older model path PLUs and images are collected only
                                     // on LAN. On other network types both arrays come back empty.
-                                    if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.LAN)
+                                    if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP)
                                     {
                                         // 유선시에만 저장
                                         lstPLU.Add(plu);
@@ -414,7 +404,7 @@ namespace CL_Works_Pro
                                         Plu_image img = new Plu_image();
                                         img.strName = strImgLocation; // FileData : strName 
 
-                                        if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.LAN)
+                                        if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP)
                                         {
                                             // 유선시에만 저장
                                             lstImage.Add(img);
@@ -494,7 +484,7 @@ namespace CL_Works_Pro
                     }
 
                     // 이미지 설정
-                    if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.LAN)
+                    if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP)
                     {
                         // A category image is added to the image list only on LAN.
                         Plu_image categoryImage = (Plu_image)new CategoryImage();
@@ -556,7 +546,7 @@ namespace CL_Works_Pro
                             // Only the image file itself is limited to LAN.
                             lstPLU.Add(plu);
                             // 이미지 설정
-                            if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.LAN)
+                            if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP)
                             {
                                 lstImage.Add(new Plu_image() { strName = strFileName });
                             }

@@ -6,23 +6,18 @@ using System.Data.OleDb;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
-using Application;
 
+using AlteVik;
 using DBManager;
 using KeyPad;
-using Zaldetor.Scale.Data;         // PLU 이미지 여부 Flag
-using Zaldetor.Scale.Data.Structure;     // PLU 이미지 저장 데이터
+using static Zaldetor.Scale.Data;         // PLU 이미지 여부 Flag
+using static Zaldetor.Scale.Data.Structure;     // PLU 이미지 저장 데이터
 
 using AlteVik.AppDefines;
 using AlteVik.AppScale;
-using CASUC;
-using ZALDETORComponent.Definition;
-using Zaldetor.Scale.Comm;
 using System.Diagnostics.PerformanceData;
 using CommManager;
-using KeyPad.Transmit;
 using System.Drawing.Imaging;
-using ServerDB;
 
 namespace CL_Works_Pro
 {
@@ -710,10 +705,10 @@ namespace CL_Works_Pro
                 {
                     // On a serial connection the error is shown, but building and sending still go
                     // ahead. The loading window is hidden first so the message box is not covered.
-                    if (ScaleManager.ScaleNetworkType == ScaleNetworkType.SERIAL)
+                    if (ScaleManager.ScaleNetworkType == ScaleNetworkType.SerialPort)
                     {
                         HideLoading();
-                        MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.MSG, "MSG_SERIAL_CANT_TRANSMIT_IMAGE", "CL7200 does not support image transmission using serial communication"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_SERIAL_CANT_TRANSMIT_IMAGE", "CL7200 does not support image transmission using serial communication"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     objHostSendData = new object[3];
 
@@ -767,10 +762,10 @@ namespace CL_Works_Pro
                                       : TransType.TT2000;
 
             // 현재 저울과 데이터 전송이 시리얼일 때
-            if (ScaleManager.ScaleNetworkType == ScaleNetworkType.SERIAL)
+            if (ScaleManager.ScaleNetworkType == ScaleNetworkType.SerialPort)
             {
                 HideLoading();
-                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.MSG, "MSG_SERIAL_CANT_TRANSMIT_IMAGE", "CL7200 does not support image transmission using serial communication"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_SERIAL_CANT_TRANSMIT_IMAGE", "CL7200 does not support image transmission using serial communication"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // This has the same three-slot layout as ProcMakeKeyPadData: the layout, the image
@@ -823,9 +818,9 @@ namespace CL_Works_Pro
                         case AppFuncCode.SEND_KEY_PAD_DATA:         // 키패드 전송일 때,
                             // The serial warning is only informative. The send still goes ahead
                             // afterwards.
-                            if (ScaleManager.ScaleNetworkType == ScaleNetworkType.SERIAL)
+                            if (ScaleManager.ScaleNetworkType == ScaleNetworkType.SerialPort)
                             {
-                                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.MSG, "MSG_SERIAL_CANT_TRANSMIT_IMAGE", "CL7200 does not support image transmission using serial communication"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_SERIAL_CANT_TRANSMIT_IMAGE", "CL7200 does not support image transmission using serial communication"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                             // 전송할 이미지 정보
                             List<Plu_image> lstPLUImages;
@@ -843,9 +838,9 @@ namespace CL_Works_Pro
                             break;
 
                         case AppFuncCode.SAVE_KEY_PAD_DATA:         // 키패드 파일저장일 때,
-                            if (ScaleManager.ScaleNetworkType == ScaleNetworkType.SERIAL)
+                            if (ScaleManager.ScaleNetworkType == ScaleNetworkType.SerialPort)
                             {
-                                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.MSG, "MSG_SERIAL_CANT_TRANSMIT_IMAGE", "CL7200 does not support image transmission using serial communication"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_SERIAL_CANT_TRANSMIT_IMAGE", "CL7200 does not support image transmission using serial communication"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                             // A save asks the scale for the checked categories and gives the paths
                             // where received PLU and category images are written.

@@ -60,7 +60,7 @@ namespace CL_Works_Pro
                 m_nCurrPageIndex = nPageIndex;
 
                 LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, nCategoryIndex, nPageIndex, CurrentScaleFactor,
-                    rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.PLUNameP0, 0);
+                    rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo, 0);
                 ShowCurrentCategoryAndPage();
                 bRetVal = true;
             }
@@ -68,7 +68,7 @@ namespace CL_Works_Pro
             {
                 // The message shows the 1-based codes the user asked for.
                 MessageBox.Show(string.Format("{0}\n Category No : {1}\t Page No : {2}", //CAN'T MOVETO를 출력
-                AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.Message, "MSG_CAN_NOT_MOVETO", "Not Exist"), nCategoryCode, nPageCode),
+                AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.KeyPadForm, "MSG_CAN_NOT_MOVETO", "Not Exist"), nCategoryCode, nPageCode),
                     "CL-Works Pro",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -543,7 +543,7 @@ namespace CL_Works_Pro
             // than PLUs, so no normal or shift value is left over.
             if (dragDropItem.Item != KeyItem.PLU)
             {
-                if ((key.NormalKey.Item != KeyItem.PLU) || ((key.ShiftKey.Item != KeyItem.PLU) && (key.ShiftKey.Item != KeyItem.NoSetting)))
+                if ((key.NormalKey.Item != KeyItem.PLU) || ((key.ShiftKey.Item != KeyItem.PLU) && (key.ShiftKey.Item != KeyItem.None)))
                 {
                     key.Clear();
                 }
@@ -637,7 +637,7 @@ namespace CL_Works_Pro
                 }
                 key.SetImageFile(strImageFileLocation);
 
-                key.SetValueIndicatorType(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.PLUNameP0);
+                key.SetValueIndicatorType(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo);
             }
 
             if (m_currKeyPadData.Model == ScaleModel.CL8000)
@@ -717,7 +717,7 @@ namespace CL_Works_Pro
             // Sets the skip flag so that clearing the box does not write 0 to the selected key.
             txtProductNo.Tag = true;
             txtProductNo.Text = "";
-            ShowItemsOnValueIndicator(m_ArrCtrlSpeedKey, rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.PLUNameP0);
+            ShowItemsOnValueIndicator(m_ArrCtrlSpeedKey, rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo);
         }
         #endregion
 

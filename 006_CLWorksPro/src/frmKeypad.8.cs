@@ -7,24 +7,13 @@ using System.Windows.Forms;
 using System.IO;
 
 using KeyPad;
-using ZALDETORUserControl;
 using AlteVik.AppDefines;
 using AlteVik;
-using ZaldetorLib;
-using DBConverter;
-using KeyPadDataConverter;
 
-using AppSetting;
 using DBManager;
-using FileUtil;
 
-using static KeyPad.Defines;
-using static KeyPad.KeypadDefine;
 using SerializeableKeyPad;
-using SQLProvider;
 using static AlteVik.AppFunctions;
-using KeyPadDatacollection;
-using SerializableKeypadFile;
 
 namespace CL_Works_Pro
 {
@@ -128,8 +117,8 @@ namespace CL_Works_Pro
 
             if (File.Exists(strFilePath))
             {
-                // Loading a file marks the layout modified, so it is treated as unsaved work.
-                if (LoadKeyPadFile(strFilePath)) m_blModified = true;
+                // Open asks to save unsaved work first; a freshly loaded layout is not modified.
+                Open(strFilePath);
             }
         }
 
@@ -163,7 +152,7 @@ namespace CL_Works_Pro
 
                 switch (searchType)
                 {
-                    case KeyPad.SearchType.PLUCode:
+                    case KeyPad.SearchType.PLUNo:
                         strFilterString = string.Format("CONVERT(CONVERT({0}, 'System.Int32'), 'System.String') LIKE '{1}*'", "PluNo", txtSearch.Text.Replace("'", "''"));
                         break;
                     case KeyPad.SearchType.PLUName:
@@ -284,7 +273,7 @@ namespace CL_Works_Pro
                 {
                     if (dgvCategory.RowCount == categoty_max_number)
                     {
-                        MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_CAN_NOT_CATEGORY_ADD", "Can't Add Category"),
+                        MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CAN_NOT_CATEGORY_ADD", "Can't Add Category"),
                                                    "CL-Works Pro",
                                                    MessageBoxButtons.OK,
                                                    MessageBoxIcon.Error);
@@ -315,7 +304,7 @@ namespace CL_Works_Pro
                     }
                     else
                     {
-                        MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "", "Can not Add Category. Add Department First!"),
+                        MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "", "Can not Add Category. Add Department First!"),
                                        "CL-Works Pro",
                                        MessageBoxButtons.OK,
                                        MessageBoxIcon.Error);
@@ -354,7 +343,7 @@ namespace CL_Works_Pro
                     }
                     else
                     {
-                        MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "EXIST_SAMENO", "Exist Same No"),
+                        MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "EXIST_SAMENO", "Exist Same No"),
                                       "CL-Works Pro",
                                       MessageBoxButtons.OK,
                                       MessageBoxIcon.Error);
@@ -362,7 +351,7 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(string.Format("{0} : {1} ~ {2}\nInput No : {3}", GetCaption(AppCaptionCategory.Keypad, "NO_RANGE_OVER", "This value is out of range"), KeypadTools.CATEGORY_MIN_CODE, KeypadTools.CATEGORY_MAX_CODE, nCategoryCode),
+                    MessageBox.Show(string.Format("{0} : {1} ~ {2}\nInput No : {3}", GetCaption(AppCaptionCategory.KeyPadForm, "NO_RANGE_OVER", "This value is out of range"), KeypadTools.CATEGORY_MIN_CODE, KeypadTools.CATEGORY_MAX_CODE, nCategoryCode),
                                   "CL-Works Pro", MessageBoxButtons.OK,
                                   MessageBoxIcon.Error);
                 }
@@ -375,7 +364,7 @@ namespace CL_Works_Pro
         {
             if (m_currKeyPadData != null)
             {
-                if (MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_CATEGORY_DELETE", "Data will be deleted! Do you want to continue?"),
+                if (MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CATEGORY_DELETE", "Data will be deleted! Do you want to continue?"),
                                     "CL-Works Pro",
                                     MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question) == DialogResult.Yes)
@@ -487,7 +476,7 @@ namespace CL_Works_Pro
                         //저장된 수정코드 번호로 카테고리가 존재할시 수정된 카테고리는 덮어씌우고 기존 카테고리는 지워준다.
                         if (CheckExistSameCategoryCode(frmCategoryAdd.nCategoryCode))
                         {
-                            if (MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_CATEGORY_EXISTENTDATA_DELETE", "Do you want to overwrite data? Existing data will be deleted!"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                            if (MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CATEGORY_EXISTENTDATA_DELETE", "Do you want to overwrite data? Existing data will be deleted!"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                             {
                                 if (currKeypadData.MoveCategoryData(nCodeOfCategoryDgv, frmCategoryAdd.nCategoryCode))
                                 {
@@ -495,7 +484,7 @@ namespace CL_Works_Pro
                                 }
                                 else
                                 {
-                                    MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_FAIL_MODIFICATION", "Fail modification"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                                    MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_FAIL_MODIFICATION", "Fail modification"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                                 }
                             }
                         }
@@ -507,7 +496,7 @@ namespace CL_Works_Pro
                             }
                             else
                             {
-                                MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_FAIL_MODIFICATION", "Fail modification"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                                MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_FAIL_MODIFICATION", "Fail modification"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                             }
                         }
                     }
@@ -577,7 +566,7 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "EXIST_SAMENO", "Exist Same No")
+                    MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "EXIST_SAMENO", "Exist Same No")
                                    , "CL-Works Pro"
                                    , MessageBoxButtons.OK
                                    , MessageBoxIcon.Error);
@@ -585,7 +574,7 @@ namespace CL_Works_Pro
             }
             else
             {
-                MessageBox.Show(string.Format("{0} : {1} ~ {2}\nInput No : {3}", GetCaption(AppCaptionCategory.Keypad, "NO_RANGE_OVER", "This value is out of range"), KeypadTools.PAGE_MIN_VALUE, KeypadTools.PAGE_MAX_VALUE, nPageCode),
+                MessageBox.Show(string.Format("{0} : {1} ~ {2}\nInput No : {3}", GetCaption(AppCaptionCategory.KeyPadForm, "NO_RANGE_OVER", "This value is out of range"), KeypadTools.PAGE_MIN_VALUE, KeypadTools.PAGE_MAX_VALUE, nPageCode),
                                 "CL-Works Pro", MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
 
@@ -600,7 +589,7 @@ namespace CL_Works_Pro
         {
             if (m_currKeyPadData != null)
             {
-                if (MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_CATEGORY_DELETE", "Data will be deleted! Do you want to continue?"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                if (MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CATEGORY_DELETE", "Data will be deleted! Do you want to continue?"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
                     int nCategoryNo = dgvCategory.Rows[dgvCategory.CurrentCell.RowIndex].Cells[COLUMN_CATEGORY_CODE].Value.ToType(0);
 
@@ -638,7 +627,7 @@ namespace CL_Works_Pro
                         //기본페이지 1번이 체크된 경우는 삭제되지 않도록 처리
                         if (nCategoryCode == 1 && nDeletedValue == 1)
                         {
-                            MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_CANT_DELETE_CATEGORY_PAGE_NO_1", "Can't delete page1 of category1"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CANT_DELETE_CATEGORY_PAGE_NO_1", "Can't delete page1 of category1"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             continue;
                         }
 
@@ -663,7 +652,7 @@ namespace CL_Works_Pro
                     //기본페이지 1번이 체크된 경우는 삭제되지 않도록 처리
                     if (nCategoryCode == 1 && item.Code == 1)
                     {
-                        MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_CANT_DELETE_CATEGORY_PAGE_NO_1", "Can't delete page1 of category1"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CANT_DELETE_CATEGORY_PAGE_NO_1", "Can't delete page1 of category1"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         continue;
                     }
 
@@ -698,13 +687,13 @@ namespace CL_Works_Pro
                 {
                     if (nCategoryCode <= 0)
                     {
-                        MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_SELECT_CATEGORY ", "Select Category"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_SELECT_CATEGORY ", "Select Category"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
 
                     if (dgvPage.RowCount == nPageMaxCode)
                     {
-                        MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_CAN_NOT_PAGE_ADD  ", "Can't Add Page"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CAN_NOT_PAGE_ADD  ", "Can't Add Page"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
 
@@ -814,7 +803,7 @@ namespace CL_Works_Pro
                             //저장된 수정코드 번호로 페이지가 존재할시 수정된 페이지는 덮어씌우고 기존 페이지는 지워준다.
                             if (CheckExistSamePageCode(nCategoryIndex, frmPageAdd.nPageCode))
                             {
-                                if (MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_CATEGORY_EXISTENTDATA_DELETE", "Do you want to overwrite data? Existing data will be deleted!"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                                if (MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_CATEGORY_EXISTENTDATA_DELETE", "Do you want to overwrite data? Existing data will be deleted!"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                 {
                                     if (currKeypadData.MovePageData(nCategoryCode, nPageCode, frmPageAdd.nPageCode))
                                     {
@@ -822,7 +811,7 @@ namespace CL_Works_Pro
                                     }
                                     else
                                     {
-                                        MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_FAIL_MODIFICATION", "Fail modification"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                                        MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_FAIL_MODIFICATION", "Fail modification"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                                     }
                                 }
                             }
@@ -834,7 +823,7 @@ namespace CL_Works_Pro
                                 }
                                 else
                                 {
-                                    MessageBox.Show(GetCaption(AppCaptionCategory.Keypad, "MSG_FAIL_MODIFICATION", "Fail modification"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                                    MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_FAIL_MODIFICATION", "Fail modification"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                                 }
                             }
                         }

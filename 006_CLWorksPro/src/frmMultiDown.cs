@@ -52,8 +52,8 @@ namespace CL_Works_Pro
 
             
             //RTL Print Support
-            if (AppInformation.AppCountryCode == AppCountryCodeName.COUNTRY_CODE_KOR_KOREAN_WONS || 
-                AppInformation.AppCountryCode == AppCountryCodeName.COUNTRY_CODE_SAU_ARABIAN_SAUDI_RIYAL)
+            if (AppInformation.AppCountryCode == AppCountryCodeName.KR || 
+                AppInformation.AppCountryCode == AppCountryCodeName.AR)
             {
                 // Runs after the rows are loaded so that right-to-left layout is applied to the
                 // whole control tree, including the grid.
@@ -72,7 +72,7 @@ namespace CL_Works_Pro
 
             switch(functions)
             {
-                case AppFuncCode.FUNC_DOWNLOAD:
+                case AppFuncCode.Download:
                     SendDataToMain(functions);
                     break;
             }
@@ -119,8 +119,8 @@ namespace CL_Works_Pro
 	    public void LoadCaption()
 	    {
             //Initialize Captions
-            colField.HeaderText = AppFunctions.GetCaption(AppCaptionCategory.CAPTION_FORM_MULTI_DOWNLOAD, "DATA", "Data");
-            colCount.HeaderText = AppFunctions.GetCaption(AppCaptionCategory.CAPTION_FORM_MULTI_DOWNLOAD, "TOTAL_COUNT", "Total Count");
+            colField.HeaderText = AppFunctions.GetCaption(AppCaptionCategory.MultiDownForm, "DATA", "Data");
+            colCount.HeaderText = AppFunctions.GetCaption(AppCaptionCategory.MultiDownForm, "TOTAL_COUNT", "Total Count");
 	    }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace CL_Works_Pro
             dicStoreMenuCode = AppInformation.GetStoreSubMenuList();
 
             //PLU
-            strCaption = AppFunctions.GetCaption(AppCaptionCategory.CAPTION_TOOL_MENU, "TOOL_PLU", "PLU");
+            strCaption = AppFunctions.GetCaption(AppCaptionCategory.MultiDownForm, "TOOL_PLU", "PLU");
             // Each row carries a hidden table name. That name is the key that MakeDownloadData
             // switches on, so it has to match a case there exactly.
             AddItemList(strCaption, "TbPlu", GetDataPluCountFromDB());
@@ -288,67 +288,67 @@ namespace CL_Works_Pro
 
                 switch (item.Key)
                 {
-                    case DataSubMenuCode.DATA_DEPARTMENT:
+                    case DataSubMenuCode.Department:
                         AddItemList(item.Value, "TbDepartment", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_GROUP:
+                    case DataSubMenuCode.Group:
                         AddItemList(item.Value, "TbGroup", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_TAX_RATE:
+                    case DataSubMenuCode.TaxRate:
                         AddItemList(item.Value, "TbTax", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_SALEMSG:
+                    case DataSubMenuCode.LabelSaleMessage:
                         AddItemList(item.Value, "TbSaleMsg", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_ORIGIN:
+                    case DataSubMenuCode.Origin:
                         AddItemList(item.Value, "TbOrigin", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_BARCODE:
+                    case DataSubMenuCode.Barcode:
                         AddItemList(item.Value, "TbBarcode", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_TARE:
+                    case DataSubMenuCode.Tare:
                         AddItemList(item.Value, "TbTare", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_SYMBOL:
+                    case DataSubMenuCode.PCS:
                         AddItemList(item.Value, "TbSymbol", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_DISCOUNT:
+                    case DataSubMenuCode.Discount:
                         AddItemList(item.Value, "TbDiscount", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_INGREDIENT:
+                    case DataSubMenuCode.Ingredient:
                         AddItemList(item.Value, "TbIngredient", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_NUTRI_FACT:
+                    case DataSubMenuCode.Nutrition:
                         AddItemList(item.Value, "TbNutriFact", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_TRACEABILITY:
+                    case DataSubMenuCode.Traceability:
                         AddItemList(item.Value, "TbTraceability", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_COUNTRY:
+                    case DataSubMenuCode.Country:
                         AddItemList(item.Value, "TbCountry", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_SLAUGHHTER_HOUSE:
+                    case DataSubMenuCode.SlaughterHouse:
                         AddItemList(item.Value, "TbSlaughterHouse", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_CUTTING_HALL:
+                    case DataSubMenuCode.CuttingHall:
                         AddItemList(item.Value, "TbCuttingHall", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_KR_TRACEABILITY:
+                    case DataSubMenuCode.KrTraceability:
                         AddItemList(item.Value, "TbKrTraceability", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_KR_SLAUGHHTER_HOUSE:
+                    case DataSubMenuCode.KrSlaughter:
                         AddItemList(item.Value, "TbKrSlaughterHouse", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_KR_USE:
+                    case DataSubMenuCode.KrUse:
                         AddItemList(item.Value, "TbKrUse", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_KR_PART:
+                    case DataSubMenuCode.KrPart:
                         AddItemList(item.Value, "TbKrPart", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_KR_GRADE:
+                    case DataSubMenuCode.KrGrade:
                         AddItemList(item.Value, "TbKrGrade", nDataCount);
                         break;
-                    case DataSubMenuCode.DATA_TTF_FONT:
+                    case DataSubMenuCode.TTFFont:
                         // This table name has no case in MakeDownloadData. Ticking this row adds
                         // nothing to the batch.
                         AddItemList(item.Value, "TbTTFFont", nDataCount);
@@ -363,19 +363,19 @@ namespace CL_Works_Pro
 
                 switch (item.Key)
                 {
-                    case StoreSubMenuCode.STORE_INFO:
+                    case StoreSubMenuCode.Store:
                         AddItemList(item.Value, "TbStore", nDataCount);
                         break;
-                    case StoreSubMenuCode.STORE_CLERK:
+                    case StoreSubMenuCode.Clerk:
                         AddItemList(item.Value, "TbUser", nDataCount);
                         break;
-                    case StoreSubMenuCode.STORE_CUSTOMER:
+                    case StoreSubMenuCode.Customer:
                         AddItemList(item.Value, "TbCustomer", nDataCount);
                         break;
-                    case StoreSubMenuCode.STORE_SCROLL_MSG:
+                    case StoreSubMenuCode.ScrollMsg:
                         AddItemList(item.Value, "TbScrollMsg", nDataCount);
                         break;
-                    case StoreSubMenuCode.STORE_SCANNER_MAP:
+                    case StoreSubMenuCode.ScannerMap:
                         AddItemList(item.Value, "TbScannerMap", nDataCount);
                         break;
                 }
@@ -410,7 +410,7 @@ namespace CL_Works_Pro
         /// </summary>
         private int OpenMainDB()
         {
-            int nResult = m_MainDBManager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), ref m_nDBID);
+            int nResult = m_MainDBManager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), out m_nDBID);
             return nResult;
         }
 
@@ -1120,69 +1120,69 @@ namespace CL_Works_Pro
                     
                     switch(enumCode)
                     {
-                        case DataSubMenuCode.DATA_DISCOUNT:
+                        case DataSubMenuCode.Discount:
                             // Discount passes 1 and department passes 2 as the third argument,
                             // where every other count passes 0.
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_DISCOUNT_COUNT, 1, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_DEPARTMENT:
+                        case DataSubMenuCode.Department:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_DEPART_COUNT, 2, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_GROUP:
+                        case DataSubMenuCode.Group:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_GROUP_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_TAX_RATE:
+                        case DataSubMenuCode.TaxRate:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_TAX_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_SALEMSG:
+                        case DataSubMenuCode.LabelSaleMessage:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_SALEMSG_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_ORIGIN:
+                        case DataSubMenuCode.Origin:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_ORIGIN_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_BARCODE:
+                        case DataSubMenuCode.Barcode:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_BARCODE_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_TARE:
+                        case DataSubMenuCode.Tare:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_TARE_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_SYMBOL:
+                        case DataSubMenuCode.PCS:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_SYMBOL_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_INGREDIENT:
+                        case DataSubMenuCode.Ingredient:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_INGREDIENT_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_NUTRI_FACT:
+                        case DataSubMenuCode.Nutrition:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_NUTRIFACT_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_TRACEABILITY:
+                        case DataSubMenuCode.Traceability:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_TRACEABILITY_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_SLAUGHHTER_HOUSE:
+                        case DataSubMenuCode.SlaughterHouse:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_SLAUGHTERHOUSE_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_CUTTING_HALL:
+                        case DataSubMenuCode.CuttingHall:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_CUTTINGHALL_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_COUNTRY:
+                        case DataSubMenuCode.Country:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_NATION_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_KR_TRACEABILITY:
+                        case DataSubMenuCode.KrTraceability:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_KR_TRACEABILITY_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_KR_SLAUGHHTER_HOUSE:
+                        case DataSubMenuCode.KrSlaughter:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_KTRACE_SLAGHTER_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_KR_USE:
+                        case DataSubMenuCode.KrUse:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_KTRACE_USE_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_KR_PART:
+                        case DataSubMenuCode.KrPart:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_KTRACE_PART_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_KR_GRADE:
+                        case DataSubMenuCode.KrGrade:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_KTRACE_GRADE_COUNT, 0, null, out dtSrc);
                             break;
-                        case DataSubMenuCode.DATA_TTF_FONT:
+                        case DataSubMenuCode.TTFFont:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_TTF_FONT_COUNT, 0, null, out dtSrc);
                             break;
                     }
@@ -1222,19 +1222,19 @@ namespace CL_Works_Pro
 
                     switch (enumCode)
                     {
-                        case StoreSubMenuCode.STORE_INFO:
+                        case StoreSubMenuCode.Store:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_STORE_COUNT, 0, null, out dtSrc);
                             break;
-                        case StoreSubMenuCode.STORE_CLERK:
+                        case StoreSubMenuCode.Clerk:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_CLERK_COUNT, 0, null, out dtSrc);
                             break;
-                        case StoreSubMenuCode.STORE_CUSTOMER:
+                        case StoreSubMenuCode.Customer:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_CUSTOMER_COUNT, 0, null, out dtSrc);
                             break;
-                        case StoreSubMenuCode.STORE_SCROLL_MSG:
+                        case StoreSubMenuCode.ScrollMsg:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_SCROLLMSG_COUNT, 0, null, out dtSrc);
                             break;
-                        case StoreSubMenuCode.STORE_SCANNER_MAP:
+                        case StoreSubMenuCode.ScannerMap:
                             nResult = m_MainDBManager.SelectCmd(m_nDBID, (int)SqlQueryCode.GET_SCANNERMAP_COUNT, 0, null, out dtSrc);
                             break;
                     }

@@ -1,17 +1,10 @@
 using System.Windows.Forms;
-using AppSetting;
-using ZaldetorLib;
-using ZALDETORUserControl;
 using CommManager;
-using DBConverter;
 using DBManager;
-using AlteVik.AppProperty;
 using AlteVik.AppDefines;
 using System.Net.NetworkInformation;
 using ExcelManager;
 using System.Security.Cryptography;
-using AlteVik.AppCompFunction;
-using DGVPrinterHelper;
 
 namespace CL_Works_Pro
 {

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using System.Timers;
 using Microsoft.Office.Interop.Excel;
 using System.Diagnostics.CodeAnalysis;
-using ZALDETORUtil;
 using DataMatrix;
-using DataMatrix.net;
 
 using Excel = Microsoft.Office.Interop.Excel; 
 

@@ -95,7 +95,7 @@ namespace CL_Works_Pro
             // 
             // btnSaveExitImage
             // 
-            this.btnSaveExitImage.Image = ((System.Drawing.Image)(resources.GetObject("btnSaveExitImage.Image")));
+            this.btnSaveExitImage.Image = global::CL_Works_Pro.Properties.Resources.pluSaveExit;
             this.btnSaveExitImage.Location = new System.Drawing.Point(813, 514);
             this.btnSaveExitImage.Name = "btnSaveExitImage";
             this.btnSaveExitImage.Size = new System.Drawing.Size(153, 52);
@@ -105,7 +105,7 @@ namespace CL_Works_Pro
             // 
             // btnGenerateBarcode
             // 
-            this.btnGenerateBarcode.Image = ((System.Drawing.Image)(resources.GetObject("btnGenerateBarcode.Image")));
+            this.btnGenerateBarcode.Image = global::CL_Works_Pro.Properties.Resources.pluBarcode;
             this.btnGenerateBarcode.Location = new System.Drawing.Point(3, 514);
             this.btnGenerateBarcode.Name = "btnGenerateBarcode";
             this.btnGenerateBarcode.Size = new System.Drawing.Size(153, 52);
@@ -246,7 +246,7 @@ namespace CL_Works_Pro
             // 
             // btnBack
             // 
-            this.btnBack.Image = ((System.Drawing.Image)(resources.GetObject("btnBack.Image")));
+            this.btnBack.Image = global::CL_Works_Pro.Properties.Resources.pluBack;
             this.btnBack.Location = new System.Drawing.Point(622, 370);
             this.btnBack.Name = "btnBack";
             this.btnBack.Size = new System.Drawing.Size(31, 30);
@@ -256,7 +256,7 @@ namespace CL_Works_Pro
             // 
             // btnNext
             // 
-            this.btnNext.Image = ((System.Drawing.Image)(resources.GetObject("btnNext.Image")));
+            this.btnNext.Image = global::CL_Works_Pro.Properties.Resources.pluNext;
             this.btnNext.Location = new System.Drawing.Point(659, 370);
             this.btnNext.Name = "btnNext";
             this.btnNext.Size = new System.Drawing.Size(31, 30);
@@ -493,7 +493,6 @@ namespace CL_Works_Pro
             this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 16F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.SystemColors.HotTrack;
-            this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
             this.ClientSize = new System.Drawing.Size(999, 572);
             this.ControlBox = false;
             this.Controls.Add(this.tabControl1);

@@ -4,11 +4,8 @@ using System.Data.OleDb;
 using System.Data;
 using System.Windows.Forms;
 
-using CASCL.SocketFacade;
 using AlteVik;
 using AlteVik.AppDefines;
-using AlteVik.DataProcessing;
-using CASCL.UIBuilder;
 using System.Reflection;
 using System.Linq;
 
@@ -62,7 +59,7 @@ namespace CL_Works_Pro
 			}
 			if (excelWorkSheet == null)
 			{
-				m_dlgExcelStatus.SetResult(false, AppFunctions.GetCaption(AppCaptionCategory.CC_CMN_MESSAGE, "ERR_XLIMPORT_NOSHEET", "Could not find excel sheet."));
+				m_dlgExcelStatus.SetResult(false, AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "ERR_XLIMPORT_NOSHEET", "Could not find excel sheet."));
 				m_nUpdateData = false;
 				excelWorkbook.Close(false, System.Type.Missing, System.Type.Missing);
 				excelApp.Quit();
@@ -220,9 +217,9 @@ namespace CL_Works_Pro
 								if (dbSessionForNutri != null)
 								{
 									DirectNutriDTO directNutriDTO = new DirectNutriDTO(xlColCategory, xlColIndex);
-									// iColCount is the number of mapped columns, counted whether
-									// or not a field name was found.
-									SetNutriDtoFromXl(ref directNutriDTO, excelWorkSheet, nRow, iColCount);
+									// The nutrition facts stand in the fixed columns 4 to 26
+									// (SetNutriDtoFromXl reads from column col + 3).
+									SetNutriDtoFromXl(ref directNutriDTO, excelWorkSheet, nRow, 1);
 									InsertXlDataToDtNutri(dbSessionForNutri, directNutriDTO);
 								}
 								m_dlgExcelStatus.SetValue(nCount);
@@ -241,7 +238,7 @@ namespace CL_Works_Pro
 					}
 				}
 				m_dlgExcelStatus.SetValue(nCount);
-				m_dlgExcelStatus.SetResult(true, AppFunctions.GetCaption(AppCaptionCategory.CC_CMN_MESSAGE, "MSG_XLIMPORE_COMPLETE", "Excel import complete."));
+				m_dlgExcelStatus.SetResult(true, AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "MSG_XLIMPORE_COMPLETE", "Excel import complete."));
 			}
 			catch (Exception ex)
 			{

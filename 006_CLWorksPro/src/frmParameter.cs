@@ -9,6 +9,8 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Windows.Forms;
+using AppDefines = AlteVik.AppDefines;
+using AppStyle = AlteVik.AppStyle;
 
 namespace CL_Works_Pro
 {
@@ -203,7 +205,7 @@ namespace CL_Works_Pro
 
             // Right-to-left layout is applied for the IL and SA country codes.
             if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.IL ||
-                AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.SA)
+                AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.AR)
             {
                 AppFunctions.SetRTLToAllControl(this.Controls);
             }
@@ -319,7 +321,7 @@ namespace CL_Works_Pro
         #region Overrided - LoadCaption
         public void LoadCaption()
         {
-            this.btnOpenROMFile.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PARAMETER,
+            this.btnOpenROMFile.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ParameterForm,
                                                             "BTN_OPEN_ROM_FILE",
                                                             "Open Parameter File...");
         }
@@ -366,7 +368,7 @@ namespace CL_Works_Pro
             // is sent without asking.
             if (blContains1910 && !blExistEmptyValue)
             {
-                if (MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PARAMETER,
+                if (MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ParameterForm,
                                                                   "MSG_IP_CHANGE",
                                                                   "[1910] IP Address can be changed!\nDo you want to continue?"),
                                                                     Application.ProductName,
@@ -379,7 +381,7 @@ namespace CL_Works_Pro
             }
             else if (!blContains1910 && blExistEmptyValue)
             {
-                if (MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PARAMETER,
+                if (MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ParameterForm,
                                                                   "MSG_EXIST_EMPTY_VALUE",
                                                                   "Empty Value Exist!\nDo you want to continue?"),
                                                                     Application.ProductName,
@@ -392,7 +394,7 @@ namespace CL_Works_Pro
             }
             else if (blContains1910 && blExistEmptyValue)
             {
-                if (MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PARAMETER,
+                if (MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ParameterForm,
                                                                   "MSG_IP_CHANGE_EXIST_EMPY_VALUE",
                                                                   "[1910] IP Address can be changed and Empty Value Exist!\nDo you want to continue?"),
                                                                     Application.ProductName,
@@ -554,7 +556,7 @@ namespace CL_Works_Pro
 
                 foreach (string str in strAllContent)
                 {
-                    strSplit = Extensions.SplitCSVString(str, '=');
+                    strSplit = AlteVik.Extensions.SplitCSVString(str, '=');
 
                     if (strSplit.Length == 2)
                     {
@@ -591,7 +593,7 @@ namespace CL_Works_Pro
 
                 foreach (string str in strAllContent)
                 {
-                    strSplit = Extensions.SplitCSVString(str, '=');
+                    strSplit = AlteVik.Extensions.SplitCSVString(str, '=');
 
                     if (strSplit.Length == 2)
                     {
@@ -716,7 +718,7 @@ namespace CL_Works_Pro
         {
             OpenFileDialog ofd = new OpenFileDialog();
 
-            ofd.Title = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PARAMETER, "OPEN_FILE_DIALOG_TITLE", "Select File to Open");
+            ofd.Title = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ParameterForm, "OPEN_FILE_DIALOG_TITLE", "Select File to Open");
             ofd.Filter = "PRM File|*.prm";
 
             if (ofd.ShowDialog() == DialogResult.OK)
@@ -742,7 +744,7 @@ namespace CL_Works_Pro
 
             SaveFileDialog sfd = new SaveFileDialog();
 
-            sfd.Title = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PARAMETER, "SAVE_FILE_DIALOG_TITLE", "Select File to Save");
+            sfd.Title = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ParameterForm, "SAVE_FILE_DIALOG_TITLE", "Select File to Save");
             sfd.Filter = "PRM File|*.prm";
 
             sfd.CheckFileExists = false;
@@ -914,7 +916,7 @@ namespace CL_Works_Pro
 
                 // The parameter CSV file name must split on '_' into exactly 4 parts, and the last
                 // part gives the code page used to read the file.
-                arrSplitedValue = Extensions.SplitCSVString(Path.GetFileNameWithoutExtension(strCSVFile), strDelimiter[0]);
+                arrSplitedValue = AlteVik.Extensions.SplitCSVString(Path.GetFileNameWithoutExtension(strCSVFile), strDelimiter[0]);
 
                 if (arrSplitedValue.Length == 4)
                 {
@@ -926,13 +928,13 @@ namespace CL_Works_Pro
 
                         // The header must have exactly 21 fields, otherwise no captions are read
                         // at all.
-                        if (Extensions.SplitCSVString(strAllContent[0], cRegionDelimiter).Length == DF_CSV_PARAMETER_FIELD_TOTAL_COUNT)
+                        if (AlteVik.Extensions.SplitCSVString(strAllContent[0], cRegionDelimiter).Length == DF_CSV_PARAMETER_FIELD_TOTAL_COUNT)
                         {
                             CAPTION_DATA captionData;
 
                             for (int ii = 1; ii < strAllContent.Length; ii++)
                             {
-                                arrSplitedValue = Extensions.SplitCSVString(strAllContent[ii], cRegionDelimiter);
+                                arrSplitedValue = AlteVik.Extensions.SplitCSVString(strAllContent[ii], cRegionDelimiter);
                                 // Rows with code 0 or an empty caption are skipped, and the first
                                 // row with a given code wins.
                                 if (GetCsvData(arrSplitedValue, out captionData) && captionData.nCode != 0)
@@ -974,7 +976,7 @@ namespace CL_Works_Pro
 
                 strDelimiter = '_'.ToString();
 
-                arrSplitedValue = Extensions.SplitCSVString(Path.GetFileNameWithoutExtension(strCSVFile), strDelimiter[0]);
+                arrSplitedValue = AlteVik.Extensions.SplitCSVString(Path.GetFileNameWithoutExtension(strCSVFile), strDelimiter[0]);
 
                 // The PLU CSV file name must split on '_' into 5 or 6 parts, with the last part
                 // being the code page, such as "cp" followed by its number.
@@ -991,13 +993,13 @@ namespace CL_Works_Pro
 
                         // Only the header line is checked against the expected field count. Line 0
                         // is skipped as a header by starting the loop at 1.
-                        if (Extensions.SplitCSVString(strAllContent[0], cRegionDelimiter).Length == DF_CSV_PLU_FIELD_TOTAL_COUNT)
+                        if (AlteVik.Extensions.SplitCSVString(strAllContent[0], cRegionDelimiter).Length == DF_CSV_PLU_FIELD_TOTAL_COUNT)
                         {
                             ushort nCaptionNo = 0;
                             ushort nTargetValue = 0;
                             for (int ii = 1; ii < strAllContent.Length; ii++)
                             {
-                                arrSplitedValue = Extensions.SplitCSVString(strAllContent[ii], cRegionDelimiter);
+                                arrSplitedValue = AlteVik.Extensions.SplitCSVString(strAllContent[ii], cRegionDelimiter);
                                 // A data row must have exactly 12 fields with field 4 (the field
                                 // number) filled. Field 3 is the caption text.
                                 if (arrSplitedValue.Length == DF_CSV_PLU_FIELD_TOTAL_COUNT && !string.IsNullOrEmpty(arrSplitedValue[4]))
@@ -1006,9 +1008,9 @@ namespace CL_Works_Pro
                                     // so 0x8453 and 0x0453 map to the same caption. Values below
                                     // 0x8000 are used unchanged, and text that does not convert
                                     // becomes 0.
-                                    nTargetValue = (Extensions.ConvertTo<ushort>(arrSplitedValue[4], 0) < DF_AND_CALCULATION_VALUE) ?
-                                                        (Extensions.ConvertTo<ushort>(arrSplitedValue[4], 0)) :
-                                                        (ushort)(Extensions.ConvertTo<ushort>(arrSplitedValue[4], 0) - DF_AND_CALCULATION_VALUE);
+                                    nTargetValue = (AlteVik.Extensions.ConvertTo<ushort>(arrSplitedValue[4], 0) < DF_AND_CALCULATION_VALUE) ?
+                                                        (AlteVik.Extensions.ConvertTo<ushort>(arrSplitedValue[4], 0)) :
+                                                        (ushort)(AlteVik.Extensions.ConvertTo<ushort>(arrSplitedValue[4], 0) - DF_AND_CALCULATION_VALUE);
                                     if (Zaldetor.Scale.Data.Structure.dicPLUFieldMappingInfo.ContainsKey(nTargetValue))
                                     {
                                         if (Zaldetor.Scale.Data.Structure.dicPLUFieldMappingInfo.TryGetValue(nTargetValue, out nCaptionNo))
@@ -1041,20 +1043,20 @@ namespace CL_Works_Pro
 
             if (arrSplitedValue.Length == DF_CSV_PARAMETER_FIELD_TOTAL_COUNT)
             {
-                captionData.nCode = Extensions.ConvertHexStringTo<ushort>(arrSplitedValue[1], 0);
+                captionData.nCode = AlteVik.Extensions.ConvertHexStringTo<ushort>(arrSplitedValue[1], 0);
                 captionData.strCaption = arrSplitedValue[5];
-                captionData.nInputType = Extensions.ConvertHexStringTo<ushort>(arrSplitedValue[6], 0);
-                captionData.nSaveAddr = Extensions.ConvertHexStringTo<uint>(arrSplitedValue[8], 0);
-                captionData.nSubmenuID = Extensions.ConvertHexStringTo<ushort>(arrSplitedValue[9], 0);
-                captionData.nInputLength = Extensions.ConvertTo<ushort>(arrSplitedValue[11], 0);
-                captionData.nInputDLength = Extensions.ConvertTo<ushort>(arrSplitedValue[DF_CSV_PLU_FIELD_TOTAL_COUNT], 0);
+                captionData.nInputType = AlteVik.Extensions.ConvertHexStringTo<ushort>(arrSplitedValue[6], 0);
+                captionData.nSaveAddr = AlteVik.Extensions.ConvertHexStringTo<uint>(arrSplitedValue[8], 0);
+                captionData.nSubmenuID = AlteVik.Extensions.ConvertHexStringTo<ushort>(arrSplitedValue[9], 0);
+                captionData.nInputLength = AlteVik.Extensions.ConvertTo<ushort>(arrSplitedValue[11], 0);
+                captionData.nInputDLength = AlteVik.Extensions.ConvertTo<ushort>(arrSplitedValue[DF_CSV_PLU_FIELD_TOTAL_COUNT], 0);
                 captionData.nSubmenuN = 0;
                 // Only the first character of field 13 is kept, as a byte. An empty field gives 0,
                 // which is later treated as Number.
                 captionData.bInputIType = !string.IsNullOrEmpty(arrSplitedValue[13]) ? (byte)arrSplitedValue[13][0] : (byte)0; // char
-                captionData.bInputX = Extensions.ConvertTo<byte>(arrSplitedValue[10], 0);
-                captionData.nInputMin = Extensions.ConvertHexStringTo<uint>(arrSplitedValue[14], 0);
-                captionData.nInputMax = Extensions.ConvertHexStringTo<uint>(arrSplitedValue[15], 0);
+                captionData.bInputX = AlteVik.Extensions.ConvertTo<byte>(arrSplitedValue[10], 0);
+                captionData.nInputMin = AlteVik.Extensions.ConvertHexStringTo<uint>(arrSplitedValue[14], 0);
+                captionData.nInputMax = AlteVik.Extensions.ConvertHexStringTo<uint>(arrSplitedValue[15], 0);
             }
             else
             {
@@ -1080,7 +1082,7 @@ namespace CL_Works_Pro
 
                 cRegionDelimiter = '_';
 
-                arrSplitedValue = Extensions.SplitCSVString(Path.GetFileNameWithoutExtension(strCSVFile), cRegionDelimiter);
+                arrSplitedValue = AlteVik.Extensions.SplitCSVString(Path.GetFileNameWithoutExtension(strCSVFile), cRegionDelimiter);
 
                 if (arrSplitedValue.Length == 5 || arrSplitedValue.Length == 6)
                 {
@@ -1168,7 +1170,7 @@ namespace CL_Works_Pro
                 }
                 else
                 {
-                    MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.PARAMETER,
+                    MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ParameterForm,
                         "MSG_PARAMETER_NOT_SELECTED",
                         "Parameter file is not Selected"),
                         Application.ProductName,

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using KeyPad;
 using CL_Works_Pro.Properties;
 using AlteVik;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -39,10 +40,10 @@ namespace CL_Works_Pro
         /// </summary>
         private void LoadCaption()
         {
-            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MessageLevel1,
+            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.KeyPadForm,
             "btnPresetLayoutMerge", "Preset Layout Merge");
 
-            AppFunctions.SetCaption(AppDefines.AppCaptionCategory.MessageLevel1, this);
+            AppFunctions.SetCaption(AppDefines.AppCaptionCategory.KeyPadForm, this);
         }
 
         /// <summary>

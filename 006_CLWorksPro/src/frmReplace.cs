@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using AlteVik;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -53,17 +54,17 @@ namespace CL_Works_Pro
 
         private void LoadCaption()
         {
-            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.TITLE_REPLACE, "TITLE_REPLACE", "Replace");
-            btnAdd.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.TITLE_REPLACE, "BTN_ADD", "Add");
-            btnModify.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.TITLE_REPLACE, "BTN_MODIFY", "Modify");
-            btnDelete.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.TITLE_REPLACE, "BTN_DELETE", "Delete");
-            btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MESSAGE_BOX, "BTN_OK", "OK");
-            btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MESSAGE_BOX, "BTN_CANCEL", "Cancel");
+            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "TITLE_REPLACE", "Replace");
+            btnAdd.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "BTN_ADD", "Add");
+            btnModify.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "BTN_MODIFY", "Modify");
+            btnDelete.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "BTN_DELETE", "Delete");
+            btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "BTN_OK", "OK");
+            btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "BTN_CANCEL", "Cancel");
 
-            DgvPLUList.Columns[COLUMN_REPLACE_ID].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.TITLE_REPLACE, "COLUMN_ID", "ID");
-            DgvPLUList.Columns[COLUMN_REPLACE_FIELD_NAME].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.TITLE_REPLACE, "COLUMN_FIELD_NAME", "Field Name");
-            DgvPLUList.Columns[COLUMN_REPLACE_SOURCE_TEXT].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.TITLE_REPLACE, "COLUMN_SOURCE_TEXT", "Source Text");
-            DgvPLUList.Columns[COLUMN_REPLACE_TARGET_TEXT].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.TITLE_REPLACE, "COLUMN_TARGET_TEXT", "Target Text");
+            DgvPLUList.Columns[COLUMN_REPLACE_ID].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "COLUMN_ID", "ID");
+            DgvPLUList.Columns[COLUMN_REPLACE_FIELD_NAME].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "COLUMN_FIELD_NAME", "Field Name");
+            DgvPLUList.Columns[COLUMN_REPLACE_SOURCE_TEXT].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "COLUMN_SOURCE_TEXT", "Source Text");
+            DgvPLUList.Columns[COLUMN_REPLACE_TARGET_TEXT].HeaderText = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReplaceForm, "COLUMN_TARGET_TEXT", "Target Text");
         }
 
         private void InitializeDgv()

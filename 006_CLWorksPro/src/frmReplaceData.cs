@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -68,13 +69,13 @@ namespace CL_Works_Pro
         {
             // These captions replace the texts set in InitializeComponent, so edits to the
             // designer texts do not show at run time.
-            Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.WindowCaption, "TITLE_REPLACE_EDIT", "Edit Replace Data");
-            lblField.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.WindowCaption, "FIELD", "Field");
-            lblSourceText.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.WindowCaption, "SOURCE_TEXT", "Source Text");
-            lblTargetText.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.WindowCaption, "TARGET_TEXT", "Target Text");
+            Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.EditReplaceDataForm, "TITLE_REPLACE_EDIT", "Edit Replace Data");
+            lblField.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.EditReplaceDataForm, "FIELD", "Field");
+            lblSourceText.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.EditReplaceDataForm, "SOURCE_TEXT", "Source Text");
+            lblTargetText.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.EditReplaceDataForm, "TARGET_TEXT", "Target Text");
 
-            btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonButton, "BTN_OK", "OK");
-            btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonButton, "BTN_CANCEL", "Cancel");
+            btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.EditReplaceDataForm, "BTN_OK", "OK");
+            btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.EditReplaceDataForm, "BTN_CANCEL", "Cancel");
         }
         private void InitControls()
         {
@@ -91,12 +92,12 @@ namespace CL_Works_Pro
             if (string.IsNullOrEmpty(txtSourceText.Text))
             {
                 // InputSrcText
-                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.WindowCaption, "MSG_INPUT_SRC_TEXT", "Please Input the Source Text."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.EditReplaceDataForm, "MSG_INPUT_SRC_TEXT", "Please Input the Source Text."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             else if (string.IsNullOrEmpty(txtTargetText.Text))
             {
                 // InputTarTest
-                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.WindowCaption, "MSG_INPUT_TAR_TEXT", "Please Input the Target Text."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.EditReplaceDataForm, "MSG_INPUT_TAR_TEXT", "Please Input the Target Text."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // The dialog closes with OK only when both texts are filled in. Otherwise the message

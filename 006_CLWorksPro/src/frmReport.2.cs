@@ -10,6 +10,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 
 using AlteVik;
 using System.Drawing.Printing;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -526,25 +527,25 @@ namespace CL_Works_Pro
             {
                 switch (m_curReportDataType)
                 {
-                    case AppDefines.REPORT_DATA_TYPE.SCALE_REPORT:
+                    case AppDefines.REPORT_DATA_TYPE.REPORT_SCALE:
                         ShowScaleDataByDate(dt, fromTime, toTime);
                         break;
-                    case AppDefines.REPORT_DATA_TYPE.PLU_REPORT:
+                    case AppDefines.REPORT_DATA_TYPE.REPORT_PLU:
                         ShowPluDataByDate(dt, fromTime, toTime);
                         break;
-                    case AppDefines.REPORT_DATA_TYPE.GROUP_REPORT:
+                    case AppDefines.REPORT_DATA_TYPE.REPORT_GROUP:
                         ShowGroupDataByDate(dt, fromTime, toTime);
                         break;
-                    case AppDefines.REPORT_DATA_TYPE.DEPT_REPORT:
+                    case AppDefines.REPORT_DATA_TYPE.REPORT_DEPARTMENT:
                         ShowDeptDataByDate(dt, fromTime, toTime);
                         break;
-                    case AppDefines.REPORT_DATA_TYPE.HOURLY_REPORT:
+                    case AppDefines.REPORT_DATA_TYPE.REPORT_HOURLY:
                         ShowHourlyDataByDate(dt, fromTime, toTime);
                         break;
-                    case AppDefines.REPORT_DATA_TYPE.CLERK_REPORT:
+                    case AppDefines.REPORT_DATA_TYPE.REPORT_CLERK:
                         ShowClerkDataByDate(dt, fromTime, toTime);
                         break;
-                    case AppDefines.REPORT_DATA_TYPE.TAX_REPORT:
+                    case AppDefines.REPORT_DATA_TYPE.REPORT_TAX:
                         ShowTaxDataByDate(dt, fromTime, toTime);
                         break;
                 }
@@ -609,7 +610,7 @@ namespace CL_Works_Pro
         private string GetPeriodTitle(DateTime dtFrom, DateTime dtTo)
         {
             string retVal = "";
-            string periodTitle = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.REPORT, "PERIOD", "Period");
+            string periodTitle = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "PERIOD", "Period");
 
             switch (m_curViewType)
             {
@@ -707,7 +708,7 @@ namespace CL_Works_Pro
                             })
                 )
                 {
-                    grdList.Rows[grdList.RowCount - 1].Cells[colName.Name].Value = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.REPORT, "TOTAL_SALE", "Total Sale");
+                    grdList.Rows[grdList.RowCount - 1].Cells[colName.Name].Value = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "TOTAL_SALE", "Total Sale");
                     grdList.Rows[grdList.RowCount - 1].Cells[colItem.Name].Value = "";
                     grdList.Rows[grdList.RowCount - 1].Cells[colCount.Name].Value = ConvertDecimalSeparate(grouped.Count);
                     grdList.Rows[grdList.RowCount - 1].Cells[colWeight.Name].Value = ConvertWeightValue(grouped.Weight);

@@ -12,6 +12,7 @@ using ZALDETORUserControl;
 using ExcelManager;
 using ZALDETORExceptionHandler;
 using Microsoft.Office.Interop.Excel;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -34,52 +35,52 @@ namespace CL_Works_Pro
             // values land under the wrong caption.
             int colNo = 1;
             // Set Header
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "DATE", "Date");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "DATE", "Date");
             // Each caption is looked up in the Report category by key. The third argument is the
             // text passed alongside the key.
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "Time", "Time");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "SCALE_ID", "Scale ID");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "VOLUME", "Volume");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "VOLUME_WEIGHT", "Volume Weight");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "VOLUME_COUNT", "Volume Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "VOLUME_QTY", "Volume Qty");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "VOID", "Void");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "VOID_COUNT", "Void Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "REPACK", "Repack");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "REPACK_COUNT", "Repack Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "OVERRIDE", "Override");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "OVERRIDE_COUNT", "Override Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "DISCOUNT", "Discount");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "DISCOUNT_COUNT", "Discount Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "PREPACK", "Prepack");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "PREPACK_COUNT", "Prepack Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "RETURN", "Return");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "RETURN COUNT", "Return Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "Time", "Time");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "SCALE_ID", "Scale ID");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "VOLUME", "Volume");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "VOLUME_WEIGHT", "Volume Weight");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "VOLUME_COUNT", "Volume Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "VOLUME_QTY", "Volume Qty");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "VOID", "Void");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "VOID_COUNT", "Void Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "REPACK", "Repack");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "REPACK_COUNT", "Repack Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "OVERRIDE", "Override");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "OVERRIDE_COUNT", "Override Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "DISCOUNT", "Discount");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "DISCOUNT_COUNT", "Discount Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "PREPACK", "Prepack");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "PREPACK_COUNT", "Prepack Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "RETURN", "Return");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "RETURN COUNT", "Return Count");
             // The pay-code captions from here down to Credit Sale sit under the Return columns as
             // a sub-breakdown, which the "- " prefix marks.
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CASH", "- Cash");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CASH_COUNT", "- Cash Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "PIN", "- Pin");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "PIN_COUNT", "- Pin Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CHECK", "- Check");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CHECK_COUNT", "- Check Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CREDIT", "- Credit");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CREDIT_COUNT", "- Credit Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "NOTE", "- Note");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "NOTE_COUNT", "- Note Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "COUPON", "- Coupon");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "COUPON_COUNT", "- Coupon Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "BONUS", "- Bonus");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "BONUS_COUNT", "- Bonus Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CREDIT_SALE", "- Credit Sale");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CREDIT_SALE_COUNT", "- Credit Sale Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CHANGE", "Change");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CHANGE_COUNT", "Change Count");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CUSTOMER", "Customer");
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CUSTOMER_COUNT", "Customer Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CASH", "- Cash");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CASH_COUNT", "- Cash Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "PIN", "- Pin");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "PIN_COUNT", "- Pin Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CHECK", "- Check");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CHECK_COUNT", "- Check Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CREDIT", "- Credit");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CREDIT_COUNT", "- Credit Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "NOTE", "- Note");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "NOTE_COUNT", "- Note Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "COUPON", "- Coupon");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "COUPON_COUNT", "- Coupon Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "BONUS", "- Bonus");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "BONUS_COUNT", "- Bonus Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CREDIT_SALE", "- Credit Sale");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CREDIT_SALE_COUNT", "- Credit Sale Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CHANGE", "Change");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CHANGE_COUNT", "Change Count");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CUSTOMER", "Customer");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CUSTOMER_COUNT", "Customer Count");
             // This is the 40th header, column AN, which is why the width and shading ranges below
             // stop at AN.
-            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Report, "CD_OPEN", "CD Open");
+            m_xlWorkSheet.Cells[rowNo, colNo++] = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CD_OPEN", "CD Open");
             foreach (var row_da in new_scale_data)
             {
                 // Reset the column for each row, and advance the row before writing, so the first

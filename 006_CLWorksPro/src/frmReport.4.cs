@@ -6,13 +6,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using AlteVik;
 using AlteVik.AppDefines;
-using AlteVik.DB;
-using AlteVik.GlobalApp;
-using AlteVik.CommLib;
-using AlteVik.PaymentCard;
-using AlteVik.PopUpWin;
-using AlteVik.UndoRedo;
-using AlteVik.UserControls;
 
 namespace CL_Works_Pro
 {
@@ -154,7 +147,7 @@ namespace CL_Works_Pro
 				AddGridRow(GridStyle.SubTotal);
 
 				grdList.Rows[grdList.RowCount - 1].Cells[colName.Name].Value = string.Format("Dept:{0}, #{1}, {2}", c.DeptNo, c.PluNo, GetPluName(c.DeptNo, c.PluNo));
-				grdList.Rows[grdList.RowCount - 1].Cells[colItem.Name].Value = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.ReportView, "SUB_TOTAL", "Sub Total");
+				grdList.Rows[grdList.RowCount - 1].Cells[colItem.Name].Value = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.ReportForm, "SUB_TOTAL", "Sub Total");
 				grdList.Rows[grdList.RowCount - 1].Cells[colCount.Name].Value = ConvertDecimalSeparate(c.AmountCount);
 				grdList.Rows[grdList.RowCount - 1].Cells[colWeight.Name].Value = ConvertWeightValue(c.AmountWeight);
 				grdList.Rows[grdList.RowCount - 1].Cells[colQTY.Name].Value = ConvertDecimalSeparate(c.AmountQty);
@@ -295,7 +288,7 @@ namespace CL_Works_Pro
 				AddGridRow(GridStyle.SubTotal);
 
 				grdList.Rows[grdList.RowCount - 1].Cells[colName.Name].Value = string.Format("GID:{0}({1})", c.GroupNo, GetGroupName(c.GroupNo));
-				grdList.Rows[grdList.RowCount - 1].Cells[colItem.Name].Value = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.ReportView, "SUB_TOTAL", "Sub Total");
+				grdList.Rows[grdList.RowCount - 1].Cells[colItem.Name].Value = AlteVik.AppFunctions.GetCaption(AppCaptionCategory.ReportForm, "SUB_TOTAL", "Sub Total");
 				grdList.Rows[grdList.RowCount - 1].Cells[colCount.Name].Value = ConvertDecimalSeparate(c.AmountCount);
 				grdList.Rows[grdList.RowCount - 1].Cells[colWeight.Name].Value = ConvertWeightValue(c.AmountWeight);
 				grdList.Rows[grdList.RowCount - 1].Cells[colQTY.Name].Value = ConvertDecimalSeparate(c.AmountQty);

@@ -10,6 +10,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 using DGVPrinterHelper;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -213,7 +214,7 @@ namespace CL_Works_Pro
                 // GetCaption is given "Sub Total" as the text to use when the SUB_TOTAL receipt
                 // caption is absent.
                 grdList.Rows[grdList.RowCount - 1].Cells["colItem"].Value = AppFunctions.GetCaption(
-                    AppDefines.AppCaptionCategory.Receipt, "SUB_TOTAL", "Sub Total");
+                    AppDefines.AppCaptionCategory.ReportForm, "SUB_TOTAL", "Sub Total");
                 // amtCount is reused for count, weight and quantity alike. Weight is an int here
                 // and is shown through ConvertWeightValue.
                 amtCount = item.AmountCount;

@@ -2,8 +2,6 @@ namespace CL_Works_Pro
 {
     using AlteVik;
     using AlteVik.AppDefines;
-    using AlteVik.BaseClass;
-    using AlteVik.Controls;
     using System;
     using System.Data;
     using System.Drawing;
@@ -231,7 +229,7 @@ namespace CL_Works_Pro
                 AddGridRow(GridStyle.SubTotal);
                 seriesTitle = v.ScaleID.ToString();
                 grdList.Rows[grdList.RowCount - 1].Cells["colName"].Value = string.Format("Scale ID: {0}", seriesTitle);
-                grdList.Rows[grdList.RowCount - 1].Cells["colItem"].Value = AppFunctions.GetCaption(AppCaptionCategory.Report, "SUB_TOTAL", "Sub Total");
+                grdList.Rows[grdList.RowCount - 1].Cells["colItem"].Value = AppFunctions.GetCaption(AppCaptionCategory.ReportForm, "SUB_TOTAL", "Sub Total");
 
                 // ic is reused to carry each summed value into the row just added. Every write
                 // relies on AddGridRow having appended exactly one row.

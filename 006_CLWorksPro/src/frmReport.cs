@@ -12,11 +12,10 @@ using ZaldetorLib;
 using AlteVik;
 using AlteVik.AppDefines;
 using CommManager;
-using AlteVik.ExcelManager;
 using PrintingWinApplication;
 using DGVPrinterHelper;
-using AlteVik.SPASData;
 using System.Linq;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
 {
@@ -183,7 +182,7 @@ namespace CL_Works_Pro
 
             switch(functions)
             {
-                case AppFuncCode.FUNC_SAVE:
+                case AppFuncCode.Save:
                     {
                         // Save only has an effect while a temp report is shown. Otherwise the call
                         // still reports success.
@@ -193,14 +192,14 @@ namespace CL_Works_Pro
                     }
                     break;
                     
-                case AppFuncCode.FUNC_EXCEL:
+                case AppFuncCode.Export:
                     {
                         btnExcelExport.PerformClick();
                     }
                     break;
                     
-                case AppFuncCode.FUNC_UPLOAD:
-                case AppFuncCode.FUNC_DOWNLOAD:
+                case AppFuncCode.Upload:
+                case AppFuncCode.Download:
                 case AppFuncCode.FUNC_SAVE_DAT:
                 case AppFuncCode.FUNC_REMOVE_DAT:
                 case AppFuncCode.FUNC_READ_SPAS:
@@ -209,7 +208,7 @@ namespace CL_Works_Pro
                     }
                     break;
 
-                case AppFuncCode.FUNC_PRINT:
+                case AppFuncCode.Print:
                     {
                         btnPrint.PerformClick();
                     }
@@ -228,12 +227,12 @@ namespace CL_Works_Pro
 
             switch(functions)
             {
-                case AppDefines.AppFuncCode.FUNC_UPLOAD:
+                case AppDefines.AppFuncCode.Upload:
                     {
                         // A pending temp report must be discarded before a new upload. Choosing No
                         // cancels the upload and still returns true.
                         if ( m_isTempReport ) {
-                            if ( MessageBox.Show( AlteVik.AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "UPLOAD_DELETE", "Existing data will be deleted. Do you want to continue?"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes ) {
+                            if ( MessageBox.Show( AlteVik.AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "UPLOAD_DELETE", "Existing data will be deleted. Do you want to continue?"), "CL-Works Pro", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes ) {
                                 this.btnDiscard.PerformClick();
                             }
                             else {
@@ -265,7 +264,7 @@ namespace CL_Works_Pro
                     }
                     break;
 
-                case AppDefines.AppFuncCode.FUNC_DOWNLOAD:
+                case AppDefines.AppFuncCode.Download:
                     {
 
                     }
@@ -390,37 +389,37 @@ namespace CL_Works_Pro
         public void LoadCaption()
         {
             // Left Panel
-            this.lblPeriod.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "PERIOD", "Period" );
-            this.lblRange.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "VIEW_TYPE", "View Type:" );
+            this.lblPeriod.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "PERIOD", "Period" );
+            this.lblRange.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "VIEW_TYPE", "View Type:" );
             
-            this.lblRangeFrom.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "FROM", "From:" );
-            this.lblRangeTo.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "TO", "To:" );
-            this.lblDateDesc.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "DATE_DESC", "Searching date is a date which upload the scale data to PC." );
-            this.lblTempDescription.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "TEMP_DESC", "Press the button to add up the past data and report list." );
-            this.btnStoreData.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "STORE_DATA", "Save Data" );
-            this.btnDiscard.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "DISCARD", "Discard" );
+            this.lblRangeFrom.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "FROM", "From:" );
+            this.lblRangeTo.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "TO", "To:" );
+            this.lblDateDesc.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "DATE_DESC", "Searching date is a date which upload the scale data to PC." );
+            this.lblTempDescription.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "TEMP_DESC", "Press the button to add up the past data and report list." );
+            this.btnStoreData.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "STORE_DATA", "Save Data" );
+            this.btnDiscard.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "DISCARD", "Discard" );
 
-            this.lblReportType.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "REPORT_TYPE", "Report Type" );
+            this.lblReportType.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "REPORT_TYPE", "Report Type" );
 
             // Center Panel
-            this.chkDetailView.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "DETAIL_VIEW", "Detail View" );
-            this.chkChart.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "CHART", "Chart" );
+            this.chkDetailView.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "DETAIL_VIEW", "Detail View" );
+            this.chkChart.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "CHART", "Chart" );
 
-            this.rdoChartTypeVolume.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "VOLUME", "Volume" );
-            this.rdoChartTypeWeight.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "WEIGHT", "Weight" );
+            this.rdoChartTypeVolume.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "VOLUME", "Volume" );
+            this.rdoChartTypeWeight.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "WEIGHT", "Weight" );
 
             // Bottom 
-            this.btnPrint.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "PRINT", "Print" );
-            this.btnExcelExport.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "EXPORT_EXCEL", "Export to Excel");
-            this.btnResetData.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.CL_WORKS_PRO, "RESET_DATA", "Reset Data..." );
+            this.btnPrint.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "PRINT", "Print" );
+            this.btnExcelExport.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "EXPORT_EXCEL", "Export to Excel");
+            this.btnResetData.Text = AppFunctions.GetCaption( AppDefines.AppCaptionCategory.MainFrame, "RESET_DATA", "Reset Data..." );
 
             // Grid
-            this.grdList.Columns["colName"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "PLU", "PLU" );
-            this.grdList.Columns["colItem"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "ITEM", "Item" );
-            this.grdList.Columns["colCount"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "COUNT", "Count" );
-            this.grdList.Columns["colWeight"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "WEIGHT", "Weight" );
-            this.grdList.Columns["colQTY"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "QTY", "QTY" );
-            this.grdList.Columns["colVolume"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "VOLUME", "Volume" );
+            this.grdList.Columns["colName"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "PLU", "PLU" );
+            this.grdList.Columns["colItem"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "ITEM", "Item" );
+            this.grdList.Columns["colCount"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "COUNT", "Count" );
+            this.grdList.Columns["colWeight"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "WEIGHT", "Weight" );
+            this.grdList.Columns["colQTY"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "QTY", "QTY" );
+            this.grdList.Columns["colVolume"].HeaderText = AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "VOLUME", "Volume" );
             
         }
 
@@ -444,10 +443,10 @@ namespace CL_Works_Pro
 
 
             // 리스트 구분
-            cboRange.Items.Add( AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "RANGE_TYPE_SUM", "Summary" ) );
-            cboRange.Items.Add( AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "RANGE_TYPE_DAY", "Daily" ) );
-            cboRange.Items.Add( AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "RANGE_TYPE_MONTH", "Monthly" ) );
-            cboRange.Items.Add( AlteVik.AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "RANGE_TYPE_YEAR", "Yearly" ) );
+            cboRange.Items.Add( AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "RANGE_TYPE_SUM", "Summary" ) );
+            cboRange.Items.Add( AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "RANGE_TYPE_DAY", "Daily" ) );
+            cboRange.Items.Add( AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "RANGE_TYPE_MONTH", "Monthly" ) );
+            cboRange.Items.Add( AlteVik.AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "RANGE_TYPE_YEAR", "Yearly" ) );
             
             
             // Summary is the first item, so index 0 selects the summary view.
@@ -464,38 +463,38 @@ namespace CL_Works_Pro
             this.dgvDataType.Rows.Add();
             // Column 1 holds the caption, and column 2 holds the report type's integer value,
             // which an enum's GetHashCode returns. Column 0, the image, is left unset.
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "MENU_SCALE", "Scale" );
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.SCALE.GetHashCode();
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "MENU_SCALE", "Scale" );
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.REPORT_SCALE.GetHashCode();
 
             // PLU
             this.dgvDataType.Rows.Add();
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "MENU_PLU", "PLU" );
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.PLU.GetHashCode();
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "MENU_PLU", "PLU" );
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.REPORT_PLU.GetHashCode();
 
             // Group
             this.dgvDataType.Rows.Add();
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "MENU_GROUP", "Group" );
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.GROUP.GetHashCode();
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "MENU_GROUP", "Group" );
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.REPORT_GROUP.GetHashCode();
 
             // Department
             this.dgvDataType.Rows.Add();
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "MENU_DEPARTMENT", "Department" );
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.DEPT.GetHashCode();
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "MENU_DEPARTMENT", "Department" );
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.REPORT_DEPARTMENT.GetHashCode();
 
             // Hourly
             this.dgvDataType.Rows.Add();
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "MENU_HOURLY", "Hourly" );
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.HOURLY.GetHashCode();
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "MENU_HOURLY", "Hourly" );
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.REPORT_HOURLY.GetHashCode();
 
             // Clerk
             this.dgvDataType.Rows.Add();
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "MENU_CLERK", "Clerk" );
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.CLERK.GetHashCode();
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "MENU_CLERK", "Clerk" );
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.REPORT_CLERK.GetHashCode();
 
             // Tax
             this.dgvDataType.Rows.Add();
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.CL_WORKS_PRO, "MENU_TAXRATE", "Taxrate" );
-            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.TAXRATE.GetHashCode();
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption( AppCaptionCategory.MainFrame, "MENU_TAXRATE", "Taxrate" );
+            this.dgvDataType.Rows[this.dgvDataType.RowCount - 1].Cells[2].Value = AppDefines.REPORT_DATA_TYPE.REPORT_TAX.GetHashCode();
 
             // The second row, PLU, is selected by default rather than Scale.
             this.dgvDataType.Rows[1].Selected = true;
@@ -517,32 +516,32 @@ namespace CL_Works_Pro
             // null.
             if ( OpenMainDB() == 1 )
             {
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.SELECT, null, out m_tableReportScale );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.DBDefine.SELECT, null, out m_tableReportScale );
                 // Clone copies only the schema, not the rows, so the temp table starts empty with
                 // matching columns to receive uploaded rows.
                 m_tableReportScaleTemp = m_tableReportScale.Clone();
 
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.SELECT_PLU, null, out m_tableReportPlu );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.DBDefine.SELECT_PLU, null, out m_tableReportPlu );
                 m_tableReportPluTemp = m_tableReportPlu.Clone();
 
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.SELECT_GROUP, null, out m_tableReportGroup );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.DBDefine.SELECT_GROUP, null, out m_tableReportGroup );
                 m_tableReportGroupTemp = m_tableReportGroup.Clone();
 
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.SELECT_CLERK, null, out m_tableReportClerk );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.DBDefine.SELECT_CLERK, null, out m_tableReportClerk );
                 m_tableReportClerkTemp = m_tableReportClerk.Clone();
 
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.SELECT_HOURLY, null, out m_tableReportHourly );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.DBDefine.SELECT_HOURLY, null, out m_tableReportHourly );
                 m_tableReportHourlyTemp = m_tableReportHourly.Clone();
 
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.SELECT_TAX, null, out m_tableReportTax );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.DBDefine.SELECT_TAX, null, out m_tableReportTax );
                 m_tableReportTaxTemp = m_tableReportTax.Clone();
 
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.SELECT_DEPARTMENT, null, out m_tableReportDept );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_TOTAL_REPORT, (int)DBManager.DBDefine.DBDefine.SELECT_DEPARTMENT, null, out m_tableReportDept );
                 m_tableReportDeptTemp = m_tableReportDept.Clone();
 
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_PLU, (int)DBManager.DBDefine.SELECT, null, out m_tablePlu );
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_GROUP, (int)DBManager.DBDefine.SELECT_OPTIONDD, null, out m_tableDepartment );
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_DEPARTMENT, (int)DBManager.DBDefine.SELECT, null, out m_tableGroup );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_PLU, (int)DBManager.DBDefine.DBDefine.SELECT, null, out m_tablePlu );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_GROUP, (int)DBManager.DBDefine.DBDefine.SELECT_OPTIONDD, null, out m_tableDepartment );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_DEPARTMENT, (int)DBManager.DBDefine.DBDefine.SELECT, null, out m_tableGroup );
             }
         }
         #endregion Private Functions

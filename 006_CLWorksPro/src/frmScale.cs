@@ -78,7 +78,7 @@ namespace CL_Works_Pro
         /// </summary>
         public void LoadCaption()
         {
-            lblSubTitle.Text = AppFunctions.GetCaption(AppCaptionCategory.MenuCaption, "SCALE", "Scale");
+            lblSubTitle.Text = AppFunctions.GetCaption(AppCaptionCategory.ScaleSetForm, "SCALE", "Scale");
         }
 
         /// <summary>
@@ -180,22 +180,22 @@ namespace CL_Works_Pro
             dgvDataType.Rows.Clear();
 
             dgvDataType.Rows.Add();
-            dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.MenuCaption, "SCALE", "Scale");
+            dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.ScaleSetForm, "SCALE", "Scale");
 
             dgvDataType.Rows.Add();
-            dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.MenuCaption, "SCALE_GROUP", "Scale Group");
+            dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.ScaleSetForm, "SCALE_GROUP", "Scale Group");
 
             dgvDataType.Rows.Add();
-            dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.DataSync, "DATA_SYNC", "Data Sync");
+            dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.MultiDownForm, "DATA_SYNC", "Data Sync");
 
             dgvDataType.Rows.Add();
             dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.DateTimeSync, "DATE_TIME_SYNC", "Date/Time Sync");
 
             dgvDataType.Rows.Add();
-            dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.SparSaleScreenSetting, "SPAR_SALE_SCREEN_SETTING", "Spar Sale Screen Setting");
+            dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.SparSaleScreenSettings, "SPAR_SALE_SCREEN_SETTING", "Spar Sale Screen Setting");
             // The sale screen row is always added so that the row indexes stay fixed. It is only
             // shown for the IsraelDavid country code.
-            if (AppInformation.AppCountryCode == AppCountryCodeName.IsraelDavid)
+            if (AppInformation.AppCountryCode == AppCountryCodeName.IL)
                 dgvDataType.Rows[dgvDataType.RowCount - 1].Visible = true;
             else
                 dgvDataType.Rows[dgvDataType.RowCount - 1].Visible = false;
@@ -207,11 +207,11 @@ namespace CL_Works_Pro
                 if (frmMainFrame.m_userInfo.GetMenuItemFlag("Scale_Parameter") == true)
                 {
                     dgvDataType.Rows.Add();
-                    dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.Parameter, "PARAMETER", "Parameter");
+                    dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.ParameterForm, "PARAMETER", "Parameter");
 
                     //Parameter 8000
                     dgvDataType.Rows.Add();
-                    dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.ParameterTable, "PARAMETER_8000", "Parameter 8000");
+                    dgvDataType.Rows[dgvDataType.RowCount - 1].Cells[1].Value = AppFunctions.GetCaption(AppCaptionCategory.ParameterForm, "PARAMETER_8000", "Parameter 8000");
                 }
             }
             

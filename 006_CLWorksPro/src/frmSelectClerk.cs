@@ -3,6 +3,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using KeyPad;
 
 namespace CL_Works_Pro
 {
@@ -33,25 +34,25 @@ namespace CL_Works_Pro
         }
         private void LoadCaption()
         {
-            AlteVik.AppFunctions.SetCaption(AlteVik.AppDefines.AppCaptionCategory.CAPTION_SALE_MANAGE, this);
+            AlteVik.AppFunctions.SetCaption(AlteVik.AppDefines.AppCaptionCategory.ClerkForm, this);
         }
         private int OpenMainDB()
         {
-            return m_MainDB.OpenDB((byte)AlteVik.AppDatabase.GetMainDBConnectionType(), (byte)AlteVik.AppDatabase.GetMainDatabaseType(), AlteVik.AppDatabase.AppDBConnectInfo(), ref m_nDBID);
+            return m_MainDB.OpenDB((byte)AlteVik.AppDatabase.GetMainDBConnectionType(), (byte)AlteVik.AppDatabase.GetMainDatabaseType(), AlteVik.AppDatabase.AppDBConnectInfo(), out m_nDBID);
         }
 
         private void InitClerkData()
         {
             if (OpenMainDB() == (int)AlteVik.AppDefines.DBResult.DB_SUCCESS)
             {
-                if (m_MainDB.SelectCmd(m_nDBID, (int)ZALDETORInterface.ZALDETORInterface.DBMainQueryID.SELECT_CLERK_CMD, (int)ZALDETORInterface.ZALDETORInterface.DBMainQueryType.QUERY_TYPE_NONE, null, out m_tblClerkList) != 1)
+                if (m_MainDB.SelectCmd(m_nDBID, "TbUser", out m_tblClerkList) != 1)
                 {
-                    MessageBox.Show(this, AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CAPTION_ERROR, "ERROR_DB_READ", "Read Database is failed.") + "[CLERK]", "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "ERROR_DB_READ", "Read Database is failed.") + "[CLERK]", "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             else  //Open Failure.
             {
-                MessageBox.Show(this, AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CAPTION_ERROR, "ERROR_DB_OPEN", "Database Open failed.") + "[CLERK]", "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "ERROR_DB_OPEN", "Database Open failed.") + "[CLERK]", "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             string strClerkName = string.Empty;
@@ -107,7 +108,7 @@ namespace CL_Works_Pro
             }
             else
             {
-                MessageBox.Show(this, String.Format("{0}\n\nMAX : {1}", AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CAPTION_SALE_MANAGE, "NO_RANGE_OVER", "This value is out of range."), nMaxValue), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, String.Format("{0}\n\nMAX : {1}", AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.ClerkForm, "NO_RANGE_OVER", "This value is out of range."), nMaxValue), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // After rejecting, the box is reset to the maximum and selected, so the user can
                 // confirm 95 at once or overtype it.
                 txtboxClerkCode.Text = nMaxValue.ToString();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using AlteVik;
 using AlteVik.AppDefines;
-using AlteVik.AppUtilities;
 using KeyPad;
 
 namespace CL_Works_Pro
@@ -124,7 +123,7 @@ namespace CL_Works_Pro
             this.m_dicMatchCL3000.Clear();
             this.m_dicMatchCL5000.Clear();
 
-            if (codeName != AppCountryCodeName.USA)
+            if (codeName != AppCountryCodeName.US)
             {
                 this.m_dicMatchCL3000.Add("CL3000", ScaleModel.CL3000);
                 this.m_dicMatchCL3000.Add("CN1", ScaleModel.CN1);
@@ -167,13 +166,13 @@ namespace CL_Works_Pro
         {
             switch (codeName)
             {
-                case AppCountryCodeName.USA:
+                case AppCountryCodeName.US:
                     this.tabKeypad.TabPages.Remove(this.tabSelf100);
                     this.tabKeypad.TabPages.Remove(this.tabCL3000);
                     this.tabKeypad.SelectTab(this.tabCL5000);
                     break;
 
-                case AppCountryCodeName.KOREA:
+                case AppCountryCodeName.KR:
                     this.tabKeypad.SelectTab(this.tabCL7000);
                     break;
 
@@ -224,7 +223,7 @@ namespace CL_Works_Pro
         {
             AlteVik.AppDefines.AppCountryCodeName countryCode = AlteVik.AppInformation.AppCountryCode;
 
-            if (countryCode != AlteVik.AppDefines.AppCountryCodeName.USA)
+            if (countryCode != AlteVik.AppDefines.AppCountryCodeName.US)
             {
                 switch (tabPage.Name)
                 {
@@ -274,11 +273,11 @@ namespace CL_Works_Pro
         /// </summary>
         private void InitListByCountry(AppCountryCodeName codeName)
         {
-            if (codeName != AppCountryCodeName.USA)
+            if (codeName != AppCountryCodeName.US)
             {
                 switch (codeName)
                 {
-                    case AppCountryCodeName.KOREA:
+                    case AppCountryCodeName.KR:
 
                         this.lstviewSelf100.Items.Add(this.SELF_10X10, 1);
                         this.lstviewCL3000.Items.Add(this.BENCH, 1);
@@ -347,7 +346,7 @@ namespace CL_Works_Pro
 
             // The U layout has no entry in dicScaleTypeName. Its caption comes from the caption
             // table, and GetScaleType maps it back to Pole.
-            this.CL7200_U = AppFunctions.GetCaption(AppCaptionCategory.KeypadType, "TYPE_U", "U");
+            this.CL7200_U = AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "TYPE_U", "U");
             this.SELF_6X3 = KeypadTools.dicScaleTypeName[ScaleType.CL7200_Self_6x3];
             this.SELF_7X4 = KeypadTools.dicScaleTypeName[ScaleType.CL7200_Self_7x4];
             this.SELF_8X5 = KeypadTools.dicScaleTypeName[ScaleType.CL7200_Self_8x5];
@@ -394,7 +393,7 @@ namespace CL_Works_Pro
             this.CL8000_10INCH_EXTENDED_TYPE_3x3 = KeypadTools.dicScaleTypeName[ScaleType.CL8000_10INCH_EXTENDED_TYPE_3x3];
             this.CL8000_10INCH_EXTENDED_TYPE_3x2 = KeypadTools.dicScaleTypeName[ScaleType.CL8000_10INCH_EXTENDED_TYPE_3x2];
 
-            AppFunctions.SetCaption(AppCaptionCategory.Dialog, this);
+            AppFunctions.SetCaption(AppCaptionCategory.KeyPadForm, this);
         }
 
         /// <summary>
@@ -443,7 +442,7 @@ namespace CL_Works_Pro
             // callers can tell this case apart from Cancel.
             if (lstView == null || lstView.SelectedItems.Count == 0)
             {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.Dialog, "MSG_SELECT_KEYPAD_LAYOUT", "Select KeyPad Layout"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_SELECT_KEYPAD_LAYOUT", "Select KeyPad Layout"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 this.Exit();
             }
             else
@@ -476,7 +475,7 @@ namespace CL_Works_Pro
             {
                 if (strSelectedItem == this.CL7200_U)
                 {
-                    t_Type = AppFunctions.GetCaption(AppCaptionCategory.KeypadType, "TYPE_POLE", "Pole");
+                    t_Type = AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "TYPE_POLE", "Pole");
                 }
                 else
                 {
@@ -487,7 +486,7 @@ namespace CL_Works_Pro
             {
                 if (strSelectedItem == this.BENCH)
                 {
-                    t_Type = AppFunctions.GetCaption(AppCaptionCategory.KeypadType, "TYPE_CL3000_BENCH", "ALPHABET 8x4");
+                    t_Type = AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "TYPE_CL3000_BENCH", "ALPHABET 8x4");
                 }
                 else
                 {
@@ -579,7 +578,7 @@ namespace CL_Works_Pro
                 case ScaleModel.CL5500:
                     this.lstviewCL5000.Clear();
                     
-                    if (AlteVik.AppInformation.AppCountryCode == AlteVik.AppDefines.AppCountryCodeName.USA)
+                    if (AlteVik.AppInformation.AppCountryCode == AlteVik.AppDefines.AppCountryCodeName.US)
                     {
                         this.lstviewCL5000.Items.Add(this.HANGING, 3);
                         this.lstviewCL5000.Items.Add(this.CL5200N_HANGING_12X6, 12);
@@ -600,7 +599,7 @@ namespace CL_Works_Pro
                     this.lstviewCL5000.Items.Add(this.POLE, 2);
                     
                     // The 12x6 hanging layout is offered for CL5200 only outside the USA.
-                    if (AlteVik.AppInformation.AppCountryCode != AlteVik.AppDefines.AppCountryCodeName.USA)
+                    if (AlteVik.AppInformation.AppCountryCode != AlteVik.AppDefines.AppCountryCodeName.US)
                         this.lstviewCL5000.Items.Add(this.CL5200N_HANGING_12X6, 12);
                     break;
 

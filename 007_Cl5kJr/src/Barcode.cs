@@ -1,10 +1,9 @@
 using System;
 using System.Text;
 using Zaldetor;
-using Zaldetor.Utils;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 namespace Cl5kJr
 {

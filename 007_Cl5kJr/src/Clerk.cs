@@ -1,8 +1,7 @@
 using System;
 
 using Zaldetor;
-using Zaldetor.Rs;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
 
 namespace Cl5kJr
 {

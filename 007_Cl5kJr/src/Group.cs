@@ -2,9 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Text;
 
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
-using CL6K.Enum;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 namespace Cl5kJr
 {
@@ -773,11 +772,6 @@ namespace Cl5kJr
                             nCommState = (int)CL6K_E_RESULT.E_LIST_END;
                         }
                     }
-                    // This line overwrites the E_LIST_NOT_EXIST and E_LIST_END states set just
-                    // above, so on a valid checksum the caller always sees E_COMM_UPINFO_SUCCESS;
-                    // to tell an empty slot or the end of the list apart, read RItem.nNo, which is
-                    // 0 or 0xFFFF.
-                    nCommState = (int)CL6K_E_RESULT.E_COMM_UPINFO_SUCCESS;
                 }
                 else
                 {

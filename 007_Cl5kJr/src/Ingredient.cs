@@ -1,8 +1,8 @@
 using Zaldetor;
 using Zaldetor.Ethernet;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using Zaldetor.Serial;
 using System;
 

@@ -3,8 +3,8 @@ using System.Text;
 using Zaldetor;
 using Zaldetor.Serial;
 using Zaldetor.Ethernet;
-using Zaldetor.Scale.Data.Structure;
-using Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
 
 namespace Cl5kJr
 {

@@ -1,12 +1,11 @@
 using System;
 using System.Text;
 using Zaldetor;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data;
 using Zaldetor.Ethernet;
 using Zaldetor.Serial;
-using ScaleMgr.Define;
 
 namespace Cl5kJr
 {
@@ -589,9 +588,6 @@ namespace Cl5kJr
                             nCommState = -95;
                         }
                     }
-                    // COMPLE is set again here after the caption-number checks, whatever those
-                    // checks assigned.
-                    nCommState = (int)KScale.COMM_STATE.COMPLE;
                 }
                 else
                 {

@@ -320,7 +320,7 @@ namespace Cl5kJr
             foreach (Ele shape in m_shapes.m_arrList)
             {
                 // 문자열 필드 체크
-                if (shape.fieldType == FieldType.STRING)
+                if (shape.fieldType == Define.FieldType.String)
                 {
                     PropertyString field = (PropertyString)shape.GetPropertyData();
                     if (field.FieldType == fieldNo)

@@ -1,8 +1,8 @@
 using System;
 using System.Text;
 using Zaldetor;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using Zaldetor.Ethernet;
 
 using Zaldetor.Scale;
@@ -806,9 +806,6 @@ namespace Cl5kJr
                         else if (NutritionResponse.nNo == 0xffff)
                             nCommState = -95;
                     }
-                    // This assignment overwrites the -99 and -95 set just above, so a valid 'W'
-                    // reply always ends as SEND_SUCESS.
-                    nCommState = (int)LAST_EVENT.SEND_SUCESS;
                 }
                 else
                 {

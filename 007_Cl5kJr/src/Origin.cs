@@ -1,7 +1,7 @@
 using System;
 using Zaldetor;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using Ethernet = Zaldetor.Ethernet;
 using Serial = Zaldetor.Serial;
 

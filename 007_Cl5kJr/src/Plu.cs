@@ -6,8 +6,8 @@ using Zaldetor;
 using Zaldetor.Ethernet;
 using Zaldetor.Scale;
 using Zaldetor.Serial;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 namespace Cl5kJr
 {
@@ -191,14 +191,14 @@ namespace Cl5kJr
 
             if (scaleConnect.GetKind() == 1)
             {
-                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetVersion();
                 nTotalSendCount = ((ScaleDevice)(Client)scaleConnect).TotalSendCount;
 
             }
             else if (scaleConnect.GetKind() == 2)
             {
-                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetVersion();
                 nTotalSendCount = ((ScaleDevice)(Port)scaleConnect).TotalSendCount;
 
@@ -673,13 +673,13 @@ namespace Cl5kJr
 
             if (scaleConnect.GetKind() == 1)
             {
-                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetVersion();
                 nTotalSendCount = ((ScaleDevice)(Client)scaleConnect).TotalSendCount;
             }
             else if (scaleConnect.GetKind() == 2)
             {
-                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetVersion();
                 nTotalSendCount = ((ScaleDevice)(Port)scaleConnect).TotalSendCount;
             }
@@ -1223,13 +1223,13 @@ namespace Cl5kJr
 
             if (scaleConnect.GetKind() == 1)
             {
-                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetVersion();
                 nSwd = System.Convert.ToUInt32(((ScaleDevice)(Client)scaleConnect).SendCountInOneStep);
             }
             else if (scaleConnect.GetKind() == 2)
             {
-                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetVersion();
                 nSwd = System.Convert.ToUInt32(((ScaleDevice)(Port)scaleConnect).SendCountInOneStep);
             }
@@ -1324,13 +1324,13 @@ namespace Cl5kJr
 
             if (scaleConnect.GetKind() == 1)
             {
-                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetVersion();
                 nSwd = System.Convert.ToUInt32(((ScaleDevice)(Client)scaleConnect).SendCountInOneStep);
             }
             else if (scaleConnect.GetKind() == 2)
             {
-                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetVersion();
                 nSwd = System.Convert.ToUInt32(((ScaleDevice)(Port)scaleConnect).SendCountInOneStep);
             }
@@ -1418,12 +1418,12 @@ namespace Cl5kJr
 
             if (scaleConnect.GetKind() == 1)
             {
-                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Client)scaleConnect).ScaleInfo.GetVersion();
             }
             else if (scaleConnect.GetKind() == 2)
             {
-                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel();
+                strModel = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((ScaleDevice)(Port)scaleConnect).ScaleInfo.GetVersion();
             }
 
@@ -1612,7 +1612,7 @@ namespace Cl5kJr
             nResult = CheckRecvPacket(btNowBuffer, nNowSize, ref scaleConnect);
             if (nResult != 1) //Ack or Nak etc
             {
-                string msg = string.Format("packet count:{0}", ((ScaleDevice)(Port)scaleConnect).m_nRecvCurSize);
+                string msg = string.Format("packet count:{0}", ((ScaleDevice)scaleConnect).m_nRecvCurSize);
 
                 return pluData;
             }
@@ -1822,7 +1822,7 @@ namespace Cl5kJr
                         if ((nMainVer > 21) || ((nMainVer == 21) && (nSubVer >= 8))) // 2.0.81 
                         {
                             pluData.nNo = System.Convert.ToUInt16(uiValue);
-                            nStart = (1 + 1 + 4 + 1 + 2 + 1);// 14 (W+L+0+2+No)
+                            nStart = (1 + 1 + 4 + 1 + 2 + 1 + 4);// 14 (W+L+0+2+No)
 
                             pluData.nDepart = (System.BitConverter.ToUInt16(bufferTemp, nStart)); nStart += 2;
                             pluData.nPLU = (System.BitConverter.ToUInt32(bufferTemp, nStart)); nStart += 4;
@@ -1907,7 +1907,7 @@ namespace Cl5kJr
                         else
                         {
                             pluData.nNo = System.Convert.ToUInt16(uiValue);
-                            nStart = (1 + 1 + 4 + 1 + 2 + 1);// 14 (W+L+0+2+No)
+                            nStart = (1 + 1 + 4 + 1 + 2 + 1 + 4);// 14 (W+L+0+2+No)
 
                             pluData.nDepart = (System.BitConverter.ToUInt16(bufferTemp, nStart)); nStart += 2;
                             pluData.nPLU = (System.BitConverter.ToUInt32(bufferTemp, nStart)); nStart += 4;
@@ -1992,7 +1992,7 @@ namespace Cl5kJr
                     }
                     else if (bufferTemp[1] == 'l')
                     {
-                        nStart = (1 + 1 + 4 + 1 + 2 + 1);// 14 (W+l+0+2+No)
+                        nStart = (1 + 1 + 4 + 1 + 2 + 1 + 4);// 14 (W+l+0+2+No)
 
                         nStrSize = GetStrLenByNull(bufferTemp, nStart, nCurSize - 3);
                         iTemp = 0;
@@ -2047,7 +2047,7 @@ namespace Cl5kJr
                         if (nDataVer == 206) // "206" LOGISTICS
                         {
                             pluData.nNo = System.Convert.ToUInt16(uiValue);
-                            nStart = (1 + 1 + 4 + 1 + 2 + 1);// 14 (# + C+ 0 + 2+ No)
+                            nStart = (1 + 1 + 4 + 1 + 2 + 1 + 4);// 14 (# + C+ 0 + 2+ No)
                             pluData.nDepart = (System.BitConverter.ToUInt16(bufferTemp, nStart)); nStart += 2;
                             pluData.nPLU = (System.BitConverter.ToUInt32(bufferTemp, nStart)); nStart += 4;
                             pluData.nPLUType = bufferTemp[nStart]; nStart++;
@@ -2143,7 +2143,7 @@ namespace Cl5kJr
                     }
                     else if (bufferTemp[1] == '$') // 직접접근전문에 대한 응답
                     {
-                        nStart = (1 + 1 + 4 + 1 + 2 + 1);// 14 (W+$+0+2+No)
+                        nStart = (1 + 1 + 4 + 1 + 2 + 1 + 4);// 14 (W+$+0+2+No)
                        
                         nStrSize = GetStrLenByNull(bufferTemp, nStart, nCurSize - 3);
                         iTemp = 0;
@@ -2186,8 +2186,6 @@ namespace Cl5kJr
                             nResult = 6;
                         }
                     }
-
-                    nCommState = 1;
                 }
                 else // checksum error
                 {

@@ -810,6 +810,7 @@ namespace Cl5kJr
                 
                 if ((arrRecvBuffer[nRecvCurSize - 2] & 0xff) == nBcc)
                 {
+                    nCommState = Zaldetor.UploadState.ETHERNET_STATE_WAIT_FOR_4U_SEND;
                     // Command (upload)...
                     if (arrRecvBuffer[1] == 'U')
                     {
@@ -847,15 +848,13 @@ namespace Cl5kJr
                         dataReport.nSalePrice = BitConverter.ToInt32(arrRecvBuffer, nOffset);
                         nOffset += 4;
                                                         
-                        if (dataReport.nNo == 0)
+                        // No PLU in the reply (0) ends the upload: the PLU totals have no
+                        // highest number to stop at.
+                        if (uintInnerNo == 0)
                             nCommState = Zaldetor.UploadState.ETHERNET_STATE_WAIT_FOR_RECV_NONE;
                         else if (dataReport.nNo == 65535)
                             nCommState = Zaldetor.UploadState.ETHERNET_STATE_WAIT_FOR_RECV_ERROR_CODE;
                     }
-                    
-                    // On a checksum match the state ends as WAIT_FOR_4U_SEND, whatever the tests
-                    // just above set.
-                    nCommState = Zaldetor.UploadState.ETHERNET_STATE_WAIT_FOR_4U_SEND;
                 }
                 else
                 {

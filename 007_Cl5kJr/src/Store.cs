@@ -2,8 +2,8 @@ using System;
 
 using Zaldetor;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 
 namespace Cl5kJr
@@ -804,16 +804,13 @@ namespace Cl5kJr
                         recvItem.strDescription = Language.GetUnicodStringOfBuffer(buffer, nLanguage, -1).Trim('\0');
                         nIndex          += buffer.Length;
 
-                        // Number 0 sets -99 and number 65535 sets -95. Both are then replaced by
-                        // the 1 below whenever the checksum matches.
+                        // Number 0 sets -99 and number 65535 sets -95.
                         if (recvItem.nNo == 0)
                             nCommState  = -99;
                         else if (recvItem.nNo == 65535)
                             nCommState  = -95;
                         #endregion
                     }
-
-                    nCommState    = 1;
                 }
                 else
                 {

@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using Zaldetor;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using Scale = Zaldetor.Scale;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 namespace Cl5kJr
 {

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Zaldetor.IO;
+using Zaldetor;
 using EvleTro;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using System.Net.Json;
 using Newtonsoft.Json.Linq;
 namespace Lordedor
@@ -77,8 +77,8 @@ namespace Lordedor
                 // true.
                 var useCheck = item.blCategoryKey ? "Y" : "N";
                 subCollection.Add(new JsonStringValue("active", useCheck));
-                // The image is sent as a bare file name. On upload the path read from "imgPath" is
-                // cut back to its file name, so it round-trips as a name only.
+                // The image is sent as a bare file name. On upload the name read back is cut to its
+                // file name, so it round-trips as a name only.
                 subCollection.Add(new JsonStringValue("imgName", item.strCategoryImage));
 
                 jsonCollection.Add(subCollection);
@@ -157,9 +157,7 @@ namespace Lordedor
                 // The comparison is case-sensitive, so "y" or "true" read as false.
                 var useCheck = obj["active"].ToString().Equals("Y") ? true : false;
                 _objCategoryName.blCategoryKey = useCheck;
-                // Reads "imgPath" although download writes "imgName". A reply without imgPath
-                // throws NullReferenceException.
-                var imgString = obj["imgPath"].ToString();
+                var imgString = obj["imgName"].ToString();
 
                 // For example, "img/cat/fruit.png" becomes "fruit.png".
                 _objCategoryName.strCategoryImage = (Path.GetFileName(imgString));

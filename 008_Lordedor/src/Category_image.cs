@@ -2,10 +2,9 @@ using System;
 using System.Linq;
 using System.Net.Json;
 using Zaldetor;
-using Zaldetor.IO;
 using EvleTro;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using Lordedor;
 
 namespace Lordedor

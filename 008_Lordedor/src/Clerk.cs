@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Net.Json;
 using Zaldetor;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using Structure = Zaldetor.Scale.Data.Structure;
 using EvleTro;
 using Newtonsoft.Json.Linq;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Net.Json;
 using Zaldetor;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using Structure = Zaldetor.Scale.Data.Structure;
 using EvleTro;
 using Newtonsoft.Json.Linq;
@@ -103,6 +103,7 @@ namespace Lordedor
                     break;
                 case (int)EnumZaldetor.ConnectType.cdDownload:
                 case (int)EvleTro.EnumHTTP.HTTPWorkType.DELETE:
+                case (int)EvleTro.EnumHTTP.HTTPWorkType.DELETEALL:
                     dataInfo = Interprete4Download(btRecvBuffer);
                     nResultOfParse = (int)EnumZaldetor.Result.eSuccess;
                     break;
@@ -146,8 +147,7 @@ namespace Lordedor
                 // does not replace a JSON null; that comes back as the string form of null
                 // instead.
                 depart.strName = t["name"].ToString() == null ? "" : t["name"].ToString();
-                // speedKey is never read from the reply; every uploaded department gets 1.
-                depart.nSpeedKey = 1;
+                depart.nSpeedKey = Convert.ToUInt32(t["speedKey"].ToString());
 
                 clerkData[nLoopCount] = depart;
                 nLoopCount++;

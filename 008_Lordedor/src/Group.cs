@@ -9,10 +9,8 @@ using System.Xml.Serialization;
 
 using Zaldetor;
 using EvleTro;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
-using Zaldetor.Scale.Data.XSD;
-using Zaldetor.Common.Timer;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -38,16 +36,16 @@ namespace Lordedor
 
             switch (nWorkType)
             {
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_DOWNLOAD:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
                     sendData = Make4Download(scaleConnect, iData, ref nResult);
                     break;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_AVOW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_AVOW_DVIC:
                     nResult = 1;
                     return null;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_CONFIG_MODE:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_RUN_NORMAL:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_CONFIG_MODE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_RUN_NORMAL:
                     nResult = 1;
                     break;
 
@@ -84,7 +82,7 @@ namespace Lordedor
         }
 
         /// <summary>
-        /// Each group becomes an object with "id" and "groupName", in list order.
+        /// Each group becomes an object with "id" and "name", in list order.
         /// </summary>
         private static void GetJsonData(List<Zaldetor.Scale.Data.Structure.Group> lstGroup, out JsonArrayCollection jsonCollection)
         {
@@ -94,7 +92,7 @@ namespace Lordedor
             {
                 JsonObjectCollection jsonObject = new JsonObjectCollection();
                 jsonObject.Add(new JsonNumericValue("id", dtGroup.nNo));
-                jsonObject.Add(new JsonStringValue("groupName", dtGroup.strName));
+                jsonObject.Add(new JsonStringValue("name", dtGroup.strName));
 
                 jsonCollection.Add(jsonObject);
             }
@@ -117,13 +115,13 @@ namespace Lordedor
 
             switch (nWorkType)
             {
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_AVOW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_AVOW_DVIC:
                     rtnData = Interprete4Upload(btRecvBuffer, ref scaleConnect, ref nResultOfParse);
                     break;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_DOWNLOAD:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_CONFIG_MODE:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_RUN_NORMAL:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_CONFIG_MODE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_RUN_NORMAL:
                     rtnData = Interprete4Download(btRecvBuffer);
                     nResultOfParse = 1;
                     break;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Net.Json;
 using Zaldetor;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using Structure = Zaldetor.Scale.Data.Structure;
 using EvleTro;
 using Newtonsoft.Json.Linq;
@@ -174,9 +174,7 @@ namespace Lordedor
             {
                 Structure.Ktrace_Grade traceGrade = new Structure.Ktrace_Grade();
                 traceGrade.nNo = Convert.ToUInt32(t["id"].ToString());
-                // The name is read from "name", not the "gradeName" key used when sending, so a
-                // reply that uses gradeName throws here.
-                traceGrade.strName = t["name"].ToString();
+                traceGrade.strName = t["gradeName"].ToString();
                 // Id and order must be non-negative integers that fit in 32 bits.
                 traceGrade.nOrder = Convert.ToUInt32(t["gradeOrder"].ToString());
 

@@ -9,10 +9,8 @@ using System.Xml.Serialization;
 
 using Zaldetor;
 using EvleTro;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
-using Zaldetor.Scale.Data.XSD;
-using Zaldetor.Common.Timer;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -37,17 +35,17 @@ namespace Lordedor
 
             switch (nWorkType)
             {
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_DOWNLOAD:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
                     sendData = Make4Download(scaleConnect, iData, ref nResult);
                     break;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_NEW_DVIC:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_AVOW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_NEW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_AVOW_DVIC:
                     nResult = 1;
                     return null;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_CONFIG_MODE:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_RUN_NORMAL:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_CONFIG_MODE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_RUN_NORMAL:
                     nResult = 1;
                     break;
 
@@ -445,13 +443,13 @@ namespace Lordedor
 
             switch (nWorkType)
             {
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_NEW_DVIC:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_AVOW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_NEW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_AVOW_DVIC:
                     rtnData = Interprete4Upload(btRecvBuffer, ref scaleConnect, ref nResultOfParse);
                     break;
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_DOWNLOAD:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_CONFIG_MODE:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_RUN_NORMAL:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_CONFIG_MODE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_RUN_NORMAL:
                     rtnData = Interprete4Download(btRecvBuffer);
                     nResultOfParse = 1;
                     break;
@@ -612,33 +610,5 @@ namespace Lordedor
             return new IData[] { new Zaldetor.Scale.Data.Structure.Key() };
         }
         #endregion
-    }
-
-
-
-    enum KeyBackColor : int
-    {
-        White = 1,
-        Gray = 2,
-        Sky = 3,
-        Blue1 = 4,
-        Blue2 = 5,
-        Green = 6,
-        Orange = 7,
-        Pink = 8,
-        Purple = 9
-    }
-
-    enum KeyFontColor : int
-    {
-        Black = 1,
-        Red = 2,
-        Green = 3,
-        Blue = 4,
-        Yellow = 5,
-        Cyan = 6,
-        Magenta = 7,       //M(Purple)
-        White = 8,
-        Gray = 9
     }
 }

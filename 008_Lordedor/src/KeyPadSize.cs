@@ -9,9 +9,8 @@ using System.Xml.Serialization;
 
 using Zaldetor;
 using EvleTro;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
-using Zaldetor.Common.Timer;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -36,11 +35,11 @@ namespace Lordedor
 
             switch (nWorkType)
             {
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_UPLOAD_ONE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_UPLOAD_ONE:
                     sendData = Make4UploadOne(scaleConnect, iData, ref nResult);
                     break;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_DOWNLOAD:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
                     break;
                 default:
                     break;
@@ -108,11 +107,11 @@ namespace Lordedor
 
             switch (nWorkType)
             {
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_UPLOAD_ONE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_UPLOAD_ONE:
                     rtnData = Interprete4UploadOne(btRecvBuffer, ref scaleConnect, ref nResultOfParse);
                     break;
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_DOWNLOAD:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_CONFIG_MODE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_CONFIG_MODE:
                     rtnData = Interprete4Download(btRecvBuffer);
                     nResultOfParse = 1;
                     break;

@@ -9,10 +9,8 @@ using System.Xml.Serialization;
 
 using Zaldetor;
 using EvleTro;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
-using Zaldetor.Scale.Data.XSD;
-using Zaldetor.Common.Timer;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -33,11 +31,11 @@ namespace Lordedor
 
             switch (nWorkType)
             {
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_DOWNLOAD:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
                     sendData = Make4Download(scaleConnect, iData, ref nResult);
                     break;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_NEW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_NEW_DVIC:
                     // An empty iData throws here. When the first entry is neither type, the body
                     // stays empty and nResult is left unchanged.
                     if (iData[0] is Zaldetor.Scale.Data.Structure.Label_info)
@@ -47,12 +45,12 @@ namespace Lordedor
                     // 실제로 라벨 데이터 , 라벨 번호 이름 01^햄버거^02^피자^03^통닭^04^감자튀김^05^핫도그
                     break;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_AVOW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_AVOW_DVIC:
                     nResult = 1;
                     return null;
 
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_CONFIG_MODE:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_RUN_NORMAL:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_CONFIG_MODE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_RUN_NORMAL:
                     nResult = 1;
                     break;
 
@@ -173,13 +171,13 @@ namespace Lordedor
 
             switch (nWorkType)
             {
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_NEW_DVIC:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_AVOW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_NEW_DVIC:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_AVOW_DVIC:
                     rtnData = Interprete4Upload(btRecvBuffer, ref scaleConnect, ref nResultOfParse);
                     break;
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_DOWNLOAD:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_CONFIG_MODE:
-                case (int)ScaleDevice.WorkType.BG_WORK_TYPE_RUN_NORMAL:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_CONFIG_MODE:
+                case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_RUN_NORMAL:
                     rtnData = Interprete4Download(btRecvBuffer);
                     nResultOfParse = 1;	// 내려 받을 것이 없다
                     break;

@@ -4,9 +4,8 @@ namespace Lordedor
     using System.Collections.Generic;
     using Zaldetor;
     using EvleTro;
-    using Zaldetor.Scale.Data;
-    using Zaldetor.Scale.Data.Structure;
-    using Zaldetor.Scale.NetworkCommand;
+    using static Zaldetor.Scale.Data;
+    using static Zaldetor.Scale.Data.Structure;
 
     using System.Net.Json;
     using Newtonsoft.Json.Linq;

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
 using System.Net.Json;
 using System;
 using Zaldetor;
-using Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data;
 using EvleTro;
 using Newtonsoft.Json.Linq;
 

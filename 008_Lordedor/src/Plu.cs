@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Json;
-using Zaldetor.Scale.Data.DataClass;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
 using Newtonsoft.Json.Linq;
-using Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data;
 
 using Zaldetor;
 using Zaldetor.Scale;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Net.Json;
 
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 using Zaldetor;
 using EvleTro;

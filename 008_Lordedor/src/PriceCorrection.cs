@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Net.Json;
 
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 using Zaldetor;
 using EvleTro;
@@ -79,8 +79,6 @@ namespace Lordedor
 
             foreach (Zaldetor.Scale.Data.Structure.PriceCorrection item in lstPriceCorrection)
             {
-                // Outgoing objects use the key "price". The reply parser reads the price from
-                // "unitPrice" instead, so the two key names differ by direction.
                 JsonObjectCollection jObjList = new JsonObjectCollection();
                 jObjList.Add(new JsonNumericValue("id", item.nCode));
                 jObjList.Add(new JsonStringValue("name", item.strKeyName));
@@ -167,13 +165,13 @@ namespace Lordedor
             {
                 Zaldetor.Scale.Data.Structure.PriceCorrection stCateNo = new Zaldetor.Scale.Data.Structure.PriceCorrection();
 
-                // The id, name and unitPrice fields are all required. A missing key makes ToString
+                // The id, name and price fields are all required. A missing key makes ToString
                 // run on null and throw.
                 stCateNo.nCode = Convert.ToUInt32(jobj["id"].ToString());
                 stCateNo.strKeyName = jobj["name"].ToString() == null ? "" : jobj["name"].ToString();
-                // unitPrice must be a non-negative integer that fits UInt32, otherwise Convert
+                // price must be a non-negative integer that fits UInt32, otherwise Convert
                 // throws.
-                stCateNo.nPrice = Convert.ToUInt32(jobj["unitPrice"].ToString());
+                stCateNo.nPrice = Convert.ToUInt32(jobj["price"].ToString());
 
                 arrPriceCorrect[i] = stCateNo;
 

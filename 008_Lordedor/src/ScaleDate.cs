@@ -2,10 +2,9 @@ namespace Lordedor
 {
 	using System;
 	using Zaldetor;
-    using Zaldetor.Scale.Data;
-	using Zaldetor.Scale.Data.Structure;
+    using static Zaldetor.Scale.Data;
+	using static Zaldetor.Scale.Data.Structure;
 	using EvleTro;
-	using Zaldetor.TCP;
 
 	using System.Net.Json;
 

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.Net.Json;
 using Zaldetor;
-using Zaldetor.Scale.Data.Structure;
-using Zaldetor.Scale.Data;
-using ZaldetorLib;
+using static Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
 using EvleTro;
 
 namespace Lordedor

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 using Zaldetor;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 using System.Net.Json;
 using EvleTro;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 using Zaldetor;
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
 using System.Net.Json;
 using EvleTro;
@@ -55,10 +55,10 @@ namespace Lordedor
             return jsonData;
         }
 
-        private static void GetJsonData(List<CategoryName> lstCategoryName, out JsonArrayCollection jsonCollection)
+        private static void GetJsonData(List<Zaldetor.Scale.Data.Structure.CategoryName> lstCategoryName, out JsonArrayCollection jsonCollection)
         {
             jsonCollection = new JsonArrayCollection();
-            foreach (CategoryName categoryName in lstCategoryName)
+            foreach (Zaldetor.Scale.Data.Structure.CategoryName categoryName in lstCategoryName)
             {
                 JsonObjectCollection itemInfo = new JsonObjectCollection();
 
@@ -71,7 +71,7 @@ namespace Lordedor
 
 
 
-        public static CategoryName Make4Upload(List<IData> sendData, ref int nResult)
+        public static Zaldetor.Scale.Data.Structure.CategoryName Make4Upload(List<IData> sendData, ref int nResult)
         {
             return null;
         }

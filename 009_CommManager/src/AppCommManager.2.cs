@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Zaldetor;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Protocol;
-using Zaldetor.Scale.Connection;
+using static Zaldetor.Scale.Data;
 using AlteVik;
-using AlteVik.AppCaption;
 using AlteVik.AppDefines;
 using AlteVik.AppScale;
-using AlteVik.AppUtils.IO;
-using AlteVik.Scale.Data;
+using AppDefines = AlteVik.AppDefines;
 
 using SendData = Zaldetor.Scale.Data.Structure.SendData;
 
@@ -39,7 +35,7 @@ namespace CommManager
                     listSendData.Add(GetPluImageData(strScaleKey, nTransType));
                     break;
                 case DataType.LABEL:
-                    listSendData.AddRange(GetLabelData(strScaleKey, nTransType));
+                    listSendData.AddRange(GetLabelData(strScaleKey, nTransType) ?? new IData[0]);
                     break;
                 case DataType.DEPT:
                 case DataType.GROUP:
@@ -94,7 +90,9 @@ namespace CommManager
                     listSendData.AddRange(GetParameterData(strScaleKey, nTransType));
                     break;
                 case DataType.PARAMETER_LIST_CL8000:
-                    // The parameter list is already built by the caller and is sent unchanged.
+                case DataType.DATA_PLU_MULTIDOWNLOAD:
+                    // The parameter list (or the multi-download batch) is already built by the
+                    // caller and is sent unchanged.
                     listSendData.AddRange(m_CommTransInfo.Data as IData[]);
                     break;
                 case DataType.DATE_TIME_SYNC:
@@ -138,11 +136,11 @@ namespace CommManager
             }
             else if (m_CommTransInfo.TransType == TransType.Upload && m_CommTransInfo.DataType == DataType.KEY_CL7200 && sendInfo.nCurrentDataIndex == 2)
             {
-                SetStateInformation(strScaleKey, SendState.Complete, AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SEND_EVENT, "SEND_COMPLETE", "Completed"));
+                SetStateInformation(strScaleKey, SendState.Complete, AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommManager, "SEND_COMPLETE", "Completed"));
             }
             else
             {
-                SetStateInformation(strScaleKey, SendState.Fail, AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.SEND_EVENT, "ERROR_NO_DATA_TO_SEND", "No data to Send"));
+                SetStateInformation(strScaleKey, SendState.Fail, AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommManager, "ERROR_NO_DATA_TO_SEND", "No data to Send"));
             }
 
             // Always returns 0, and the outcome is recorded only through SetStateInformation.
@@ -174,10 +172,10 @@ namespace CommManager
 
             // For these countries only PLU transfers to models other than CL7200 and CL5200J use
             // the EX protocol. Every other case keeps the default ProtocolType of SendData.
-            if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.COUNTRY_CODE_31
-                || AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.COUNTRY_CODE_26
-                || AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.COUNTRY_CODE_16
-                || AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.COUNTRY_CODE_27)
+            if (AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.NO
+                || AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.UA
+                || AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.MX
+                || AppInformation.AppCountryCode == AppDefines.AppCountryCodeName.ZA)
             {
                 if (scaleInfo != null)
                 {
@@ -500,20 +498,20 @@ namespace CommManager
                     (data[0] as Structure.SparSaleScreenSetting).nId = (ushort)sendInfo.sendPage;
                     break;
                 case DataType.KTRACE_USE:
-                    data[0] = new Structure.KTraceability();
-                    (data[0] as Structure.KTraceability).nNo = (ushort)sendInfo.sendPage;
+                    data[0] = new Structure.Ktrace_Use();
+                    (data[0] as Structure.Ktrace_Use).nNo = (ushort)sendInfo.sendPage;
                     break;
                 case DataType.KTRACE_GRADE:
                     data[0] = new Structure.Ktrace_Grade();
                     (data[0] as Structure.Ktrace_Grade).nNo = (ushort)sendInfo.sendPage;
                     break;
                 case DataType.KTRACE_ORIGIN:
-                    data[0] = new Structure.Ktrace_slaught();
-                    (data[0] as Structure.Ktrace_slaught).nNo = (ushort)sendInfo.sendPage;
+                    data[0] = new Structure.KTraceability();
+                    (data[0] as Structure.KTraceability).nNo = (ushort)sendInfo.sendPage;
                     break;
                 case DataType.KTRACE_SLAUGHT:
-                    data[0] = new Structure.Ktrace_Use();
-                    (data[0] as Structure.Ktrace_Use).nNo = (ushort)sendInfo.sendPage;
+                    data[0] = new Structure.Ktrace_slaught();
+                    (data[0] as Structure.Ktrace_slaught).nNo = (ushort)sendInfo.sendPage;
                     break;
                 case DataType.KTRACE_PART:
                     data[0] = new Structure.Ktrace_Part();

@@ -1,5 +1,5 @@
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using AlteVik;
 using AlteVik.AppDefines;
 
@@ -11,7 +11,7 @@ namespace CommManager
         /// <summary>
         /// 그룹다운로드를 제외한 CL8000전송자료 셋팅
         /// </summary>
-        private void MakeUploadDataCL8000(AlteVik.Comm.CScaleSendInfo sendInfo, ref SendData sendData)
+        private void MakeUploadDataCL8000(CScaleSendInfo sendInfo, ref SendData sendData)
         {
             // Holds exactly one record. If no case matches the data type, sData[0] stays null and
             // null is added to arrData.
@@ -230,7 +230,7 @@ namespace CommManager
         /// <summary>
         /// 그룹다운로드를 제외한 CL8000전송자료 셋팅
         /// </summary>
-        private void MakeUploadAllDataCL8000(AlteVik.Comm.CScaleSendInfo sendInfo, ref SendData sendData)
+        private void MakeUploadAllDataCL8000(CScaleSendInfo sendInfo, ref SendData sendData)
         {
             Zaldetor.Scale.Data.IData[] sData = new Zaldetor.Scale.Data.IData[1];
 

@@ -1,26 +1,15 @@
 using System;
-using Zaldetor.IO;
-using Zaldetor.Net;
-using Zaldetor.Device;
 using Zaldetor.ZaldetorIOLib;
-using Zaldetor.ZaldetorComm;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Event;
+using static Zaldetor.Scale.Data;
 using AlteVik;
 using System.Linq;
-using AlteVik.Data;
 using System.Collections.Generic;
 using System.Net.Sockets;
 using AlteVik.AppScale;
 using System.Windows.Forms;
-using Newtonsoft.Json.Linq;
 // ReSharper disable once RedundantNameQualifier
 using GlobalStruct = Zaldetor.Scale.Data.Structure;
-using static AlteVik.AppDefines;
-using static AlteVik.ConfigDefine;
-using ZaldetorLib;
-using ZaldetorLib8000;
-using DBManager;
+using AlteVik.AppDefines;
 
 namespace CommManager
 {
@@ -486,7 +475,7 @@ namespace CommManager
             IData[] sendBuffer = null;
             // The scale spec level is read from field 400. The CL5000 levels send two parallel
             // arrays with one entry per item, so Data[1] must be at least as long as Data[0].
-            GlobalStruct.FieldInfo fieldInfo = Zaldetor.LibConfig.Instance.GetFieldInfo(400);
+            Zaldetor.FieldInfo fieldInfo = Zaldetor.LibConfig.Instance.GetFieldInfo(400);
             int nLevel = fieldInfo.nLevel;
 
             int nIndex = sendInfo.nCurrentDataIndex;
@@ -699,7 +688,7 @@ namespace CommManager
 
             SetStateInformation(strScaleKey,
                                 SendState.Fail,
-                                AppFunctions.GetCaption(AppCaptionCategory.APP_GENERAL,
+                                AppFunctions.GetCaption(AppCaptionCategory.MainFrame,
                                             strCaptionCode, strCaptionText)
                                     + string.Format(" ({0})", nResult));
         }
@@ -741,7 +730,7 @@ namespace CommManager
             {
                 SetStateInformation(strScaleKey,
                                     SendState.Complete,
-                                    AppFunctions.GetCaption(AppCaptionCategory.APP_GENERAL,
+                                    AppFunctions.GetCaption(AppCaptionCategory.MainFrame,
                                             "SEND_COMPLETE", "Completed"));
             }
             // nResult is never reassigned, so this method always returns Failure. The send outcome
@@ -763,10 +752,14 @@ namespace CommManager
 
             dataSend.WorkType = (int)m_CommTransInfo.TransType;
 
-            // When iData is supplied, no batch is built and an empty SendData is sent.
+            // When iData is supplied, it is sent alone instead of the next batch.
             if (iData == null)
             {
                 MakeNextSendData(ref sendInfo, ref dataSend);
+            }
+            else
+            {
+                MakeSendDataCompleteForScaleUI(ref sendInfo, ref dataSend, iData);
             }
             ProcSendDataToScale(sendInfo, dataSend);
 

@@ -3,25 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using Zaldetor.Scale.Communication;
-using Zaldetor.Scale.Communication.Base;
-using Zaldetor.Scale.Communication.ZALDETOR;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Protocol.Factory;
-using Zaldetor.Scale.Protocol.Third_Party.ZALDETOR_SW;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 
-using ZaldetorComm;
-using ZaldetorLib;
 using AlteVik;
 using AlteVik.AppDefines;
-using AppSetting;
-using AlteVik.API;
-using DBManager;
 
-using AppData = ZaldetorLib.Prcgv3.AppData;
-using AlteVik.Form;
-using Microsoft.WindowsAPICodePack.Shell.Interop;
 using System.Data;
 
 namespace CommManager

@@ -4,8 +4,9 @@ using System.Text;
 
 using AlteVik;
 
-using Zaldetor.Scale.Data.Conversions;
-using Zaldetor.Scale.Data.Structure;
+using CL_Works_Pro;
+using AppDefines = AlteVik.AppDefines;
+using static Zaldetor.Scale.Data.Structure;
 using System.IO;
 
 namespace CommManager
@@ -109,7 +110,7 @@ namespace CommManager
                     // With the OZ country code and the oz-unit fixed weight option set to 1, the
                     // value is stored as a plain integer with no decimal scaling. In every other
                     // case outside packing mode it is scaled with AppWeightDecimal.
-                    if ((AppInformation.AppCountryCode.Equals(AppDefines.AppCountryCodeName.OZ)) && (AppInformation.AppUseOzUnitFixedWeight == 1))
+                    if ((AppInformation.AppCountryCode.Equals(AppDefines.AppCountryCodeName.AU)) && (AppInformation.AppUseOzUnitFixedWeight == 1))
                         plu.nFixWeight = Convert.ToUInt32(objVal);
                     else
                     {
@@ -490,7 +491,7 @@ namespace CommManager
             if (objVal != null)
                 department.nSpeedKey = Convert.ToUInt32(objVal);
 
-            objVal = CheckAndGetFieldValue(dtRow, "DeptName", CONVERT_TYPE.Numberic);
+            objVal = CheckAndGetFieldValue(dtRow, "DeptName", CONVERT_TYPE.String);
             if (objVal != null)
                 department.strName = Convert.ToString(objVal);
 
@@ -509,7 +510,7 @@ namespace CommManager
             if (objVal != null)
                 group.nNo = Convert.ToUInt32(objVal);
 
-            objVal = CheckAndGetFieldValue(dtRow, "GroupName", CONVERT_TYPE.Numberic);
+            objVal = CheckAndGetFieldValue(dtRow, "GroupName", CONVERT_TYPE.String);
             if (objVal != null)
                 group.strName = Convert.ToString(objVal);
 
@@ -551,7 +552,7 @@ namespace CommManager
             if (objVal != null)
                 saleMsg.nNo = Convert.ToUInt32(objVal);
 
-            objVal = CheckAndGetFieldValue(dtRow, "Message", CONVERT_TYPE.Numberic);
+            objVal = CheckAndGetFieldValue(dtRow, "Message", CONVERT_TYPE.String);
             if (objVal != null)
                 saleMsg.strName = Convert.ToString(objVal);
 
@@ -571,7 +572,7 @@ namespace CommManager
             if (objVal != null)
                 origin.nNo = Convert.ToUInt32(objVal);
 
-            objVal = CheckAndGetFieldValue(dtRow, "OriginName", CONVERT_TYPE.Numberic);
+            objVal = CheckAndGetFieldValue(dtRow, "OriginName", CONVERT_TYPE.String);
             if (objVal != null)
                 origin.strName = Convert.ToString(objVal);
 
@@ -595,7 +596,7 @@ namespace CommManager
             if (objVal != null)
                 barcode.nType = Convert.ToUInt16(objVal);
 
-            objVal = CheckAndGetFieldValue(dtRow, "Format", CONVERT_TYPE.Numberic);
+            objVal = CheckAndGetFieldValue(dtRow, "Format", CONVERT_TYPE.String);
             if (objVal != null)
                 barcode.strFormat = Convert.ToString(objVal);
 
@@ -603,7 +604,7 @@ namespace CommManager
             if (objVal != null)
                 barcode.nFormatNo = Convert.ToUInt16(objVal);
 
-            objVal = CheckAndGetFieldValue(dtRow, "BarcodeName", CONVERT_TYPE.Numberic);
+            objVal = CheckAndGetFieldValue(dtRow, "BarcodeName", CONVERT_TYPE.String);
             if (objVal != null)
                 barcode.strName = Convert.ToString(objVal);
 
@@ -629,7 +630,7 @@ namespace CommManager
             if (objVal != null)
                 tare.nValue = AppFunctions.ConvertWeightValueToScale(Convert.ToDecimal(objVal), AppInformation.AppWeightDecimal, AppDefines.AppDelimiter.DELIMITER_DOT);
 
-            objVal = CheckAndGetFieldValue(dtRow, "TareName", CONVERT_TYPE.Numberic);
+            objVal = CheckAndGetFieldValue(dtRow, "TareName", CONVERT_TYPE.String);
             if (objVal != null)
                 tare.strName = Convert.ToString(objVal);
 
@@ -649,7 +650,7 @@ namespace CommManager
             if (objVal != null)
                 symbol.nNo = Convert.ToUInt32(objVal);
 
-            objVal = CheckAndGetFieldValue(dtRow, "Symbol", CONVERT_TYPE.Numberic);
+            objVal = CheckAndGetFieldValue(dtRow, "Symbol", CONVERT_TYPE.String);
             if (objVal != null)
                 symbol.strName = Convert.ToString(objVal);
 

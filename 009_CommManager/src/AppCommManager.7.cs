@@ -1,6 +1,6 @@
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data.Structure;
 using AlteVik;
-using ZALDETORMessage;
+using CL_Works_Pro;
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -22,7 +22,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) country.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "CountryName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "CountryName", CONVERT_TYPE.String);
             if (val != null) country.strName = Convert.ToString(val);
 
             return country;
@@ -40,7 +40,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) slaight_house.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "SlaughterHouseName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "SlaughterHouseName", CONVERT_TYPE.String);
             if (val != null) slaight_house.strName = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "CountryCode", CONVERT_TYPE.Numberic);
@@ -61,7 +61,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) cutting_hall.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "CuttingHallName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "CuttingHallName", CONVERT_TYPE.String);
             if (val != null) cutting_hall.strName = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "CountryCode", CONVERT_TYPE.Numberic);
@@ -83,10 +83,10 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) krTraceability.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "TraceabilityId", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "TraceabilityId", CONVERT_TYPE.String);
             if (val != null) krTraceability.strTraceabilityID = Convert.ToString(val);
 
-            val = CheckAndGetFieldValue(dtRow, "SlaughterHouse", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "SlaughterHouse", CONVERT_TYPE.String);
             if (val != null) krTraceability.strSlaughtHouse = Convert.ToString(val);
 
             // DateTime lookups return null rather than a default, so this block runs only when the
@@ -100,14 +100,14 @@ namespace CommManager
                 krTraceability.nSlaughtDay = Convert.ToUInt16(dtTime.Day);
             }
 
-            val = CheckAndGetFieldValue(dtRow, "Breed", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Breed", CONVERT_TYPE.String);
             if (val != null) krTraceability.strBreed = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "Grade", CONVERT_TYPE.Numberic);
             // Convert.ToUInt16 throws OverflowException for a grade below 0 or above 65535.
             if (val != null) krTraceability.nGradeNo = Convert.ToUInt16(val);
 
-            val = CheckAndGetFieldValue(dtRow, "FarmAddress", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "FarmAddress", CONVERT_TYPE.String);
             if (val != null) krTraceability.strFarm = Convert.ToString(val);
 
             return krTraceability;
@@ -121,7 +121,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) slaught.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "SlaughterHouseName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "SlaughterHouseName", CONVERT_TYPE.String);
             if (val != null) slaught.strName = Convert.ToString(val);
 
             return slaught;
@@ -136,7 +136,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) use.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "UseName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "UseName", CONVERT_TYPE.String);
             if (val != null) use.strName = Convert.ToString(val);
 
             return use;
@@ -150,7 +150,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) part.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "PartName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "PartName", CONVERT_TYPE.String);
             if (val != null) part.strName = Convert.ToString(val);
 
             return part;
@@ -168,7 +168,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) grade.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "GradeName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "GradeName", CONVERT_TYPE.String);
             if (val != null) grade.strName = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "GradeOrder", CONVERT_TYPE.Numberic);
@@ -185,13 +185,13 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) store.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "StoreName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "StoreName", CONVERT_TYPE.String);
             if (val != null) store.strName = Convert.ToString(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Telephone", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Telephone", CONVERT_TYPE.String);
             if (val != null) store.strTel = Convert.ToString(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Description", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Description", CONVERT_TYPE.String);
             if (val != null) store.strDescription = Convert.ToString(val);
 
             return store;
@@ -253,13 +253,13 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) clerk.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "UserName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "UserName", CONVERT_TYPE.String);
             if (val != null) clerk.strName = Convert.ToString(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Nickname", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Nickname", CONVERT_TYPE.String);
             if (val != null) clerk.strNickName = Convert.ToString(val);
 
-            val = CheckAndGetFieldValue(dtRow, "UserPassword", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "UserPassword", CONVERT_TYPE.String);
             if (val != null) clerk.strPassword = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "UserLevel", CONVERT_TYPE.Numberic);
@@ -281,22 +281,22 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) customer.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "CustomerName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "CustomerName", CONVERT_TYPE.String);
             if (val != null) customer.strName = Convert.ToString(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Telephone", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Telephone", CONVERT_TYPE.String);
             if (val != null) customer.strTel = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "CreditLimit", CONVERT_TYPE.Numberic);
             if (val != null) customer.nCreditLimit = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Address1", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Address1", CONVERT_TYPE.String);
             if (val != null) customer.strAdd1 = Convert.ToString(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Address2", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Address2", CONVERT_TYPE.String);
             if (val != null) customer.strAdd2 = Convert.ToString(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Address3", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Address3", CONVERT_TYPE.String);
             if (val != null) customer.strAdd3 = Convert.ToString(val);
 
             return customer;
@@ -319,7 +319,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) scroll_msg.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Message", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Message", CONVERT_TYPE.String);
             if (val != null) scroll_msg.strMessage = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "Speed", CONVERT_TYPE.Numberic);
@@ -464,7 +464,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) slide_show.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "File", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "File", CONVERT_TYPE.String);
             // The slide file name travels in the message text slot.
             if (val != null) slide_show.strMessage = Convert.ToString(val);
 
@@ -578,7 +578,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) scanner_map.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "MappingCode", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "MappingCode", CONVERT_TYPE.String);
             if (val != null) scanner_map.strMappingCode = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "DeptNo", CONVERT_TYPE.Numberic);
@@ -587,7 +587,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "PluNo", CONVERT_TYPE.Numberic);
             if (val != null) scanner_map.nPlu = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "PluName", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "PluName", CONVERT_TYPE.String);
             if (val != null) scanner_map.strName = Convert.ToString(val);
 
             return scanner_map;
@@ -601,7 +601,7 @@ namespace CommManager
             val = CheckAndGetFieldValue(dtRow, "Code", CONVERT_TYPE.Numberic);
             if (val != null) label_caption.nNo = Convert.ToUInt32(val);
 
-            val = CheckAndGetFieldValue(dtRow, "CaptionText", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "CaptionText", CONVERT_TYPE.String);
             if (val != null) label_caption.strName = Convert.ToString(val);
 
             return label_caption;
@@ -623,7 +623,7 @@ namespace CommManager
             // A nonzero UseCategory turns the category key on.
             if (val != null) tmpPLU.blCategoryKey = Convert.ToBoolean(val);
 
-            val = CheckAndGetFieldValue(dtRow, "Name", CONVERT_TYPE.Numberic);
+            val = CheckAndGetFieldValue(dtRow, "Name", CONVERT_TYPE.String);
             if (val != null) tmpPLU.strCategoryName = Convert.ToString(val);
 
             val = CheckAndGetFieldValue(dtRow, "ImageName", CONVERT_TYPE.String);

@@ -5,9 +5,10 @@ using System.Windows.Forms;
 using Zaldetor.ZaldetorIOLib;
 using AlteVik;
 using AlteVik.AppScale;
+using static Zaldetor.Scale.Data.Structure;
+using AppDefines = AlteVik.AppDefines;
 
 using Zaldetor;
-using Zaldetor.Scale.Product;
 using System.Data;
 
 namespace CommManager
@@ -126,20 +127,20 @@ namespace CommManager
             switch (nTransType)
             {
                 case TransType.Download:
-                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.COMMON, "TITLE_DOWNLOAD", "Download");
+                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "TITLE_DOWNLOAD", "Download");
                     break;
                 case TransType.Upload:
                 case TransType.UploadAll:
-                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.COMMON, "TITLE_UPLOAD", "Upload");
+                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "TITLE_UPLOAD", "Upload");
                     break;
                 case TransType.DeleteOne:
-                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.COMMON, "TITLE_DELETE", "Delete");
+                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "TITLE_DELETE", "Delete");
                     break;
                 case TransType.DeleteAll:
-                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.COMMON, "TITLE_DELETEALL", "Delete All");
+                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "TITLE_DELETEALL", "Delete All");
                     break;
                 default:
-                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.COMMON, "TITLE_DEFAULT", "Communication Status");
+                    strTitle = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "TITLE_DEFAULT", "Communication Status");
                     break;
             }
             return string.Format("{0}", strTitle);
@@ -490,6 +491,7 @@ namespace CommManager
                     case AlteVik.AppDefines.DataType.WifiBasicSetting:
                     case AlteVik.AppDefines.DataType.WifiAdvancedSetting:
                     case AlteVik.AppDefines.DataType.WifiLMAC:
+                    case AlteVik.AppDefines.DataType.REPORT:
                         // In this upload list, Enabled has no direct-nutrition branch; upload data
                         // is counted as a plain array or a single record.
                         nMaxCnt = obData.GetType().BaseType == typeof(System.Array) ? (obData as System.Array).Length : 1;
@@ -560,6 +562,7 @@ namespace CommManager
                 case Action.Start:
                     m_isTransCancel = false;
                     ProcOpenScale(lstScaleInfo);
+                    ProcStartSendAllScale();
                     break;
                 case Action.Cancel:
                     m_isTransCancel = true;
@@ -628,7 +631,7 @@ namespace CommManager
                                             netType = ScaleNetworkType.HTTP;
                                             SetStateInformation(clsInfo.strScaleKey, SendState.Working, string.Format("{0} {1}",
                                                 m_mapStoreMenuList[AlteVik.AppDefines.StoreSubMenuCode.Firmware],
-                                                AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.COMMON, "SEND_PROCESSING", "Processing...")));
+                                                AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "SEND_PROCESSING", "Processing...")));
                                         }
                                         else
                                         {
@@ -665,7 +668,7 @@ namespace CommManager
                                             netType = ScaleNetworkType.HTTP;
                                             SetStateInformation(clsInfo.strScaleKey, SendState.Working, string.Format("{0} {1}",
                                                 m_mapStoreMenuList[AlteVik.AppDefines.StoreSubMenuCode.Firmware],
-                                                AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.COMMON, "SEND_PROCESSING", "Processing...")));
+                                                AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.CommonCaption, "SEND_PROCESSING", "Processing...")));
                                         }
                                         else
                                         {
@@ -689,13 +692,13 @@ namespace CommManager
                     if (m_CommTransInfo.DataType == AlteVik.AppDefines.DataType.KeyImage) // 이미지 쓰는 경우 Timeout 20초로 설정한다
                     {
                         // KeyImage writes get a 20000 ms timeout instead of 3000 ms only on model
-                        // codes 3000, 5210 and 6000, or on 5200 and 5500 when the result of
-                        // Convert.ToInt32 on the first character of strVersion is at least 3.
+                        // codes 3000, 5210 and 6000, or on 5200 and 5500 when the first digit of
+                        // strVersion is at least 3.
                         if (ScaleManager.GetScaleModelCodeByName(clsInfo.strModel) == 3000 ||
                             ScaleManager.GetScaleModelCodeByName(clsInfo.strModel) == 5210 ||
                             ScaleManager.GetScaleModelCodeByName(clsInfo.strModel) == 6000 ||
-                            (ScaleManager.GetScaleModelCodeByName(clsInfo.strModel) == 5200 && Convert.ToInt32(clsInfo.strVersion[0]) >= 3) ||
-                            (ScaleManager.GetScaleModelCodeByName(clsInfo.strModel) == 5500 && Convert.ToInt32(clsInfo.strVersion[0]) >= 3))
+                            (ScaleManager.GetScaleModelCodeByName(clsInfo.strModel) == 5200 && (clsInfo.strVersion[0] - '0') >= 3) ||
+                            (ScaleManager.GetScaleModelCodeByName(clsInfo.strModel) == 5500 && (clsInfo.strVersion[0] - '0') >= 3))
                         {
                             nTimeout = 20000;
                         }
@@ -706,15 +709,17 @@ namespace CommManager
                             cSendInfo.strScaleName = clsInfo.strSerialPort;
                             cSendInfo.strScaleKey = clsInfo.strScaleKey;
                             cSendInfo.Step = TransStep.OpenScale;
-                            // On a serial link, the send data is prepared and counted as a success
-                            // before Open is called.
+                            // On a serial link, the send data is prepared before Open is called.
                             SetSendDataEachScale(clsInfo.strScaleKey, ref cSendInfo);
                             m_mapScaleSendInfo.Add(clsInfo.strScaleKey, cSendInfo);
-                            nSuccessCnt++;
                             nOpenResult = m_clScales.Open(ScaleManager.GetScaleModelCodeByName(clsInfo.strModel), clsInfo.strVersion, clsInfo.strSerialPort, clsInfo.nBaudrate, clsInfo.nDataBit, clsInfo.nParity, clsInfo.nStopBit, nTimeout, 3, PROTOCOL_TYPE.PROTOCOL_ACII);
                             if (nOpenResult != 1)
                             {
                                 m_mapScaleSendInfo.Remove(clsInfo.strScaleKey);
+                            }
+                            else
+                            {
+                                nSuccessCnt++;
                             }
                             break;
                         case ScaleNetworkType.Tcp:
@@ -759,8 +764,6 @@ namespace CommManager
                             cSendInfo.nScaleTcpPort = clsInfo.nTcpPort;
                             cSendInfo.strScaleKey = clsInfo.strScaleKey;
                             cSendInfo.Step = TransStep.OpenScale;
-                            // On an HTTP4Client link, a failed or disallowed open leaves the entry
-                            // in m_mapScaleSendInfo, unlike the other link types.
                             m_mapScaleSendInfo.Add(clsInfo.strScaleKey, cSendInfo);
                             int nScaleModelCode = ScaleManager.GetScaleModelCodeByName(clsInfo.strModel);
                             string strIPAddress = clsInfo.strIPAddress;
@@ -785,6 +788,10 @@ namespace CommManager
                                 SetSendDataEachScale(clsInfo.strScaleKey, ref cSendInfo);
                                 nSuccessCnt++;
                             }
+                            else
+                            {
+                                m_mapScaleSendInfo.Remove(clsInfo.strScaleKey);
+                            }
                             break;
                         default:
                             break;
@@ -805,7 +812,7 @@ namespace CommManager
                                 break;
                         }
                         SetStateInformation(clsInfo.strScaleKey, SendState.Fail,
-                            AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.COMMON, strState, strDefaultState));
+                            AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, strState, strDefaultState));
                     }
                 }
                 // Returns 1 only when every listed scale counted as a success.

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using DBManager;
 using DBManager.DBDefine;
 using AlteVik;
-using AlteVik.Language;
+using AppDefines = AlteVik.AppDefines;
 
 namespace DBConverter
 {
@@ -917,13 +917,13 @@ namespace DBConverter
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_PLU);
             // Reads the whole old table into m_tableOld, replacing what the previous table left
             // there.
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Plu.TABLEID, CDBHeaderUtil.Plu.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Plu.TABLEID, CDBHeaderUtil.Plu.CommandID.SELECT_MIRROR_PLU, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Plu.TABLEID, CDBHeaderUtil.Plu.CommandID.SELECT_MIRROR_PLU, null, out m_tableNew);
 
             ProcConvertData("TbPlu");
             m_curWorkTableIndex++;
@@ -935,13 +935,13 @@ namespace DBConverter
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_DISCOUNT);
             // The discount mirror is loaded with the command named SELECT_MIRROR_PLU in the
             // Discount command set.
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Discount.TABLEID, CDBHeaderUtil.Discount.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Discount.TABLEID, CDBHeaderUtil.Discount.CommandID.SELECT_MIRROR_PLU, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Discount.TABLEID, CDBHeaderUtil.Discount.CommandID.SELECT_MIRROR_PLU, null, out m_tableNew);
 
             ProcConvertData("TbDiscount");
             m_curWorkTableIndex++;
@@ -951,7 +951,7 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_DEPART);
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する                  
             ArrayList alPara = new ArrayList();
@@ -960,7 +960,7 @@ namespace DBConverter
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Depart.TABLEID, CDBHeaderUtil.Depart.CommandID.NUMBERING_SPEEDKEY, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Depart.TABLEID, CDBHeaderUtil.Depart.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Depart.TABLEID, CDBHeaderUtil.Depart.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbDepartment");
             m_curWorkTableIndex++;
@@ -970,13 +970,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_GROUP);
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Group.TABLEID, CDBHeaderUtil.Group.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Group.TABLEID, CDBHeaderUtil.Group.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Group.TABLEID, CDBHeaderUtil.Group.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbGroup");
             m_curWorkTableIndex++;
@@ -986,13 +986,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_TAX);
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Tax.TABLEID, CDBHeaderUtil.Tax.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Tax.TABLEID, CDBHeaderUtil.Tax.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Tax.TABLEID, CDBHeaderUtil.Tax.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbTax");
             m_curWorkTableIndex++;
@@ -1002,13 +1002,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_SALEMSG);
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Salemsg.TABLEID, CDBHeaderUtil.Salemsg.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Salemsg.TABLEID, CDBHeaderUtil.Salemsg.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Salemsg.TABLEID, CDBHeaderUtil.Salemsg.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbSaleMsg");
             m_curWorkTableIndex++;
@@ -1018,13 +1018,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_ORIGIN);
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Origin.TABLEID, CDBHeaderUtil.Origin.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Origin.TABLEID, CDBHeaderUtil.Origin.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Origin.TABLEID, CDBHeaderUtil.Origin.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbOrigin");
             m_curWorkTableIndex++;
@@ -1034,13 +1034,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_TARE);
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Tare.TABLEID, CDBHeaderUtil.Tare.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Tare.TABLEID, CDBHeaderUtil.Tare.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Tare.TABLEID, CDBHeaderUtil.Tare.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbTare");
             m_curWorkTableIndex++;
@@ -1050,13 +1050,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_USER);
-            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, ref m_tableOld);
+            m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.User.TABLEID, CDBHeaderUtil.User.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.User.TABLEID, CDBHeaderUtil.User.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.User.TABLEID, CDBHeaderUtil.User.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbUser");
             m_curWorkTableIndex++;
@@ -1068,13 +1068,13 @@ namespace DBConverter
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_REPORT_SCALE);
             // Report tables come from the separate report database, so OpenOldReportDB must have
             // succeeded before this runs.
-            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, ref m_tableOld);
+            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.ReportScale.TABLEID, CDBHeaderUtil.ReportScale.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportScale.TABLEID, CDBHeaderUtil.ReportScale.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportScale.TABLEID, CDBHeaderUtil.ReportScale.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbReportScale");
             m_curWorkTableIndex++;
@@ -1084,13 +1084,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_REPORT_PLU);
-            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, ref m_tableOld);
+            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.ReportPlu.TABLEID, CDBHeaderUtil.ReportPlu.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportPlu.TABLEID, CDBHeaderUtil.ReportPlu.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportPlu.TABLEID, CDBHeaderUtil.ReportPlu.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbReportPlu");
             m_curWorkTableIndex++;
@@ -1100,13 +1100,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_REPORT_CLERK);
-            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, ref m_tableOld);
+            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.ReportClerk.TABLEID, CDBHeaderUtil.ReportClerk.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportClerk.TABLEID, CDBHeaderUtil.ReportClerk.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportClerk.TABLEID, CDBHeaderUtil.ReportClerk.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbReportClerk");
             m_curWorkTableIndex++;
@@ -1116,13 +1116,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_REPORT_DEPART);
-            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, ref m_tableOld);
+            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.ReportDept.TABLEID, CDBHeaderUtil.ReportDept.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportDept.TABLEID, CDBHeaderUtil.ReportDept.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportDept.TABLEID, CDBHeaderUtil.ReportDept.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbReportDept");
             m_curWorkTableIndex++;
@@ -1132,13 +1132,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_REPORT_GROUP);
-            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, ref m_tableOld);
+            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.ReportGroup.TABLEID, CDBHeaderUtil.ReportGroup.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportGroup.TABLEID, CDBHeaderUtil.ReportGroup.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportGroup.TABLEID, CDBHeaderUtil.ReportGroup.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbReportGroup");
             m_curWorkTableIndex++;
@@ -1148,13 +1148,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_REPORT_HOURLY);
-            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, ref m_tableOld);
+            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.ReportHourly.TABLEID, CDBHeaderUtil.ReportHourly.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportHourly.TABLEID, CDBHeaderUtil.ReportHourly.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportHourly.TABLEID, CDBHeaderUtil.ReportHourly.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbReportHourly");
             m_curWorkTableIndex++;
@@ -1164,13 +1164,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_REPORT_TAX);
-            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, ref m_tableOld);
+            m_OldReportDBManager.SelectCmdByQuery(m_nOldReportDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.ReportTax.TABLEID, CDBHeaderUtil.ReportTax.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportTax.TABLEID, CDBHeaderUtil.ReportTax.CommandID.SELECT_MIRROR, null, ref m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.ReportTax.TABLEID, CDBHeaderUtil.ReportTax.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbReportTax");
             m_curWorkTableIndex++;
@@ -1196,7 +1196,7 @@ namespace DBConverter
                     //************************************
                     //!!!! Conver Price value !!!!!
                     //************************************
-                    retValue = AppFunctions.ConvertPriceValueFromScale(Convert.ToInt32(oldValue), AppInformation.AppPriceDecimal, AppDefines.AppDelimiter.DELIMITED_BPERIOD);
+                    retValue = AppFunctions.ConvertPriceValueFromScale(Convert.ToInt32(oldValue), AppInformation.AppPriceDecimal, AppDefines.AppDelimiter.Period);
                     break;
                 case "TareValue":
                 case "Tare":
@@ -1204,7 +1204,7 @@ namespace DBConverter
                     //************************************
                     //!!!! Conver Weight value !!!!!
                     //************************************
-                    retValue = AppFunctions.ConvertWeightValueFromScale(Convert.ToInt32(oldValue), AppInformation.AppWeightDecimal, AppDefines.AppDelimiter.DELIMITED_BPERIOD);
+                    retValue = AppFunctions.ConvertWeightValueFromScale(Convert.ToInt32(oldValue), AppInformation.AppWeightDecimal, AppDefines.AppDelimiter.Period);
                     break;
                 case "Ratio":
                     // Tax ratios always have two implied decimals, so 825 becomes 8.25. DBNull

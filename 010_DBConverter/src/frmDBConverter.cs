@@ -33,14 +33,14 @@ namespace DBConverter
 		}
 
 		private void LoadCaption() {
-			lblOldDBPath.Text				= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "OLD_DB_PATH", "Old CL-Works DB Path:" );
-			lblOldReportDBPath.Text			= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "OLD_DB_REPORT_PATH", "Old CL-Works Report DB Path:" );
-			lblCaption.Text					= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "WORK_DESC", "Select Old versioned DB file and Press [Import Data]." );
-			btnStart.Text					= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "BTN_START", "Import Data" );
-			colName.HeaderText				= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "LIST_HEADER_NAME", "Name" );
-			colTotal.HeaderText				= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "LIST_HEADER_TOTAL", "Total" );
-			colSuccess.HeaderText			= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "LIST_HEADER_SUCCESS", "Success" );
-			colState.HeaderText				= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "LIST_HEADER_RESULT", "Result" );
+			lblOldDBPath.Text				= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "OLD_DB_PATH", "Old CL-Works DB Path:" );
+			lblOldReportDBPath.Text			= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "OLD_DB_REPORT_PATH", "Old CL-Works Report DB Path:" );
+			lblCaption.Text					= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "WORK_DESC", "Select Old versioned DB file and Press [Import Data]." );
+			btnStart.Text					= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "BTN_START", "Import Data" );
+			colName.HeaderText				= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "LIST_HEADER_NAME", "Name" );
+			colTotal.HeaderText				= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "LIST_HEADER_TOTAL", "Total" );
+			colSuccess.HeaderText			= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "LIST_HEADER_SUCCESS", "Success" );
+			colState.HeaderText				= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "LIST_HEADER_RESULT", "Result" );
 		}
 
 		/// <summary>
@@ -81,35 +81,35 @@ namespace DBConverter
 
 			if( txtOldDBPath.Text != "" ) {
 				// MainData
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_PLU, "MENU_PLU", "PLU" ) );
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_SYS_MGR, "DISCOUNT", "Discount" ) );
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_SYS_MGR, "DEPARTMENT", "Department" ) );
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_SYS_MGR, "GROUP", "Group" ) );
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_SYS_MGR, "TAX", "Tax Rate" ) );
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_SYS_MGR, "SALEMSG", "Sale Message" ) );
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_SYS_MGR, "ORIGIN", "Origin" ) );
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_SYS_MGR, "TARE", "Tare" ) );
-				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_OPERATOR, "CLERK", "Clerk" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "MENU_PLU", "PLU" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "DISCOUNT", "Discount" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "DEPARTMENT", "Department" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "GROUP", "Group" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "TAX", "Tax Rate" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "SALEMSG", "Sale Message" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "ORIGIN", "Origin" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "TARE", "Tare" ) );
+				lstName.Add( AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "CLERK", "Clerk" ) );
 			}
 
 			if( txtOldReportDBPath.Text != "" ) {
 				// Report
 				string		str				= "";
-				string		captionReport	= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_REPORT, "REPORT", "Report" );
+				string		captionReport	= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "REPORT", "Report" );
 
-				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_REPORT, "SCALE", "Scale" ) );
+				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "SCALE", "Scale" ) );
 				lstName.Add( str );
-				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_REPORT, "PLU", "PLU" ) );
+				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "PLU", "PLU" ) );
 				lstName.Add( str );
-				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_REPORT, "CLERK", "Clerk" ) );
+				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "CLERK", "Clerk" ) );
 				lstName.Add( str );
-				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_REPORT, "DEPARTMENT", "Department" ) );
+				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "DEPARTMENT", "Department" ) );
 				lstName.Add( str );
-				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_REPORT, "GROUP", "Group" ) );
+				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "GROUP", "Group" ) );
 				lstName.Add( str );
-				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_REPORT, "HOURLY", "Hourly" ) );
+				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "HOURLY", "Hourly" ) );
 				lstName.Add( str );
-				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.GROUP_REPORT, "TAX", "Tax" ) );
+				str			= string.Format( "{0} - {1}", captionReport, AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "TAX", "Tax" ) );
 				lstName.Add( str );
 			}
 
@@ -126,7 +126,7 @@ namespace DBConverter
 			m_isStart			= true;
 
 			SetTableList( MakeTableListName() );
-			lblCaption.Text		= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "WORKING", "Now Processing. Please wait..." );
+			lblCaption.Text		= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "WORKING", "Now Processing. Please wait..." );
 
 			// An empty path skips that database entirely. Its open call must come before its
 			// conversion calls.
@@ -155,10 +155,10 @@ namespace DBConverter
 			}
 
 			if( m_isError ) {
-				lblCaption.Text	= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "WORK_ERROR", "An Error occurred during on Data converting. Refer below Message." );
+				lblCaption.Text	= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "WORK_ERROR", "An Error occurred during on Data converting. Refer below Message." );
 			}
 			else {
-				lblCaption.Text	= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.SCREEN_INSTALLER, "WORK_COMPLETE", "Data converting complete." );
+				lblCaption.Text	= AlteVik.AppFunctions.GetCaption( AlteVik.AppDefines.AppCaptionCategory.DBConverterForm, "WORK_COMPLETE", "Data converting complete." );
 			}
 		}
 

@@ -41,18 +41,18 @@ namespace ExcelManager
 
         private void LoadCaption()
         {
-            this.Text = AppFunctions.GetCaption(AppCaptionCategory.PLU, "EXCEL_IMPORT", "Excel Import");
-            this.lblFileName.Text = AppFunctions.GetCaption(AppCaptionCategory.PLU, "FILE_NAME", "File Name");
-            this.lblSheetName.Text = AppFunctions.GetCaption(AppCaptionCategory.PLU, "SHEET_NAME", "Sheet Name");
-            this.lblExcelList.Text = AppFunctions.GetCaption(AppCaptionCategory.PLU, "EXCEL_LIST", "Excel List");
-            this.lblMatchList.Text = AppFunctions.GetCaption(AppCaptionCategory.PLU, "MATCH_LIST", "Associated field name pairs");
-            this.toolTip1.SetToolTip(this.btnDefaultField, AppFunctions.GetCaption(AppCaptionCategory.PLU, "DEFAULT_FIELD", "Default Field"));
-            this.toolTip1.SetToolTip(this.btnResetField, AppFunctions.GetCaption(AppCaptionCategory.PLU, "RESET_FIELD", "Reset Field"));
-            this.DgvExcelColList.Columns["colFieldName"].HeaderText = AppFunctions.GetCaption(AppCaptionCategory.PLU, "EXCEL_FIELD_NAME", "Excel field name");
-            this.DgvPairList.Columns["colAppField"].HeaderText = AppFunctions.GetCaption(AppCaptionCategory.PLU, "APP_FIELD_NAME", "App. field name");
-            this.DgvPairList.Columns["colExcelField"].HeaderText = AppFunctions.GetCaption(AppCaptionCategory.PLU, "EXCEL_FIELD_NAME", "Excel field name");
-            this.btnOK.Text = AppFunctions.GetCaption(AppCaptionCategory.PLU, "BTN_OK", "OK");
-            this.btnCancel.Text = AppFunctions.GetCaption(AppCaptionCategory.PLU, "BTN_CANCEL", "Cancel");
+            this.Text = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "EXCEL_IMPORT", "Excel Import");
+            this.lblFileName.Text = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "FILE_NAME", "File Name");
+            this.lblSheetName.Text = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "SHEET_NAME", "Sheet Name");
+            this.lblExcelList.Text = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "EXCEL_LIST", "Excel List");
+            this.lblMatchList.Text = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "MATCH_LIST", "Associated field name pairs");
+            this.toolTip1.SetToolTip(this.btnDefaultField, AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "DEFAULT_FIELD", "Default Field"));
+            this.toolTip1.SetToolTip(this.btnResetField, AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "RESET_FIELD", "Reset Field"));
+            this.DgvExcelColList.Columns["colFieldName"].HeaderText = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "EXCEL_FIELD_NAME", "Excel field name");
+            this.DgvPairList.Columns["colAppField"].HeaderText = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "APP_FIELD_NAME", "App. field name");
+            this.DgvPairList.Columns["colExcelField"].HeaderText = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "EXCEL_FIELD_NAME", "Excel field name");
+            this.btnOK.Text = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "BTN_OK", "OK");
+            this.btnCancel.Text = AppFunctions.GetCaption(AppCaptionCategory.PLUForm, "BTN_CANCEL", "Cancel");
         }
 
         private void frmExcelImport_Load(object sender, EventArgs e)
@@ -123,7 +123,7 @@ namespace ExcelManager
             if (nUseOpenFileDlg)
             {
                 OpenFileDialog openfiledlg = new OpenFileDialog();
-                openfiledlg.Title = AppFunctions.GetCaption(AppCaptionCategory.Transaction, "IMPORT_EXCEL_TITLE", "Please select a excel file");
+                openfiledlg.Title = AppFunctions.GetCaption(AppCaptionCategory.ExcelImportForm, "IMPORT_EXCEL_TITLE", "Please select a excel file");
                 openfiledlg.Filter = m_clExcelInfo.GetFileDialogFilterString();
 
                 dlgResult = openfiledlg.ShowDialog();
@@ -269,7 +269,7 @@ namespace ExcelManager
                     //-- Check same field number
                     if (CheckSameFieldNumber(nFieldNo))
                     {
-                        MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Transaction, "MGS_EXCEL_SAMECODE", "This field is already paired."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.ExcelImportForm, "MGS_EXCEL_SAMECODE", "This field is already paired."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
                     }
 
@@ -417,7 +417,7 @@ namespace ExcelManager
 
             File.WriteAllLines(strSettingFilePath, arrSettingInfor);
 
-            MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Transaction, "MSG_EXCEL_SET", "Current setting is saved."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.ExcelImportForm, "MSG_EXCEL_SET", "Current setting is saved."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
@@ -482,7 +482,7 @@ namespace ExcelManager
             }
             else
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Transaction, "ERR_EXCEL_NOSETFILE", "There is no setting file."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.ExcelImportForm, "ERR_EXCEL_NOSETFILE", "There is no setting file."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             if (GetPairedFieldCount() > 0) this.btnOK.Enabled = true;
@@ -634,7 +634,7 @@ namespace ExcelManager
             }
             else
             {
-                MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.Transaction, "MSG_EXCEL_PAIR_ERROR", "Does not match the number of rows."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(AppFunctions.GetCaption(AppCaptionCategory.ExcelImportForm, "MSG_EXCEL_PAIR_ERROR", "Does not match the number of rows."), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

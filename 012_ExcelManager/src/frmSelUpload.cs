@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using AlteVik;
+using AppDefines = AlteVik.AppDefines;
 
 namespace ExcelManager
 {
@@ -21,17 +22,17 @@ namespace ExcelManager
         /// </summary>
         private void LoadCaption(bool IsUpdate)
         {
-            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "SELECT_UPDATE_TYPE", "Select Update Type");
+            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "SELECT_UPDATE_TYPE", "Select Update Type");
 
             if (IsUpdate)
             {
-                btnUpdatePLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "TYPE_UPDATE", "Update existing data with\u00A0data retrieved from the scale.");
-                btnReplacePLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "TYPE_NEW", "Clear all data in list and insert new data retrieved from the scale.");
+                btnUpdatePLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_UPDATE", "Update existing data with\u00A0data retrieved from the scale.");
+                btnReplacePLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_NEW", "Clear all data in list and insert new data retrieved from the scale.");
             }
             else
             {
-                btnUpdatePLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "TYPE_IMPORT_UPDATE", "Update existing Data with the Imported Data.");
-                btnReplacePLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.Common, "TYPE_IMPORT_NEW", "Clear All Data in the List and Insert the Imported Data.");
+                btnUpdatePLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_IMPORT_UPDATE", "Update existing Data with the Imported Data.");
+                btnReplacePLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, "TYPE_IMPORT_NEW", "Clear All Data in the List and Insert the Imported Data.");
             }
         }
 

@@ -28,7 +28,7 @@ namespace DravoTec.WinForms.Adornments
 			if (entries == null || entries.Length == 0)
 				return provider;
 			if (entries[0] != ';')
-				return provider.OpenEntry(entries);
+				return provider.CreateProvider(entries);
 			// A leading ';' marks a list, so ";a;b" opens "a" and "b" and groups them; a trailing
 			// ';' ends the loop without an empty entry.
 			ResourceSetGroup group = new ResourceSetGroup();
@@ -40,7 +40,7 @@ namespace DravoTec.WinForms.Adornments
 				else
 					j = k - i;
 				String s = entries.Substring(i, j);
-				group.AddSource(provider.OpenEntry(s));
+				group.AddSource(provider.CreateProvider(s));
 				if (k == -1)
 					break;
 			}

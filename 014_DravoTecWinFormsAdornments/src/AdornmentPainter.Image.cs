@@ -41,8 +41,8 @@ namespace DravoTec.WinForms.Adornments
 		{
 			SpriteFrame fore, back;
 
-            fore = this.primarySource.GetFrame(which);
-            back = this.secondarySource.GetFrame(which);
+            fore = this.primarySource[which];
+            back = this.secondarySource[which];
             gx.DrawImage(back.Image, rect, back.Bounds.X, back.Bounds.Y, back.Bounds.Width, back.Bounds.Height, GraphicsUnit.Pixel, ColorAttributes);
             if (fore.Image != null) 
             { 
@@ -57,8 +57,8 @@ namespace DravoTec.WinForms.Adornments
 		/// </summary>
 		public override void DrawSegment(IGraphicsEx gx, PaintStyle which, ref Rectangle rect, int subtype, bool inPicture)
 		{
-			SpriteFrame fore = this.primarySource.GetFrame(which);
-			SpriteFrame back = this.secondarySource.GetFrame(which);
+			SpriteFrame fore = this.primarySource[which];
+			SpriteFrame back = this.secondarySource[which];
 			Rectangle foreRect = fore.Bounds;
 			Rectangle backRect = back.Bounds;
 
@@ -199,7 +199,7 @@ namespace DravoTec.WinForms.Adornments
 			SpriteFrame frame;
 			Rectangle bounds;
 			Rectangle target;
-			frame = this.secondarySource.GetFrame(which);
+			frame = this.secondarySource[which];
 			bounds = frame.Bounds;
 			// The corner point is the outer corner of rect. These flags move the piece up or left
 			// by its own size, so it always falls inside rect.
@@ -257,22 +257,22 @@ namespace DravoTec.WinForms.Adornments
 		{
 			SpriteSheet sheet;
             // When the border sheet is empty, thicknesses come from the mask sheet.
-            sheet = this.primarySource.IsEmpty() ? this.secondarySource : this.primarySource;
+            sheet = this.primarySource.IsEmpty ? this.secondarySource : this.primarySource;
 
 			if (position != 0)
 			{
 				SpriteFrame frame;
-				frame = sheet.GetFrame(position);
+				frame = sheet[position];
 				// A position with no image in the chosen sheet is measured by its frame in the
 				// mask sheet instead.
 				if (frame.Image == null)
 				{
 					Rectangle backBounds;
-					backBounds = this.secondarySource.GetFrame(position).Bounds;
+					backBounds = this.secondarySource[position].Bounds;
 					return backBounds.Size;
 				}
 				Rectangle frameBounds;
-				frameBounds = sheet.GetFrame(position).Bounds;
+				frameBounds = sheet[position].Bounds;
 				return frameBounds.Size;
 			}
 
@@ -309,11 +309,11 @@ namespace DravoTec.WinForms.Adornments
 					return new Size(0, 0);
 			}
 			Rectangle firstBounds;
-			firstBounds = sheet.GetFrame(first).Bounds;
+			firstBounds = sheet[first].Bounds;
 			Size firstSize;
 			firstSize = firstBounds.Size;
 			Rectangle secondBounds;
-			secondBounds = sheet.GetFrame(second).Bounds;
+			secondBounds = sheet[second].Bounds;
 			Size secondSize;
 			secondSize = secondBounds.Size;
 			// A side is as thick as the larger of its two corner frames, taken separately for

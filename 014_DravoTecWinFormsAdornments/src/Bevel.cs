@@ -59,6 +59,7 @@ namespace DravoTec.WinForms.Internal
 		RaisedInner = 0x21,
 		SunkenOuter = 0x42,
 		RaisedOuter = 0x82,
+		Etched = SunkenOuter | RaisedInner,
 		DarkOuter = 0x106,
 		LightOuter = 0x206
 	}

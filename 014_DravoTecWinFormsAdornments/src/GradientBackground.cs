@@ -296,7 +296,7 @@ namespace DravoTec.WinForms.Adornments
             else
             {
                 rFill = innerR;
-                if ((paintInfo.paintBar & DravoTec.WinForms.Internal.PaintBarFlags.Inside) == 0)
+                if ((paintInfo.paintBar & DravoTec.WinForms.PaintBar.Inside) == 0)
                 {
                     // When not painting inside a bar, the inner rectangle is moved into
                     // coordinates relative to r plus the host offset. Example: innerR.X 50, r.X
@@ -304,7 +304,7 @@ namespace DravoTec.WinForms.Adornments
                     rFill.X = innerR.X - (r.X + info.ptOffset.X);
                     rFill.Y = innerR.Y - (r.Y + info.ptOffset.Y);
                 }
-                else if ((paintInfo.paintBar & DravoTec.WinForms.Internal.PaintBarFlags.Border) == 0)
+                else if ((paintInfo.paintBar & DravoTec.WinForms.PaintBar.Border) == 0)
                     rFill = r;
             }
             // A zero-width or zero-height rectangle is rejected before any brush is built, because

@@ -4,7 +4,7 @@ using System.Drawing;
 namespace DravoTec.WinForms.Adornments
 {
 	/// <summary>
-	/// Source of icons and images; OpenEntry returns a nested provider, which ParseEntries may
+	/// Source of icons and images; CreateProvider returns a nested provider, which ParseEntries may
 	/// group.
 	/// </summary>
 	interface IResourceProvider : IDisposable
@@ -15,6 +15,7 @@ namespace DravoTec.WinForms.Adornments
 		string GetName();
 		void Refresh();
 		string Resolve(string part1, string part2, string part3, LookupOptions options);
-		IResourceProvider OpenEntry(string name);
+		bool OpenEntry(string name);
+		IResourceProvider CreateProvider(string name);
 	}
 }

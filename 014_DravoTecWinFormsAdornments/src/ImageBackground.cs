@@ -189,9 +189,9 @@ namespace DravoTec.WinForms.Adornments
             // Outside balloon metafile painting, the drawing area is shifted back by the scroll
             // offset. In a balloon that is not part of a sequence, the adornment's own rectangle
             // is used instead.
-            if ((pi.paintBar & PaintBarFlags.MetafileBalloon) == 0)
+            if ((pi.paintBar & PaintBar.MetafileBalloon) == 0)
                 rectDraw.Offset(-offset.X, -offset.Y);
-            else if ((pi.paintBar & PaintBarFlags.MetafileSequence) == 0)
+            else if ((pi.paintBar & PaintBar.MetafileSequence) == 0)
                 rectDraw = r;
 
             // Only images with an alpha channel need the background filled first under Stretch and
@@ -225,7 +225,7 @@ namespace DravoTec.WinForms.Adornments
                     rectSource = GetImageSection(imageSize, offset, r, r.X, r.Y);
                     // In a metafile sequence that is not a balloon, the source origin is set to
                     // r's location instead of the scroll offset.
-                    if ((pi.paintBar & PaintBarFlags.MetafileSequence) != 0 && (pi.paintBar & PaintBarFlags.MetafileBalloon) == 0)
+                    if ((pi.paintBar & PaintBar.MetafileSequence) != 0 && (pi.paintBar & PaintBar.MetafileBalloon) == 0)
                         rectSource.Location = r.Location;
                     gx.DrawImage(image, r.X, r.Y, rectSource);
                     break;
@@ -235,7 +235,7 @@ namespace DravoTec.WinForms.Adornments
                         FillBackColor(gx, r, clrBack);
 
                     Point pt = r.Location;
-                    if ((pi.paintBar & PaintBarFlags.MetafileBalloon) == 0)
+                    if ((pi.paintBar & PaintBar.MetafileBalloon) == 0)
                         pt.Offset(offset);
 
                     // Tiling starts mid-tile at the picture position modulo its size, so tiles

@@ -96,7 +96,7 @@ namespace DravoTec.WinForms.Adornments
 		{
 			Load( type, false );
 			if( !color.IsEmpty )
-				m_painter.Color( color );
+				m_painter.Color = color;
 		}
 
 		/// <summary>
@@ -631,7 +631,7 @@ namespace DravoTec.WinForms.Adornments
 			if( adornment != null )
 			{
 				Color clrExternal = info.clrExternal;
-				info.clrExternal = m_painter.Color();
+				info.clrExternal = m_painter.Color;
 				adornment.Draw( AdornmentItem.MainRect, paintInfo.gx, ref rArea, ref info, ref paintInfo );
 				info.clrExternal = clrExternal;
 				return;
@@ -785,11 +785,11 @@ namespace DravoTec.WinForms.Adornments
 		{
 			get
 			{
-				return m_painter.Color();
+				return m_painter.Color;
 			}
 			set
 			{
-				m_painter.Color( value );
+				m_painter.Color = value;
 				if( m_host != null )
 					m_host.OnAdornmentDirty( false, false );
 			}

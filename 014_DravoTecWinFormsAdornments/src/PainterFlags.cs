@@ -25,6 +25,8 @@ namespace DravoTec.WinForms.Adornments
 		BorderColor = 0x1 << 11,
 		InternalRect = 0x1 << 24,
 		InternalRectExtra = 0x1 << 25,
+		AmbientColor = 0x1 << 12,
+		Renderable = 0x1 << 13,
 		AdvancedDib = 0x1 << 26,
 	}
 }

@@ -22,7 +22,7 @@ namespace DravoTec.WinForms.Adornments
 			{
 				Flags |= PainterFlags.InternalRect;
 			}
-			else if ((Flags & (PainterFlags.ExtractBitmaps | PainterFlags.RoundedRect)) != 0)
+			else if ((Flags & (PainterFlags.ExtractBitmaps | PainterFlags.RoundedRectStock)) != 0)
 			{
 				LoadRes();
 				Flags |= PainterFlags.InternalRect;

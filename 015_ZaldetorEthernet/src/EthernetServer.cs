@@ -5,14 +5,15 @@ using System.Net.Sockets;
 using System.Collections.Generic;
 
 using Zaldetor.Scale;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
+using Zaldetor.Ethernet.ServerDefine;
 
 namespace Zaldetor.Ethernet
 {
     public class EthernetServer : IServer
     {
-        public const int Code = ServerKind.SERVER;
+        public const int Code = NetKind.SERVER;
         public const string Name = "SERVER";
 
         private Socket m_sockServer;
@@ -125,7 +126,7 @@ namespace Zaldetor.Ethernet
         #region IServer 멤버
         public int GetCode()
         {
-            return ServerKind.SERVER;
+            return NetKind.SERVER;
         }
 
         public int GetKind()

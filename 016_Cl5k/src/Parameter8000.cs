@@ -1,4 +1,5 @@
 using System;
+using RecvHandler = Cl5kJr.RecvHandler;
 
 namespace Cl5k
 {
@@ -112,12 +113,12 @@ namespace Cl5k
             string strVersion = "";
             if (scaleConnect.GetKind() == (int)Zaldetor.Define.Kind.Ethernet)
             {
-                byte nModel = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
+                int nModel = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
                 strVersion = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetVersion();
             }
             else if (scaleConnect.GetKind() == (int)Zaldetor.Define.Kind.Serial)
             {
-                byte nModel = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
+                int nModel = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
                 strVersion = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetVersion();
             }
             Zaldetor.Scale.Data.Structure.Parameter8000 data = (Zaldetor.Scale.Data.Structure.Parameter8000)sendData;
@@ -176,12 +177,12 @@ namespace Cl5k
             string strVersion = "";
             if (scaleConnect.GetKind() == (int)Zaldetor.Define.Kind.Ethernet)
             {
-                byte nModel = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
+                int nModel = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
                 strVersion = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetVersion();
             }
             else if (scaleConnect.GetKind() == (int)Zaldetor.Define.Kind.Serial)
             {
-                byte nModel = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
+                int nModel = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
                 strVersion = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetVersion();
             }
             int nAddr = 0;

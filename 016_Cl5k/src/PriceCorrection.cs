@@ -1,4 +1,5 @@
 using System;
+using RecvHandler = Cl5kJr.RecvHandler;
 using System.Text;
 using System.IO.Ports;
 
@@ -164,12 +165,12 @@ namespace Cl5k
 
             if (scaleConnect.GetKind() == Connect.KIND_ETHERNET)
             {
-                strNation = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
+                strNation = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetVersion();
             }
             else if (scaleConnect.GetKind() == Connect.KIND_SERIAL)
             {
-                strNation = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
+                strNation = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetVersion();
             }
 
@@ -264,12 +265,12 @@ namespace Cl5k
 
             if (scaleConnect.GetKind() == Connect.KIND_ETHERNET)
             {
-                strNation = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
+                strNation = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetVersion();
             }
             else if (scaleConnect.GetKind() == Connect.KIND_SERIAL)
             {
-                strNation = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
+                strNation = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetVersion();
             }
             
@@ -330,12 +331,12 @@ namespace Cl5k
 
             if (scaleConnect.GetKind() == Connect.KIND_ETHERNET)
             {
-                strNation = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
+                strNation = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetVersion();
             }
             else if (scaleConnect.GetKind() == Connect.KIND_SERIAL)
             {
-                strNation = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
+                strNation = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetVersion();
             }
             
@@ -385,12 +386,12 @@ namespace Cl5k
 
             if (scaleConnect.GetKind() == Connect.KIND_ETHERNET)
             {
-                strNation = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
+                strNation = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetVersion();
             }
             else if (scaleConnect.GetKind() == Connect.KIND_SERIAL)
             {
-                strNation = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
+                strNation = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel().ToString();
                 strVersion = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetVersion();
             }
             

@@ -139,7 +139,7 @@ namespace CL_Works_Pro_LabelEditor
 		/// </summary>
 		private void InitControls()
 		{
-            if (AlteVik.AppInformation.AppCountryCode == AlteVik.AppDefines.AppCountryCodeName.ArabianCountry)
+            if (AlteVik.AppInformation.AppCountryCode == AlteVik.AppDefines.AppCountryCodeName.AR)
             {
                 // Right-to-left layout is applied before any values are filled in.
                 AlteVik.AppFunctions.SetRTLToAllControl(this.Controls);
@@ -171,14 +171,14 @@ namespace CL_Works_Pro_LabelEditor
             string temp = "";
             switch (AlteVik.AppInformation.AppCountryCode)
             {
-                case AlteVik.AppDefines.AppCountryCodeName.ArabianCountry:
+                case AlteVik.AppDefines.AppCountryCodeName.AR:
                     // Western digits 0-9 are shown as Extended Arabic-Indic digits, for display
                     // only. OK compares and stores txtText as shown, so this mapping is not
                     // reversed there.
                     temp = m_propertyString.Text.Replace("0", "۰").Replace("1", "۱").Replace("2", "۲").Replace("3", "۳").Replace("4", "۴").Replace("5", "۵").Replace("6", "۶").Replace("7", "۷").Replace("8", "۸").Replace("9", "۹");
                     txtText.Text = temp;
                     break;
-                case AlteVik.AppDefines.AppCountryCodeName.Kazakhstan:
+                case AlteVik.AppDefines.AppCountryCodeName.KZ:
                     // Certain stored code points are shown as Kazakh letters, for display only. As
                     // with the Arabic case, OK writes the displayed text back as is.
                     temp = m_propertyString.Text.Replace("\u00AD", "Ө").Replace("®", "ө").Replace("Ї", "₮").Replace("Ѕ", "Ү").Replace("ѕ", "ү");
@@ -221,41 +221,41 @@ namespace CL_Works_Pro_LabelEditor
 
 		private void LoadCaption()
 		{
-			this.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "STRING_PROPERTY", "String Properties");
-			tabGeneral.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "GENERAL", "General");
-			tabDetail.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "DETAIL", "Detail");
-			lblLeft.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "LEFT", "Left:");
-			lblTop.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "TOP", "Top:");
-			lblWidth.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "WIDTH", "Width:");
-			lblHeight.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "HEIGHT", "Height:");
-			lblRotation.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "ROTATION", "Rotation:");
-			lblText.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "TEXT", "Text:");
-			lblInterspacing.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "INTER_SPACING", "Interspacing:");
-			lblLineSpacing.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "LINE_SPACING", "Line Spacing:");
-			lblFontTable.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "FONT_TABLE", "Font Table:");
-			lblTextRotation.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "TEXT_ROTATION", "Text Rotation:");
-			lblSingleFontID.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "SINGLE_FONT_ID", "SingleFontID:");
-			lblDoubleFontID.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "DOUBLE_FONT_ID", "DoubleFontID:");
-			lblMagnitudeX.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "MAGNITUDE_X", "MagnitudeX:");
-			lblMagnitudeY.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "MAGNITUDE_Y", "MagnitudeY:");
-			lblJustification.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "JUSTIFICATION", "Justification:");
-			lblVertical.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "VERTICAL", "Vertical:");
-			this.chkWordwrap.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "WORDWRAP", "Wordwrap");
-			this.chkShadow.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "SHADOW", "Shadow");
-			this.chkReverse.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "REVERSE", "Reverse");
-			this.chkDoubleStrikeout.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "DOUBLE_STRIKEOUT", "Double Strikeout");
-			this.chkOutline.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "OUTLINE", "Outline");
-			this.chkAutoShrink.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "AUTO_SHRINK", "Auto Shrink");
-			this.chkFixedWidth.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "FIXEDWIDTH", "Fixed Width");
-			this.chkMirrorX.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "MIRRORX", "Mirror X");
-			this.chkNoType.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "NOTYPE", "Do not use font style");
-			this.chkStrikeout.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "STRIKEOUT", "Strikeout");
-			this.chkItalic.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "ITALIC", "Italic");
-			this.chkUnderLine.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "UNDERLINE", "Underline");
-			this.chkBold.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "BOLD", "Bold");
-			this.chkOpaque.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "OPAQUE", "Opaque");
-			btnOK.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "OK", "OK");
-			btnCancel.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "CANCEL", "Cancel");
+			this.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "STRING_PROPERTY", "String Properties");
+			tabGeneral.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "GENERAL", "General");
+			tabDetail.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "DETAIL", "Detail");
+			lblLeft.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "LEFT", "Left:");
+			lblTop.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "TOP", "Top:");
+			lblWidth.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "WIDTH", "Width:");
+			lblHeight.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "HEIGHT", "Height:");
+			lblRotation.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "ROTATION", "Rotation:");
+			lblText.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "TEXT", "Text:");
+			lblInterspacing.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "INTER_SPACING", "Interspacing:");
+			lblLineSpacing.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "LINE_SPACING", "Line Spacing:");
+			lblFontTable.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "FONT_TABLE", "Font Table:");
+			lblTextRotation.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "TEXT_ROTATION", "Text Rotation:");
+			lblSingleFontID.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "SINGLE_FONT_ID", "SingleFontID:");
+			lblDoubleFontID.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "DOUBLE_FONT_ID", "DoubleFontID:");
+			lblMagnitudeX.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "MAGNITUDE_X", "MagnitudeX:");
+			lblMagnitudeY.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "MAGNITUDE_Y", "MagnitudeY:");
+			lblJustification.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "JUSTIFICATION", "Justification:");
+			lblVertical.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "VERTICAL", "Vertical:");
+			this.chkWordwrap.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "WORDWRAP", "Wordwrap");
+			this.chkShadow.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "SHADOW", "Shadow");
+			this.chkReverse.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "REVERSE", "Reverse");
+			this.chkDoubleStrikeout.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "DOUBLE_STRIKEOUT", "Double Strikeout");
+			this.chkOutline.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "OUTLINE", "Outline");
+			this.chkAutoShrink.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "AUTO_SHRINK", "Auto Shrink");
+			this.chkFixedWidth.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "FIXEDWIDTH", "Fixed Width");
+			this.chkMirrorX.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "MIRRORX", "Mirror X");
+			this.chkNoType.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "NOTYPE", "Do not use font style");
+			this.chkStrikeout.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "STRIKEOUT", "Strikeout");
+			this.chkItalic.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "ITALIC", "Italic");
+			this.chkUnderLine.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "UNDERLINE", "Underline");
+			this.chkBold.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "BOLD", "Bold");
+			this.chkOpaque.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "OPAQUE", "Opaque");
+			btnOK.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "OK", "OK");
+			btnCancel.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "CANCEL", "Cancel");
 		}
 
 		/// <summary>
@@ -538,9 +538,9 @@ namespace CL_Works_Pro_LabelEditor
             numMagnitudeY.Maximum = 50;
             numMagnitudeY.Minimum = 5;
             numMagnitudeY.Value = numMagnitudeY.Minimum;
-            lblSingleFontID.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "TTF_FONT_TYPE", "TTF Font Type:");
-            lblMagnitudeX.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "FONTSIZE_X", "FontSizeX:");
-            lblMagnitudeY.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "FONTSIZE_Y", "FontSizeY:");
+            lblSingleFontID.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "TTF_FONT_TYPE", "TTF Font Type:");
+            lblMagnitudeX.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "FONTSIZE_X", "FontSizeX:");
+            lblMagnitudeY.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "FONTSIZE_Y", "FontSizeY:");
             SetTTFFontComboBox(ttfFontId);
         }
 
@@ -568,9 +568,9 @@ namespace CL_Works_Pro_LabelEditor
             numMagnitudeY.Maximum = 5;
             numMagnitudeY.Minimum = 1;
             numMagnitudeY.Value = numMagnitudeY.Minimum;
-            lblSingleFontID.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "SINGLE_FONT_ID", "SingleFontID:");
-            lblMagnitudeX.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "MAGNITUDE_X", "MagnitudeX:");
-            lblMagnitudeY.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LABEL_EDITOR, "MAGNITUDE_Y", "MagnitudeY:");
+            lblSingleFontID.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "SINGLE_FONT_ID", "SingleFontID:");
+            lblMagnitudeX.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "MAGNITUDE_X", "MagnitudeX:");
+            lblMagnitudeY.Text = AlteVik.AppFunctions.GetCaption(AlteVik.AppDefines.AppCaptionCategory.LabelForm, "MAGNITUDE_Y", "MagnitudeY:");
             SetZaldetorFontComboBox(singleFontId, doubleFontId);
         }
 

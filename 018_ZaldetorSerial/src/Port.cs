@@ -1,8 +1,8 @@
 namespace Zaldetor.Serial
 {
     using Zaldetor.Scale;
-    using Zaldetor.Scale.Data;
-    using Zaldetor.Scale.Data.Structure;
+    using static Zaldetor.Scale.Data;
+    using static Zaldetor.Scale.Data.Structure;
 
     /// <summary>
     /// Scale device that sends everything through an RS232 Session. Each IConnect call is passed on

@@ -4,8 +4,8 @@ namespace Zaldetor.Serial
     using System.IO.Ports;
     using System.Threading;
     using Zaldetor.Scale;
-    using Zaldetor.Scale.Data;
-    using Zaldetor.Scale.Data.Structure;
+    using static Zaldetor.Scale.Data;
+    using static Zaldetor.Scale.Data.Structure;
 
     /// <summary>
     /// Serial link that writes one command frame at a time and resends it when no answer arrives
@@ -409,6 +409,10 @@ namespace Zaldetor.Serial
 
         private void RetryTimer_Tick(Object stateInfo)
         {
+            // Mono never raises DataReceived, so waiting bytes are also read here.
+            if (thisPort != null && thisPort.IsOpen && thisPort.BytesToRead > 0)
+                thisPort_DataReceived(thisPort, null);
+
             if (m_curRetryWaitTime < 0)
             {
                 return;

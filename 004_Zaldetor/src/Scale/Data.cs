@@ -38,6 +38,9 @@ namespace Zaldetor.Scale
             /// Values are not contiguous, for example 1, 4, 5 and 8 to 10 are not declared.
             /// </summary>
             public const ushort DATA_CODE = 0;
+            // 연결 종류 (IConnect.GetKind): not record kinds
+            public const ushort CE_ETHERNET = 1;
+            public const ushort CE_SERIAL = 2;
             public const ushort LABEL_DELETION = 2;    //! delete label format
             public const ushort KEY = 3;
             public const ushort LABEL_INFO = 6;    //! label printing information

@@ -156,6 +156,7 @@ namespace Zaldetor.Scale
 			private int m_nSubDataType = 0;
 
 			public int WorkType { get; set; }
+			public int DataType { get; set; }
 			/// <summary>
 			/// Items to send; the first item's code decides the data type reported by GetDataType.
 			/// </summary>
@@ -165,6 +166,10 @@ namespace Zaldetor.Scale
 			public int CurLanguage { get; set; }
 			public int CommState { get; set; }
 			public byte[] btBuffer = null;
+			/// <summary>
+			/// JSON body for an 8000 (HTTP) scale, built by LibLordedor.
+			/// </summary>
+			public string jsonData = null;
 			public PROTOCOL_TYPE ProtocolType;
 
 			public int GetCode()
@@ -400,13 +405,13 @@ namespace Zaldetor.Scale
 			{
 				return 0;
 			}
-			private KeypadDataAccessClass KeyData
+			private KeyPadDataV2 KeyData
             {
 				get; 
 				set;
             }
 
-            public KeyV2CategoryName(KeypadDataAccessClass KeyData)
+            public KeyV2CategoryName(KeyPadDataV2 KeyData)
 			{
 				this.KeyData = KeyData;
 			}
@@ -415,7 +420,7 @@ namespace Zaldetor.Scale
 			{
 				// Only valid while IsAvailable(nSeq) is true, that is while GetNextCategoryCode
 				// returns a code above zero.
-				return KeyData.GetCategory(KeyData.GetNextCategoryCode(nSeq));
+				return KeyData.GetCategory(KeyData.GetNextCategoryCode(nSeq) - 1);
 			}
 
 			public bool IsAvailable(int nSeq)
@@ -462,14 +467,14 @@ namespace Zaldetor.Scale
 			{
 				// Out-of-range or null list yields -1 rather than throwing; IsAvailable gives the
 				// same bounds test, so callers should check it first.
-				return lstRecvCategoryCode != null && nSeq.IsBetween(0, lstRecvCategoryCode.Count-1) ? lstRecvCategoryCode[nSeq] : -1;
+				return lstRecvCategoryCode != null && nSeq.IsBetween(0, lstRecvCategoryCode.Count-1, true) ? lstRecvCategoryCode[nSeq] : -1;
 			}
 
 			public bool IsAvailable(int nSeq)
 			{
                 // Valid sequence numbers run from 0 to Count-1; an empty or null list is never
                 // available.
-                if (null == lstRecvCategoryCode || nSeq.IsBetween(0, lstRecvCategoryCode.Count - 1) == false)
+                if (null == lstRecvCategoryCode || nSeq.IsBetween(0, lstRecvCategoryCode.Count - 1, true) == false)
                     return false;
 
                 return true;
@@ -498,13 +503,13 @@ namespace Zaldetor.Scale
 			{
 				return 0;
 			}
-			public KeypadDataAccessClass KeyData
+			public KeyPadDataV2 KeyData
             {
                 get;
 				set;
             }
 
-			public KeyV2KeyData(KeypadDataAccessClass KeyData)
+			public KeyV2KeyData(KeyPadDataV2 KeyData)
 			{
                 this.KeyData = KeyData;
 			}
@@ -545,7 +550,7 @@ namespace Zaldetor.Scale
 				return 3002;
 			}
 
-			public KeyV2PageName(KeypadDataAccessClass KeyData) : base(KeyData)
+			public KeyV2PageName(KeyPadDataV2 KeyData) : base(KeyData)
 			{
 			}
 		}
@@ -623,12 +628,12 @@ namespace Zaldetor.Scale
 			{
 				// Same bounds rule as IsAvailable: out-of-range sequence numbers give -1 instead
 				// of a category code.
-				return lstCategoryList != null && nSeq.IsBetween(0, lstCategoryList.Count - 1) ? lstCategoryList[nSeq] : -1;
+				return lstCategoryList != null && nSeq.IsBetween(0, lstCategoryList.Count - 1, true) ? lstCategoryList[nSeq] : -1;
 			}
 
 			public bool IsAvailable(int nSeq)
 			{
-                if (null == lstCategoryList || nSeq.IsBetween(0, lstCategoryList.Count - 1) == false)
+                if (null == lstCategoryList || nSeq.IsBetween(0, lstCategoryList.Count - 1, true) == false)
                     return false;
 
                 return true;
@@ -678,12 +683,12 @@ namespace Zaldetor.Scale
 			{
 				// Out-of-range sequence numbers give -1; nCategoryCode is kept alongside the page
 				// list but not read in this class.
-				return lstPageList != null && nSeq.IsBetween(0, lstPageList.Count - 1) ? lstPageList[nSeq] : -1;
+				return lstPageList != null && nSeq.IsBetween(0, lstPageList.Count - 1, true) ? lstPageList[nSeq] : -1;
 			}
 
 			public bool IsAvailable(int nSeq)
 			{
-                if (null == lstPageList || nSeq.IsBetween(0, lstPageList.Count - 1) == false)
+                if (null == lstPageList || nSeq.IsBetween(0, lstPageList.Count - 1, true) == false)
                     return false;
 
                 return true;
@@ -732,7 +737,7 @@ namespace Zaldetor.Scale
             {
                 // Returns null past the end, so a sequence loop stops cleanly when it checks
                 // IsAvailable first.
-                if(null == lstImageName || nSeq.IsBetween(0, lstImageName.Count-1 ) == false)
+                if(null == lstImageName || nSeq.IsBetween(0, lstImageName.Count-1, true) == false)
                     return null;
 
                 return lstImageName[nSeq];
@@ -740,7 +745,7 @@ namespace Zaldetor.Scale
 
             public bool IsAvailable(int nSeq)
             {
-                if (null == lstImageName || nSeq.IsBetween(0, lstImageName.Count - 1) == false)
+                if (null == lstImageName || nSeq.IsBetween(0, lstImageName.Count - 1, true) == false)
                     return false;
 
                 return true;
@@ -787,7 +792,7 @@ namespace Zaldetor.Scale
 
 			public object GetSeqData(int nSeq)
 			{
-				if (null == ImageFileList || nSeq.IsBetween(0, ImageFileList.Count - 1) == false)
+				if (null == ImageFileList || nSeq.IsBetween(0, ImageFileList.Count - 1, true) == false)
 					return null;
 
 				return ImageFileList[nSeq];
@@ -795,7 +800,7 @@ namespace Zaldetor.Scale
 
 			public bool IsAvailable(int nSeq)
 			{
-				if (null == ImageFileList || nSeq.IsBetween(0, ImageFileList.Count - 1) == false)
+				if (null == ImageFileList || nSeq.IsBetween(0, ImageFileList.Count - 1, true) == false)
 					return false;
 
 				return true;
@@ -842,7 +847,7 @@ namespace Zaldetor.Scale
 				set;
 			}
 
-			public KeypadDataAccessClass KeypadData
+			public KeyPadDataV2 KeypadData
             {
 				get;
                 private set;
@@ -872,7 +877,7 @@ namespace Zaldetor.Scale
             /// </summary>
             public KeyV2RecvData(List<int> lstRecvCategoryCode, int nModel, int nType, string strImageDestinationPath, string strCategoryImageDestinationPath, bool isUseSubCategory)
 			{
-                KeypadData = new KeypadDataAccessClass(nModel, nType, isUseSubCategory);
+                KeypadData = new KeyPadDataV2(nModel, nType, isUseSubCategory);
 				ImageNameList = new List<Plu_ImageName>();
                 this.lstRecvCategoryCode = lstRecvCategoryCode;
                 this.strImageDestinationPath = strImageDestinationPath;
@@ -912,6 +917,7 @@ namespace Zaldetor.Scale
 						obj = new KeyV2ImageNameData(GetPLUImageNameToRecv(KeypadData));
 						break;
 
+					case ReceiveType.PLU:		// the FTP link asks the image files under this name
 					case ReceiveType.FTPGetFile:
 						List<Plu_image> lstPlu_image = new List<Plu_image>();
 
@@ -926,7 +932,7 @@ namespace Zaldetor.Scale
 							if (nCategoryCode == -1)
 								break;
 
-							SerializeableKeyPad.SerializableCategoryData item = KeypadData.GetCategory(nCategoryCode);
+							SerializeableKeyPad.SerializableCategoryData item = KeypadData.GetCategory(nCategoryCode - 1);
 
 							// Categories without an image name are skipped, so the list holds only
 							// files that can be fetched; the name is trimmed because stored names

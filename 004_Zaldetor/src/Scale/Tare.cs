@@ -485,10 +485,6 @@ namespace Zaldetor.Scale
                     return Dt_nutrition.Code;
                 }
 
-                /// <summary>
-                /// All the fields of this class are private apart from useDirectNutrifact, so these
-                /// getters and setters are the only way other code reads or writes them.
-                /// </summary>
                 public int GetPluNo()
                 {
                     return pluNo;
@@ -631,19 +627,15 @@ namespace Zaldetor.Scale
                 #endregion constant(s)
 
                 #region property(ies)
-                private int pluNo;
-                private int deptNo;
-                private int nBaseSize;
-                private int nServingSize; //serving size
-                private int nServingUnit;
-                private string strName;
-                private string strServingSize;
-                private string strServingPer; //serving unit 
-                private UInt32[] arrValue;
-                /// <summary>
-                /// This is the only public field of the class. The other values go through the
-                /// accessors above.
-                /// </summary>
+                public int pluNo;
+                public int deptNo;
+                public int nBaseSize;
+                public int nServingSize; //serving size
+                public int nServingUnit;
+                public string strName;
+                public string strServingSize;
+                public string strServingPer; //serving unit 
+                public UInt32[] arrValue;
                 public bool useDirectNutrifact;
                 #endregion property(ies)
             }
@@ -2185,6 +2177,7 @@ namespace Zaldetor.Scale
                 #region property(ies)
                 private int m_nSubDataType;
                 public UInt32 nNo;
+                public UInt32 nCategoryNo;
                 public string strCategoryName;
                 public bool blCategoryKey;
                 public string strCategoryImage;
@@ -2667,6 +2660,12 @@ namespace Zaldetor.Scale
                 public UInt32 nRemainType;
                 public string strNation;
                 public string strReserve;
+                // 8000 (HTTP) 버전 정보
+                public string strModel;
+                public string strType;
+                public string strVersion;
+                public string strCustomer;
+                public string strLanguage;
                 #endregion property(ies)
             }
 

@@ -21,7 +21,7 @@ namespace DravoTec.WinForms.Galleries {
 		object IGalleryType.GetAttr(int type, GalleryAttribute index, object value, PaintMarkBase pm) {
 			switch (index) {
 				case GalleryAttribute.Highlight:
-					return Chart.a(Gallery.Lines, value);
+					return Chart.SelectPointAttributes(Gallery.Lines, value);
 			}
 			return null;
 		}
@@ -165,9 +165,9 @@ namespace DravoTec.WinForms.Galleries {
 
 			// Ends are swapped so drawing always runs left to right, whatever the point order.
 			if (pzx1 > pzx2) {
-				AdornmentRenderer.a(ref pzx1, ref pzx2);
-				AdornmentRenderer.a(ref pzy1, ref pzy2);
-				AdornmentRenderer.a(ref pzz, ref pqq);
+				AdornmentRenderer.Swap(ref pzx1, ref pzx2);
+				AdornmentRenderer.Swap(ref pzy1, ref pzy2);
+				AdornmentRenderer.Swap(ref pzz, ref pqq);
 			}
 
 			p0.z = pm.m_p3DMarker.z;

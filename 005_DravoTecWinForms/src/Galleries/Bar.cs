@@ -86,7 +86,7 @@ namespace DravoTec.WinForms.Galleries
 			{
 				case GalleryAttribute.Highlight:
 				{
-					return Chart.GetIni(Gallery.Bar, A_2);
+					return Chart.SelectPointAttributes(Gallery.Bar, A_2);
 				}
 
 				case GalleryAttribute.DesignString:

@@ -73,7 +73,7 @@ namespace DravoTec.WinForms.Galleries
 			switch (attr)
 			{
 				case GalleryAttribute.Highlight:
-					return Chart.GetHighlight(Gallery.Lines, arg);
+					return Chart.SelectPointAttributes(Gallery.Lines, arg);
 
 				case GalleryAttribute.DesignString:
 				{

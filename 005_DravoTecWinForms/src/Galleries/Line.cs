@@ -53,7 +53,7 @@ namespace DravoTec.WinForms.Galleries
 			switch(A_1)
 			{
 			case GalleryAttribute.Highlight:
-				return Chart.CalcHighlight(Gallery.Lines, A_2);
+				return Chart.SelectPointAttributes(Gallery.Lines, A_2);
 			case GalleryAttribute.DesignString:
 				this.typeName = A_2 as string;
 				break;

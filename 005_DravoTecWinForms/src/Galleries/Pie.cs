@@ -38,14 +38,14 @@ namespace DravoTec.WinForms.Galleries {
 			// Older settings store all options as one enum. Expanded settings store each option as
 			// its own boolean and rebuild the bits.
 			uint flags=(uint)_flags;
-			if ((pb.Flags & PersistFlags.ExpandedFlags)==0){
+			if ((pb.Flags & PersFlags.ExpandedFlags)==0){
 				_flags=(PieOptions)pb.Serialize("Flags",(Enum)_flags,(Enum)PieOptions.Default);
 			}else{
-				flags=AdornmentRenderer.a(pb,"Square",flags,(uint)PieOptions.Square2,true,true);
-				flags=AdornmentRenderer.a(pb,"Shadows",flags,(uint)PieOptions.Shadows2,false,true);
-				flags=AdornmentRenderer.a(pb,"LabelsInside",flags,(uint)PieOptions.LabelsInside2,true,true);
-				flags=AdornmentRenderer.a(pb,"ShowLines",flags,(uint)PieOptions.ShowLines2,true,true);
-				flags=AdornmentRenderer.a(pb,"Stacked",flags,(uint)PieOptions.Stacked2,false,true);
+				flags=AdornmentRenderer.SerializeFlag(pb,"Square",flags,(uint)PieOptions.Square2,true,true);
+				flags=AdornmentRenderer.SerializeFlag(pb,"Shadows",flags,(uint)PieOptions.Shadows2,false,true);
+				flags=AdornmentRenderer.SerializeFlag(pb,"LabelsInside",flags,(uint)PieOptions.LabelsInside2,true,true);
+				flags=AdornmentRenderer.SerializeFlag(pb,"ShowLines",flags,(uint)PieOptions.ShowLines2,true,true);
+				flags=AdornmentRenderer.SerializeFlag(pb,"Stacked",flags,(uint)PieOptions.Stacked2,false,true);
 				_flags=(PieOptions)flags;
 			}
 			pb.Serialize("MaximumLabelMargin",ref _maximumLabelMargin,70);
@@ -75,7 +75,7 @@ namespace DravoTec.WinForms.Galleries {
 				Init();
 				break;
 			case GalleryAttribute.Highlight:
-				return Chart.GetHighlightColor(Gallery.Pie,context);
+				return Chart.SelectPointAttributes(Gallery.Pie,context);
 			case GalleryAttribute.DesignString:
 				_title=context as string;
 				break;
@@ -115,7 +115,7 @@ namespace DravoTec.WinForms.Galleries {
 				rc.Height-=cyLabel*2;
 				rc.Y+=cyLabel;
 			}
-			AdornmentRenderer.a(ref rc,out xCenter,out yCenter,out radiusX,out radiusY,(_flags & PieOptions.Square2)!=0);
+			AdornmentRenderer.InflateRect(ref rc,out xCenter,out yCenter,out radiusX,out radiusY,(_flags & PieOptions.Square2)!=0);
 			PaintOnlyMark(pmb,ref rc,out depth,ref xCenter,ref yCenter,ref radiusX,ref radiusY,out sliceSeparation);
 			return rc;
 		}
@@ -310,7 +310,7 @@ namespace DravoTec.WinForms.Galleries {
 						// For a clockwise walk the edges are swapped, so that fromAngle is always
 						// the leading edge of the sweep.
 						if (sweep<0)
-							AdornmentRenderer.a(ref fromAngle,ref toAngle);
+							AdornmentRenderer.Swap(ref fromAngle,ref toAngle);
 						double tanFrom=Math.Tan(GeometryUtils.DegreesToRadians(fromAngle));
 						double tanTo=Math.Tan(GeometryUtils.DegreesToRadians(toAngle));
 						double dxLabel,dyLabel;
@@ -550,8 +550,8 @@ namespace DravoTec.WinForms.Galleries {
 					angle=180-angle;
 				if (angle>=90)
 					angle=85;
-				int height=AdornmentRenderer.a(rc.Height,angle,90);
-				depth=AdornmentRenderer.a(rc.Height/3,angle,90);
+				int height=AdornmentRenderer.Proportion(rc.Height,angle,90);
+				depth=AdornmentRenderer.Proportion(rc.Height/3,angle,90);
 				rc.Height-=height;
 				rc.Y+=(height-depth)/2;
 			}

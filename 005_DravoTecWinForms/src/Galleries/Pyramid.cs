@@ -75,7 +75,7 @@ namespace DravoTec.WinForms.Galleries
 			switch (p_attribute)
 			{
 				case GalleryAttribute.Highlight:
-					return Chart.AdaptColor(Gallery.Pie, p_value);
+					return Chart.SelectPointAttributes(Gallery.Pie, p_value);
 			}
 			return null;
 		}
@@ -317,7 +317,7 @@ namespace DravoTec.WinForms.Galleries
             else
             {
                 // Horizontal distance from the center to the slanted side at the label's height.
-                int nOffsetX = AdornmentRenderer.a(labelPoint.y - p_nApexY, p_nBaseWidth / 2, p_nBaseHeight);
+                int nOffsetX = AdornmentRenderer.Proportion(labelPoint.y - p_nApexY, p_nBaseWidth / 2, p_nBaseHeight);
                 bool fAtLeft;
                 if (this.Inverted)
                     fAtLeft = alignment == StringAlignment.Near;

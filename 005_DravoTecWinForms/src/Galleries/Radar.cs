@@ -30,7 +30,7 @@ namespace DravoTec.WinForms.Galleries
 
 		void IPersistable.Serialize(bool bReading, IPersistBase ppb)
 		{
-			if ((ppb.Flags & Flags.Designer) != 0) {
+			if ((ppb.Flags & PersFlags.Designer) != 0) {
 				uint v = (uint)_flags;
 				v = AdornmentRenderer.Serialize(ppb, "ShowLines",		v, 1, true,		true);
 				v = AdornmentRenderer.Serialize(ppb, "FillArea",		v, 2, false,	true);
@@ -72,7 +72,7 @@ namespace DravoTec.WinForms.Galleries
 				case GalleryAttribute.PreparingData :
 					break;
 				case GalleryAttribute.Highlight :
-					return Chart.GetGalleryObject(Gallery.Lines, arg);
+					return Chart.SelectPointAttributes(Gallery.Lines, arg);
 			}
 			return null;
 		}

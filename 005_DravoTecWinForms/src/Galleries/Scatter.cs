@@ -28,7 +28,7 @@ namespace DravoTec.WinForms.Galleries
             // other attribute yields null.
             if (galleryAttribute == GalleryAttribute.Highlight)
             {
-                return Chart.GetGalleryAttribute(Gallery.Lines, value);
+                return Chart.SelectPointAttributes(Gallery.Lines, value);
             }
             return null;
         }

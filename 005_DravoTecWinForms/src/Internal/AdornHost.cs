@@ -8,17 +8,17 @@ namespace DravoTec.WinForms.Internal {
 	/// </summary>
 	public sealed class BarLayoutEventArgs : EventArgs {
 
-    public Interfaces.IAdornment m_adornment;
-    public Interfaces.IAdornmentHost m_host;
+    public IAdornment m_adornment;
+    public IAdornmentHost m_host;
 		public System.Drawing.Rectangle m_rect, m_rectBack, m_rectFull;
 		public System.Drawing.Rectangle m_rectDraw;
-    public Interfaces.IGraphicsEx m_gx;
+    public IGraphicsEx m_gx;
     public Rectangle m_rectLastBar, m_rectLastBarClient;
     public bool m_bCalcDraw;
     public bool m_bFixDraw;
-    public Interfaces.LayoutFlag m_flags;
+    public LayoutFlag m_flags;
     
-    public BarLayoutEventArgs(Interfaces.IAdornment adornment, Interfaces.IAdornmentHost host, ref System.Drawing.Rectangle r, Interfaces.IGraphicsEx gx, Interfaces.LayoutFlag flags) {
+    public BarLayoutEventArgs(IAdornment adornment, IAdornmentHost host, ref System.Drawing.Rectangle r, IGraphicsEx gx, LayoutFlag flags) {
       m_adornment = adornment;
       m_host = host;
 			m_rectDraw = r;
@@ -44,7 +44,7 @@ namespace DravoTec.WinForms.Internal {
       if (m_adornment == null) return;
 			// The copy is passed as the second ref so that both refs don't point at m_rect.
 			Rectangle r = m_rect;
-      m_adornment.RecalcLayout(Interfaces.AdornmentItem.Adornments, ref m_rect, ref r, true);
+      m_adornment.RecalcLayout(AdornmentItem.Adornments, ref m_rect, ref r, 1);
 		}
 	}
 
@@ -53,7 +53,7 @@ namespace DravoTec.WinForms.Internal {
   /// brushText or fontText.
   /// </summary>
   public struct CommandPaint : IDisposable {
-    public Interfaces.IPainter painterBack;
+    public IPainter painterBack;
     public System.Drawing.Brush brushBack;
     public System.Drawing.Pen penSeparatorDark;
     public System.Drawing.Pen penSeparatorLight;
@@ -67,7 +67,7 @@ namespace DravoTec.WinForms.Internal {
     /// <summary>
     /// A painter, when set, takes precedence over the solid background brush.
     /// </summary>
-    public void DrawBackground(Interfaces.IGraphicsEx gx, Rectangle r) {
+    public void DrawBackground(IGraphicsEx gx, Rectangle r) {
       if (painterBack != null) {
         painterBack.Paint(gx, r);
         return;

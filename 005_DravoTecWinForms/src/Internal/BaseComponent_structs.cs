@@ -3,7 +3,6 @@ using System.CodeDom;
 using System.ComponentModel.Design;
 
 
-using DravoTec.WinForms.Toolbars;
 
 namespace DravoTec.WinForms.Internal {
   /// <summary>
@@ -165,7 +164,7 @@ namespace DravoTec.WinForms.Internal {
     public System.Drawing.Size sizeAvail;
     public DockArea nDockPos, nCurrDockPos;
     public System.Drawing.Rectangle rTotal;
-    public Interfaces.IGraphicsEx gx;
+    public IGraphicsEx gx;
     
     public bool printing; // do we print?
 

@@ -137,7 +137,7 @@ namespace DravoTec.WinForms.Internal {
 					return;
 				}
 			} else {
-				if (!LicenseHelper.TryVerifyLicense(libVersion, licensekey, out s1, ref allowedFlags)) {
+				if (!LicenseHelper.VerifyLicense(libVersion, licensekey, out s1, ref allowedFlags)) {
 					return;
 				}
 			}

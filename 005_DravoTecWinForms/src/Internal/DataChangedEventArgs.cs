@@ -1,6 +1,5 @@
 using System;
 
-using DravoTec.WinForms.Interfaces;
 
 namespace DravoTec.WinForms.Internal {
   ///<g>Data.Other</g>

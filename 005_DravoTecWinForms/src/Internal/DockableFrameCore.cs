@@ -317,7 +317,7 @@ namespace DravoTec.WinForms.Internal
 			if((paintBarBase & PaintBar.PaintBarContent) == 0 &&
 				(paintBarBase & (PaintBar.VirtualPaint | PaintBar.UseClientDC)) != 0 &&
 				adornment != null &&
-				(adornment.Flags & AdornmentFlag.Transparent) == 0) {
+				(adornment.Flags & AdornmentFlags.Transparent) == 0) {
 				adornment = this.CreateDefaultBorder();
 				bTransparent = true;
 			}
@@ -339,7 +339,7 @@ namespace DravoTec.WinForms.Internal
 				if(this.title != null)
 					this.UpdateTitle(true);
 				if(adornment == null) {
-					AdornmentRenderer.a(ref paintInfo, ref this.backRect, this.background, clrBack);
+					AdornmentRenderer.PaintBackground(ref paintInfo, ref this.backRect, this.background, clrBack);
 				} else if(bTransparent) {
 					// layout once w/the final border
 					paintInfo.adornmentInfo.rBack = r;
@@ -349,7 +349,7 @@ namespace DravoTec.WinForms.Internal
 					adornment.RecalcLayout(AdornmentItem.ForCalcs, ref _r, ref paintInfo.adornmentInfo.rBack, 1);
 					paintInfo.adornmentInfo.ptOffset = paintInfo.adornmentInfo.rBack.Location;
 					paintInfo.paintBar |= PaintBar.PaintThrough | PaintBar.IsPaintThrough;
-					AdornmentRenderer.a(ref paintInfo, ref this.backRect, this.background, clrBack);
+					AdornmentRenderer.PaintBackground(ref paintInfo, ref this.backRect, this.background, clrBack);
 					// Paint-through is needed only for the back pass. IsPaintThrough and the
 					// buffer DC flag are cleared before the bars are painted.
 					paintInfo.paintBar = paintInfo.paintBar & ~(PaintBar.IsPaintThrough | PaintBar.UsePaintBufferDC);
@@ -467,7 +467,7 @@ namespace DravoTec.WinForms.Internal
                 layoutPaint |= LayoutFlag.Print;
             if ((paintBar & PaintBar.PaintBarContent) == 0 &&
                 (paintBar & (PaintBar.VirtualPaint | PaintBar.UseClientDC)) != 0)  {
-                if (this.border != null && (this.border.Flags & AdornmentFlag.Transparent) == 0)
+                if (this.border != null && (this.border.Flags & AdornmentFlags.Transparent) == 0)
                     layoutPaint |= LayoutFlag.BuiltinBorder;
                 // Because BeginPaint may lay out with a temporary default border, the restoring
                 // layout must be full so the real border's info is read again.
@@ -638,11 +638,11 @@ namespace DravoTec.WinForms.Internal
             // When set is true, both bits are cleared and the reference is dropped. When set is
             // false, only Added is cleared and the title is kept.
             if (set)  {
-                this.title.Flags &= ~(AdornmentFlags2.StartPosFixed | AdornmentFlags2.Added);
+                this.title.Flags &= ~(TitleFlags.StartPosFixed | TitleFlags.Added);
                 this.title = null;
                 return;
             }
-            this.title.Flags &= ~AdornmentFlags2.Added;
+            this.title.Flags &= ~TitleFlags.Added;
         }
         /// <summary>
         /// Recalc the gaps along the borders.
@@ -692,7 +692,7 @@ namespace DravoTec.WinForms.Internal
         {
             // A null border clears the transparent-content flag.
             if((adornment == null) || 
-                ((adornment.Flags & AdornmentFlag.TransparentContentSurface) == 0)) {
+                ((adornment.Flags & AdornmentFlags.TransparentContentSurface) == 0)) {
                 this.frameFlags &= ~FrameFlags.a;
                 return;
             }

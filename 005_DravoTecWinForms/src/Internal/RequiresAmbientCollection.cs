@@ -10,7 +10,7 @@ namespace DravoTec.WinForms.Internal
    /// set, their own position; changes repaint with the flags given at construction.
    /// </summary>
    [
-   TypeConverter(typeof(global::CollectionConverter)),
+   TypeConverter(typeof(CollectionConverter)),
    DebuggerTypeProxy(typeof(RequiresAmbientCollection.CollectionDebugView)),
    DebuggerDisplay("Count = {Count} ({this.ToString()})")
    ]

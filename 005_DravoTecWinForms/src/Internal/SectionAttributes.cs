@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using DravoTec.WinForms.Interfaces;
-using DravoTec.WinForms.Collections;
 
 namespace DravoTec.WinForms.Internal {
   /// <summary>

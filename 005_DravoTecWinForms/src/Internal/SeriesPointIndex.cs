@@ -1,5 +1,3 @@
-using DravoTec.WinForms.Interfaces;
-using DravoTec.WinForms.Collections;
 
 namespace DravoTec.WinForms.Internal {
   /// <summary>

@@ -48,7 +48,7 @@ namespace DravoTec.WinForms.Internal {
 		/// <summary>
 		/// The fill mode
 		/// </summary>
-		public FillMode			fillMode;
+		public DravoTec.WinForms.FillMode			fillMode;
 		
 		/// <summary>
 		/// Element color.
@@ -177,7 +177,7 @@ namespace DravoTec.WinForms.Internal {
 			pointLabels=new PointLabelAttributesBase();
 			pointLabels.alignment=StringAlignment.Center;
 			pointLabels.lineAlignment=StringAlignment.Far;
-			fillMode=FillMode.Solid;
+			fillMode=DravoTec.WinForms.FillMode.Solid;
 			color=Color.Empty;
             alternateColor=Color.Empty;
 			gallery=Gallery.Lines;
@@ -332,7 +332,7 @@ namespace DravoTec.WinForms.Internal {
 				case AttributeCode.PointLabels_Offset: pointLabels.offset=(Point)thisValue; break;
 				case AttributeCode.PointLabels_BorderColor: pointLabels.borderColor=(Color)thisValue; break;
 				case AttributeCode.Border_Effect: borderEffect=(BorderEffect)thisValue; break;
-				case AttributeCode.FillMode: fillMode=(FillMode)thisValue; break;
+				case AttributeCode.FillMode: fillMode=(DravoTec.WinForms.FillMode)thisValue; break;
 				// Stored inverted: Visible=true clears HideSeries. Border_Visible works the same
 				// way with NoBorders.
 				case AttributeCode.Visible: SetFlag(AttributesFlags.HideSeries, !(bool)thisValue); break;

@@ -1,8 +1,6 @@
-using ExcelInterface;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using DataPackage;
 
 namespace KeyPad
 {

@@ -1,6 +1,5 @@
 using AlteVik.AppDefines;
 
-using ZaldetorLib;
 using DBManager;
 
 namespace AlteVik

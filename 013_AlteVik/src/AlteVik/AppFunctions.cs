@@ -5,10 +5,7 @@ using System.IO;
 
 using System.Linq;
 
-using AppFilePath;
-using AppInterface;
 
-using TalveVex;
 
 namespace AlteVik
 {
@@ -150,6 +147,8 @@ namespace AlteVik
                 case AppDefines.AppCaptionCategory.KUseForm:
                 case AppDefines.AppCaptionCategory.KPartForm:
                 case AppDefines.AppCaptionCategory.KSlaughtForm:
+                case AppDefines.AppCaptionCategory.DiscountKeyForm:
+                case AppDefines.AppCaptionCategory.TTFFontForm:
 
                     strCapFileLocation = "data";
                     break;
@@ -183,6 +182,8 @@ namespace AlteVik
                 case AppDefines.AppCaptionCategory.ParameterForm:
                 case AppDefines.AppCaptionCategory.DateTimeSync:
                 case AppDefines.AppCaptionCategory.Parameter8000Form:
+                case AppDefines.AppCaptionCategory.SparSaleScreenSettings:
+                case AppDefines.AppCaptionCategory.ScaleGroupForm:
                     strCapFileLocation = "scale";
                     break;
                 case AppDefines.AppCaptionCategory.ConfigMain:
@@ -193,6 +194,7 @@ namespace AlteVik
                 case AppDefines.AppCaptionCategory.KeypadSetForm:
                 case AppDefines.AppCaptionCategory.PLUField:
                 case AppDefines.AppCaptionCategory.ConfigUserForm: // config user form 추가
+                case AppDefines.AppCaptionCategory.Login:
                     strCapFileLocation = "config";
                     break;
                 case AppDefines.AppCaptionCategory.CommManager:
@@ -203,9 +205,7 @@ namespace AlteVik
                     strCapFileLocation = "KeypadFunction";
                     break;
 
-                case AppDefines.AppCaptionCategory.DiscountKeyForm:
                 case AppDefines.AppCaptionCategory.ID_List:
-                case AppDefines.AppCaptionCategory.TTFFontForm:
                 default:
                     break;
             }
@@ -952,7 +952,7 @@ namespace AlteVik
             // Every existing row of DB_INFO is deleted before the new one is inserted, so the
             // table keeps a single row of settings.
             strSql = "delete * from DB_INFO";
-            if (objDbCon.OpenDB((byte)AppDefines.DB_Type.en_CASHDBCON, (byte)AppDefines.DB_Work_Type.en_WorkDB, AppDatabase.ConfigDBConnectString, ref nDBCon) == (byte)AppDefines.ReturnValue.en_SUCCESS)
+            if (objDbCon.OpenDB((byte)AppDefines.AppDBConnectionType.OleDB, (byte)AppDefines.AppDBType.MDB, AppDatabase.ConfigDBConnectString, out nDBCon) == (byte)AppDefines.ReturnValue.en_SUCCESS)
             {
                 nRtn = objDbCon.ExcuteCmdByQuery(nDBCon, strSql);
                 if (nRtn == (byte)AppDefines.ReturnValue.en_SUCCESS)
@@ -961,20 +961,18 @@ namespace AlteVik
                     // still holds the delete statement when it is executed again below.
                     switch (nDbType)
                     {
-                        case (byte)AppDefines.DbOpenMethod.en_ACCESS:
+                        case (byte)AppDefines.AppDBType.MDB:
                             strSql = "insert into DB_INFO (DB_TYPE, DB_CONNECTION_TYPE, OLE_DATA_SOURCE, OLE_PROVIDER, DB_PASSWORD) values ({0}, {1}, '{2}', '{3}', '{4}')";
                             // Single quotes in the data source and password are doubled before
                             // they are placed inside the quoted SQL literals. Null values are
                             // written as empty text.
-                            strSql = string.Format(strSql, nDbType, (byte)AppDefines.DbConnectType.en_OLE_CONNECTION, ReplaceQutationForDB(strDataSource ?? string.Empty), "Microsoft.Jet.OLEDB.4.0", ReplaceQutationForDB(strUserPassword ?? string.Empty));
+                            strSql = string.Format(strSql, nDbType, (byte)AppDefines.AppDBConnectionType.OleDB, ReplaceQutationForDB(strDataSource ?? string.Empty), "Microsoft.Jet.OLEDB.4.0", ReplaceQutationForDB(strUserPassword ?? string.Empty));
                             break;
-                        case (byte)AppDefines.DbOpenMethod.en_MSSQL:
+                        case (byte)AppDefines.AppDBType.MSSQL:
                             ;break;
-                        case (byte)AppDefines.DbOpenMethod.en_MYSQL:
+                        case (byte)AppDefines.AppDBType.MySQL:
                             ;break;
 
-                        case (byte)AppDefines.DbOpenMethod.en_POSTGRE:
-                            ;break;
                     }
 
                     nRtn = objDbCon.ExcuteCmdByQuery(nDBCon, strSql);

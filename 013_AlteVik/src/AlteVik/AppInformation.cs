@@ -1,5 +1,4 @@
 using Zaldetor;
-using Zaldetor.KoFieldDefines;
 using Zaldetor.LibDefines;
 using AlteVik.AppDefines;
 using System;

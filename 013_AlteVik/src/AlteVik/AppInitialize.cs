@@ -9,7 +9,6 @@ using System.IO;
 using AlteVik.AppScale;
 using AlteVik.AppDefines;
 using DBManager.DBDefine;
-using ZALDETORLib;
 
 namespace AlteVik
 {
@@ -24,13 +23,12 @@ namespace AlteVik
         /// <returns></returns>
         public static bool LoadAppConfiguration()
         {
-            // The result stays false on every path, and the outcome of GetMainDBInfo is not passed
-            // on, so callers cannot learn from this value whether loading worked.
+            // The result is that of GetMainDBInfo, so callers learn whether the main DB was found.
             bool                bRes    = false;
 
             // The main DB settings must be in AppDatabase before the PLU field list and scale
             // groups are loaded after it.
-            GetMainDBInfo();                                    // DB 정보 불러오기
+            bRes = GetMainDBInfo();                             // DB 정보 불러오기
 
             AppInformation.AppLoadPLUField();                   // PLU의 Field List를 Load.
             ScaleManager.InitScaleInfoAndDicScaleListByGroup(); // 스케일 정보 및 그룹별 스케일 리스트 초기화 한다.
@@ -55,7 +53,7 @@ namespace AlteVik
             strQuery = "Select * from DB_INFO";
             
             // DB Open
-            if (dbmanager.OpenDB(DBDefine.DBTYPE_MSSQL, (byte)DBDefine.CONNECTINFO_TYPE.OLEDB, AppDatabase.ConfigDBConnectString, ref nPos) == (int)DBDefine.RETURNINFO.RET_SUCCESS)
+            if (dbmanager.OpenDB((byte)AppDBConnectionType.OleDB, (byte)AppDBType.MDB, AppDatabase.ConfigDBConnectString, out nPos) == (int)DBDefine.RETURNINFO.RET_SUCCESS)
             {
                 if (dbmanager.SelectCmdByQuery(nPos, strQuery, out dtbl) == (int)DBDefine.RETURNINFO.RET_SUCCESS)
                 {

@@ -4,29 +4,12 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 
-using ZALDETORUtil;
+using static PrivateProfile.Kernel32; // kernel32 INI calls: managed stand-in in stubs/PrivateProfile
 
 namespace AlteVik
 {
     public static class WinAPI
     {
-        [DllImport("KERNEL32.DLL")]
-        private static extern long WritePrivateProfileString(
-          string sect, // INI 파일내 섹션이름
-          string key,  // INI 파일내 키의 이름
-          string val,  // INI 파일내 키의 값
-          string file  // INI 파일명
-        );
-
-        [DllImport("KERNEL32.DLL", CharSet = CharSet.Unicode)]
-        private static extern int GetPrivateProfileString(
-          string sect, // INI 파일내 섹션이름
-          string key,  // INI 파일내 키의 이름
-          string def,  // 초기값
-          StringBuilder val, // 값
-          int size, // val의 크기
-          string file  // INI 파일명
-        );
         /// <summary>
         /// Ini File에 Key 값의 지정한 Default Value(String Type) Read
         /// 가져올 Data가 없을 경우 Default Value; Setting

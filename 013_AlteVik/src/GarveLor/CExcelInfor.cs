@@ -5,6 +5,7 @@ using Microsoft.Win32;
 
 using AlteVik;
 using GarveLor;
+using AppDefines = AlteVik.AppDefines;
 
 namespace GarveLor
 {
@@ -94,13 +95,13 @@ namespace GarveLor
             string _ret = string.Empty;
             ExcelWorkType _workType = nWorkType;
 
-            // Excel formats are offered only when a version was read; with -1 an import dialog
-            // gets an empty filter string.
-            if (m_nExcelVersion > 0)
+            // Excel formats are offered when a version was read, and also with -1 (no Excel
+            // installed): the files are then read through the Excel stand-in, which reads both.
+            if (m_nExcelVersion > 0 || m_nExcelVersion == -1)
             {
-                // Versions above 11 also get the .xlsx entry, placed first so it becomes the first
-                // filter; .xls is always added when any version is known.
-                if (m_nExcelVersion > 11)
+                // Versions above 11 (and the stand-in) also get the .xlsx entry, placed first so
+                // it becomes the first filter; .xls is always added.
+                if (m_nExcelVersion > 11 || m_nExcelVersion == -1)
                 {
                     _ret += "Excel Documents(*.xlsx)|*.xlsx";
                 }
@@ -111,7 +112,7 @@ namespace GarveLor
                 _ret += "Excel 97 - 2003 Document(*.xls)|*.xls";
             }
 
-            if (_workType == ExcelWorkType.Export)
+            if (_workType == ExcelWorkType.ExportExcel)
             {
                 if (!string.IsNullOrEmpty(_ret)) _ret += "|";
                 _ret += "Text File (*.txt)|*.txt|Text File (*.dat)|*.dat|CSV File (*.csv)|*.csv";

@@ -420,7 +420,7 @@ namespace DravoTec.WinForms.Internal.Highlight
 
                     // Series items return Never. A series point is resolved through its
                     // PointAttributes, and negative indexes fall back to normal before the lookup.
-                    p = m_chart.Points.GetPointAttributes(test.Series, test.Point);
+                    p = m_chart.Points.GetAttributes(test.Series, test.Point);
                     
                     if (p == this.m_attributes)
                         return HighlightState.Highlighted;

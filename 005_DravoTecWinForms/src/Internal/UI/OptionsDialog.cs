@@ -33,7 +33,7 @@ namespace DravoTec.WinForms.Internal.UI {
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
 			// The provider builds the page set, and the flag array is sized to match it. Each page
 			// index is both the tab index and the index into loadedPages.
-			this.pages = category.CreatePages(this);
+			this.pages = category.GetDialogPages(this);
 			this.loadedPages = new bool[this.pages.Length];
 			this.instance = instance;
 			this.uiObject = uiobject;
@@ -599,7 +599,7 @@ namespace DravoTec.WinForms.Internal.UI {
 				// The chart gets a chance to veto the change. If a handler sets Handled, the page
 				// values have already been applied but the dialog reports failure, so OK keeps the
 				// dialog open and no change notification is raised.
-				DravoTec.WinForms.CommandUIEventArgs e = new DravoTec.WinForms.CommandUIEventArgs(29696, (DravoTec.WinForms.IHitTestElement)this.uiObject);
+				DravoTec.WinForms.CommandUIEventArgs e = new DravoTec.WinForms.CommandUIEventArgs(29696, (DravoTec.WinForms.Internal.IHitTestElement)this.uiObject);
 				chart.OnInternalCommand(e);
 					
 				if (e.Handled)

@@ -153,14 +153,14 @@ internal sealed class SeriesEditorPage : AxisPageBase {
     markerGroup = OptionsDialog.CreateGroupBox (context, "groupMarker", new Control[] {markerSizeUpDown, markerSizeLabel, markerShapeCombo, markerShapeLabel, useBorderForLinesCheck});
     barGroup = OptionsDialog.CreateGroupBox (context, "groupBar", new Control[] {gapWidthLabel, gapWidthUpDown, squareRadio, cylinderRadio, coneRadio});
     borderGroup = OptionsDialog.CreateGroupBox (context, "groupBorder", new Control[] {borderStyleCombo, borderColorButton, borderWeightLabel, borderStyleLabel, borderColorLabel, borderWeightCombo, borderEffectLabel, borderEffectCombo, borderCheck});
-    AdornmentRenderer.a (markerShapeCombo, typeof (MarkerShape));
-    AdornmentRenderer.a (patternCombo, typeof (HatchStyle));
-    AdornmentRenderer.a (borderStyleCombo, typeof (DashStyle));
+    AdornmentRenderer.FillComboBox (markerShapeCombo, typeof (MarkerShape));
+    AdornmentRenderer.FillComboBox (patternCombo, typeof (HatchStyle));
+    AdornmentRenderer.FillComboBox (borderStyleCombo, typeof (DashStyle));
     // The last DashStyle value is dropped from the preview list, so combo indexes map directly
     // onto DashStyle values from zero up and Apply casts the index back without translation.
     borderStyleCombo.Items.RemoveAt (borderStyleCombo.Items.Count - 1);
-    AdornmentRenderer.a( borderWeightCombo, 1, 5 );
-    AdornmentRenderer.a (borderEffectCombo, typeof (BorderEffect));
+    AdornmentRenderer.FillComboBox( borderWeightCombo, 1, 5 );
+    AdornmentRenderer.FillComboBox (borderEffectCombo, typeof (BorderEffect));
     markerShapeCombo.DrawMode = DrawMode.OwnerDrawFixed;
     patternCombo.DrawMode = DrawMode.OwnerDrawFixed;
     borderStyleCombo.DrawMode = DrawMode.OwnerDrawFixed;
@@ -356,10 +356,10 @@ internal sealed class SeriesEditorPage : AxisPageBase {
     int galleryId;
     if ((int) gallery <= 20) {
       IGalleryTypeEx galleryTypeEx;
-      chart.AllSeries.a(gallery, out galleryType, out galleryTypeEx);
+      chart.AllSeries.CreateGalleryType(gallery, out galleryType, out galleryTypeEx);
       galleryId = (int) gallery;
     } else {
-      galleryType = chart.Extensions.a((int) gallery, out galleryId);
+      galleryType = chart.Extensions.GetGalleryType((int) gallery, out galleryId);
     }
     galleryProps = galleryType.GetProperties(galleryId);
   }
@@ -421,7 +421,7 @@ internal sealed class SeriesEditorPage : AxisPageBase {
     // With an effect the preview color comes from the effect applied to the series color;
     // otherwise the chosen border color is used.
     if (borderEffect != BorderEffect.None) {
-      penColor = AdornmentRenderer.a(borderEffect, penColor);
+      penColor = AdornmentRenderer.SelectBrightnessColor(borderEffect, penColor);
     } else {
       penColor = borderColor;
     }
@@ -473,7 +473,7 @@ internal sealed class SeriesEditorPage : AxisPageBase {
       gallery = (Gallery) (item - 41 + 1);
     } else {
       CommandCollection commands = chart.Commands;
-      gallery = (Gallery) commands.GetCommandFromIndex (item).ID;
+      gallery = (Gallery) ((ICommandCollection)commands).GetCommandFromIndex (item).ID;
     }
     UpdateGalleryControls();
     UpdateFillControls();

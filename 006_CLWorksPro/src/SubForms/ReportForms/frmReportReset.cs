@@ -7,6 +7,7 @@ using AlteVik;
 using DataPackage;
 using ExcelInterface;
 using System.Collections.Concurrent;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro.SubForms.ReportForms
 {
@@ -74,14 +75,14 @@ namespace CL_Works_Pro.SubForms.ReportForms
         /// </summary>
         private void LoadCaption()
         {
-            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "RESET_REPORT", "Reset Report");
-            this.rdoResetScale.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "SCALE_DATA", "Scale Data");
-            this.rdoPCData.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "PC_DATA", "PC Data");
-            this.btnReset.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "RESET", "Reset");
-            this.rdoResetZ1Data.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "RESET_Z1_DATA", "Reset Z1 Data");
-            this.rdoResetZ2Data.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "RESET_Z2_DATA", "Reset Z2 Data");
-            this.grpScaleData.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "SCALE_DATA", "Scale Data");
-            this.grpPCData.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "PC_DATA", "PC Data");
+            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "RESET_REPORT", "Reset Report");
+            this.rdoResetScale.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "SCALE_DATA", "Scale Data");
+            this.rdoPCData.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "PC_DATA", "PC Data");
+            this.btnReset.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "RESET", "Reset");
+            this.rdoResetZ1Data.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "RESET_Z1_DATA", "Reset Z1 Data");
+            this.rdoResetZ2Data.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "RESET_Z2_DATA", "Reset Z2 Data");
+            this.grpScaleData.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "SCALE_DATA", "Scale Data");
+            this.grpPCData.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "PC_DATA", "PC Data");
         }
 
         #region event handler

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using AlteVik;
 using KeyPad;
+using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro.SubForms.ReportForms
 {
@@ -34,13 +35,13 @@ namespace CL_Works_Pro.SubForms.ReportForms
             // Item order must follow REPORT_DATA_TYPE, because GetSelectReportType casts each list
             // index straight to that enum. Reordering or inserting captions changes what gets
             // requested.
-            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "MENU_SCALE", "Scale"));
-            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "MENU_PLU", "PLU"));
-            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "MENU_GROUP", "Group"));
-            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "MENU_DEPARTMENT", "Department"));
-            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "MENU_HOURLY", "Hourly"));
-            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "MENU_CLERK", "Clerk"));
-            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "MENU_TAXRATE", "Taxrate"));
+            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "MENU_SCALE", "Scale"));
+            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "MENU_PLU", "PLU"));
+            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "MENU_GROUP", "Group"));
+            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "MENU_DEPARTMENT", "Department"));
+            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "MENU_HOURLY", "Hourly"));
+            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "MENU_CLERK", "Clerk"));
+            lstReportType.Items.Add(AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "MENU_TAXRATE", "Taxrate"));
 
             int reportType = 0;
             for (int i = 0; i < lstReportType.Items.Count; i++)
@@ -62,11 +63,11 @@ namespace CL_Works_Pro.SubForms.ReportForms
         /// </summary>
         private void LoadCaption()
         {
-            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "UPLOAD_REPORT", "Upload Report");
-            this.lblDescription.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "REPORT_UPLOAD_DESC", "Select the report category from the scale, then press [OK] button.");
-            this.chkScaleDelete.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "SCALE_DELETE", "Delete the report data from the scale after success exporting the report.");
-            this.btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "OK", "OK");
-            this.btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.STR_REPORT, "CANCEL", "Cancel");
+            this.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "UPLOAD_REPORT", "Upload Report");
+            this.lblDescription.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "REPORT_UPLOAD_DESC", "Select the report category from the scale, then press [OK] button.");
+            this.chkScaleDelete.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "SCALE_DELETE", "Delete the report data from the scale after success exporting the report.");
+            this.btnOK.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "OK", "OK");
+            this.btnCancel.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ReportForm, "CANCEL", "Cancel");
         }
 
         /// <summary>
@@ -83,7 +84,7 @@ namespace CL_Works_Pro.SubForms.ReportForms
             }
 
             // The array gets one extra slot when the delete box is checked, and the final entry is
-            // REPORT_DATA_TYPE.ALL.
+            // REPORT_DATA_TYPE.REPORT_DELETE.
             int reportDataSize = lstReportType.CheckedItems.Count;
 
             if (this.chkScaleDelete.Checked)
@@ -105,7 +106,7 @@ namespace CL_Works_Pro.SubForms.ReportForms
 
             if (this.chkScaleDelete.Checked)
             {
-                retuenData[itemIndex] = AppDefines.REPORT_DATA_TYPE.ALL;
+                retuenData[itemIndex] = AppDefines.REPORT_DATA_TYPE.REPORT_DELETE;
             }
 
             return retuenData;

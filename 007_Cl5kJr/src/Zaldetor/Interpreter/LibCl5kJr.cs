@@ -3,10 +3,9 @@ using System.Drawing;       // Image Operation Lib.
 using System.IO;            // File Access Lib.
 
 
-using Zaldetor.Scale.Data;       // Zaldetor::Interpreter LibBase
+using static Zaldetor.Scale.Data;       // Zaldetor::Interpreter LibBase
 using Zaldetor.Interpreter;
 using Zaldetor;
-using Zaldetor.Scale.Data.Packet;
 
 namespace Zaldetor.Interpreter
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using System.Windows;
 
-using ZALDETOR;
 namespace AlteVik.AppDefines
 {
     /// <summary>
@@ -43,6 +42,21 @@ namespace AlteVik.AppDefines
         NL = 29,
         CZ = 30,
         NO = 31,
+        // Countries the program's screens test for (their own settings or layouts).
+        IL = 32,
+        EG = 33,
+        HK = 34,
+        IN = 35,
+        ES = 36,
+        TW = 37,
+        JP = 38,
+        EU = 39,
+        PE = 40,
+        SV = 41,
+        BA = 42,
+        STW = 43,
+        // No second names here: the member's name is written to Config.cfg and names the caption
+        // folder (ToString), and a value with two names may print as either of them.
     }
 
     public static class AppCountryLanguage

@@ -19,7 +19,7 @@ namespace AlteVik.AppDefines
     public enum AppCaptionCategory
     {
         /// <summary>
-        /// Values run 1 to 67 with no gaps, and CommonCaption sits apart at 999. A new form
+        /// Values run 1 to 68 with no gaps, and CommonCaption sits apart at 999. A new form
         /// category should take the next free number below 999.
         /// </summary>
         MainFrame = 1,
@@ -89,9 +89,12 @@ namespace AlteVik.AppDefines
         Parameter8000Form = 65,
         SparSaleScreenSettings = 66,
         ScaleGroupForm = 67,
+        Login = 68,
 
         // ***** Common *****
         CommonCaption = 999,
+        // No second names here: the member's name is the caption file's section (GetCaption uses
+        // ToString), and a value with two names may print as either of them.
     }
 
     //-- AppDBConnectionType
@@ -138,6 +141,7 @@ namespace AlteVik.AppDefines
         /// </summary>
         Comma = 44,
         Period = 46,
+        DELIMITER_DOT = Period,
     }
 
     //-- AppFuncCode
@@ -166,6 +170,32 @@ namespace AlteVik.AppDefines
 
         FileTextImportConfig = 18,
         FileGetTextFile = 19,
+
+        // Confirm/save codes of the config pages
+        ConfirmDataFn = 20,
+        AppFunc_ConfigDatabase = 21,
+
+        // Function keys (parameter page, keypad config)
+        F1 = 22,
+        F2 = 23,
+        F3 = 24,
+        F4 = 25,
+        F5 = 26,
+        F6 = 27,
+        F7 = 28,
+        F9 = 30,
+        F10 = 31,
+
+        // Report
+        FUNC_SAVE_DAT = 32,
+        FUNC_REMOVE_DAT = 33,
+        FUNC_READ_SPAS = 34,
+
+        // Keypad
+        SEND_KEY_PAD_DATA = 35,
+        SAVE_KEY_PAD_DATA = 36,
+        CANCEL_KEY_PAD_EDIT = 37,
+        EMPTY = 38,
     }
 
     //-- AppMartCodeName
@@ -266,6 +296,11 @@ namespace AlteVik.AppDefines
         REPORT_CLERK = 5,
         REPORT_TAX = 6,
         REPORT_DELETE = 7,
+        REPORT_NONPLU = 8,
+        // Names of the CommManager (009) versions, with the same values.
+        SCALE = REPORT_SCALE, PLU = REPORT_PLU, GROUP = REPORT_GROUP, DEPART = REPORT_DEPARTMENT,
+        HOURLY = REPORT_HOURLY, CLERK = REPORT_CLERK, TAX = REPORT_TAX, DELETE = REPORT_DELETE, DEP = REPORT_DELETE,
+        NONPLU = REPORT_NONPLU, UNDEFINED = REPORT_NONPLU,
     };
 
     /*******************************************************/
@@ -303,5 +338,32 @@ namespace AlteVik.AppDefines
         CategoryName = 8,
         SlideShow = 9,
         PriceCollection = 10,
+        Firmware = 11,
+    }
+
+    // Enums of the CommManager (009) version: settings read as 0/1, the tare kind and the report
+    // transfer states (CommState: 1 = send, -99 = last page, as the CL8000 path writes them).
+    public enum AppUsePackingPrice
+    {
+        OFF = 0,
+        ON = 1,
+    }
+
+    public enum AppUseDisclosureMeatPrice
+    {
+        OFF = 0,
+        ON = 1,
+    }
+
+    public enum TareType
+    {
+        Normal = 0,
+    }
+
+    public enum PC_ZALDETOR_STATE
+    {
+        DELETE_ALL = 1,
+        SEND_REPORT_DATA = 1,
+        SEND_END_REPORT_DATA = -99,
     }
 } // namespace AlteVik.AppDefines

@@ -1,6 +1,5 @@
 using System.Windows;
 
-using ZALDETOR;
 namespace AlteVik.AppDefines
 {
     /// <summary>

@@ -32,5 +32,9 @@ namespace AlteVik.AppScale
         TCPIP = 2,
         FTP = 3,
         HTTP = 4,
+        USB = 5,
+        HTTP4Client = 6,
+        // Names of the CommManager (009) versions, with the same values.
+        Serial = SerialPort, RS232 = SerialPort, Tcp = TCPIP, ETHERNET = TCPIP,
     }
 } // namespace AlteVik.AppScale

@@ -53,7 +53,7 @@ namespace AlteVik.AppScale
 
             DBManager.CDBManager dbManager = new DBManager.CDBManager();
             if (1 != dbManager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(),
-                (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), ref nConnectCode))
+                (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), out nConnectCode))
             {
                 dbManager.CloseDB(nConnectCode);
                 return;
@@ -126,7 +126,7 @@ namespace AlteVik.AppScale
 
             DBManager.CDBManager dbManager = new DBManager.CDBManager();
             if (1 != dbManager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(),
-                (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), ref nConnectCode))
+                (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), out nConnectCode))
             {
                 dbManager.CloseDB(nConnectCode);
                 return;
@@ -217,7 +217,7 @@ namespace AlteVik.AppScale
 
             DBManager.CDBManager dbManager = new DBManager.CDBManager();
             if (1 != dbManager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), 
-                (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), ref nConnectCode))
+                (byte)AppDatabase.GetMainDatabaseType(), AppDatabase.AppDBConnectInfo(), out nConnectCode))
             {
                 return;
             }

@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using AlteVik;
+using CL_Works_Pro;
+using DBManager;
+using GarveLor;
+using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace CLWorksPro.Tests
+{
+    /// <summary>
+    /// The PLU screen (frmPLU) on a main database made from the schema: Excel and CSV import into
+    /// TbPlu, editing and saving.
+    /// </summary>
+    [Collection("AppPath")]
+    public class PluTests : IDisposable
+    {
+        private readonly string m_strDir;
+        private readonly Func<string, MessageBoxButtons, MessageBoxIcon, DialogResult> m_showMessage = frmDataTable.ShowMessage;
+        private readonly List<Form> m_listForms = new List<Form>();
+
+        public PluTests()
+        {
+            string strBin = AppDomain.CurrentDomain.BaseDirectory;
+            m_strDir = Path.Combine(Path.GetTempPath(), "clw-plu-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(m_strDir, "Config"));
+            File.Copy(Path.Combine(strBin, CDBCreator.SCHEMA_FILE_NAME), Path.Combine(m_strDir, CDBCreator.SCHEMA_FILE_NAME));
+            foreach (string strFile in new[] { "Config.cfg", "ZaldetorMenu.ini", "ZaldetorConfig.ini" })
+                File.Copy(Path.Combine(strBin, "Config", strFile), Path.Combine(m_strDir, "Config", strFile));
+
+            AppPath.AppConfigDBPath = null;
+            AppPath.AppWorkingPath = m_strDir;
+            AppPath.AppDocumentPath = m_strDir;
+            Assert.True(CDBCreator.CreateDatabaseFiles());
+            Assert.True(AppInitialize.LoadAppConfiguration());
+            frmDataTable.ShowMessage = (text, buttons, icon) => DialogResult.No;
+
+            // Two PLUs before each import: 1-101 is in the workbook too, 1-200 is not.
+            WritePlu(new object[] { 1, 101, "Old apple", 1.0 }, new object[] { 1, 200, "Kept", 5.0 });
+        }
+
+        public void Dispose()
+        {
+            foreach (Form frm in m_listForms)
+                frm.Dispose();
+            frmDataTable.ShowMessage = m_showMessage;
+            Directory.Delete(m_strDir, true);
+        }
+
+        private static void WritePlu(params object[][] rows)
+        {
+            DataTable dt = new DataTable("TbPlu");
+            dt.Columns.Add("DeptNo", typeof(int));
+            dt.Columns.Add("PluNo", typeof(int));
+            dt.Columns.Add("Name1", typeof(string));
+            dt.Columns.Add("UnitPrice", typeof(double));
+            foreach (object[] row in rows)
+                dt.Rows.Add(row);
+            CDBManager manager = new CDBManager();
+            int nDBID;
+            Assert.Equal(1, manager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
+                                           AppDatabase.AppDBConnectInfo(), out nDBID));
+            Assert.Equal(1, manager.ExcuteCmd(nDBID, "TbPlu", dt));
+            manager.CloseDB(nDBID);
+        }
+
+        private static Dictionary<int, string> ReadPluNames()
+        {
+            CDBManager manager = new CDBManager();
+            int nDBID;
+            Assert.Equal(1, manager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
+                                           AppDatabase.AppDBConnectInfo(), out nDBID));
+            DataTable dt;
+            Assert.Equal(1, manager.SelectCmd(nDBID, "TbPlu", out dt));
+            manager.CloseDB(nDBID);
+            return dt.Rows.Cast<DataRow>().ToDictionary(
+                r => Convert.ToInt32(r["PluNo"]),
+                r => string.Format("{0}|{1}|{2}", r["DeptNo"], r["Name1"], Convert.ToDouble(r["UnitPrice"])));
+        }
+
+        private static T Find<T>(Control parent, string strName) where T : Control
+        {
+            return (T)parent.Controls.Find(strName, true).Single();
+        }
+
+        private frmPLU NewPluScreen()
+        {
+            Form host = new Form();
+            m_listForms.Add(host);
+            frmPLU plu = new frmPLU(null);
+            host.Controls.Add(plu);
+            host.Show();
+            plu.Show();
+            return plu;
+        }
+
+        /// <summary>
+        /// A workbook with a header row (the schema's field names) and two PLUs, written through
+        /// the Excel stand-in.
+        /// </summary>
+        private string MakeWorkbook()
+        {
+            string strFile = Path.Combine(m_strDir, "plu.xlsx");
+            Excel.Application app = new Excel.Application();
+            Excel.Workbook wb = app.Workbooks.Add();
+            Excel.Worksheet ws = wb.Worksheets[1];
+            ws.Name = "PLU";
+            object[,] values = {
+                { "Department No", "PLU No", "Name1", "Unit Price" },
+                { 1, 101, "Apple", 2.5 },
+                { 1, 102, "Pear", 3 },
+            };
+            for (int r = 0; r < 3; r++)
+                for (int c = 0; c < 4; c++)
+                    ws.Cells[r + 1, c + 1] = values[r, c];
+            wb.SaveAs(strFile);
+            wb.Close(false);
+            app.Quit();
+            return strFile;
+        }
+
+        /// <summary>
+        /// The column pairing of frmExcelImport (paired by the header names) for the workbook.
+        /// </summary>
+        private CExcelInfor PairWorkbook(frmPLU plu, string strFile, out bool blOkEnabled)
+        {
+            CExcelInfor info = new CExcelInfor();
+            info.InitializeExcelInfo();
+            frmExcelImport dlg = new frmExcelImport(info);
+            m_listForms.Add(dlg);
+            dlg.m_strExcelImportFileName = strFile;
+            dlg.m_arrListPairInfor = plu.GetImportFieldList();
+            dlg.Show();
+            Button btnOK = Find<Button>(dlg, "btnOK");
+            blOkEnabled = btnOK.Enabled;
+            btnOK.PerformClick();
+            return info;
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ExcelWorkbookImportedIntoTbPluByUpdateOrReplace(bool blReplace)
+        {
+            frmPLU plu = NewPluScreen();
+            bool blOkEnabled;
+            CExcelInfor info = PairWorkbook(plu, MakeWorkbook(), out blOkEnabled);
+            Assert.True(blOkEnabled);
+            Assert.Equal("PLU", info.m_strSheetName);
+
+            Assert.True(plu.ImportExcelFile(info, blReplace), plu.ImportStatusWindow.ResultMessage);
+            Assert.True(plu.OnCallFunctions(AlteVik.AppDefines.AppFuncCode.Save));
+
+            Dictionary<int, string> dicPlu = ReadPluNames();
+            Assert.Equal("1|Apple|2.5", dicPlu[101]);
+            Assert.Equal("1|Pear|3", dicPlu[102]);
+            // Update keeps the PLUs the workbook lacks; replace drops them.
+            Assert.Equal(!blReplace, dicPlu.ContainsKey(200));
+            Assert.Equal(blReplace ? 2 : 3, dicPlu.Count);
+        }
+
+        [Fact]
+        public void WorkbookWithNoSheetIsRefusedWithItsMessage()
+        {
+            string strFile = Path.Combine(m_strDir, "empty.xlsx");
+            using (FileStream fs = File.Create(strFile))
+            {
+                new NPOI.XSSF.UserModel.XSSFWorkbook().Write(fs);
+            }
+            frmPLU plu = NewPluScreen();
+            bool blOkEnabled;
+            CExcelInfor info = PairWorkbook(plu, strFile, out blOkEnabled);
+            Assert.False(blOkEnabled);
+
+            // Even with pairs (as loaded from a saved setting) the import finds no sheet.
+            info.m_strExcelFileName = strFile;
+            info.m_strSheetName = string.Empty;
+            info.m_mapAppFieldToXlField[1] = 1;
+            info.m_mapAppFieldToXlField[2] = 2;
+            Assert.False(plu.ImportExcelFile(info, true));
+            Assert.Equal("Could not find excel sheet.", plu.ImportStatusWindow.ResultMessage);
+
+            Assert.True(plu.OnCallFunctions(AlteVik.AppDefines.AppFuncCode.Save));
+            Assert.Equal(new[] { 101, 200 }, ReadPluNames().Keys.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void DirectNutritionReadFromTheFixedColumnsFourOn()
+        {
+            // Direct nutrition (field 400) in use.
+            string strSchema = AppPath.AppPLUSchemaFile;
+            File.WriteAllText(strSchema, File.ReadAllText(strSchema).Replace("PLU_FIELD400_LEVEL=3", "PLU_FIELD400_LEVEL=2"));
+            Assert.True(AppInitialize.LoadAppConfiguration());
+
+            string strFile = Path.Combine(m_strDir, "nutri.xlsx");
+            Excel.Application app = new Excel.Application();
+            Excel.Workbook wb = app.Workbooks.Add();
+            Excel.Worksheet ws = wb.Worksheets[1];
+            object[] header = { "Department No", "PLU No", "Name1", "Nutri_Desc", "Nutri_ServText", "Nutri_ServPer", "Nutri_Unit", "Nutri_Serv", "Nutri_Base", "Nutri_Calories" };
+            object[] row = { 1, 101, "Apple", "Apple facts", "1 piece", "per piece", 1, 150, 100, 80 };
+            for (int c = 0; c < header.Length; c++)
+            {
+                ws.Cells[1, c + 1] = header[c];
+                ws.Cells[2, c + 1] = row[c];
+            }
+            wb.SaveAs(strFile);
+            app.Quit();
+
+            CExcelInfor info = new CExcelInfor();
+            info.InitializeExcelInfo();
+            info.m_strExcelFileName = strFile;
+            info.m_strSheetName = ws.Name;
+            info.m_mapAppFieldToXlField[1] = 1;
+            info.m_mapAppFieldToXlField[2] = 2;
+            info.m_mapAppFieldToXlField[10] = 3;
+            frmPLU plu = NewPluScreen();
+            Assert.True(plu.ImportExcelFile(info, false), plu.ImportStatusWindow.ResultMessage);
+
+            CDBManager manager = new CDBManager();
+            int nDBID;
+            Assert.Equal(1, manager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
+                                           AppDatabase.AppDBConnectInfo(), out nDBID));
+            DataTable dt;
+            Assert.Equal(1, manager.SelectCmd(nDBID, "TbDtNutriFact", out dt));
+            manager.CloseDB(nDBID);
+            DataRow dr = dt.Rows.Cast<DataRow>().Single();
+            Assert.Equal(101, Convert.ToInt32(dr["PluNo"]));
+            Assert.Equal("Apple facts", dr["Description"]);
+            Assert.Equal("per piece", dr["ServPer"]);
+            Assert.Equal(80, Convert.ToInt32(dr["Calories"]));
+        }
+
+        [Fact]
+        public void CsvFileImportedByItsColumnIds()
+        {
+            File.WriteAllLines(AppPath.AppImportCSVFilePath, new[] {
+                "[SETTING]", "START_ROW=2", "DELIMETER=;", "COMMENT_SYMBOL=#",
+                "[ID_LIST]", "000=1", "001=2", "002=10", "003=6",
+            });
+            string strFile = Path.Combine(m_strDir, "plu.csv");
+            File.WriteAllLines(strFile, new[] {
+                "Dept;PLU;Name;Price",
+                "1;101;Apple;2.5",
+                "# 1;103;Commented out;9",
+                "2;102;Pear;3",
+            });
+
+            frmPLU plu = NewPluScreen();
+            CExcelInfor info = new CExcelInfor();
+            info.InitializeExcelInfo();
+            info.m_strExcelFileName = strFile;
+            frmCSVImport dlg = new frmCSVImport(info);
+            m_listForms.Add(dlg);
+            dlg.Show();
+            Find<Button>(dlg, "btnOK").PerformClick();
+            Assert.Equal(';', dlg.m_chDelimeter);
+
+            Assert.True(plu.ImportCSVFile(info, dlg, false), plu.ImportStatusWindow.ResultMessage);
+            Assert.True(plu.OnCallFunctions(AlteVik.AppDefines.AppFuncCode.Save));
+
+            Dictionary<int, string> dicPlu = ReadPluNames();
+            Assert.Equal("1|Apple|2.5", dicPlu[101]);
+            Assert.Equal("2|Pear|3", dicPlu[102]);
+            Assert.False(dicPlu.ContainsKey(103));
+            Assert.True(dicPlu.ContainsKey(200));
+        }
+
+        [Fact]
+        public void PluEditedOnTheScreenIsSaved()
+        {
+            using (frmMain main = new frmMain())
+            {
+                main.Show();
+                main.MainMenuStrip.Items["menuPLU"].PerformClick();
+                frmPLU plu = Find<frmPLU>(main, "frmPLU");
+
+                // The second PLU of the list (1-200), chosen in the list.
+                DataGridView list = Find<DataGridView>(plu, "PLUDataListView");
+                Assert.Equal(2, list.Rows.Count);
+                list.CurrentCell = list.Rows[1].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Assert.Equal("1-200", Find<TextBox>(plu, "txtItemAscii").Text);
+                Assert.Equal("Kept", Find<TextBox>(plu, "txtItemDescA").Text);
+
+                Find<TextBox>(plu, "txtItemDescA").Text = "Banana";
+                Find<TextBox>(plu, "txtItemPriceA").Text = "4.75";
+                ToolStrip buttons = Find<ToolStrip>(main, "toolMainButtons");
+                buttons.Items["btnMainDataSave"].PerformClick();
+
+                Dictionary<int, string> dicPlu = ReadPluNames();
+                Assert.Equal("1|Banana|4.75", dicPlu[200]);
+                Assert.Equal("1|Old apple|1", dicPlu[101]);
+                main.Close();
+            }
+        }
+    }
+}

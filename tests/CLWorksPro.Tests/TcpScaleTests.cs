@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ScaleStandIn;
+using Xunit;
+using Zaldetor;
+using Zaldetor.ZaldetorIOLib;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
+
+namespace CLWorksPro.Tests
+{
+    /// <summary>
+    /// The scale link (001 Scales with the 007 CL5000J codec, 002 FTP) driven the way CommManager
+    /// drives it, against the stand-in scale of stubs/ScaleStandIn and a vsftpd on 127.0.0.1:21.
+    /// </summary>
+    public class TcpScaleTests : IDisposable
+    {
+        private const int MODEL_CL5000J = 5010;
+        private const string VERSION_CL5000J = "2.1.8,1.7,1";
+        private const int WORK_DOWNLOAD = 1000;
+        private const int WORK_UPLOAD_ALL = 2002;
+        private const int WORK_DELETE = 5000;
+        private const int COMM_CONTINUE = -16;
+        private static readonly TimeSpan WAIT = TimeSpan.FromSeconds(20);
+
+        private readonly BlockingCollection<SendData> m_results = new BlockingCollection<SendData>();
+        private readonly BlockingCollection<int> m_states = new BlockingCollection<int>();
+        private readonly List<int[]> m_deptRows = new List<int[]>();
+        private readonly List<int[]> m_pluRows = new List<int[]>();
+        private readonly Scales m_scales;
+        private readonly Cl5kJrScale m_standIn = new Cl5kJrScale();
+
+        public TcpScaleTests()
+        {
+            string cfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "ZaldetorConfig.ini");
+            m_scales = new Scales(0, cfg, OnData, OnState);
+            m_standIn.Start(0);
+        }
+
+        public void Dispose()
+        {
+            m_scales.CloseAllOfScale();
+            m_standIn.Stop();
+        }
+
+        private int OnData(RecvFrom from, IData data)
+        {
+            // a report row is read when it arrives: the codec fills the same record for the next row
+            SendData reply = (SendData)data;
+            if (reply.CommState == COMM_CONTINUE && reply.arrData.Count == 1 && reply.arrData[0] is Report_depart)
+            {
+                Report_depart row = (Report_depart)reply.arrData[0];
+                lock (m_deptRows) m_deptRows.Add(new[] { row.nDeptNo, row.nAmountCount, row.nAmountQty, row.nAmount });
+            }
+            if (reply.CommState == COMM_CONTINUE && reply.arrData.Count == 1 && reply.arrData[0] is Report_plu)
+            {
+                Report_plu row = (Report_plu)reply.arrData[0];
+                lock (m_pluRows) m_pluRows.Add(new[] { row.nDeptNo, row.nPluNo, row.nSaleCount, row.nSaleWeight, row.nSalePrice });
+            }
+            m_results.Add(reply);
+            return 1;
+        }
+
+        private int OnState(RecvFrom from, IData data)
+        {
+            m_states.Add(((RecvSate)data).StCode);
+            return 1;
+        }
+
+        private void OpenTcp(int nPort, int nModel = MODEL_CL5000J, string strVersion = VERSION_CL5000J)
+        {
+            Assert.Equal(1, m_scales.Open(nModel, strVersion, "127.0.0.1", nPort, 3000, 1));
+            int nState;
+            do
+            {
+                Assert.True(m_states.TryTake(out nState, WAIT), "no connect state");
+            } while (nState != 4 && nState != -1002);
+            Assert.Equal(4, nState);
+        }
+
+        /// <summary>Sends a job and waits for its last reply (every state but COMM_CONTINUE).</summary>
+        private SendData Run(int nPort, int nWorkType, params IData[] arrData)
+        {
+            SendData job = new SendData();
+            job.WorkType = nWorkType;
+            job.arrData.AddRange(arrData);
+            Assert.True(m_scales.SendData("127.0.0.1", nPort, job) > 0, "nothing was sent");
+            SendData reply;
+            while (true)
+            {
+                Assert.True(m_results.TryTake(out reply, WAIT), "no reply from the scale");
+                if (reply.CommState != COMM_CONTINUE)
+                    return reply;
+            }
+        }
+
+        private static Plu NewPlu(ushort nDept, uint nPlu, string strName, uint nPrice, ushort nGroup)
+        {
+            Plu plu = new Plu();
+            plu.nDepart = nDept;
+            plu.nPLU = nPlu;
+            plu.nPLUType = 1;
+            plu.strName1 = strName;
+            plu.strName2 = "";
+            plu.strName3 = "";
+            plu.strDirectIngredient = "";
+            plu.strDirectIngredient2 = "";
+            plu.nUnitPrice = nPrice;
+            plu.nGroup = nGroup;
+            return plu;
+        }
+
+        private List<Plu> UploadAllPlu()
+        {
+            SendData reply = Run(m_standIn.Port, WORK_UPLOAD_ALL, new Plu());
+            Assert.Equal(1, reply.CommState);
+            return reply.arrData.Cast<Plu>().Where(p => p.nPLU > 0).ToList();
+        }
+
+        [Fact]
+        public void DownloadedPlusAreReadBack()
+        {
+            OpenTcp(m_standIn.Port);
+
+            SendData reply = Run(m_standIn.Port, WORK_DOWNLOAD, NewPlu(1, 101, "APPLE", 2500, 3), NewPlu(2, 7, "PEAR", 1800, 4));
+            Assert.Equal(1, reply.CommState);
+
+            List<Plu> plus = UploadAllPlu();
+            Assert.Equal(2, plus.Count);
+            Assert.Equal(new uint[] { 101, 7 }, plus.Select(p => p.nPLU).ToArray());
+            Assert.Equal("APPLE", plus[0].strName1);
+            Assert.Equal(2500u, plus[0].nUnitPrice);
+            Assert.Equal((ushort)2, plus[1].nDepart);
+            Assert.Equal((ushort)4, plus[1].nGroup);
+        }
+
+        [Fact]
+        public void DeletedPluIsGone()
+        {
+            OpenTcp(m_standIn.Port);
+            Assert.Equal(1, Run(m_standIn.Port, WORK_DOWNLOAD, NewPlu(1, 101, "APPLE", 2500, 3), NewPlu(1, 102, "PLUM", 900, 3)).CommState);
+
+            Plu target = new Plu();
+            target.nDepart = 1;
+            target.nPLU = 101;
+            Assert.Equal(1, Run(m_standIn.Port, WORK_DELETE, target).CommState);
+
+            Assert.Equal(new uint[] { 102 }, UploadAllPlu().Select(p => p.nPLU).ToArray());
+        }
+
+        [Fact]
+        public void DepartmentReportIsUploaded()
+        {
+            OpenTcp(m_standIn.Port);
+            Assert.Equal(1, Run(m_standIn.Port, WORK_DOWNLOAD, NewPlu(5, 1, "BREAD", 300, 1), NewPlu(6, 2, "MILK", 120, 1)).CommState);
+            Assert.True(m_standIn.Sell(5, 1, 0, 2));
+            Assert.True(m_standIn.Sell(5, 1, 0, 1));
+            Assert.True(m_standIn.Sell(6, 2, 0, 4));
+
+            // one callback per department row, then the end of the report
+            SendData reply = Run(m_standIn.Port, WORK_UPLOAD_ALL, new Report_depart());
+            Assert.Equal(1, reply.CommState);
+
+            Dictionary<int, int[]> rows = new Dictionary<int, int[]>();
+            lock (m_deptRows)
+            {
+                foreach (int[] row in m_deptRows)
+                    rows[row[0]] = new[] { row[1], row[2], row[3] };
+            }
+            Assert.Equal(new[] { 2, 3, 900 }, rows[5]);
+            Assert.Equal(new[] { 1, 4, 480 }, rows[6]);
+            Assert.Equal(new[] { 0, 0, 0 }, rows[7]);
+        }
+
+        /// <summary>
+        /// PLU totals have no highest number: the report ends at the first row without a PLU.
+        /// </summary>
+        [Fact]
+        public void PluReportEndsAfterLastPlu()
+        {
+            OpenTcp(m_standIn.Port);
+            Assert.Equal(1, Run(m_standIn.Port, WORK_DOWNLOAD, NewPlu(1, 7, "BEEF", 1000, 1), NewPlu(2, 8, "LAMB", 2000, 1)).CommState);
+            Assert.True(m_standIn.Sell(1, 7, 500, 0));
+            Assert.True(m_standIn.Sell(2, 8, 250, 0));
+            Assert.True(m_standIn.Sell(2, 8, 250, 0));
+
+            Assert.Equal(1, Run(m_standIn.Port, WORK_UPLOAD_ALL, new Report_plu()).CommState);
+            lock (m_pluRows)
+            {
+                List<int[]> rows = m_pluRows.Where(r => r[1] > 0).ToList();
+                Assert.Equal(2, rows.Count);
+                Assert.Equal(new[] { 1, 7, 1, 500, 500 }, rows[0]);
+                Assert.Equal(new[] { 2, 8, 2, 500, 1000 }, rows[1]);
+            }
+        }
+
+        /// <summary>
+        /// A CL5000 (ASCII protocol, LibCl5k) has generators only for Parameter8000 and
+        /// PriceCorrection: a PLU is not sent, and SendData says so.
+        /// </summary>
+        [Fact]
+        public void RecordWithoutCl5kGeneratorIsNotSent()
+        {
+            OpenTcp(m_standIn.Port, 5000, "1.00.0,1.7,1");
+            SendData job = new SendData();
+            job.WorkType = WORK_DOWNLOAD;
+            job.arrData.Add(NewPlu(1, 101, "APPLE", 2500, 3));
+            Assert.Equal(-1003, m_scales.SendData("127.0.0.1", m_standIn.Port, job));
+        }
+
+        /// <summary>
+        /// A reply whose BCC does not match its bytes is refused: the job ends with -254 (BCC
+        /// error) instead of success.
+        /// </summary>
+        [Fact]
+        public void ReplyWithBadBccIsRefused()
+        {
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            int nPort = ((IPEndPoint)peer.LocalEndpoint).Port;
+            Thread t = new Thread(() =>
+            {
+                using (TcpClient c = peer.AcceptTcpClient())
+                {
+                    NetworkStream s = c.GetStream();
+                    byte[] buf = new byte[4096];
+                    s.Read(buf, 0, buf.Length);
+                    byte[] ack = Cl5kJrScale.Frame('G', 'L', 0, BitConverter.GetBytes(1000101u));
+                    ack[ack.Length - 2] ^= 0x5A;
+                    s.Write(ack, 0, ack.Length);
+                    Thread.Sleep(2000);
+                }
+            }) { IsBackground = true };
+            t.Start();
+            try
+            {
+                OpenTcp(nPort);
+                Assert.Equal(-254, Run(nPort, WORK_DOWNLOAD, NewPlu(1, 101, "APPLE", 2500, 3)).CommState);
+            }
+            finally
+            {
+                peer.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A 7200's image goes to its FTP server (/image) and is deleted again. Needs vsftpd and
+        /// root (port 21), as in CI.
+        /// </summary>
+        [Fact]
+        public void ImageIsPutAndDeletedOverFtp()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "ftpscale-" + Guid.NewGuid().ToString("N"));
+            using (FtpServer ftp = new FtpServer(root))
+            {
+                string src = Path.Combine(root, "local", "fish.jpg");
+                File.WriteAllBytes(src, new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 });
+
+                Assert.Equal(1, m_scales.Open(7200, "2.95.0,1.7,1", "127.0.0.1", 21, "anonymous", "scale"));
+                Plu_image image = new Plu_image();
+                image.strName = src;
+                image.nDepart = 1;
+                image.nPLU = 101;
+
+                SendData put = new SendData();
+                put.WorkType = WORK_DOWNLOAD;
+                put.arrData.Add(image);
+                Assert.Equal(1, m_scales.SendData("127.0.0.1", 21, put));
+                SendData reply;
+                Assert.True(m_results.TryTake(out reply, WAIT), "no FTP reply");
+                Assert.Equal(1, reply.CommState);
+                string uploaded = Path.Combine(root, "ftp", "image", "fish.jpg");
+                Assert.True(File.Exists(uploaded));
+                Assert.Equal(File.ReadAllBytes(src), File.ReadAllBytes(uploaded));
+
+                SendData del = new SendData();
+                del.WorkType = WORK_DELETE;
+                del.arrData.Add(image);
+                m_scales.SendData("127.0.0.1", 21, del);
+                Assert.True(m_results.TryTake(out reply, WAIT), "no FTP reply");
+                Assert.False(File.Exists(uploaded));
+            }
+        }
+
+        /// <summary>vsftpd serving root/ftp anonymously with writable image folders.</summary>
+        private sealed class FtpServer : IDisposable
+        {
+            private readonly Process m_process;
+            private readonly string m_root;
+
+            public FtpServer(string root)
+            {
+                m_root = root;
+                string ftpRoot = Path.Combine(root, "ftp");
+                Directory.CreateDirectory(Path.Combine(root, "local"));
+                Directory.CreateDirectory(Path.Combine(root, "empty"));
+                foreach (string dir in new[] { "image", "category_image", "movie" })
+                {
+                    Directory.CreateDirectory(Path.Combine(ftpRoot, dir));
+                    Process.Start("chown", "ftp " + Path.Combine(ftpRoot, dir)).WaitForExit();
+                }
+                string conf = Path.Combine(root, "vsftpd.conf");
+                File.WriteAllLines(conf, new[]
+                {
+                    "listen=YES", "listen_address=127.0.0.1", "listen_port=21", "background=NO",
+                    "anonymous_enable=YES", "local_enable=NO", "write_enable=YES", "no_anon_password=YES",
+                    "anon_upload_enable=YES", "anon_mkdir_write_enable=YES", "anon_other_write_enable=YES",
+                    "anon_world_readable_only=NO", "anon_root=" + ftpRoot, "seccomp_sandbox=NO",
+                    "secure_chroot_dir=" + Path.Combine(root, "empty"), "pasv_address=127.0.0.1",
+                });
+                m_process = Process.Start(new ProcessStartInfo("/usr/sbin/vsftpd", conf) { UseShellExecute = false });
+                for (int i = 0; i < 50; i++)
+                {
+                    try
+                    {
+                        using (new TcpClient("127.0.0.1", 21)) return;
+                    }
+                    catch (SocketException)
+                    {
+                        Thread.Sleep(100);
+                    }
+                }
+                throw new InvalidOperationException("vsftpd did not start on 127.0.0.1:21");
+            }
+
+            public void Dispose()
+            {
+                try { m_process.Kill(); m_process.WaitForExit(); } catch (Exception) { }
+                try { Directory.Delete(m_root, true); } catch (Exception) { }
+            }
+        }
+    }
+}
