@@ -159,12 +159,24 @@ namespace DravoTec.WinForms
 				engine.m_chartStyles = styles;
 		}
 		internal bool IsChangeAllowed(AllowChanges change) { return (allowChanges & change) != 0; }
-		internal void Repaint(RepaintFlags flags) { throw new NotImplementedException(); }
+		// A deferred repaint: the flags wait in the pending updates for the next paint, which the
+		// invalidation brings.
+		internal void Repaint(RepaintFlags flags)
+		{
+			if (engine != null)
+				engine.m_pendingUpdates |= flags & ~RepaintFlags.Deferred;
+			if (drawSurface != null)
+				drawSurface.Invalidate();
+		}
 		internal void PrepareGraphics(IGraphicsEx gx) { throw new NotImplementedException(); }
 		private IGraphicsEx CreateInefficientGraphics() { throw new NotImplementedException(); }
 		private void LayoutArea(IGraphicsEx gx, bool printing, ref Rectangle bounds) { throw new NotImplementedException(); }
 		private void UpdateLayout() { throw new NotImplementedException(); }
-		private void SetFont(Font font) { throw new NotImplementedException(); }
+		private void SetFont(Font font)
+		{
+			chartFont = font;
+			ApplyRepaintFlags(RepaintFlags.IndicatorFont | RepaintFlags.Layout | RepaintFlags.InvalidateChart);
+		}
 		internal void AddBar(IDockableBar bar) { throw new NotImplementedException(); }
 		internal void BeginPaint(PaintBar paintBar, IGraphicsEx gx) { throw new NotImplementedException(); }
 		internal void EnsureCommands(bool create, bool merge, bool bind) { throw new NotImplementedException(); }
@@ -207,53 +219,69 @@ namespace DravoTec.WinForms
 
 		#region IAmbient
 		bool IAmbient.DesignMode { get { return DesignMode; } }
-		bool IAmbient.HasEvent { get { throw new NotImplementedException(); } }
-		bool IAmbient.HasExtensions { get { throw new NotImplementedException(); } }
+		bool IAmbient.HasEvent { get { return processUrlHandler != null; } }
+		bool IAmbient.HasExtensions { get { return extensions != null && extensions.Count != 0; } }
 		AttributesBase IAmbient.GlobalAttributes { get { return GlobalAttributes; } }
-		IHighlightManager IAmbient.HighlightManager { get { throw new NotImplementedException(); } }
-		ILegendItemCollection[] IAmbient.LegendBoxItems { get { throw new NotImplementedException(); } }
+		IHighlightManager IAmbient.HighlightManager { get { return highlightAttributes; } }
+		ILegendItemCollection[] IAmbient.LegendBoxItems { get { return legendItemCollections; } }
 		ScaleInfoBase IAmbient.ScaleInfo { get { return ScaleInfo; } }
 		void IAmbient.AfterUserChange() { throw new NotImplementedException(); }
-		ICommand IAmbient.GetCommand(CommandId id) { throw new NotImplementedException(); }
+		ICommand IAmbient.GetCommand(CommandId id) { return Commands[id]; }
 		Color IAmbient.GetDefaultSeriesColor(int series) { return GetDefaultSeriesColor(series); }
 		Color IAmbient.GetPaletteColor(int index) { return activePalette.Colors[index]; }
-		void IAmbient.GetSeriesAxes(int series, out AxisX axisX, out AxisY axisY) { throw new NotImplementedException(); }
+		// A series without axes of its own uses the chart's main axes.
+		void IAmbient.GetSeriesAxes(int series, out AxisX axisX, out AxisY axisY)
+		{
+			SeriesAttributes attributes = (seriesAttributes != null && series >= 0 && series < seriesAttributes.Count) ? seriesAttributes[series] : null;
+			axisX = (attributes != null && attributes.AxisX != null) ? attributes.AxisX : AxisX;
+			axisY = (attributes != null && attributes.AxisY != null) ? attributes.AxisY : AxisY;
+		}
 		string IAmbient.GetStringFromTable(string key) { return GetStringFromTable(key); }
 		bool IAmbient.IsSeriesVisible(int series) { return IsSeriesVisible(series); }
 		void IAmbient.PrepareGraphics(IGraphicsEx gx) { PrepareGraphics(gx); }
-		void IAmbient.ReloadLegendBox() { throw new NotImplementedException(); }
-		void IAmbient.Repaint(RepaintFlags flags) { Repaint(flags); }
+		void IAmbient.ReloadLegendBox() { ApplyRepaintFlags(RepaintFlags.LegendBoxChanged | RepaintFlags.Legends | RepaintFlags.InvalidateChart); }
+		void IAmbient.Repaint(RepaintFlags flags) { ApplyRepaintFlags(flags); }
 		void IAmbient.ReplaceAxis(Axis oldAxis, Axis newAxis) { throw new NotImplementedException(); }
 		void IAmbient.UpdateScaleInfo(IGraphicsEx gx, bool printing, Rectangle bounds) { throw new NotImplementedException(); }
 		bool IAmbient.RightToLeft { get { return RightToLeft == RightToLeft.Yes; } }
 		#endregion
 
 		#region IFrameAmbient, IAmbientDisplay
-		void IFrameAmbient.UpdateMargin(RepaintFlags flags) { throw new NotImplementedException(); }
-		Font IAmbientDisplay.AmbientFont { get { throw new NotImplementedException(); } }
-		Color IAmbientDisplay.GetElementColor(ElementColor element) { throw new NotImplementedException(); }
-		int IAmbientDisplay.LogicalToPhysical(int value) { throw new NotImplementedException(); }
-		void IAmbientDisplay.RecalcLayout() { throw new NotImplementedException(); }
-		void IAmbientDisplay.Repaint() { throw new NotImplementedException(); }
+		void IFrameAmbient.UpdateMargin(RepaintFlags flags) { ApplyRepaintFlags(flags | RepaintFlags.UpdateMargins | RepaintFlags.Layout); }
+		Font IAmbientDisplay.AmbientFont { get { return Font; } }
+		Color IAmbientDisplay.GetElementColor(ElementColor element) { return activePalette.GetElementColor(element); }
+		int IAmbientDisplay.LogicalToPhysical(int value) { return (engine != null) ? engine.LogicalToPhysical(value) : value; }
+		void IAmbientDisplay.RecalcLayout() { ApplyRepaintFlags(RepaintFlags.Frame | RepaintFlags.Layout | RepaintFlags.InvalidateChart); }
+		void IAmbientDisplay.Repaint() { ApplyRepaintFlags(RepaintFlags.InvalidateChart); }
 		#endregion
 
 		#region IDataAmbient
-		void IDataAmbient.AdjustAxesScale() { throw new NotImplementedException(); }
+		void IDataAmbient.AdjustAxesScale() { ApplyRepaintFlags(RepaintFlags.AxesRecalculate | RepaintFlags.Scale | RepaintFlags.InvalidateChart); }
 		void IDataAmbient.ChangeDataSourceAtDesignTime() { throw new NotImplementedException(); }
-		void IDataAmbient.DataChanged(DataValues data) { throw new NotImplementedException(); }
-		void IDataAmbient.DataSizeChanged(DataValues data) { throw new NotImplementedException(); }
+		void IDataAmbient.DataChanged(DataValues data) { ApplyRepaintFlags(RepaintFlags.DataChanged | RepaintFlags.Points | RepaintFlags.InvalidateChart); }
+		void IDataAmbient.DataSizeChanged(DataValues data) { ApplyRepaintFlags(RepaintFlags.VolumeChanged | RepaintFlags.DataChanged | RepaintFlags.Points | RepaintFlags.Layout | RepaintFlags.InvalidateChart); }
 		bool IDataAmbient.FitNewValue(Axis axis, int series, int point, double value) { throw new NotImplementedException(); }
-		SeriesAttributesCollection IDataAmbient.GetSeriesAttributes(DataValues data) { throw new NotImplementedException(); }
-		ILabelCollection IDataAmbient.GetValuesLegend(DataValues data, bool group) { throw new NotImplementedException(); }
-		bool IDataAmbient.IsSeriesStacked(int series) { throw new NotImplementedException(); }
+		SeriesAttributesCollection IDataAmbient.GetSeriesAttributes(DataValues data) { return seriesAttributes; }
+		// The values legend is the X axis labels; group asks for its key labels.
+		ILabelCollection IDataAmbient.GetValuesLegend(DataValues data, bool group) { return group ? AxisX.KeyLabels : AxisX.Labels; }
+		bool IDataAmbient.IsSeriesStacked(int series) { return GetSeriesAttributes(series).Stacked; }
 		void IDataAmbient.ReadFromDataProvider(IDataProvider provider) { throw new NotImplementedException(); }
-		void IDataAmbient.RemoveSeriesAttributes(int series) { throw new NotImplementedException(); }
-		void IDataAmbient.ResetAxesScale() { throw new NotImplementedException(); }
-		void IDataAmbient.SetData(DataValues data) { throw new NotImplementedException(); }
+		void IDataAmbient.RemoveSeriesAttributes(int series)
+		{
+			if (seriesAttributes != null && series >= 0 && series < seriesAttributes.Count)
+				seriesAttributes.RemoveAt(series);
+		}
+		void IDataAmbient.ResetAxesScale()
+		{
+			foreach (Axis axis in GetAllAxes(true))
+				axis.ResetScale();
+		}
+		// The data shown (dataSet) is data; the values given by the user stay in dataValues.
+		void IDataAmbient.SetData(DataValues data) { dataSet = data; }
 		#endregion
 
 		#region IDualData, IFrameClient, ILinkHost
-		DataValues IDualData.RawData { get { throw new NotImplementedException(); } }
+		DataValues IDualData.RawData { get { return dataSet; } }
 		void IFrameClient.GetAdornmentInfo(ref AdornmentInfo info) { throw new NotImplementedException(); }
 		void IFrameClient.PaintClient(PaintBar paintBar, IGraphicsEx gx, ref Rectangle bounds) { throw new NotImplementedException(); }
 		bool ILinkHost.HasUrls { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }

@@ -28,6 +28,9 @@ namespace CL_Works_Pro
             // the database can be set in the Config menu.
             bool blLoaded = AppInitialize.LoadAppConfiguration();
 
+            // The scale communication starts with the configuration it was given.
+            frmMain.InitCommLibrary();
+
             UserInfo user = null;
             if (blLoaded && frmMain.GetUseLoginProperty())
             {

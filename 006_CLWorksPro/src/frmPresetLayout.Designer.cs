@@ -279,7 +279,6 @@ namespace CL_Works_Pro
             this.Controls.Add(this.grpFixed);
             this.Controls.Add(this.rdoFree);
             this.Controls.Add(this.rdoFixed);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "frmPresetLayout";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Preset Layout";

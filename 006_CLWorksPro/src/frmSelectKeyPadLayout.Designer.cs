@@ -84,7 +84,8 @@ namespace CL_Works_Pro
             // 
             // imglstKeyPadLayout
             // 
-            this.imglstKeyPadLayout.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imglstKeyPadLayout.ImageStream")));
+            this.imglstKeyPadLayout.ImageSize = new System.Drawing.Size(64, 64);
+            this.imglstKeyPadLayout.Images.AddRange(Properties.Resources.KeyPadLayoutImages);
             this.imglstKeyPadLayout.TransparentColor = System.Drawing.Color.Transparent;
             this.imglstKeyPadLayout.Images.SetKeyName(0, "keypad_blank.png");
             this.imglstKeyPadLayout.Images.SetKeyName(1, "keypad_bench.png");
@@ -322,7 +323,6 @@ namespace CL_Works_Pro
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnOK);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "frmSelectKeyPadLayout";

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using DBManager;
-using AppSetting;
 
 namespace DBConverter
 {

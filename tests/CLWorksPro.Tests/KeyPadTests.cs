@@ -117,8 +117,68 @@ namespace CLWorksPro.Tests
         private static object Call(object obj, string strName, params object[] args)
         {
             MethodInfo method = obj.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
-                .First(m => m.Name == strName && m.GetParameters().Length == args.Length && m.GetParameters()[0].ParameterType.IsInstanceOfType(args[0]));
+                .First(m => m.Name == strName && m.GetParameters().Length == args.Length && (args.Length == 0 || m.GetParameters()[0].ParameterType.IsInstanceOfType(args[0])));
             return method.Invoke(obj, args);
+        }
+
+        /// <summary>
+        /// Answers the editor's modal dialogs while they are shown: picks the first CL5000 layout
+        /// in the layout dialog and confirms the department dialog.
+        /// </summary>
+        private static Timer AnswerNewLayoutDialogs()
+        {
+            Timer timer = new Timer() { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form is frmSelectKeyPadLayout)
+                    {
+                        TabControl tab = (TabControl)Field(form, "tabKeypad");
+                        tab.SelectedTab = (TabPage)Field(form, "tabCL5000");
+                        ListView lst = (ListView)Field(form, "lstviewCL5000");
+                        lst.Items[0].Selected = true;
+                        Call(form, "btnOK_Click", form, EventArgs.Empty);
+                    }
+                    else if (form is frmSelectDeptNo)
+                    {
+                        ((Button)form.AcceptButton).PerformClick();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void NewLayoutFromTheEditorIsSavedAndOpenedAgain()
+        {
+            using (frmMain main = new frmMain())
+            using (Timer timer = AnswerNewLayoutDialogs())
+            {
+                main.Show();
+                Application.DoEvents();
+                // No last file: the editor starts with a new layout.
+                frmKeyPad editor = main.ShowKeyPadScreen();
+                KeyPadData data = Assert.IsType<KeyPadData>(Field(editor, "m_currKeyPadData"));
+                Assert.Equal(ScaleModel.CL5000, data.Model);
+
+                CtrlKeyMain[][] keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
+                editor.ApplyDataToCtrlKey(keys[1][2], new DragDropItem(KeyItem.PLU, 8, 0, "Lime"));
+                string strKPD = Path.Combine(AppPath.AppKeyPadPath, "new.kpd");
+                Assert.True((bool)Call(editor, "Save", strKPD));
+
+                // A new layout replaces it; opening the file brings the key back.
+                Assert.True(editor.OnCallFunctions(AlteVik.AppDefines.AppFuncCode.FileNew));
+                keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
+                Assert.Equal(KeyItem.None, keys[1][2].NormalKey.Item);
+                Assert.True((bool)Call(editor, "Open", strKPD));
+                keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
+                Assert.Equal(8, keys[1][2].NormalKey.Value);
+                Assert.Equal("Lime", keys[1][2].NormalKey.Text);
+                Assert.False((bool)Field(editor, "m_blModified"));
+                main.Close();
+            }
         }
 
         [Fact]

@@ -12,6 +12,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.Drawing.Printing;
 using System.Globalization;
 using System.IO;
 using System.Resources;
@@ -472,12 +473,62 @@ namespace DravoTec.WinForms
 	{
 	}
 
+	/// <summary>The information overlay the drawing surface shows on request: the control veiled at
+	/// 40% with the product and licence lines, for a limited time (milliseconds).</summary>
 	public class ChartOverlay
 	{
-		internal ChartOverlay(ChartSurface chartSurface, IAmbient ambient, int value1, int value2) { }
+		private readonly ChartSurface surface;
+		private readonly IAmbient ambient;
+		private readonly int lines;
+		private Timer timer;
+		private bool expired;
+
+		internal ChartOverlay(ChartSurface chartSurface, IAmbient ambient, int value1, int value2)
+		{
+			surface = chartSurface;
+			this.ambient = ambient;
+			lines = value1;
+			timer = new Timer();
+			timer.Interval = Math.Max(value2, 1);
+			timer.Tick += delegate
+			{
+				expired = true;
+				timer.Stop();
+				surface.Invalidate();
+			};
+			timer.Start();
+		}
 		protected ChartOverlay() { }
-		public void Dispose() { throw new NotImplementedException(); }
-		public void Draw(Graphics graphics) { throw new NotImplementedException(); }
+		public void Dispose()
+		{
+			if (timer != null)
+			{
+				timer.Stop();
+				timer.Dispose();
+				timer = null;
+			}
+			expired = true;
+		}
+		public void Draw(Graphics graphics)
+		{
+			if (expired)
+				return;
+			Rectangle bounds = surface.ClientRectangle;
+			using (SolidBrush veil = new SolidBrush(Color.FromArgb(102, Color.White)))
+				graphics.FillRectangle(veil, bounds);
+			Chart chart = (Chart)ambient;
+			string[] text = new string[lines];
+			Version version = AdornmentRenderer.a();
+			text[0] = string.Format(ambient.Culture, "DravoTec {0}", version);
+			if (lines > 1)
+				text[1] = ((ILicense)chart.License).Message ?? string.Empty;
+			using (StringFormat format = new StringFormat())
+			{
+				format.Alignment = StringAlignment.Center;
+				format.LineAlignment = StringAlignment.Center;
+				graphics.DrawString(string.Join(Environment.NewLine, text), chart.Font, Brushes.Black, bounds, format);
+			}
+		}
 	}
 
 	/// <summary>Steps from one colour to another in a given number of steps (Surface bands).</summary>
@@ -515,12 +566,22 @@ namespace DravoTec.WinForms
 	}
 
 	/// <summary>Enumerates the ids of a virtual sub-command list; its logic is filled in [chart-2].</summary>
+	/// <summary>Enumerates the positions 0..count-1 of a virtual sub-command list.</summary>
 	public class CommandVirtualList : IEnumerator
 	{
-		public CommandVirtualList(int count) { }
-		public object Current { get { throw new NotImplementedException(); } }
-		public bool MoveNext() { throw new NotImplementedException(); }
-		public void Reset() { throw new NotImplementedException(); }
+		private readonly int count;
+		private int index = -1;
+
+		public CommandVirtualList(int count) { this.count = count; }
+		public object Current { get { return index; } }
+		public bool MoveNext()
+		{
+			if (index + 1 >= count)
+				return false;
+			index++;
+			return true;
+		}
+		public void Reset() { index = -1; }
 	}
 
 	public class CustomGridLineCollection
@@ -893,11 +954,44 @@ namespace DravoTec.WinForms
 		Xml = 5,
 	}
 
+	/// <summary>A bitmap to paint into: RequestBuffer gives its Graphics, PaintBuffer hands the
+	/// bitmap over (give true) or keeps it.</summary>
 	public class GraphicsBuffer
 	{
-		public void Dispose() { throw new NotImplementedException(); }
-		public Bitmap PaintBuffer(bool flag) { throw new NotImplementedException(); }
-		public Graphics RequestBuffer(object obj, int value1, int value2) { throw new NotImplementedException(); }
+		private Bitmap bitmap;
+		private Graphics graphics;
+
+		public void Dispose()
+		{
+			if (graphics != null)
+				graphics.Dispose();
+			if (bitmap != null)
+				bitmap.Dispose();
+			graphics = null;
+			bitmap = null;
+		}
+		public Bitmap PaintBuffer(bool flag)
+		{
+			Bitmap result = bitmap;
+			if (graphics != null)
+				graphics.Flush();
+			if (flag)
+			{
+				// The caller owns the bitmap now.
+				if (graphics != null)
+					graphics.Dispose();
+				graphics = null;
+				bitmap = null;
+			}
+			return result;
+		}
+		public Graphics RequestBuffer(object obj, int value1, int value2)
+		{
+			Dispose();
+			bitmap = new Bitmap(Math.Max(value1, 1), Math.Max(value2, 1), PixelFormat.Format32bppArgb);
+			graphics = Graphics.FromImage(bitmap);
+			return graphics;
+		}
 	}
 
 	/// <summary>IGraphicsEx over a System.Drawing.Graphics.</summary>
@@ -1114,16 +1208,20 @@ namespace DravoTec.WinForms
 		public LegendItemAttributes Lookup(ILegendBoxItemCollection items, int index) { throw new NotImplementedException(); }
 	}
 
+	/// <summary>The objects already read or written in one persistence pass, by their code, so a
+	/// repeated object is stored once and read back as the same instance.</summary>
 	public class ObjectTable
 	{
+		private readonly Hashtable objects = new Hashtable();
+
 		public ObjectTable() { }
-		public object Get(long value) { throw new NotImplementedException(); }
-		public void Set(Assembly assembly, long value) { throw new NotImplementedException(); }
-		public void Set(Font font, long value) { throw new NotImplementedException(); }
-		public void Set(Type type, long value) { throw new NotImplementedException(); }
-		public void Set(object obj, long value) { throw new NotImplementedException(); }
-		public object a(int value) { throw new NotImplementedException(); }
-		public void a(object obj, int value) { throw new NotImplementedException(); }
+		public object Get(long value) { return objects[value]; }
+		public void Set(Assembly assembly, long value) { objects[value] = assembly; }
+		public void Set(Font font, long value) { objects[value] = font; }
+		public void Set(Type type, long value) { objects[value] = type; }
+		public void Set(object obj, long value) { objects[value] = obj; }
+		public object a(int value) { return objects[(long)value]; }
+		public void a(object obj, int value) { objects[(long)value] = obj; }
 	}
 
 	public class OffscreenGraphicsBuffer : GraphicsBuffer
@@ -1155,14 +1253,58 @@ namespace DravoTec.WinForms
 		public BinaryReader c;
 	}
 
+	/// <summary>Prints the chart: one page with the chart scaled into the page margins.</summary>
 	public class Printer
 	{
-		public Printer(Chart chart) { }
+		private readonly Chart chart;
+		private readonly PrintDocument document = new PrintDocument();
+
+		public Printer(Chart chart)
+		{
+			this.chart = chart;
+			document.PrintPage += PrintPage;
+		}
 		protected Printer() { }
-		public void PageSetup() { throw new NotImplementedException(); }
-		public void Print() { throw new NotImplementedException(); }
-		public void PrintDialog() { throw new NotImplementedException(); }
-		public void PrintPreview() { throw new NotImplementedException(); }
+		public void PageSetup()
+		{
+			using (PageSetupDialog dialog = new PageSetupDialog())
+			{
+				dialog.Document = document;
+				dialog.ShowDialog(chart);
+			}
+		}
+		public void Print() { document.Print(); }
+		public void PrintDialog()
+		{
+			using (System.Windows.Forms.PrintDialog dialog = new System.Windows.Forms.PrintDialog())
+			{
+				dialog.Document = document;
+				if (dialog.ShowDialog(chart) == DialogResult.OK)
+					document.Print();
+			}
+		}
+		public void PrintPreview()
+		{
+			using (PrintPreviewDialog dialog = new PrintPreviewDialog())
+			{
+				dialog.Document = document;
+				dialog.ShowDialog(chart);
+			}
+		}
+		private void PrintPage(object sender, PrintPageEventArgs e)
+		{
+			Size size = chart.ClientSize;
+			if (size.Width <= 0 || size.Height <= 0)
+				return;
+			using (Bitmap bitmap = new Bitmap(size.Width, size.Height))
+			{
+				chart.DrawToBitmap(bitmap, new Rectangle(Point.Empty, size));
+				Rectangle page = e.MarginBounds;
+				float scale = Math.Min((float)page.Width / size.Width, (float)page.Height / size.Height);
+				e.Graphics.DrawImage(bitmap, page.X, page.Y, size.Width * scale, size.Height * scale);
+			}
+			e.HasMorePages = false;
+		}
 	}
 
 	/// <summary>The sample data a chart shows until it gets data of its own: its size and style.
@@ -1241,14 +1383,19 @@ namespace DravoTec.WinForms
 		public void Dispose() { }
 	}
 
+	/// <summary>Reads a dialog's resource entries the way the form designer names them:
+	/// "&lt;control name&gt;.&lt;property&gt;", for the control chosen with SetCurrent. A missing
+	/// entry reads as null.</summary>
 	public class ResourceContext
 	{
-		public ResourceContext(ResourceSet resourceSet, Type type) { }
+		private readonly ResourceSet resources;
+
+		public ResourceContext(ResourceSet resourceSet, Type type) { resources = resourceSet; }
 		protected ResourceContext() { }
 		public string Name { get; set; }
-		public object GetObject(string text) { throw new NotImplementedException(); }
-		public string GetString(string text) { throw new NotImplementedException(); }
-		public void SetCurrent(string text) { throw new NotImplementedException(); }
+		public object GetObject(string text) { return (resources == null) ? null : resources.GetObject(Name + "." + text); }
+		public string GetString(string text) { return (resources == null) ? null : resources.GetString(Name + "." + text); }
+		public void SetCurrent(string text) { Name = text; }
 	}
 
 	/// <summary>The chart's titles; its logic is filled in [chart-2].</summary>
@@ -1461,8 +1608,13 @@ namespace DravoTec.WinForms
 		public int Top { get { return top; } set { top = value; } }
 		public int Right { get { return right; } set { right = value; } }
 		public int Bottom { get { return bottom; } set { bottom = value; } }
-		public bool Auto { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-		public void Reset() { throw new NotImplementedException(); }
+		// Automatic margins (all four unset, -1) are worked out from the chart's contents.
+		public bool Auto
+		{
+			get { return left < 0 && top < 0 && right < 0 && bottom < 0; }
+			set { if (value) Reset(); }
+		}
+		public void Reset() { left = top = right = bottom = -1; }
 	}
 
 	/// <summary>Visual attributes of one point or of a set of points (base of ConditionalAttributes);

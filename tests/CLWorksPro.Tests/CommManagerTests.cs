@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using AlteVik;
+using AlteVik.AppScale;
+using CL_Works_Pro;
+using CommManager;
+using ScaleStandIn;
+using Xunit;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
+using AppDefines = AlteVik.AppDefines;
+
+namespace CLWorksPro.Tests
+{
+    /// <summary>
+    /// Transfers through frmMain.SendTransDataToScale against the stand-in scales (stubs/ScaleStandIn),
+    /// with the transfer window (frmTransmit) driven as a user would: Start, wait, Close.
+    /// </summary>
+    [Collection("AppPath")]
+    public class CommManagerTests : IDisposable
+    {
+        private readonly string m_strDir;
+        private readonly List<System.Action> m_stops = new List<System.Action>();
+
+        public CommManagerTests()
+        {
+            string strWork = AppDomain.CurrentDomain.BaseDirectory;
+            m_strDir = Path.Combine(Path.GetTempPath(), "clw-comm-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(m_strDir, "Config"));
+            foreach (string strFile in Directory.GetFiles(Path.Combine(strWork, "Config")))
+            {
+                File.Copy(strFile, Path.Combine(m_strDir, "Config", Path.GetFileName(strFile)));
+            }
+            AppPath.AppWorkingPath = strWork;
+            AppPath.AppDocumentPath = m_strDir;
+        }
+
+        public void Dispose()
+        {
+            foreach (System.Action stop in m_stops)
+            {
+                stop();
+            }
+            ScaleManager.ClearScaleList();
+            try { Directory.Delete(m_strDir, true); } catch (IOException) { }
+        }
+
+        #region stand-in scales and the scale list
+
+        private Cl5kJrScale StartCl5kJr()
+        {
+            Cl5kJrScale scale = new Cl5kJrScale();
+            scale.Start(0);
+            m_stops.Add(scale.Stop);
+            return scale;
+        }
+
+        private HttpScale StartHttp()
+        {
+            HttpScale scale = new HttpScale();
+            scale.Start(0);
+            m_stops.Add(scale.Stop);
+            return scale;
+        }
+
+        private static ScaleInfo UseScale(string strModel, string strVersion, int nPort)
+        {
+            ScaleInfo scale = new ScaleInfo();
+            scale.ScaleCommType = ScaleNetworkType.TCPIP;
+            scale.strModel = strModel;
+            scale.strName = "Scale " + nPort;
+            scale.strVersion = strVersion;
+            scale.strIPAddress = "127.0.0.1";
+            scale.nTcpPort = nPort;
+            scale.strScaleKey = string.Format("{0}_{1}", scale.strIPAddress, scale.nTcpPort);
+            ScaleManager.SetScaleList(new List<ScaleInfo> { scale });
+            return scale;
+        }
+
+        #endregion
+
+        #region the page that asked, and the transfer window
+
+        /// <summary>The screen hosted in frmMain: keeps what ReceiveDataFromMain is given.</summary>
+        private class ReceivingPage : AppDefines.IDataTransaction
+        {
+            public List<AppDefines.StRecvDataFromScale> Received = new List<AppDefines.StRecvDataFromScale>();
+            public bool OnCallFunctions(AppDefines.AppFuncCode functions) { return true; }
+            public bool SendDataToMain(AppDefines.AppFuncCode functions) { return true; }
+            public void ReceiveDataFromMain(AppDefines.StRecvDataFromScale recvData) { Received.Add(recvData); }
+            public void LoadCaption() { }
+            public bool ConfirmCloseForm() { return true; }
+
+            public List<IData> Records()
+            {
+                return Received.SelectMany(r => (r.objRecvData as IEnumerable<IData>) ?? new IData[0]).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Presses Start in the transfer window as soon as it shows, then Close once no scale is
+        /// working (or after the time limit), keeping each scale's final state.
+        /// </summary>
+        private class TransmitDriver : IDisposable
+        {
+            private readonly Timer m_timer = new Timer();
+            private readonly string[] m_keys;
+            private readonly DateTime m_deadline = DateTime.Now.AddSeconds(90);
+            private bool m_started;
+            public readonly Dictionary<string, SendState?> States = new Dictionary<string, SendState?>();
+
+            public TransmitDriver(params string[] keys)
+            {
+                m_keys = keys;
+                m_timer.Interval = 100;
+                m_timer.Tick += Tick;
+                m_timer.Start();
+            }
+
+            private static void Press(Form wnd, string strButton)
+            {
+                ((Button)wnd.Controls.Find(strButton, true).Single()).PerformClick();
+            }
+
+            private void Tick(object sender, EventArgs e)
+            {
+                frmTransmit wnd = Application.OpenForms.OfType<frmTransmit>().FirstOrDefault();
+                if (wnd == null || !wnd.Visible)
+                {
+                    return;
+                }
+                if (!m_started)
+                {
+                    m_started = true;
+                    Press(wnd, "btnStart");
+                    return;
+                }
+                if (wnd.IsFinished || DateTime.Now > m_deadline)
+                {
+                    m_timer.Stop();
+                    foreach (string key in m_keys)
+                    {
+                        States[key] = wnd.GetState(key);
+                    }
+                    if (!wnd.IsFinished)
+                    {
+                        Press(wnd, "btnCancel");
+                    }
+                    Press(wnd, "btnClose");
+                }
+            }
+
+            public void Dispose()
+            {
+                m_timer.Dispose();
+            }
+        }
+
+        private static int Send(frmMain main, ScaleInfo scale, TransType transType, AppDefines.DataType dataType, object obData, out SendState? state)
+        {
+            using (TransmitDriver driver = new TransmitDriver(scale.strScaleKey))
+            {
+                int nRet = main.SendTransDataToScale(transType, dataType, obData);
+                state = driver.States[scale.strScaleKey];
+                return nRet;
+            }
+        }
+
+        #endregion
+
+        private static Plu NewPlu(ushort nDept, uint nPlu, string strName, uint nUnitPrice)
+        {
+            Plu plu = new Plu() { nDepart = nDept, nPLU = nPlu, nPLUType = 1, nUnitPrice = nUnitPrice };
+            plu.strName1 = strName;
+            plu.strName2 = plu.strName3 = plu.strDirectIngredient = plu.strDirectIngredient2 = "";
+            return plu;
+        }
+
+        /// <summary>
+        /// The CL5000J codec (007) holds no department record (a CL5000J keeps the department in
+        /// each PLU), so the CL5000J download is shown with PLUs.
+        /// </summary>
+        [Fact]
+        public void PlusDownloadedToCl5000JComeBackOnUpload()
+        {
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", StartCl5kJr().Port);
+            using (frmMain main = new frmMain())
+            {
+                ReceivingPage page = new ReceivingPage();
+                main.m_currentScreen = page;
+                SendState? state;
+
+                Plu[] plus = { NewPlu(1, 101, "APPLE", 2500), NewPlu(2, 7, "PEAR", 1800) };
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.DATA_PLU, plus, out state));
+                Assert.Equal(SendState.Complete, state);
+                Assert.Empty(page.Received);
+
+                Assert.Equal(1, Send(main, scale, TransType.UploadAll, AppDefines.DataType.DATA_PLU, null, out state));
+                Assert.Equal(SendState.Complete, state);
+                Plu[] back = page.Records().OfType<Plu>().Where(p => p.nPLU > 0).ToArray();
+                Assert.Equal(new uint[] { 101, 7 }, back.Select(p => p.nPLU).ToArray());
+                Assert.Equal("PEAR", back[1].strName1);
+                Assert.Equal((ushort)2, back[1].nDepart);
+                Assert.Equal((int)TransType.UploadAll, page.Received[0].TransType);
+            }
+        }
+
+        [Fact]
+        public void ReportUploadedFromCl5000JReachesThePage()
+        {
+            Cl5kJrScale standIn = StartCl5kJr();
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                ReceivingPage page = new ReceivingPage();
+                main.m_currentScreen = page;
+                SendState? state;
+
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.DATA_PLU, new Plu[] { NewPlu(1, 7, "BEEF", 1000) }, out state));
+                // two sales on the scale: 500 g and 250 g of PLU 7
+                Assert.True(standIn.Sell(1, 7, 500, 0));
+                Assert.True(standIn.Sell(1, 7, 250, 0));
+
+                // the report kinds as frmReport asks for them
+                AppDefines.REPORT_DATA_TYPE[] kinds = { AppDefines.REPORT_DATA_TYPE.DEPART, AppDefines.REPORT_DATA_TYPE.PLU };
+                Assert.Equal(1, Send(main, scale, TransType.SCALE_GET_REQUEST, AppDefines.DataType.REQUEST_REPORT_SUMMARY, kinds, out state));
+                Assert.Equal(SendState.Complete, state);
+                List<IData> records = page.Records();
+                Report_depart deptReport = records.OfType<Report_depart>().Single(r => r.nDeptNo == 1);
+                Assert.Equal(2, deptReport.nAmountCount);
+                Report_plu pluReport = records.OfType<Report_plu>().Single(r => r.nPluNo == 7);
+                Assert.Equal(2, pluReport.nSaleCount);
+                Assert.Equal(750, pluReport.nSaleWeight);
+                Assert.Equal((int)TransType.SCALE_GET_REQUEST, page.Received[0].TransType);
+            }
+        }
+
+        [Fact]
+        public void DepartmentsDownloadTo8000ScaleComeBackOnUpload()
+        {
+            ScaleInfo scale = UseScale("CL8000", "1.0.0.0", StartHttp().Port);
+            using (frmMain main = new frmMain())
+            {
+                ReceivingPage page = new ReceivingPage();
+                main.m_currentScreen = page;
+                SendState? state;
+
+                Depart[] depts = { new Depart() { nNo = 3, strName = "Cheese" }, new Depart() { nNo = 4, strName = "Wine" } };
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.DATA_DEPARTMENT, depts, out state));
+                Assert.Equal(SendState.Complete, state);
+
+                Assert.Equal(1, Send(main, scale, TransType.UploadAll, AppDefines.DataType.DATA_DEPARTMENT, null, out state));
+                Assert.Equal(SendState.Complete, state);
+                Assert.Equal(new[] { "Cheese", "Wine" }, page.Records().OfType<Depart>().OrderBy(d => d.nNo).Select(d => d.strName).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ScaleThatDoesNotAnswerEndsInFail()
+        {
+            // A scale that takes the connection but never replies.
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            List<TcpClient> accepted = new List<TcpClient>();
+            silent.BeginAcceptTcpClient(ar => { try { accepted.Add(silent.EndAcceptTcpClient(ar)); } catch (ObjectDisposedException) { } }, null);
+            m_stops.Add(() => { silent.Stop(); accepted.ForEach(c => c.Close()); });
+
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", ((IPEndPoint)silent.LocalEndpoint).Port);
+            using (frmMain main = new frmMain())
+            {
+                ReceivingPage page = new ReceivingPage();
+                main.m_currentScreen = page;
+                SendState? state;
+                Assert.Equal(0, Send(main, scale, TransType.Download, AppDefines.DataType.DATA_PLU, new Plu[] { NewPlu(1, 1, "MEAT", 100) }, out state));
+                Assert.Equal(SendState.Fail, state);
+            }
+        }
+    }
+}
