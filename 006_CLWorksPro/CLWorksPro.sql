@@ -437,6 +437,11 @@ CREATE TABLE TbSlideShow (
     EndTime DATETIME,
     PRIMARY KEY (Code)
 );
+CREATE TABLE TbMovie (
+    Code INT,
+    MovieName VARCHAR(255),
+    PRIMARY KEY (Code)
+);
 CREATE TABLE TbScannerMap (
     Code INT,
     MappingCode VARCHAR(50),

@@ -13,7 +13,8 @@ using DravoTec.WinForms.Internal.Highlight;
 namespace DravoTec.WinForms
 {
 	// Members of Chart that its interfaces and callers require and that no piece of the tree holds.
-	// Declared here so the library compiles; their logic is written in [chart-2].
+	// The members that still throw NotImplementedException (the chart's own set-up, layout and
+	// painting) are reached only after the licence check has let a chart through.
 	public partial class Chart
 	{
 		#region Fields named by the pieces but declared in none
@@ -208,13 +209,114 @@ namespace DravoTec.WinForms
 			if (update)
 				UpdateLicenseStatus();
 		}
-		internal void Import(FileFormat format, Stream stream) { throw new NotImplementedException(); }
-		private void ExportToStream(FileFormat format, Stream stream) { throw new NotImplementedException(); }
-		private void ExportText(Stream stream, Encoding encoding) { throw new NotImplementedException(); }
-		private Metafile ResolveMetaFile(Graphics reference) { throw new NotImplementedException(); }
-		private Bitmap ResolveMetaBitmap(Graphics reference) { throw new NotImplementedException(); }
-		internal Metafile RenderPreview(Graphics reference) { throw new NotImplementedException(); }
-		internal Bitmap RenderPreviewBitmap(Graphics reference) { throw new NotImplementedException(); }
+		// Text files are read as data (tab/comma separated values, through the text provider).
+		// The binary and XML formats need the chart's persistence writer/reader pair, which this
+		// build does not have.
+		internal void Import(FileFormat format, Stream stream)
+		{
+			if (format != FileFormat.Text)
+				throw new NotSupportedException(string.Format(CultureInfo.CurrentCulture, "Import format not supported ({0})", format));
+			DataSource = new DravoTec.WinForms.DataProviders.TextProvider(new StreamReader(stream));
+		}
+		private void ExportToStream(FileFormat format, Stream stream)
+		{
+			switch (format)
+			{
+				case FileFormat.Bitmap:
+					using (Bitmap bitmap = ResolveMetaBitmap(null))
+						bitmap.Save(stream, ImageFormat.Bmp);
+					return;
+				case FileFormat.Metafile:
+					using (Graphics reference = CreateGraphics())
+					{
+						IntPtr hdc = reference.GetHdc();
+						try
+						{
+							using (Metafile metafile = new Metafile(stream, hdc))
+								PaintMetafile(metafile);
+						}
+						finally
+						{
+							reference.ReleaseHdc(hdc);
+						}
+					}
+					return;
+				case FileFormat.Text:
+					ExportText(stream, new UTF8Encoding(false));
+					return;
+				default:
+					throw new NotSupportedException(string.Format(CultureInfo.CurrentCulture, "Export format not supported ({0})", format));
+			}
+		}
+
+		// The size exported images get: ExportImageSize when set, else the control's size.
+		private Size ExportSize
+		{
+			get { return (exportImageSize.Width > 0 && exportImageSize.Height > 0) ? exportImageSize : ClientSize; }
+		}
+
+		private void PaintMetafile(Metafile metafile)
+		{
+			((DockableFrameCore)frame).PaintToMetafile(metafile, ExportSize);
+		}
+		// The data as text: a header line with the series names, then one line per point with its
+		// label and the values of every series, tab separated (hidden values left empty).
+		private void ExportText(Stream stream, Encoding encoding)
+		{
+			DataValues data = dataSet ?? dataValues;
+			StreamWriter writer = new StreamWriter(stream, encoding);
+			ILabelCollection labels = ((IDataAmbient)this).GetValuesLegend(data, false);
+			StringBuilder line = new StringBuilder();
+			for (int s = 0; s < data.Series; s++)
+			{
+				line.Append('\t');
+				string name = (seriesAttributes != null && s < seriesAttributes.Count) ? seriesAttributes[s].Text : null;
+				line.Append(name ?? string.Format(Culture, GetStringFromTable("LegMask.Series"), s + 1));
+			}
+			writer.WriteLine(line.ToString());
+			for (int p = 0; p < data.Points; p++)
+			{
+				line.Length = 0;
+				line.Append((labels != null) ? labels[p] : null);
+				for (int s = 0; s < data.Series; s++)
+				{
+					line.Append('\t');
+					double value = data[s, p];
+					if (!DataValues.IsHidden(value))
+						line.Append(value.ToString(Culture));
+				}
+				writer.WriteLine(line.ToString());
+			}
+			writer.Flush();
+		}
+		// A metafile of the chart, recorded against reference (the screen when null).
+		private Metafile ResolveMetaFile(Graphics reference)
+		{
+			Graphics g = reference ?? CreateGraphics();
+			IntPtr hdc = g.GetHdc();
+			Metafile metafile;
+			try
+			{
+				metafile = new Metafile(hdc, EmfType.EmfPlusDual);
+			}
+			finally
+			{
+				g.ReleaseHdc(hdc);
+				if (reference == null)
+					g.Dispose();
+			}
+			PaintMetafile(metafile);
+			return metafile;
+		}
+		private Bitmap ResolveMetaBitmap(Graphics reference)
+		{
+			Size size = ExportSize;
+			Bitmap bitmap = new Bitmap(Math.Max(size.Width, 1), Math.Max(size.Height, 1));
+			DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+			return bitmap;
+		}
+		internal Metafile RenderPreview(Graphics reference) { return ResolveMetaFile(reference); }
+		internal Bitmap RenderPreviewBitmap(Graphics reference) { return ResolveMetaBitmap(reference); }
 		#endregion
 
 		#region IAmbient

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using AlteVik;
-using SerializableKeyPadData;
 using AlteVik.AppDefines;
 
 namespace CL_Works_Pro

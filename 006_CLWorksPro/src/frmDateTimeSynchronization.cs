@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using AlteVik;
 using CommManager;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
@@ -259,6 +259,7 @@ namespace CL_Works_Pro
         {
             // Text : 현재 Time정보를 Update 시키기 위한 Timer init method
             this.m_tmrCurrentTime.Interval = 1000;					// One second
+            this.m_tmrCurrentTime.Tick -= new EventHandler(tmrCurrentTimeTimer_Tick);
             this.m_tmrCurrentTime.Tick += new EventHandler(tmrCurrentTimeTimer_Tick);
             this.m_tmrCurrentTime.Start();
         }

@@ -2,7 +2,6 @@ using AppDefines = AlteVik.AppDefines;
 using AppStyle = AlteVik.AppStyle;
 namespace CL_Works_Pro
 {
-    using Zaldetor.Common;
     using AlteVik;
     using AlteVik.AppDefines;
     using DBManager;
@@ -123,9 +122,10 @@ namespace CL_Works_Pro
                         str2 = string.Format("{0}. {1}", row["Code"], row["DeptName"]);
                         this.cmbDept.Items.Add(str2);
                     }
-                    // If the query returns no departments, setting SelectedIndex to 0 on an empty
-                    // combo throws.
-                    this.cmbDept.SelectedIndex = 0;
+                    if (this.cmbDept.Items.Count > 0)
+                    {
+                        this.cmbDept.SelectedIndex = 0;
+                    }
                 }
                 else
                 {
@@ -196,10 +196,8 @@ namespace CL_Works_Pro
             this.dgvEditView.Columns.Add(dataGridViewColumn);
             dataGridViewColumn = new DataGridViewTextBoxColumn();
             dataGridViewColumn.ValueType = typeof(long);
-            dataGridViewColumn.HeaderText = stringFieldInfoSchema["QuantityUnitNo".ToUpper()].strName;
+            dataGridViewColumn.HeaderText = stringFieldInfoSchema["Pieces".ToUpper()].strName;
             dataGridViewColumn.Tag = 5;
-            // This column is captioned with the QuantityUnitNo schema name but is bound to the
-            // Pieces column.
             dataGridViewColumn.DataPropertyName = "Pieces";
             dataGridViewColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
             dataGridViewColumn.DisplayIndex = 5;
@@ -462,7 +460,6 @@ namespace CL_Works_Pro
             this.lblMessage.Size = new Size(0xab, 12);
             this.lblMessage.TabIndex = 0x22;
             this.lblMessage.Text = "The code already exists.";
-            this.pictureBox1.Image = (Image) resources.GetObject("pictureBox1.Image");
             this.pictureBox1.Location = new Point(12, 20);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new Size(0x20, 0x20);

@@ -299,6 +299,7 @@ namespace CL_Works_Pro
         {
             // A transfer that received nothing leaves the current keypad untouched.
             if (recvData.nRecvCount == 0) { return; }
+            m_lstScaleList = ScaleManager.GetScaleList();
             ScaleModel scaleModel = GetModel(recvData);
             ScaleType scaleType = GetScaleType(recvData);
             // The country mapping must run before MatchType, because the type rules are keyed on
@@ -322,6 +323,7 @@ namespace CL_Works_Pro
             if (recvData.TransType == (int)TransType.KeyNewDLRecv || recvData.TransType == (int)TransType.KeyNewDLRecvV2)
             {
                 if (recvData.nRecvCount == 0) { return; }
+                m_lstScaleList = ScaleManager.GetScaleList();
                 /// 0000107 - 2015/10/23 UPD 複数スケールの設定がある場合はそれぞれの列を検索して接続モデルを取得し直すようにする
                 ScaleInfo map = m_lstScaleList.Find(delegate(ScaleInfo i) { return (i.strScaleKey == recvData.strScaleKey); });
                 ScaleModel scaleModel = (map == null) ? ScaleModel.None : map.strModel.ToEnum(ScaleModel.None);
@@ -396,7 +398,7 @@ namespace CL_Works_Pro
                     if (scaleModel == ScaleModel.CL8000 && (scaleType == ScaleType.Self))
                     {
                         // CL8000(セルフ)とキーパッドのチェックに関しては、アプリ側のキーパッド設定からダウンロードしたキーパッドを使用する為、キーパッドの設定が紐付いていれば一致しているとみなす
-                        scaleType = ScaleType.CL7200_Self_7x4;
+                        scaleType = m_currKeyPadData.Type;
                     }
                 }
 
@@ -450,10 +452,7 @@ namespace CL_Works_Pro
                             {
                                 if (lstData.Count > 0)
                                 {
-                                    // This branch reads index 1, not 0, even though the guard only
-                                    // checks Count > 0, so a one-element list throws
-                                    // ArgumentOutOfRangeException.
-                                    Key key = lstData[1] as Key;
+                                    Key key = lstData[0] as Key;
                                     m_currKeyPadData = Cl5kSeriseAndCl7kSelfSetKeyData(key, scaleModel);
                                 }
                             }

@@ -458,10 +458,9 @@ namespace CL_Works_Pro
 					{
 						if (chkIndexCategory.Checked == false)
 						{
-							// A negative amount moves to the next category and a positive one to
-							// the previous category, the reverse of the page branch below, where a
-							// positive amount moves forward.
-							if (0 > nAmount)
+							// A positive amount moves to the next category and a negative one to
+							// the previous category, as in the page branch below.
+							if (0 < nAmount)
 							{
 								// [Next Category]
 								for (Int32 i = 0; i < currData.KeypadData.CategoryData.Length; i++ )
@@ -485,15 +484,11 @@ namespace CL_Works_Pro
 								ApplyAllCtrlKeyData(m_nCurrCategoryIndex, m_nCurrPageIndex);
 								m_nCurrCategoryIndex	= nNewCategory - 1;
 								m_nCurrPageIndex		= nNewPage - 1;
-								// This overwrites the page index just derived from the category's
-								// first page, so a category move always opens page index 0 even
-								// when that page slot is null.
-								m_nCurrPageIndex = 0;		//Merge werid screen
 								ShowCurrentCategoryAndPage();
 								LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
 									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 							}
-							else if (0 < nAmount)
+							else if (0 > nAmount)
 							{
 								// [Prev Category]
 								for (Int32 i = nCurrCategory; i >= 0; i-- )
@@ -512,7 +507,6 @@ namespace CL_Works_Pro
 								ApplyAllCtrlKeyData(m_nCurrCategoryIndex, m_nCurrPageIndex);
 								m_nCurrCategoryIndex	= nNewCategory - 1;
 								m_nCurrPageIndex		= nNewPage - 1;
-								m_nCurrPageIndex = 0;      //Merge werid screen
 								ShowCurrentCategoryAndPage();
 								LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
 									(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
@@ -524,7 +518,7 @@ namespace CL_Works_Pro
 						// only by the CATEGORY_MAX count for this model and type. Null categories
 						// are not skipped here.
 						nMAX_COUNT				= KeypadInfo.Get(m_currKeyPadData.Model, m_currKeyPadData.Type, "CATEGORY_MAX").ToType(0);
-                        if (0 > nAmount && m_nCurrCategoryIndex < nMAX_COUNT - 1)
+                        if (0 < nAmount && m_nCurrCategoryIndex < nMAX_COUNT - 1)
                         {
                             // [Next Category]
 							ApplyAllCtrlKeyData(m_nCurrCategoryIndex, m_nCurrPageIndex);
@@ -534,7 +528,7 @@ namespace CL_Works_Pro
 							LoadCurrentPage(KeyGroup.Speed, m_currKeyPadData, m_nCurrCategoryIndex, m_nCurrPageIndex, CurrentScaleFactor,
 								(rdoShowPLU.Checked ? ValueIndicatorDataType.PLUNo : ValueIndicatorDataType.DeptNo), 0);
 						}
-                        else if (0 < nAmount && 0 < m_nCurrCategoryIndex)
+                        else if (0 > nAmount && 0 < m_nCurrCategoryIndex)
                         {
                             // [Prev Category]
 							ApplyAllCtrlKeyData(m_nCurrCategoryIndex, m_nCurrPageIndex);
@@ -778,12 +772,9 @@ namespace CL_Works_Pro
 				{
 					if (nPageIndex != i)
 					{
-						// This indexes by m_nCurrCategoryIndex instead of the nCategoryIndex
-						// parameter, so results follow the current category whatever index is
-						// passed in.
-						if (((KeyPadDataV2)m_currKeyPadData).KeypadData.CategoryData[m_nCurrCategoryIndex].PageData[i] != null)
+						if (((KeyPadDataV2)m_currKeyPadData).KeypadData.CategoryData[nCategoryIndex].PageData[i] != null)
 						{
-							nPrevCode = (int)((KeyPadDataV2)m_currKeyPadData).KeypadData.CategoryData[m_nCurrCategoryIndex].PageData[i].Code;
+							nPrevCode = (int)((KeyPadDataV2)m_currKeyPadData).KeypadData.CategoryData[nCategoryIndex].PageData[i].Code;
 							break;
 						}
 					}

@@ -811,17 +811,17 @@ namespace CL_Works_Pro
                                     }
                                     else if (keyDataCL7200.MergeData == KeypadTools.dicMergyFigure[KeyPad.MergyFigure.NxDN])
                                     {
-                                        // For NxDN only the cell directly below (nButtonIndex +
-                                        // Width) is removed. The key becomes size 3.
+                                        // NxDN is double width (as DoMerge makes it): the cell to
+                                        // the right (nButtonIndex + 1) is removed. The key becomes size 3.
                                         rtnData.arrPLUCategory[i].arrPLUPage[nPageIndex].arrDesign[nButtonIndex].nKeySize = 3;
-                                        rtnData.arrPLUCategory[i].arrPLUPage[nPageIndex].arrDesign[nButtonIndex + data.Width].nKeySize = 0;  // 삭제된 버튼
+                                        rtnData.arrPLUCategory[i].arrPLUPage[nPageIndex].arrDesign[nButtonIndex + 1].nKeySize = 0;  // 삭제된 버튼
                                     }
                                     else if (keyDataCL7200.MergeData == KeypadTools.dicMergyFigure[KeyPad.MergyFigure.DNxN])
                                     {
-                                        // For DNxN only the cell to the right (nButtonIndex + 1)
-                                        // is removed. The key becomes size 2.
+                                        // DNxN is double height: the cell directly below
+                                        // (nButtonIndex + Width) is removed. The key becomes size 2.
                                         rtnData.arrPLUCategory[i].arrPLUPage[nPageIndex].arrDesign[nButtonIndex].nKeySize = 2;
-                                        rtnData.arrPLUCategory[i].arrPLUPage[nPageIndex].arrDesign[nButtonIndex + 1].nKeySize = 0;  // 삭제된 버튼
+                                        rtnData.arrPLUCategory[i].arrPLUPage[nPageIndex].arrDesign[nButtonIndex + data.Width].nKeySize = 0;  // 삭제된 버튼
                                     }
                                 }
                             }

@@ -575,7 +575,7 @@ namespace CL_Works_Pro
             switch (model)
             {
                 case ScaleModel.CL7200:
-                    nRet = m_frmMain.SendTransDataToScale(transType, DataType.PLU_IMAGE, objSendKeyPadData);
+                    nRet = m_frmMain.SendTransDataToScale(transType, DataType.KEY_CL7200, objSendKeyPadData);
                     break;
                 case ScaleModel.CL8000:
                     // A transType other than TT1000 or TT2000 leaves DataType.NONE for the CL8000
@@ -728,12 +728,12 @@ namespace CL_Works_Pro
                     ((object[])objHostSendData)[0] = MakeTransmissionKeyPadData(transType, m_currKeyPadData, dlgKeySet.AllKeySetSelected, dlgKeySet.KeySet, arrPLUImageInfo);
                     ((object[])objHostSendData)[1] = arrPLUImageInfo;
                     ((object[])objHostSendData)[2] = arrPLUImages.Length > 0 ? arrPLUImages : null;
-                    dataType = DataType.PLU_IMAGE;
+                    dataType = DataType.KEY_CL7200;
                 }
                 else
                 {
                     objHostSendData = MakeTransmissionKeyPadData(transType, m_currKeyPadData, dlgKeySet.AllKeySetSelected, dlgKeySet.KeySet, null);
-                    dataType = DataType.KEYPAD;
+                    dataType = DataType.KEY;
                 }
 
                 HideLoading();
@@ -834,7 +834,7 @@ namespace CL_Works_Pro
                             // 키패드 전송을 보내는 타입 획득
                             KeyV2SendData sendData = new KeyV2SendData(keypadDataV2.KeypadData, lstPLUImages, lstPLUImageNames, keypadDataV2.IsUseSubCategory);
 
-                            m_frmMain.SendTransDataToScale(TransType.TT1000, DataType.PLU_IMAGE, sendData);
+                            m_frmMain.SendTransDataToScale(TransType.TT1000, DataType.KEY_CL7200, sendData);
                             break;
 
                         case AppFuncCode.SAVE_KEY_PAD_DATA:         // 키패드 파일저장일 때,
@@ -846,7 +846,7 @@ namespace CL_Works_Pro
                             // where received PLU and category images are written.
                             KeyV2RecvData recvData = new KeyV2RecvData(frmSeletedCategory.CheckedCategoryCodeList, (int)keypadDataV2.Model, (int)keypadDataV2.Type, AppPath.AppImagePath
                                                                             , AppPath.AppCategoryImagePath, keypadDataV2.IsUseSubCategory);
-                            m_frmMain.SendTransDataToScale(TransType.TT2000, DataType.PLU_IMAGE, recvData);
+                            m_frmMain.SendTransDataToScale(TransType.TT2000, DataType.KEY_CL7200, recvData);
 
                             // Only the save branch marks the form as modified. A send or a cancel
                             // leaves the flag as it was.
@@ -856,7 +856,7 @@ namespace CL_Works_Pro
                             // A cancel sends only the checked category codes, with TT5000, so the
                             // scale can drop its edit for those categories.
                             KeyV2SendData keyV2Senddata = new KeyV2SendData(frmSeletedCategory.CheckedCategoryCodeList);
-                            m_frmMain.SendTransDataToScale(TransType.TT5000, DataType.PLU_IMAGE, keyV2Senddata);
+                            m_frmMain.SendTransDataToScale(TransType.TT5000, DataType.KEY_CL7200, keyV2Senddata);
                             break;
                     }
                 }

@@ -5,8 +5,7 @@ using AlteVik;
 using AlteVik.AppDefines;
 using KeyPad;
 
-// Plain versions of the category/page/transfer dialogs that frmKeyPad's pieces call, written so
-// the editor compiles and these paths can run; [keypad-2] completes them.
+// The category/page/transfer dialogs that frmKeyPad's pieces call (built on frmKeyPadDialogBase).
 namespace CL_Works_Pro
 {
     /// <summary>

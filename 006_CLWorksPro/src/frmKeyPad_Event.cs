@@ -565,6 +565,7 @@ namespace CL_Works_Pro
                     if (clerk.DialogResult == DialogResult.Yes)
                     {
                         nKeyNumber = dragDropItem.NumberValue;
+                        nShortKeyNo = clerk.ClerkCode;
                         strValue = clerk.ClerkName;
                     }
                     break;

@@ -179,6 +179,17 @@ namespace CL_Works_Pro
         }
 
         /// <summary>
+        /// 기본 부서만 쓰지 않으면 카테고리 코드와 같은 부서가 있어야 한다; 없으면 알리고 false.
+        /// </summary>
+        private bool CheckCategoryDept(int nCategoryCode)
+        {
+            if (AppInformation.UseDefaultDeptOnly || (m_tblDeptData != null && CheckDeptExist(nCategoryCode)))
+                return true;
+            MessageBox.Show(GetCaption(AppCaptionCategory.KeyPadForm, "MSG_NO_DEPT_OF_CATEGORY", "No department has this code. Add Department First!"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return false;
+        }
+
+        /// <summary>
         /// Returns the first free category code (index + 1) below the category maximum, or -1 if
         /// none is free. With departments in use, a code also needs a matching department, so 3 is
         /// chosen only when category index 2 is empty and department 3 exists.
@@ -326,6 +337,9 @@ namespace CL_Works_Pro
 
             if (currKeypadData != null)
             {
+                //부서를 쓰는 경우 카테고리 코드는 있는 부서 번호여야 한다.
+                if (!CheckCategoryDept(nCategoryCode)) return blIsAdded;
+
                 if (nCategoryCode.IsBetween(KeypadTools.CATEGORY_MIN_CODE, KeypadTools.CATEGORY_MAX_CODE, true))
                 {
                     if (!CheckExistSameCategoryCode(nCategoryCode))
@@ -436,7 +450,7 @@ namespace CL_Works_Pro
             KeyPadDataV2 currKeypadData = ((KeyPadDataV2)m_currKeyPadData);
             int categoryArrayIndex = nCodeOfCategoryDgv - 1;
 
-            if (categoryArrayIndex < 0 && categoryArrayIndex > currKeypadData.GetMaxCategory()) return blIsEdited;
+            if (categoryArrayIndex < 0 || categoryArrayIndex > currKeypadData.GetMaxCategory()) return blIsEdited;
 
             SerializableCategoryData editTargetCategoryData = currKeypadData.GetCategory(categoryArrayIndex);
 
@@ -461,6 +475,8 @@ namespace CL_Works_Pro
 
                 if (frmCategoryAdd.ShowDialog() == DialogResult.OK)
                 {
+                    if (nCodeOfCategoryDgv != frmCategoryAdd.nCategoryCode && !CheckCategoryDept(frmCategoryAdd.nCategoryCode)) return blIsEdited;
+
                     // The image is copied only when the chosen file name differs from the one
                     // shown in the grid, so picking the same image again copies nothing.
                     if (strImageNameOfCategoryDgv != Path.GetFileName(frmCategoryAdd.strCategoryImageFile))
@@ -556,7 +572,7 @@ namespace CL_Works_Pro
             KeyPadDataV2 currKeypadData = (KeyPadDataV2)m_currKeyPadData;
 
             int nCategoryIndex = nCagegoryCode - 1;
-            if (nPageCode <= nPageMaxCode || (nPageCode >= KeypadTools.PAGE_MIN_VALUE))
+            if (nPageCode <= nPageMaxCode && (nPageCode >= KeypadTools.PAGE_MIN_VALUE))
             {
 
                 if (!CheckExistSamePageCode(nCategoryIndex, nPageCode))
@@ -704,10 +720,8 @@ namespace CL_Works_Pro
 
                         //사용할 코드 번호 가져오기
                         int nNo = GetUsablePageCode(nCategoryCode);
-                        // GetUsablePageCode returns -1 when there is no free page, and -1 is still
-                        // written to the box. A blank box only appears for codes above the
-                        // maximum.
-                        frmPageAdd.txtNo.Text = nNo > nPageMaxCode ? "" : nNo.ToString();
+                        // GetUsablePageCode returns -1 when there is no free page: the box stays blank.
+                        frmPageAdd.txtNo.Text = (nNo > nPageMaxCode || nNo < 0) ? "" : nNo.ToString();
 
                         if (frmPageAdd.ShowDialog() == DialogResult.OK)
                         {
@@ -784,9 +798,7 @@ namespace CL_Works_Pro
                 int nCategoryIndex = nCategoryCode - 1;
                 int nPageIndex = nPageCode - 1;
 
-                // The bounds use <= Length, so an index equal to the length gets past this check.
-                // The array read then throws.
-                if (nCategoryIndex >= 0 && nCategoryIndex <= currKeypadData.KeypadData.CategoryData.Length && nPageIndex >= 0 && nPageIndex <= currKeypadData.KeypadData.CategoryData[nCategoryIndex].PageData.Length)
+                if (nCategoryIndex >= 0 && nCategoryIndex < currKeypadData.KeypadData.CategoryData.Length && nPageIndex >= 0 && nPageIndex < currKeypadData.KeypadData.CategoryData[nCategoryIndex].PageData.Length)
                 {
                     //페이지 번호와 이름 출력
                     if (currKeypadData.KeypadData.CategoryData[nCategoryIndex] != null && currKeypadData.KeypadData.CategoryData[nCategoryIndex].PageData[nPageIndex] != null)
@@ -899,9 +911,8 @@ namespace CL_Works_Pro
             {
                 if (dgvCategory.Rows.Count > 0)
                 {
-                    // CurrentRow is taken to be set whenever rows exist, which the grid normally
-                    // does after Rows.Add.
-                    RefreshPageDgv(dgvCategory.CurrentRow.Cells[COLUMN_CATEGORY_CODE].Value.ToType(0) - 1);
+                    // A grid not shown yet has no current row: the first row is used then.
+                    RefreshPageDgv((dgvCategory.CurrentRow ?? dgvCategory.Rows[0]).Cells[COLUMN_CATEGORY_CODE].Value.ToType(0) - 1);
                 }
             }
         }

@@ -101,6 +101,9 @@ namespace CL_Works_Pro
             AddConfigMenuEntry();
             AddKeyPadMenuEntry();
             AddPLUMenuEntry();
+            AddReportMenuEntry();
+            AddStoreMenuEntry();
+            AddScaleMenuEntry();
             base.OnCreateControl();
         }
 

@@ -5,10 +5,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 
-using Zaldetor.Data;
-using Zaldetor.Common.Base;
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using AlteVik;
 using AlteVik.AppDefines;
 using AlteVik.AppStyle;
@@ -349,8 +347,6 @@ namespace CL_Works_Pro
                         AddItemList(item.Value, "TbKrGrade", nDataCount);
                         break;
                     case DataSubMenuCode.TTFFont:
-                        // This table name has no case in MakeDownloadData. Ticking this row adds
-                        // nothing to the batch.
                         AddItemList(item.Value, "TbTTFFont", nDataCount);
                         break;
                 }
@@ -511,6 +507,9 @@ namespace CL_Works_Pro
                                 break;
                             case "TbKrGrade":
                                 arrSendData = MakeKrGradeData(dtSrc);
+                                break;
+                            case "TbTTFFont":
+                                arrSendData = MakeTTFFontData(dtSrc);
                                 break;
                             case "TbStore":
                                 arrSendData = MakeStoreData(dtSrc);
@@ -926,6 +925,24 @@ namespace CL_Works_Pro
             }
 
             return gradeArr;
+        }
+
+        private TTFFont[] MakeTTFFontData(DataTable dtData)
+        {
+            int nIndex = 0;
+
+            TTFFont[] fontArr = new TTFFont[dtData.Rows.Count];
+            TTFFont font;
+
+            foreach (DataRow dr in dtData.Rows)
+            {
+                font = AppCommManager.MakeTTFFontData(dr);
+
+                fontArr[nIndex] = font;
+                nIndex++;
+            }
+
+            return fontArr;
         }
 
 

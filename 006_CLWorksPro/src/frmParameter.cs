@@ -358,7 +358,7 @@ namespace CL_Works_Pro
                     blContains1910 = true;
                     break;
                 }
-                if (string.IsNullOrEmpty((string)para.obValue))
+                if (para != null && string.IsNullOrEmpty(para.obValue as string))
                 {
                     blExistEmptyValue = true;
                 }

@@ -486,10 +486,9 @@ namespace CL_Works_Pro
                 case ViewType.Daily:
                     fromTime = dtpFrom.Value;
                     toTime = fromTime;
-                    // The fractional part of TotalDays is truncated. If the "to" picker's time of
-                    // day is earlier than the "from" picker's, the last day is dropped; for
-                    // example, 1.9 days gives period 1, so two days are shown.
-                    period = (int)(dtpTo.Value - dtpFrom.Value).TotalDays;
+                    // Whole calendar days between the two dates, so the last day is kept whatever
+                    // times of day the pickers hold.
+                    period = (int)(dtpTo.Value.Date - dtpFrom.Value.Date).TotalDays;
                     
                     chartReport.Series[0].BorderWidth = 3;
                     chartReport.Series[0].ChartType = SeriesChartType.Line;

@@ -1,16 +1,10 @@
-using CLLauncher;
 using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using SerializableKeyPadData;
 using CommManager;
-using DGVPrinterHelper;
 using AlteVik;
 using System.Windows.Forms.DataVisualization.Charting;
-using ZALDETORUserControl;
-using ExcelManager;
-using ZALDETORExceptionHandler;
 using Microsoft.Office.Interop.Excel;
 using AppDefines = AlteVik.AppDefines;
 

@@ -23,7 +23,7 @@ namespace CL_Works_Pro
 		/// </summary>
 		private void ShowPluDataByDate(DataTable dt, DateTime dateFrom, DateTime dateTo)
 		{
-			if (m_curViewType != ViewType.Total)
+			if (m_curViewType != ViewType.Summary)
 			{
 				// Dates are cut to year, month and day on both sides, so the range is inclusive by
 				// calendar day: a row at 23:59 on dateTo still counts.
@@ -116,7 +116,7 @@ namespace CL_Works_Pro
 			{
 				// In Total view each item becomes its own chart point; items with PluNo of 1000000
 				// or more stay in the grid but are left off the chart.
-				if ((m_curViewType == ViewType.Total) && (c.PluNo < 1000000))
+				if ((m_curViewType == ViewType.Summary) && (c.PluNo < 1000000))
 				{
 					int index = chartReport.Series[0].Points.Count;
 
@@ -185,7 +185,7 @@ namespace CL_Works_Pro
 		/// </summary>
 		private void ShowGroupDataByDate(DataTable dt, DateTime dateFrom, DateTime dateTo)
 		{
-			if (m_curViewType != ViewType.Total)
+			if (m_curViewType != ViewType.Summary)
 			{
 				// As in the item view, grouping by 1 gives one total for the whole range, used as
 				// a single chart point labelled from dateFrom.
@@ -259,7 +259,7 @@ namespace CL_Works_Pro
 			{
 				// Unlike the item view, every group is charted in Total view, with no number
 				// cut-off.
-				if (m_curViewType == ViewType.Total)
+				if (m_curViewType == ViewType.Summary)
 				{
 					int index = chartReport.Series[0].Points.Count;
 

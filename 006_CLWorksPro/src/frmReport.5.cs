@@ -1,4 +1,3 @@
-using ZALDETORUserControl;
 using CommManager;
 using System;
 using System.Data;
@@ -7,7 +6,6 @@ using System.Windows.Forms;
 using AlteVik;
 using System.Linq;
 using System.Windows.Forms.DataVisualization.Charting;
-using DGVPrinterHelper;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using AppDefines = AlteVik.AppDefines;

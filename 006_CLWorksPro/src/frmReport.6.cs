@@ -3,14 +3,9 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
 using System.Windows.Forms.DataVisualization.Charting;
 
-using ZALDETORUtil;
 using DBManager;
-using AppSetting;
-using ExcelManager;
 using CommManager;
 using AlteVik;
-using ZALDETORUserControl;
-using ZALDETORDataObject;
 
 namespace CL_Works_Pro
 {
@@ -28,26 +23,6 @@ namespace CL_Works_Pro
             Yearly
         }
 
-        /// <summary>
-        /// Row kinds in the report grid, running from the overall total down to detail rows.
-        /// </summary>
-        private enum GridStyle : int
-        {
-            Total,
-            Period,
-            SubTotal,
-            Normal,
-            Detail
-        }
-
-        /// <summary>
-        /// Measure the chart plots: sold weight or sold volume.
-        /// </summary>
-        private enum ChartValueType : int
-        {
-            Weight,
-            Volume
-        }
     }
 }
 #pragma warning restore CA1416

@@ -22,7 +22,7 @@ namespace CL_Works_Pro
             int ic;
             double dbl = 0;
             int xIndex;
-            if (m_curViewType != ViewType.Total)
+            if (m_curViewType != ViewType.Summary)
             {
                 // In non-Total views the whole range collapses into a single chart point. Grouping
                 // by the constant 1 yields one group when any row falls in the range and no group
@@ -192,7 +192,7 @@ namespace CL_Works_Pro
             {
                 // In Total view each scale gets its own chart point, labelled by its ID, instead
                 // of one point per date range.
-                if (m_curViewType == ViewType.Total)
+                if (m_curViewType == ViewType.Summary)
                 {
                     xIndex = chartReport.Series[0].Points.Count;
 

@@ -4,17 +4,11 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 
-using ZALDETORUserControl;
-
-using Zaldetor.Scale.Data;
-using Zaldetor.Scale.Data.Structure;
-using ZaldetorLib;
+using static Zaldetor.Scale.Data;
+using static Zaldetor.Scale.Data.Structure;
 using AlteVik;
 using AlteVik.AppDefines;
 using CommManager;
-using PrintingWinApplication;
-using DGVPrinterHelper;
-using System.Linq;
 using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro
@@ -540,8 +534,8 @@ namespace CL_Works_Pro
                 m_tableReportDeptTemp = m_tableReportDept.Clone();
 
                 m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_PLU, (int)DBManager.DBDefine.DBDefine.SELECT, null, out m_tablePlu );
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_GROUP, (int)DBManager.DBDefine.DBDefine.SELECT_OPTIONDD, null, out m_tableDepartment );
-                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_DEPARTMENT, (int)DBManager.DBDefine.DBDefine.SELECT, null, out m_tableGroup );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_GROUP, (int)DBManager.DBDefine.DBDefine.SELECT_OPTIONDD, null, out m_tableGroup );
+                m_MainDBManager.SelectCmd( m_nDBID, (int)AppDefines.TBNAME_DIC.TB_DEPARTMENT, (int)DBManager.DBDefine.DBDefine.SELECT, null, out m_tableDepartment );
             }
         }
         #endregion Private Functions

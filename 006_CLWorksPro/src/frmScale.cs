@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using AlteVik;
 using AlteVik.AppDefines;
-using CScaleMenu;
+using static CL_Works_Pro.CScaleMenu;
 
 namespace CL_Works_Pro
 {
@@ -105,7 +105,28 @@ namespace CL_Works_Pro
         /// 서브메뉴에 따라 개별 화면 Load
         /// </summary>
         /// <param name="enumCode"></param>
-        private void LoadSubForm(ScaleSubMenu enumCode)
+        public void LoadSubForm(ScaleSubMenu enumCode)
+        {
+            // A page that shows the loading window while it loads (frmParameter) hands the focus
+            // back to the grid, which raises RowEnter for the old row: that must not load a page.
+            if (m_blLoadingSubForm)
+            {
+                return;
+            }
+            m_blLoadingSubForm = true;
+            try
+            {
+                LoadSubFormCore(enumCode);
+            }
+            finally
+            {
+                m_blLoadingSubForm = false;
+            }
+        }
+
+        private bool m_blLoadingSubForm = false;
+
+        private void LoadSubFormCore(ScaleSubMenu enumCode)
         {
             Form frmSub = m_frmScaleSubMenu as Form;
             Form frmSelect = null;

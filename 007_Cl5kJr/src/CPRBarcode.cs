@@ -1,8 +1,9 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using static ZaldetorPrtRender.PrtRenderLib; // ZaldetorPrtRender.dll: managed stand-in in stubs/ZaldetorPrtRender
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     /// <summary>
     /// A barcode item, rendered by the native library on every Draw. Its width follows the rendered
@@ -12,8 +13,6 @@ namespace Cl5kJr
     {
         private object m_property;
 
-        [DllImport("ZaldetorPrtRender.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int SetBarcode(ref PropertyBarcode propertyBarcode, IntPtr pt);
 
         /// <summary>
         /// Under 100 wide becomes 100 wide, and under 40 tall becomes 100 tall, so a 60 by 30 drag
@@ -75,7 +74,7 @@ namespace Cl5kJr
                 IsRotation = false;
             }
         }
-        public override Ele Copy()
+        public override Ele Copy(bool blPressKey = false, bool blClickButtonOfToolBar = false)
         {
             PropertyBarcode propertyBarcode = new PropertyBarcode();
             PropertyBarcode prop = (PropertyBarcode)GetPropertyData();
@@ -184,7 +183,7 @@ namespace Cl5kJr
                     pb.BarHeight = (pb.FullHeight - pb.TextHeight) / 2;
                 }
             }
-            length = SetBarcode(ref pb, pt);
+            length = Math.Max(0, Math.Min(SetBarcode(ref pb, pt), 320 * 240));
             // pb.Width is read after the call, so the renderer's width replaces the box width of
             // an unrotated barcode.
             if (pb.Rotation == 0)

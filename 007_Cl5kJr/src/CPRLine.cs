@@ -1,8 +1,9 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using static ZaldetorPrtRender.PrtRenderLib; // ZaldetorPrtRender.dll: managed stand-in in stubs/ZaldetorPrtRender
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     /// <summary>
     /// A line item. IsLine switches hit testing to distance and lifts the minimum size in redim.
@@ -11,8 +12,6 @@ namespace Cl5kJr
     {
         private object m_property;
 
-        [DllImport("ZaldetorPrtRender.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int SetBoxLine(ref PropertyBoxLine propertyBoxLine, IntPtr pt);
 
         /// <summary>
         /// When both extents are under 30, the line is made 30 tall.
@@ -64,7 +63,7 @@ namespace Cl5kJr
         {
             m_property = property;
         }
-        public override Ele Copy()
+        public override Ele Copy(bool blPressKey = false, bool blClickButtonOfToolBar = false)
         {
             PropertyBoxLine propertyBoxLine = new PropertyBoxLine();
             PropertyBoxLine prop = (PropertyBoxLine)GetPropertyData();
@@ -129,7 +128,7 @@ namespace Cl5kJr
                 X1 = X + pbl.Border;
                 pbl.Width = pbl.Border;
             }
-            length = SetBoxLine(ref pbl, pt);
+            length = Math.Max(0, Math.Min(SetBoxLine(ref pbl, pt), 320 * 240));
             Byte[] b = new Byte[length];
             Marshal.Copy(pt, b, 0, length);
             Marshal.FreeHGlobal(pt);

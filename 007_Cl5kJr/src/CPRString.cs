@@ -1,8 +1,9 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using static ZaldetorPrtRender.PrtRenderLib; // ZaldetorPrtRender.dll: managed stand-in in stubs/ZaldetorPrtRender
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     /// <summary>
     /// A text item, rendered by the native library on every Draw.
@@ -11,8 +12,6 @@ namespace Cl5kJr
     {
         private object m_property;
 
-        [DllImport("ZaldetorPrtRender.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int SetString(ref PropertyString propertyString, IntPtr pt);
 
         /// <summary>
         /// Anything under 5 wide or tall gets a default size, so a bare click yields a 100 by 35
@@ -78,7 +77,7 @@ namespace Cl5kJr
                 IsRotation = false;
             }
         }
-        public override Ele Copy()
+        public override Ele Copy(bool blPressKey = false, bool blClickButtonOfToolBar = false)
         {
             PropertyString propertyString = new PropertyString();
             PropertyString prop = (PropertyString)GetPropertyData();
@@ -152,7 +151,7 @@ namespace Cl5kJr
             int width = 0;
             int height = 0;
             // The native call fills this 76,800-byte buffer and returns the number of bytes it
-            // wrote, which the copy below reads.
+            // wrote, which the copy below reads, no more than the buffer holds.
             IntPtr pt = Marshal.AllocHGlobal(320 * 240);
             Bitmap bitmap;
             PropertyString ps = (PropertyString)m_property;
@@ -174,7 +173,7 @@ namespace Cl5kJr
                 width = ps.Width;
                 height = ps.Height;
             }
-            length = SetString(ref ps, pt);
+            length = Math.Max(0, Math.Min(SetString(ref ps, pt), 320 * 240));
             Byte[] b = new Byte[length];
             Marshal.Copy(pt, b, 0, length);
 

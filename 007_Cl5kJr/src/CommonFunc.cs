@@ -1,11 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     class CommonFunc
     {
+        /// <summary>
+        /// The label field list (Define.m_stFieldList) as a list, for the field's sample text.
+        /// </summary>
+        public static List<FIELD_LIST_STRUCT> LoadField()
+        {
+            return new List<FIELD_LIST_STRUCT>(Define.m_stFieldList);
+        }
+
         /// <summary>
         /// Reads at most count bytes from index and stops at the first zero byte, so a zero at
         /// index gives an empty string.

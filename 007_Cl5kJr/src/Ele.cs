@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     // 추상클래스(abstract), 개체 만들 수 없고, 하위클래스로 만들어야 함.
     public abstract class Ele
@@ -40,7 +40,7 @@ namespace Cl5kJr
         public virtual void Select() { }
         public virtual void Deselect() { }
         public virtual void CopyFrom(Ele ele) { }
-        public virtual Ele Copy() { return null; }
+        public virtual Ele Copy(bool blPressKey = false, bool blClickButtonOfToolBar = false) { return null; }
 
         public int getX()
         {

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using CL_Works_Pro_LabelEditor;
 
 namespace Cl5kJr
 {
@@ -351,22 +352,25 @@ namespace Cl5kJr
                             break;
                         case 4:
                             labelInfo.nSentCountInSection++;
-                            nSentLabelSize = labelInfo.nSentCountInSection * nOnePacketSize;
-                            // An image is finished once chunk count × 256 reaches its size, and
-                            // the next image index is then selected.
+                            // The image bytes sent so far: chunk count × 256 less the 4 bytes of
+                            // width and height in the first chunk.
+                            nSentLabelSize = labelInfo.nSentCountInSection * nOnePacketSize - 4;
+                            // An image is finished once that reaches its size, and the next image
+                            // index is then selected; the download ends after the last image.
                             if (nSentLabelSize >= labelInfo.arrBitmapInfo[labelInfo.nSentImageNum].nImageSize)
                             {
                                 labelInfo.nSentImageNum++;
+                                labelInfo.nSentCountInSection = 0;
                                 if (labelInfo.arrBitmapInfo.Length <= labelInfo.nSentImageNum)
                                 {
+                                    labelInfo.nSendSection = 0;
                                     nResult = 1;
 
                                     break;
                                 }
-                                labelInfo.nSendSection = 0;
-                                labelInfo.nSentCountInSection = 0;
 
-                                nResult = 1;
+                                nResult = 6;
+                                nCommState = 6;
                                 break;
                             }
 
@@ -982,7 +986,10 @@ namespace Cl5kJr
             nTemp2 = nOneSendSize * labelInfo.nSentCountInSection;
 
             //1 패킷에 전송하는 데이터 크기
-            nBlockSize = (nCurImageSize > nOneSendSize - 4) ? nOneSendSize - 4 : nCurImageSize;
+            // The first chunk gives 4 of its 256 bytes to the width and height; later chunks carry
+            // 256 data bytes, so chunk n starts at data byte n * 256 - 4 as nSentImageSize says.
+            int nMaxBlockSize = (labelInfo.nSentCountInSection < 1) ? nOneSendSize - 4 : nOneSendSize;
+            nBlockSize = (nCurImageSize > nMaxBlockSize) ? nMaxBlockSize : nCurImageSize;
 
             //STX
             Buffer.BlockCopy(BitConverter.GetBytes('W'), 0, m_btDownloadTemp, nPacketSize, 1);

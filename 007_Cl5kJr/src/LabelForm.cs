@@ -4,7 +4,7 @@ using System.IO;
 
 using System.Drawing.Imaging;
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     /// <summary>
     /// Holds one loaded label: its parsed 128-byte header, the shapes placed on it, and the

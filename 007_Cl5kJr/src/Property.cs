@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     /// <summary>
     /// Field order and types make up the marshalled layout. Reordering fields or changing their

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
 	public struct PropertyString
 	{

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     /// <summary>
     /// Holds every label item in m_arrList, whose order is the drawing order: later items are drawn

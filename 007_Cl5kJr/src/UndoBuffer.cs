@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Cl5kJr
+namespace CL_Works_Pro_LabelEditor
 {
     /// <summary>
     /// Bounded undo/redo history of the label shapes (Shapes.storeDo/Undo/Redo). Adding an entry

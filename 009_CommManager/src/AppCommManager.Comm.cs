@@ -32,6 +32,8 @@ namespace CommManager
         private const int COMM_DATA_SUCCESS = 1;
         private const int COMM_DATA_AND_DB_SUCCESS = 9;
         private const int COMM_CONTINUE = -16;
+        // 라벨 전송 중 한 조각이 확인됨 (Scales 의 RESULT_CONTINUE): 다음 조각이 이어진다
+        private const int COMM_LABEL_CONTINUE = 6;
         private const int COMM_NO_VALID_DATA = -98;
         // Scales 의 HTTP 응답 결과: 더 이상 자료 없음
         private const int HTTP_NO_MORE_DATA = -99;
@@ -346,6 +348,11 @@ namespace CommManager
                     }
                     break;
                 case DataType.LABEL:
+                    if (recvData.CommState == COMM_LABEL_CONTINUE)
+                    {
+                        status = TransStatus.Processing;
+                        break;
+                    }
                     status = CheckRecvLabelDataFromScale(strScaleKey, recvData.WorkType, recvData, out nErrorCode);
                     break;
                 default:

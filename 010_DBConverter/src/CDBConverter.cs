@@ -598,9 +598,7 @@ namespace DBConverter
             AddFieldMatch("TbReportScale", "REPORT_SCALE_CUSTOMER_QTY", "CustomerQty");
             AddFieldMatch("TbReportScale", "REPORT_SCALE_CD_OPEN", "CDOpen");
             AddFieldMatch("TbReportScale", "REPORT_SCALE_UPLOAD_DATE", "UploadDate");
-            // The same old upload field feeds both UploadDate and UploadTime. An old name may
-            // appear more than once in the list, and each pair is copied separately.
-            AddFieldMatch("TbReportScale", "REPORT_SCALE_UPLOAD_DATE", "UploadTime");
+            AddFieldMatch("TbReportScale", "REPORT_SCALE_UPLOAD_TIME", "UploadTime");
             AddFieldMatch("TbReportScale", "REPORT_SCALE_SCALE_IP", "ScaleIp");
         }
 
@@ -656,10 +654,8 @@ namespace DBConverter
 
         private void ProcFieldMatchReportHourly()
         {
-            // Both the old date field and the old time field are written to UploadDate. Because
-            // pairs are applied in list order, the later entry overwrites the earlier one.
-            AddFieldMatch("TbReportHourly", "REPORT_HOURLY_DATE", "UploadDate");
-            AddFieldMatch("TbReportHourly", "REPORT_HOURLY_TIME", "UploadDate");
+            AddFieldMatch("TbReportHourly", "REPORT_HOURLY_DATE", "ResetDate");
+            AddFieldMatch("TbReportHourly", "REPORT_HOURLY_TIME", "ResetTime");
             AddFieldMatch("TbReportHourly", "REPORT_HOURLY_SCALE_ID", "ScaleID");
             AddFieldMatch("TbReportHourly", "REPORT_HOURLY_HOUR", "HourZone");
             AddFieldMatch("TbReportHourly", "REPORT_HOURLY_SUBTOTAL", "AmountVolume");
@@ -793,9 +789,7 @@ namespace DBConverter
             AddFieldMatch("TbReportClerk", "REPORT_CLERK_NEGATIVE_QTY", "NegativeQty");
             AddFieldMatch("TbReportClerk", "REPORT_CLERK_CD_OPEN", "CDOpen");
             AddFieldMatch("TbReportClerk", "REPORT_CLERK_UPLOAD_DATE", "UploadDate");
-            // As in the scale report, one old upload field fills both the new date column and the
-            // new time column.
-            AddFieldMatch("TbReportClerk", "REPORT_CLERK_UPLOAD_DATE", "UploadTime");
+            AddFieldMatch("TbReportClerk", "REPORT_CLERK_UPLOAD_TIME", "UploadTime");
             AddFieldMatch("TbReportClerk", "REPORT_CLERK_SCALE_IP", "ScaleIp");
         }
 
@@ -822,6 +816,14 @@ namespace DBConverter
         /// </summary>
         private void ProcConvertData(string tableName)
         {
+            // A table that could not be read (the old file lacks it) comes back as null: that
+            // table is marked failed.
+            if (m_tableOld == null || m_tableNew == null)
+            {
+                m_dlgDBConverter.SetWorkResult(m_curWorkTableIndex, false);
+                return;
+            }
+
             m_dlgDBConverter.SetTotalCount(m_curWorkTableIndex, m_tableOld.Rows.Count);
 
             //Rowをピックアップ
@@ -933,15 +935,13 @@ namespace DBConverter
         {
             //Oldデータベースから情報を読み取る
             string sqlselect = string.Format("select * from {0}", COldTableInfo.NAME_DISCOUNT);
-            // The discount mirror is loaded with the command named SELECT_MIRROR_PLU in the
-            // Discount command set.
             m_OldDBManager.SelectCmdByQuery(m_nOldDBID, sqlselect, out m_tableOld);
 
             //新しいデータベースのプリセットテーブルを準備する
             m_NewDBManager.ExcuteCmd(m_nNewDBID, CDBHeaderUtil.Discount.TABLEID, CDBHeaderUtil.Discount.CommandID.PRESET, null);
 
             //新しいデータベースのプリセットテーブルをテーブルにロードする
-            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Discount.TABLEID, CDBHeaderUtil.Discount.CommandID.SELECT_MIRROR_PLU, null, out m_tableNew);
+            m_NewDBManager.SelectCmd(m_nNewDBID, CDBHeaderUtil.Discount.TABLEID, CDBHeaderUtil.Discount.CommandID.SELECT_MIRROR, null, out m_tableNew);
 
             ProcConvertData("TbDiscount");
             m_curWorkTableIndex++;
@@ -1190,8 +1190,6 @@ namespace DBConverter
             switch (fieldName)
             {
                 case "UnitPrice":
-                case "TarePercentLimit":
-                case "TarePercent":
                 case "SpecialPrice":
                     //************************************
                     //!!!! Conver Price value !!!!!
@@ -1205,6 +1203,11 @@ namespace DBConverter
                     //!!!! Conver Weight value !!!!!
                     //************************************
                     retValue = AppFunctions.ConvertWeightValueFromScale(Convert.ToInt32(oldValue), AppInformation.AppWeightDecimal, AppDefines.AppDelimiter.Period);
+                    break;
+                case "TarePercentLimit":
+                case "TarePercent":
+                    // Percent value, as the PLU sender scales it back (ConvertPercentValueToScale)
+                    retValue = AppFunctions.ConvertPercentValueFromScale(Convert.ToInt32(oldValue), AppInformation.AppPercentDecimal, AppDefines.AppDelimiter.Period);
                     break;
                 case "Ratio":
                     // Tax ratios always have two implied decimals, so 825 becomes 8.25. DBNull

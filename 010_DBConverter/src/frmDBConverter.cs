@@ -257,8 +257,8 @@ namespace DBConverter
 		}
 
 		/// <summary>
-		/// The start button is disabled when both paths are empty. Otherwise it depends on
-		/// File.Exists for the filled path.
+		/// The start button is disabled when both paths are empty. Otherwise every filled path
+		/// must name an existing file.
 		/// </summary>
 		private void CheckValidPath() {
 			bool		isValid			= false;
@@ -272,7 +272,7 @@ namespace DBConverter
 			}
 
 			if( txtOldReportDBPath.Text != "" ) {
-				isValid					= File.Exists( txtOldReportDBPath.Text );
+				isValid					= ( txtOldDBPath.Text == ""  ||  isValid )  &&  File.Exists( txtOldReportDBPath.Text );
 			}
 
 			btnStart.Enabled			= isValid;

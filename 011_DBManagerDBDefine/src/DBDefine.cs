@@ -120,7 +120,7 @@ namespace DBManager
         public static class Salemsg { public const int TABLEID = 1002006; public static class CommandID { public const int PRESET = DELETE_ALL; public const int SELECT_MIRROR = DBDefine.DBDefine.SELECT; } }
         public static class Origin { public const int TABLEID = 1002007; public static class CommandID { public const int PRESET = DELETE_ALL; public const int SELECT_MIRROR = DBDefine.DBDefine.SELECT; } }
         public static class Tare { public const int TABLEID = 1002009; public static class CommandID { public const int PRESET = DELETE_ALL; public const int SELECT_MIRROR = DBDefine.DBDefine.SELECT; } }
-        public static class Discount { public const int TABLEID = 1002010; public static class CommandID { public const int PRESET = DELETE_ALL; public const int SELECT_MIRROR_PLU = DBDefine.DBDefine.SELECT; } }
+        public static class Discount { public const int TABLEID = 1002010; public static class CommandID { public const int PRESET = DELETE_ALL; public const int SELECT_MIRROR = DBDefine.DBDefine.SELECT; } }
         public static class User { public const int TABLEID = 1003001; public static class CommandID { public const int PRESET = DELETE_ALL; public const int SELECT_MIRROR = DBDefine.DBDefine.SELECT; } }
         public static class TotalReport { public const int TABLEID = 1004000; }
         public static class ReportScale { public const int TABLEID = 1004001; public static class CommandID { public const int PRESET = DELETE_ALL; public const int SELECT_MIRROR = DBDefine.DBDefine.SELECT; } }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using static ZaldetorPrtRender.PrtRenderLib; // ZaldetorPrtRender.dll: managed stand-in in stubs/ZaldetorPrtRender
 using System.IO;
 
 namespace CL_Works_Pro_LabelEditor
@@ -13,9 +14,6 @@ namespace CL_Works_Pro_LabelEditor
     {
         private Object m_property = null;
 
-        [DllImport("ZaldetorPrtRender.dll", CallingConvention = CallingConvention.Cdecl)]
-
-        public static extern int SetImage(ref PropertyImage propertyImage, IntPtr pt);
 
         public CPRImage(int x, int y, int x1, int y1, PropertyImage propertyImage)
         {
@@ -106,7 +104,7 @@ namespace CL_Works_Pro_LabelEditor
             // is replaced here.
             propertyImage.CmpPath = string.Format("{0}\\{1}.cmp", Path.GetTempPath(), propertyImage.ID);
             
-            int int32 = SetImage(ref propertyImage, intPtr);
+            int int32 = Math.Max(0, Math.Min(SetImage(ref propertyImage, intPtr), 256000));
 
             // Width and Height are not taken from the corners. The corners follow the property
             // instead, e.g. X 10 with Width 200 gives X1 210.

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices; 
+using static ZaldetorPrtRender.PrtRenderLib; // ZaldetorPrtRender.dll: managed stand-in in stubs/ZaldetorPrtRender
 
 namespace CL_Works_Pro_LabelEditor
 {
@@ -16,9 +17,6 @@ namespace CL_Works_Pro_LabelEditor
         /// The native renderer writes pixel data for the box into the buffer at pt. Its return
         /// value is used as the number of bytes to copy out.
         /// </summary>
-        [DllImport("ZaldetorPrtRender.dll", CallingConvention = CallingConvention.Cdecl)]
-        
-        public static extern int SetBoxLine(ref PropertyBoxLine propertyBoxLine, IntPtr pt);
 
         public CPRRect(int x, int y, int x1, int y1, PropertyBoxLine propertyBoxLine)
         {
@@ -122,7 +120,7 @@ namespace CL_Works_Pro_LabelEditor
             propertyBoxLine.Width = X1-X;
             propertyBoxLine.Height = Y1 - Y;
                    
-            int int32 = SetBoxLine(ref propertyBoxLine, intPtr);
+            int int32 = Math.Max(0, Math.Min(SetBoxLine(ref propertyBoxLine, intPtr), 256000));
 
             Byte[] bytArray = new Byte[int32];
             Marshal.Copy(intPtr, bytArray, 0, int32);

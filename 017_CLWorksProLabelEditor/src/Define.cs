@@ -80,10 +80,9 @@ namespace CL_Works_Pro_LabelEditor
 		/// Each row pairs a field ID from m_stFieldList (first argument) with three further codes.
 		/// -1 fills every column where a field has no counterpart, so code reading this table must
 		/// test for -1 before using a value as an index or code. The rows are not sorted by ID, so
-		/// a lookup has to search by value, not by position. Unlike the other tables this one is an
-		/// instance field, so each Define object builds its own copy.
+		/// a lookup has to search by value, not by position.
 		/// </summary>
-		public FIELD_MATCH_STRUCT[] m_stFieldMatch = 
+		public static FIELD_MATCH_STRUCT[] m_stFieldMatch = 
 		{
 			new FIELD_MATCH_STRUCT(0, 0, -1, -1),
 			new FIELD_MATCH_STRUCT(1, 1, -1, -1),
@@ -707,6 +706,15 @@ namespace CL_Works_Pro_LabelEditor
 		public enum MakeOption
 		{
 			Select = 0, String, Field, Line, Rectangle, Barcode, Image,
+		}
+
+		/// <summary>
+		/// Value kind of a field in m_stFieldList (its second column), telling the editor how to
+		/// format the sample. 0 there means plain text, so the kinds start at 1.
+		/// </summary>
+		public enum itemTypeInfo
+		{
+			DF_STRING_TYPE = 1, DF_WEIGHT_TYPE, DF_QTY_TYPE, DF_BASIC_PRICE_TYPE, DF_DATE_TYPE, DF_TIME_TYPE,
 		}
     }
 }

@@ -732,7 +732,6 @@ namespace CL_Works_Pro_LabelEditor
 		/// </summary>
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmStringProperties));
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.tabGeneral = new System.Windows.Forms.TabPage();
             this.cboRotation = new System.Windows.Forms.ComboBox();
@@ -868,7 +867,6 @@ namespace CL_Works_Pro_LabelEditor
             // 
             // picSize
             // 
-            this.picSize.Image = ((System.Drawing.Image)(resources.GetObject("picSize.Image")));
             this.picSize.Location = new System.Drawing.Point(17, 20);
             this.picSize.Name = "picSize";
             this.picSize.Size = new System.Drawing.Size(24, 24);

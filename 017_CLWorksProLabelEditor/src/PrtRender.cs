@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace CL_Works_Pro_LabelEditor
 {
-    class PrtRender
+    public class PrtRender
     {
         private enum InterpreterType
         {

@@ -5,6 +5,7 @@
 // Frame: lead, command, u32, ',', u16 length, ':', payload (length bytes), ':', BCC, CR.
 // The BCC is Zaldetor.CHECKSUM.GetBccSum over the bytes from [2] up to the closing ':'.
 // Leads: 'W' write/data, 'R' read, 'G' acknowledgement, 'N' refusal (code at [14]).
+// Label formats: 'WA' pieces of the layout block and 'WJ' pieces of its images (see WriteLabel).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +41,11 @@ namespace ScaleStandIn
         private readonly SortedDictionary<ulong, byte[]> m_plus = new SortedDictionary<ulong, byte[]>();
         private readonly Dictionary<ulong, List<byte>> m_pluDirect = new Dictionary<ulong, List<byte>>();
         private readonly Dictionary<char, SortedDictionary<uint, byte[]>> m_records = new Dictionary<char, SortedDictionary<uint, byte[]>>();
+        // label formats ('WA', by label id: the layout block) and their images ('WJ', by image id)
+        private readonly Dictionary<int, byte[]> m_labels = new Dictionary<int, byte[]>();
+        private readonly Dictionary<int, LabelImage> m_labelImages = new Dictionary<int, LabelImage>();
+
+        public class LabelImage { public int Width, Height; public byte[] Data = new byte[0]; }
 
         // sales totals since the last report reset
         private class Totals { public int Count, Weight, Qty, Amount; }
@@ -100,6 +106,26 @@ namespace ScaleStandIn
                     t.Amount += nAmount;
                 }
                 return true;
+            }
+        }
+
+        /// <summary>The layout block held for label nId (null when none was sent).</summary>
+        public byte[] GetLabel(int nId)
+        {
+            lock (m_lock)
+            {
+                byte[] data;
+                return m_labels.TryGetValue(nId, out data) ? (byte[])data.Clone() : null;
+            }
+        }
+
+        /// <summary>The label image held under nId (null when none was sent).</summary>
+        public LabelImage GetLabelImage(int nId)
+        {
+            lock (m_lock)
+            {
+                LabelImage image;
+                return m_labelImages.TryGetValue(nId, out image) ? image : null;
             }
         }
 
@@ -204,6 +230,8 @@ namespace ScaleStandIn
                     if (lead == 'R' && cmd == 'L') return ReadPluByNo(BitConverter.ToUInt32(payload, 0));
                     if (lead == 'R' && cmd == 'U') return ReadReport(BitConverter.ToUInt32(payload, 0));
                     if (lead == 'W' && cmd == 'U') return ResetReport(BitConverter.ToUInt32(payload, 0));
+                    if (lead == 'W' && cmd == 'A' && nLen >= 4) return WriteLabel(payload);
+                    if (lead == 'W' && cmd == 'J' && nLen >= 4) return WriteLabelImage(payload);
                     if (lead == 'W' && nLen >= 4) return WriteRecord(cmd, payload);
                     if (lead == 'R' && nLen >= 4) return ReadRecord(cmd, BitConverter.ToUInt32(payload, 0));
                 }
@@ -353,6 +381,57 @@ namespace ScaleStandIn
         }
 
         /// <summary>
+        /// 'WA': a piece of a label's layout block (label id u16, offset u16, data), put in place
+        /// at its offset; acknowledged with the id and offset.
+        /// </summary>
+        private byte[] WriteLabel(byte[] payload)
+        {
+            int nId = BitConverter.ToUInt16(payload, 0);
+            int nOffset = BitConverter.ToUInt16(payload, 2);
+            byte[] data;
+            if (nOffset == 0 || !m_labels.TryGetValue(nId, out data))
+                data = new byte[0];
+            m_labels[nId] = Place(data, nOffset, payload, 4);
+            return Frame('G', 'A', 0, payload.Take(4).ToArray());
+        }
+
+        /// <summary>
+        /// 'WJ': a piece of a label image (image id u16, offset u16, data). The piece at offset 0
+        /// starts with the width and height (u16 each); the offset counts those 4 bytes, so the
+        /// image data of a later piece goes at offset - 4.
+        /// </summary>
+        private byte[] WriteLabelImage(byte[] payload)
+        {
+            int nId = BitConverter.ToUInt16(payload, 0);
+            int nOffset = BitConverter.ToUInt16(payload, 2);
+            LabelImage image;
+            if (nOffset == 0)
+            {
+                if (payload.Length < 8)
+                    return Nak('J', NAK_NO_DATA);
+                image = new LabelImage { Width = BitConverter.ToUInt16(payload, 4), Height = BitConverter.ToUInt16(payload, 6) };
+                image.Data = Place(image.Data, 0, payload, 8);
+                m_labelImages[nId] = image;
+            }
+            else
+            {
+                if (!m_labelImages.TryGetValue(nId, out image))
+                    return Nak('J', NAK_NO_DATA);
+                image.Data = Place(image.Data, nOffset - 4, payload, 4);
+            }
+            return Frame('G', 'J', 0, payload.Take(4).ToArray());
+        }
+
+        private static byte[] Place(byte[] data, int nOffset, byte[] payload, int nFrom)
+        {
+            int nCount = payload.Length - nFrom;
+            if (data.Length < nOffset + nCount)
+                Array.Resize(ref data, nOffset + nCount);
+            Array.Copy(payload, nFrom, data, nOffset, nCount);
+            return data;
+        }
+
+        /// <summary>
         /// Other records ('W' + their command letter): kept by the number in their first four
         /// bytes; a payload of only that number deletes it.
         /// </summary>
@@ -376,6 +455,9 @@ namespace ScaleStandIn
         private byte[] ReadRecord(char cmd, uint nNo)
         {
             SortedDictionary<uint, byte[]> table;
+            // 'RK' names the key set as it was written (number | offset << 16)
+            if (cmd == 'K' && m_records.TryGetValue(cmd, out table) && table.ContainsKey(nNo))
+                return Frame('W', cmd, 0, table[nNo]);
             if (m_records.TryGetValue(cmd, out table) && nNo >= 1 && nNo <= table.Count)
                 return Frame('W', cmd, 0, table.Values.ElementAt((int)nNo - 1));
             return Frame('W', cmd, 0, new byte[4]);

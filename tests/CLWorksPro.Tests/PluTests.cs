@@ -48,6 +48,9 @@ namespace CLWorksPro.Tests
         {
             foreach (Form frm in m_listForms)
                 frm.Dispose();
+            // The import's status window stays open with its result until the user closes it.
+            foreach (frmStatusWindow wnd in Application.OpenForms.OfType<frmStatusWindow>().ToList())
+                wnd.Dispose();
             frmDataTable.ShowMessage = m_showMessage;
             Directory.Delete(m_strDir, true);
         }

@@ -1,7 +1,8 @@
 // The base-library declarations of namespace DravoTec.WinForms that 005/014 are written against and
 // that no file of the tree holds: interfaces, enums, delegates, EventArgs, structs and the
 // classes the pieces call. Classes whose logic belongs to the base library are declared with
-// the members their callers use and throw NotImplementedException until [chart-2] fills them.
+// the members their callers use. The few whose logic is not written yet throw
+// NotImplementedException (see the README).
 using System;
 using System.Text;
 using System.Data;
@@ -28,8 +29,7 @@ namespace DravoTec.WinForms
 
 	/// <summary>
 	/// Drawing, color, font, persistence and layout helpers shared by the chart and its
-	/// adornments (the obfuscated build calls the same class AttributeSerializer). Helpers whose
-	/// logic is the base library's are filled in [chart-2]; the one-line ones are written here.
+	/// adornments (the obfuscated build calls the same class AttributeSerializer).
 	/// </summary>
 	public static class AdornmentRenderer
 	{
@@ -432,7 +432,8 @@ namespace DravoTec.WinForms
 		public bool Rotated { get; set; }
 		public Shadow Shadow { get; set; }
 		public void a(ref Point3D point3D) { throw new NotImplementedException(); }
-		public Attributes3D e() { throw new NotImplementedException(); }
+		// A copy of these settings.
+		public Attributes3D e() { return (Attributes3D)MemberwiseClone(); }
 		public int Depth { get; set; }
 	}
 
@@ -565,7 +566,6 @@ namespace DravoTec.WinForms
 		protected CommandHost() { }
 	}
 
-	/// <summary>Enumerates the ids of a virtual sub-command list; its logic is filled in [chart-2].</summary>
 	/// <summary>Enumerates the positions 0..count-1 of a virtual sub-command list.</summary>
 	public class CommandVirtualList : IEnumerator
 	{
@@ -601,7 +601,6 @@ namespace DravoTec.WinForms
 		protected CustomLegendItemCollection() { }
 	}
 
-	/// <summary>Values of one kind (Y, X or YFrom) for every series and point; its logic is filled in [chart-2].</summary>
 	/// <summary>One value array of DataValues (Y, X or YFrom), series by point. Writing past the
 	/// allocated size goes through the owner's AdjustSize, which sizes every array; each written
 	/// value is offered to the owner's axes (FitNewValue).</summary>
@@ -1087,7 +1086,7 @@ namespace DravoTec.WinForms
 		public bool Visible { get; set; }
 	}
 
-	/// <summary>The high-low gallery type; its logic is filled in [chart-2].</summary>
+	/// <summary>The high-low gallery type; not written yet (its members throw).</summary>
 	public class HighLow : IGalleryType
 	{
 		public HighLow() { }
@@ -1132,7 +1131,6 @@ namespace DravoTec.WinForms
 		}
 	}
 
-	/// <summary>A list of label texts (axis labels, keys); its logic is filled in [chart-2].</summary>
 	/// <summary>A list of label texts (axis labels, keys, the values legend), indexed by point;
 	/// unset entries read as null.</summary>
 	public class LabelCollection : ILabelCollection
@@ -1338,9 +1336,15 @@ namespace DravoTec.WinForms
 		}
 	}
 
+	/// <summary>Real-time data: values go into a circular buffer of BufferSize points. In loop
+	/// mode a point keeps its place and the newest value overwrites the oldest one; otherwise
+	/// the oldest point (BufferHead) is shown first.</summary>
 	public class RealTimeSettings
 	{
-		public RealTimeSettings(DataValues dataValues) { }
+		private DataValues data;
+		private Line loopMarker;
+
+		public RealTimeSettings(DataValues dataValues) { data = dataValues; }
 		protected RealTimeSettings() { }
 		public bool AddingValues { get; set; }
 		public int BufferHead { get; set; }
@@ -1348,39 +1352,196 @@ namespace DravoTec.WinForms
 		public int DataOffset { get; set; }
 		public int LabelOffset { get; set; }
 		public RealTimeMode Mode { get; set; }
-		public Line LoopMarker { get { throw new NotImplementedException(); } }
-		public void a() { throw new NotImplementedException(); }
-		public void a(DataValues data) { throw new NotImplementedException(); }
-		public int a(int point) { throw new NotImplementedException(); }
-		public int a(int point, bool loop) { throw new NotImplementedException(); }
+		// The line drawn at the loop's current position.
+		public Line LoopMarker { get { if (loopMarker == null) loopMarker = new Line(); return loopMarker; } }
+		// Empties the buffer (the data was cleared or resized).
+		public void a()
+		{
+			BufferHead = 0;
+			DataOffset = 0;
+			LabelOffset = 0;
+		}
+		public void a(DataValues data) { this.data = data; }
+		// The buffer index of a point counted from the first one added (DataOffset).
+		public int a(int point)
+		{
+			point -= DataOffset;
+			return (BufferSize == 0) ? point : a(point, Mode == RealTimeMode.Loop);
+		}
+		// The buffer index of the point-th point shown.
+		public int a(int point, bool loop)
+		{
+			if (BufferSize <= 0)
+				return point;
+			int index = loop ? point : BufferHead + point;
+			index %= BufferSize;
+			return (index < 0) ? index + BufferSize : index;
+		}
 	}
 
-	/// <summary>IPersistBase over a registry key (personalized settings); its logic is filled in [chart-2].</summary>
+	/// <summary>IPersistBase over a registry key: each value is a registry value of the same name
+	/// (numbers and colours as invariant text), elements are subkeys. ReadOnly reads, otherwise
+	/// values are written.</summary>
 	public class RegistryPersist : IPersistBase, IDisposable
 	{
-		public RegistryPersist(RegistryKey root, string name) { }
-		public EventHandler CreateObjectDelegate { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-		public CultureInfo Culture { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-		public int FileContents { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-		public int FileVersion { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-		public PersFlags Flags { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-		public bool Start(object target, string name, PersFlags flags) { throw new NotImplementedException(); }
-		public bool CanSerialize(string name) { throw new NotImplementedException(); }
-		public bool OpenElement(string name) { throw new NotImplementedException(); }
-		public void CloseElement() { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref bool value, bool defaultValue) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref int value, int defaultValue) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref short value, short defaultValue) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref double value, double defaultValue) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref float value, float defaultValue) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref string value) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref Color value) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref Point value) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref Image value) { throw new NotImplementedException(); }
-		public bool Serialize(string name, ref Font value) { throw new NotImplementedException(); }
-		public Enum Serialize(string name, Enum value, Enum defaultValue) { throw new NotImplementedException(); }
-		public object Serialize(string name, object value, string typeName, ObjFlags flags) { throw new NotImplementedException(); }
-		public void Dispose() { }
+		private readonly RegistryKey root;
+		private readonly string name;
+		private RegistryKey key;
+		private readonly Stack elements = new Stack();
+
+		public RegistryPersist(RegistryKey root, string name)
+		{
+			this.root = root;
+			this.name = name;
+			Culture = CultureInfo.InvariantCulture;
+		}
+		public EventHandler CreateObjectDelegate { get; set; }
+		public CultureInfo Culture { get; set; }
+		public int FileContents { get; set; }
+		public int FileVersion { get; set; }
+		public PersFlags Flags { get; set; }
+		private bool Reading { get { return (Flags & PersFlags.ReadOnly) != 0; } }
+
+		public bool Start(object target, string name, PersFlags flags)
+		{
+			Flags = flags;
+			string path = (name == null) ? this.name : this.name + "\\" + name;
+			try
+			{
+				key = Reading ? root.OpenSubKey(path, false) : root.CreateSubKey(path);
+			}
+			catch (Exception)
+			{
+				key = null;
+			}
+			return key != null;
+		}
+		public bool CanSerialize(string name) { return !Reading || (key != null && key.GetValue(name) != null); }
+		public bool OpenElement(string name)
+		{
+			RegistryKey sub = Reading ? key.OpenSubKey(name, false) : key.CreateSubKey(name);
+			if (sub == null)
+				return false;
+			elements.Push(key);
+			key = sub;
+			return true;
+		}
+		public void CloseElement()
+		{
+			key.Close();
+			key = (RegistryKey)elements.Pop();
+		}
+
+		// Reads the text of name (null when absent) or writes text.
+		private string Text(string name, string text)
+		{
+			if (Reading)
+			{
+				object value = key.GetValue(name);
+				return (value == null) ? null : Convert.ToString(value, Culture);
+			}
+			if (text == null)
+				key.DeleteValue(name, false);
+			else
+				key.SetValue(name, text);
+			return text;
+		}
+		private string ToText(IConvertible value) { return value.ToString(Culture); }
+
+		public bool Serialize(string name, ref bool value, bool defaultValue)
+		{
+			string text = Text(name, ToText(value));
+			if (Reading)
+				value = (text == null) ? defaultValue : bool.Parse(text);
+			return true;
+		}
+		public bool Serialize(string name, ref int value, int defaultValue)
+		{
+			string text = Text(name, ToText(value));
+			if (Reading)
+				value = (text == null) ? defaultValue : int.Parse(text, Culture);
+			return true;
+		}
+		public bool Serialize(string name, ref short value, short defaultValue)
+		{
+			string text = Text(name, ToText(value));
+			if (Reading)
+				value = (text == null) ? defaultValue : short.Parse(text, Culture);
+			return true;
+		}
+		public bool Serialize(string name, ref double value, double defaultValue)
+		{
+			string text = Text(name, value.ToString("R", Culture));
+			if (Reading)
+				value = (text == null) ? defaultValue : double.Parse(text, Culture);
+			return true;
+		}
+		public bool Serialize(string name, ref float value, float defaultValue)
+		{
+			string text = Text(name, value.ToString("R", Culture));
+			if (Reading)
+				value = (text == null) ? defaultValue : float.Parse(text, Culture);
+			return true;
+		}
+		public bool Serialize(string name, ref string value)
+		{
+			string text = Text(name, value);
+			if (Reading && text != null)
+				value = text;
+			return text != null;
+		}
+		public bool Serialize(string name, ref Color value)
+		{
+			string text = Text(name, value.IsEmpty ? null : string.Format(Culture, "{0},{1},{2},{3}", value.A, value.R, value.G, value.B));
+			if (Reading && text != null)
+				value = AdornmentRenderer.ParseColor(text);
+			return text != null;
+		}
+		public bool Serialize(string name, ref Point value)
+		{
+			string text = Text(name, string.Format(Culture, "{0},{1}", value.X, value.Y));
+			if (Reading && text != null)
+				value = AdornmentRenderer.d(text);
+			return text != null;
+		}
+		public bool Serialize(string name, ref Image value)
+		{
+			// Images are not kept in the registry.
+			return false;
+		}
+		public bool Serialize(string name, ref Font value)
+		{
+			TypeConverter converter = TypeDescriptor.GetConverter(typeof(Font));
+			string text = Text(name, (value == null) ? null : converter.ConvertToString(null, Culture, value));
+			if (Reading && text != null)
+				value = (Font)converter.ConvertFromString(null, Culture, text);
+			return text != null;
+		}
+		public Enum Serialize(string name, Enum value, Enum defaultValue)
+		{
+			string text = Text(name, value.ToString());
+			if (!Reading)
+				return value;
+			return (text == null) ? defaultValue : (Enum)Enum.Parse(defaultValue.GetType(), text);
+		}
+		// Objects are kept as elements of their own.
+		public object Serialize(string name, object value, string typeName, ObjFlags flags)
+		{
+			IPersistable persistable = value as IPersistable;
+			if (persistable == null || !OpenElement(name))
+				return value;
+			persistable.Serialize(!Reading, this);
+			CloseElement();
+			return value;
+		}
+		public void Dispose()
+		{
+			while (elements.Count != 0)
+				CloseElement();
+			if (key != null)
+				key.Close();
+			key = null;
+		}
 	}
 
 	/// <summary>Reads a dialog's resource entries the way the form designer names them:
@@ -1398,7 +1559,6 @@ namespace DravoTec.WinForms
 		public void SetCurrent(string text) { Name = text; }
 	}
 
-	/// <summary>The chart's titles; its logic is filled in [chart-2].</summary>
 	/// <summary>The chart's titles, each docked on one side of the chart.</summary>
 	public class TitleCollection : RequiresAmbientCollection
 	{
@@ -1479,7 +1639,8 @@ namespace DravoTec.WinForms
 
 
 	/// <summary>Base of Axis and AxisSection: the ambient they are attached to, their grids and
-	/// text color. The members whose logic belongs to the base library are filled in [chart-2].</summary>
+	/// text color. Paint, ReSample and GetViewRange (the axis' own drawing and range) are not
+	/// written yet and throw.</summary>
 	public class AxisSectionBase
 	{
 		private IAmbient ambient;
@@ -1492,14 +1653,30 @@ namespace DravoTec.WinForms
 		protected internal IAmbient Ambient { get { return ambient; } }
 		public AxisGrids Grids { get { if (grids == null) grids = new AxisGrids(); return grids; } }
 		public Color TextColor { get { return textColor; } set { textColor = value; } }
-		internal int RepaintDisable { get { throw new NotImplementedException(); } }
+		private int repaintDisable;
+		// While non-zero, changes do not repaint (set while values are applied in bulk).
+		internal int RepaintDisable { get { return repaintDisable; } set { repaintDisable = value; } }
 
 		public virtual void SetAmbient(IAmbient ambient) { this.ambient = ambient; }
-		public virtual object GetValue(UIValue value) { throw new NotImplementedException(); }
-		internal void Repaint(RepaintFlags flags) { throw new NotImplementedException(); }
-		internal void Repaint() { throw new NotImplementedException(); }
-		internal void ApplyDefaults(object sender, CommandsEventArgs e) { throw new NotImplementedException(); }
-		internal void SerializeSectionBase(IPersistBase persist) { throw new NotImplementedException(); }
+		public virtual object GetValue(UIValue value) { return null; }
+		internal void Repaint(RepaintFlags flags)
+		{
+			if (repaintDisable == 0 && ambient != null)
+				ambient.Repaint(flags);
+		}
+		internal void Repaint() { Repaint(RepaintFlags.InvalidateChart); }
+		// No command of its own: the command goes on to the next handler.
+		internal void ApplyDefaults(object sender, CommandsEventArgs e) { e.bContinue = true; }
+		internal void SerializeSectionBase(IPersistBase persist)
+		{
+			persist.Serialize("TextColor", ref textColor);
+			bool interlaced = Grids.Interlaced;
+			persist.Serialize("Interlaced", ref interlaced, false);
+			Grids.Interlaced = interlaced;
+			Color interlacedColor = Grids.InterlacedColor;
+			persist.Serialize("InterlacedColor", ref interlacedColor);
+			Grids.InterlacedColor = interlacedColor;
+		}
 		internal void Paint(ScaleInfoBase scaleInfo, IGraphicsEx gx, int min, int max, int offsetFromMin, int offsetFromMax) { throw new NotImplementedException(); }
 		internal void ReSample(ScaleInfoBase scaleInfo, IGraphicsEx gx, int width, int height, int offsetX, int offsetY) { throw new NotImplementedException(); }
 		internal void GetViewRange(out double min, out double max, bool scaled) { throw new NotImplementedException(); }
@@ -1520,24 +1697,47 @@ namespace DravoTec.WinForms
 		public bool ShouldSerializeInterlacedColor() { return !interlacedColor.IsEmpty; }
 	}
 
-	/// <summary>Base of the bars a chart docks around its plot area (legend box, data grid,
-	/// toolbar). The members whose logic belongs to the base library are filled in [chart-2].</summary>
+	/// <summary>Base of the bars docked around the chart (ToolBar, LegendBox, DataGrid). The frame
+	/// lays the visible bars out one after another, each taking its size off its dock side of the
+	/// remaining rectangle; the bar then paints its client area there.</summary>
 	public class DockableBar : IDisposable, IHitTest, IDockableBar, ITipSource, IRequiresFrameAmbient
 	{
 		private IAmbient ambient;
 		private ElementColor elementColor;
+		private IFrameAmbient frameAmbient;
+		private DockableFrameCore frame;
+		private DockArea dock;
+		private bool visible;
+		private bool defaultsApplied;
 
 		protected DockableBar() { }
 		protected DockableBar(ElementColor elementColor) { this.elementColor = elementColor; }
 
 		public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
 		protected virtual void Dispose(bool disposing) { }
-		protected virtual int OnBarEvent(BarEvent barEvent, object param) { throw new NotImplementedException(); }
-		protected virtual Size GetCompactDisplaySizeAndLayout(IGraphicsEx gx, Rectangle r, out ContentLayout layout) { throw new NotImplementedException(); }
-		protected virtual bool PaintClient(PaintBar paint, ref PaintInfo paintInfo) { throw new NotImplementedException(); }
-		protected virtual DockBorder DefaultDockBorder { get { throw new NotImplementedException(); } }
-		protected virtual DockArea DefaultDock { get { throw new NotImplementedException(); } }
-		protected virtual bool DefaultVisible { get { throw new NotImplementedException(); } }
+		// Bars answer the events they handle; the rest are ignored (0).
+		protected virtual int OnBarEvent(BarEvent barEvent, object param) { return 0; }
+		// Size the bar needs for its contents; the base bar has the fixed Width x Height.
+		protected virtual Size GetCompactDisplaySizeAndLayout(IGraphicsEx gx, Rectangle r, out ContentLayout layout)
+		{
+			layout = ContentLayout.Center;
+			return new Size(Width, Height);
+		}
+		protected virtual bool PaintClient(PaintBar paint, ref PaintInfo paintInfo) { return false; }
+		protected virtual DockBorder DefaultDockBorder { get { return DockBorder.None; } }
+		protected virtual DockArea DefaultDock { get { return DockArea.Top; } }
+		protected virtual bool DefaultVisible { get { return false; } }
+
+		// Dock, border and visibility start at the bar's defaults.
+		private void EnsureDefaults()
+		{
+			if (defaultsApplied)
+				return;
+			defaultsApplied = true;
+			dock = DefaultDock;
+			visible = DefaultVisible;
+			Border = DefaultDockBorder;
+		}
 
 		protected internal IAmbient Ambient { get { return ambient; } set { ambient = value; } }
 		public bool AutoSize { get; set; }
@@ -1547,16 +1747,24 @@ namespace DravoTec.WinForms
 		public Rectangle DisplayRectangleWithBorders { get; set; }
 		public Rectangle DisplayRectangle { get; set; }
 		public Rectangle PaintRectangle { get; set; }
-		public DockArea Dock { get; set; }
+		public DockArea Dock
+		{
+			get { EnsureDefaults(); return dock; }
+			set { EnsureDefaults(); dock = value; RecalcFrameLayout(true); }
+		}
 		public int ExternalGap { get; set; }
 		public BarFlags Flags { get; set; }
 		public BarState State { get; set; }
 		public bool IgnoreResize { get; set; }
 		public int IgnoreLayout { get; set; }
-		public bool IsVertical { get; set; }
-		public bool IsHorizontal { get; set; }
+		public bool IsVertical { get { return AdornmentRenderer.IsVerticalDock(Dock); } set { } }
+		public bool IsHorizontal { get { return AdornmentRenderer.IsHorizontalDock(Dock); } set { } }
 		public bool PlotAreaOnly { get; set; }
-		public bool Visible { get; set; }
+		public bool Visible
+		{
+			get { EnsureDefaults(); return visible; }
+			set { EnsureDefaults(); if (visible != value) { visible = value; RecalcFrameLayout(true); } }
+		}
 		public bool Compact { get; set; }
 		public int ZOrder { get; set; }
 		public Color BackColor { get; set; }
@@ -1564,28 +1772,136 @@ namespace DravoTec.WinForms
 		public int Height { get; set; }
 		public TitleCollection Titles { get; set; }
 
-		public bool ContainsPoint(int x, int y) { throw new NotImplementedException(); }
-		public void DeflateByMargins(ref Rectangle r, bool inflate) { throw new NotImplementedException(); }
-		public void PaintInternal(IGraphicsEx gx, PaintBar paintBar) { throw new NotImplementedException(); }
-		public void RecalcFrameLayout(bool paint) { throw new NotImplementedException(); }
-		public void Repaint() { throw new NotImplementedException(); }
-		public void Repaint(Rectangle r) { throw new NotImplementedException(); }
-		public IGraphicsEx CreateGraphics() { throw new NotImplementedException(); }
-		public string GetId() { throw new NotImplementedException(); }
-		public void PaintBackground(IGraphicsEx gx, Rectangle r) { throw new NotImplementedException(); }
-		public void ResetMouseEventArgs() { throw new NotImplementedException(); }
-		public virtual IHitTestElement HitTest(int x, int y) { throw new NotImplementedException(); }
-		public IFrame Frame { get { throw new NotImplementedException(); } }
-		public void AddToFrame(DockableFrameCore frame) { throw new NotImplementedException(); }
+		public bool ContainsPoint(int x, int y) { return DisplayRectangle.Contains(x, y); }
+		// The bar's border is one pixel on the side facing the chart (DockBorder.Top) or none.
+		public void DeflateByMargins(ref Rectangle r, bool inflate)
+		{
+			if (Border == DockBorder.None)
+				return;
+			int d = inflate ? 1 : -1;
+			r.Inflate(d, d);
+		}
+		public void PaintInternal(IGraphicsEx gx, PaintBar paintBar)
+		{
+			PaintInfo paintInfo = default(PaintInfo);
+			paintInfo.gx = gx;
+			paintInfo.paintBar = paintBar;
+			paintInfo.r = DisplayRectangle;
+			paintInfo.rClient = ClientRectangle;
+			PaintBackground(gx, DisplayRectangle);
+			PaintClient(paintBar, ref paintInfo);
+		}
+		// Lays the whole frame out again (the bar's size or place changed).
+		public void RecalcFrameLayout(bool paint)
+		{
+			if (IgnoreLayout != 0 || frameAmbient == null)
+				return;
+			frameAmbient.RecalcLayout();
+			if (paint)
+				frameAmbient.Repaint();
+		}
+		public void Repaint() { Repaint(DisplayRectangle); }
+		public void Repaint(Rectangle r)
+		{
+			if (Control != null)
+				Control.Invalidate(r);
+			else if (frameAmbient != null)
+				frameAmbient.Repaint();
+		}
+		public IGraphicsEx CreateGraphics()
+		{
+			if (Control != null)
+				return new GraphicsEx(Control.CreateGraphics(), true);
+			return AdornmentRenderer.GetIGraphicsEx(ambient);
+		}
+		public string GetId() { return GetType().Name; }
+		public void PaintBackground(IGraphicsEx gx, Rectangle r)
+		{
+			Color color = BackColor;
+			if (color.IsEmpty && frameAmbient != null)
+				color = frameAmbient.GetElementColor(elementColor);
+			if (color.IsEmpty || color.A == 0)
+				return;
+			using (SolidBrush brush = new SolidBrush(color))
+				gx.FillRectangle(brush, r);
+		}
+		// Mouse hover tracking is per control; a bar painted on the chart has nothing to re-arm.
+		public void ResetMouseEventArgs() { }
+		public virtual IHitTestElement HitTest(int x, int y) { return null; }
+		public IFrame Frame { get { return frame; } }
+		public void AddToFrame(DockableFrameCore frame) { this.frame = frame; }
 		int IDockableBar.BarEvent(BarEvent barEvent, object param) { return OnBarEvent(barEvent, param); }
 		public bool Paint(PaintBar paintBar, ref PaintInfo paintInfo) { return PaintClient(paintBar, ref paintInfo); }
-		public bool PaintTest(LayoutFlag flags) { throw new NotImplementedException(); }
-		public bool PaintTest(PaintBar paintBar) { throw new NotImplementedException(); }
-		public void RecalcLayout(BarLayoutEventArgs e) { throw new NotImplementedException(); }
-		public virtual string GetTip(Point point) { throw new NotImplementedException(); }
-		public virtual bool ToolTipsEnabled() { throw new NotImplementedException(); }
-		void IRequiresFrameAmbient.SetAmbient(IFrameAmbient frameAmbient) { throw new NotImplementedException(); }
-		public void Serialize(bool save, IPersistBase persist) { throw new NotImplementedException(); }
+		// Laid out unless the layout leaves the bars out.
+		public bool PaintTest(LayoutFlag flags) { return (flags & LayoutFlag.IgnoreBars) == 0; }
+		// Painted unless the paint leaves the bars out.
+		public bool PaintTest(PaintBar paintBar) { return (paintBar & PaintBar.NoBars) == 0; }
+		// Takes the bar's size off its dock side of the remaining rectangle.
+		public void RecalcLayout(BarLayoutEventArgs e)
+		{
+			ContentLayout layout;
+			Size size = AutoSize || Width == 0 || Height == 0
+				? GetCompactDisplaySizeAndLayout(e.m_gx, e.m_rect, out layout)
+				: new Size(Width, Height);
+			Rectangle r = e.m_rect;
+			Rectangle bar;
+			switch (Dock)
+			{
+				case DockArea.Top:
+					bar = new Rectangle(r.X, r.Y, r.Width, size.Height);
+					r.Y += size.Height + ExternalGap; r.Height -= size.Height + ExternalGap;
+					break;
+				case DockArea.Bottom:
+					bar = new Rectangle(r.X, r.Bottom - size.Height, r.Width, size.Height);
+					r.Height -= size.Height + ExternalGap;
+					break;
+				case DockArea.Left:
+					bar = new Rectangle(r.X, r.Y, size.Width, r.Height);
+					r.X += size.Width + ExternalGap; r.Width -= size.Width + ExternalGap;
+					break;
+				default:
+					bar = new Rectangle(r.Right - size.Width, r.Y, size.Width, r.Height);
+					r.Width -= size.Width + ExternalGap;
+					break;
+			}
+			e.m_rect = r;
+			DisplayRectangleWithBorders = bar;
+			DisplayRectangle = bar;
+			PaintRectangle = bar;
+			Rectangle client = bar;
+			DeflateByMargins(ref client, false);
+			ClientRectangle = client;
+			if (Control != null)
+				Control.Bounds = bar;
+		}
+		public virtual string GetTip(Point point) { return null; }
+		public virtual bool ToolTipsEnabled() { return false; }
+		void IRequiresFrameAmbient.SetAmbient(IFrameAmbient frameAmbient)
+		{
+			this.frameAmbient = frameAmbient;
+			if (ambient == null)
+				ambient = frameAmbient as IAmbient;
+		}
+		public void Serialize(bool save, IPersistBase persist)
+		{
+			EnsureDefaults();
+			dock = (DockArea)persist.Serialize("Dock", dock, DefaultDock);
+			bool v = visible;
+			persist.Serialize("Visible", ref v, DefaultVisible);
+			visible = v;
+			bool autoSize = AutoSize;
+			persist.Serialize("AutoSize", ref autoSize, false);
+			AutoSize = autoSize;
+			Border = (DockBorder)persist.Serialize("Border", Border, DefaultDockBorder);
+			int gap = ExternalGap;
+			persist.Serialize("ExternalGap", ref gap, 0);
+			ExternalGap = gap;
+			int w = Width, h = Height;
+			persist.Serialize("Width", ref w, 0);
+			persist.Serialize("Height", ref h, 0);
+			Width = w;
+			Height = h;
+		}
 	}
 
 	public interface HighlightOwner
@@ -1617,103 +1933,259 @@ namespace DravoTec.WinForms
 		public void Reset() { left = top = right = bottom = -1; }
 	}
 
-	/// <summary>Visual attributes of one point or of a set of points (base of ConditionalAttributes);
-	/// each attribute is kept by its AttributeCode. The logic is filled in [chart-2].</summary>
-	public class PointAttributes : IUIObject
+	/// <summary>Visual attributes of one point or of a set of points (base of ConditionalAttributes
+	/// and SeriesAttributes). Each attribute is kept by its AttributeCode only once it is set; an
+	/// unset attribute reads from the chart's global attributes.</summary>
+	public class PointAttributes : IUIObject, IRequiresAmbient
 	{
-		public PointAttributes() { }
-		public PointAttributes(IAmbient ambient) { }
+		private IAmbient ambient;
+		private readonly Hashtable values = new Hashtable();
+		private BorderAttributes border;
+		private Line line;
 
-		protected internal IAmbient Ambient { get { throw new NotImplementedException(); } }
-		public Color Color { get; set; }
-		public Color AlternateColor { get; set; }
-		public Color TextColor { get; set; }
-		public BorderAttributes Border { get { throw new NotImplementedException(); } }
-		public Line Line { get { throw new NotImplementedException(); } }
-		public short MarkerSize { get; set; }
-		public MarkerShape MarkerShape { get; set; }
+		public PointAttributes() { }
+		public PointAttributes(IAmbient ambient) { this.ambient = ambient; }
+
+		protected internal IAmbient Ambient { get { return ambient; } }
+		void IRequiresAmbient.SetAmbient(IAmbient ambient) { SetAmbient(ambient); }
+		protected virtual void SetAmbient(IAmbient ambient) { this.ambient = ambient; }
+
+		public Color Color { get { return GetColor(AttributeCode.Color); } set { SetAttribute(AttributeCode.Color, value); } }
+		public Color AlternateColor { get { return GetColor(AttributeCode.AlternateColor); } set { SetAttribute(AttributeCode.AlternateColor, value); } }
+		public Color TextColor { get { return GetColor(AttributeCode.PointLabels_TextColor); } set { SetAttribute(AttributeCode.PointLabels_TextColor, value); } }
+		public BorderAttributes Border { get { if (border == null) border = new BorderAttributes(this); return border; } }
+		// The line is a style object of its own; Apply copies what it holds.
+		public Line Line { get { if (line == null) line = new Line(); return line; } }
+		public short MarkerSize { get { return Get(AttributeCode.MarkerSize, (short)0); } set { SetAttribute(AttributeCode.MarkerSize, value); } }
+		public MarkerShape MarkerShape { get { return Get(AttributeCode.MarkerShape, AttributesBase.MarkerShapeDefault); } set { SetAttribute(AttributeCode.MarkerShape, value); } }
 		public int Point { get; set; }
 		public int Series { get; set; }
-		public string Text { get; set; }
+		public string Text { get { return (string)GetAttribute(AttributeCode.Text, true); } set { SetAttribute(AttributeCode.Text, value); } }
 
-		public bool Apply(AttributesBase attributes) { throw new NotImplementedException(); }
-		protected internal virtual object GetAttribute(AttributeCode code, bool fallback) { throw new NotImplementedException(); }
-		internal object GetAttribute(AttributeCode code, int series, int point, SeriesPointHitElement hit) { throw new NotImplementedException(); }
-		protected internal virtual bool SetAttribute(AttributeCode attributeCode, object attributeValue) { throw new NotImplementedException(); }
-		public bool RemoveAttribute(AttributeCode code) { throw new NotImplementedException(); }
-		public void SerializeAttributes(bool save, IPersistBase persist) { throw new NotImplementedException(); }
-		internal void ApplyRepaintFlags(RepaintFlags flags) { throw new NotImplementedException(); }
-		HitType IHitTestElement.HitType { get { throw new NotImplementedException(); } }
-		object IHitTestElement.ContextData { get { throw new NotImplementedException(); } }
-		object IUIObject.GetValue(UIValue value) { throw new NotImplementedException(); }
-		string IUIObject.GetString(UIString what) { throw new NotImplementedException(); }
-		bool IUIObject.MouseTrack(int x, int y) { throw new NotImplementedException(); }
-		int IUIObject.GetCommandMenu() { throw new NotImplementedException(); }
-		void IUIObject.OnCommandEvent(object sender, CommandsEventArgs e, ref bool processed) { throw new NotImplementedException(); }
+		private Color GetColor(AttributeCode code)
+		{
+			object value = GetAttribute(code, true);
+			return (value is Color) ? (Color)value : Color.Empty;
+		}
+		internal T Get<T>(AttributeCode code, T defaultValue)
+		{
+			object value = GetAttribute(code, true);
+			return (value is T) ? (T)value : defaultValue;
+		}
+		internal bool IsSet(AttributeCode code) { return values.ContainsKey(code); }
+
+		// Copies the attributes set here (and those of the border and line objects) into
+		// attributes; false when there was nothing to copy.
+		public bool Apply(AttributesBase attributes)
+		{
+			bool any = false;
+			foreach (DictionaryEntry entry in values)
+			{
+				attributes.SetAttribute((AttributeCode)entry.Key, entry.Value);
+				any = true;
+			}
+			if (line != null && line.Width > 0)
+			{
+				attributes.SetAttribute(AttributeCode.Line_Width, (short)line.Width);
+				attributes.SetAttribute(AttributeCode.Line_Style, line.Style);
+				if (!line.Color.IsEmpty)
+					attributes.SetAttribute(AttributeCode.Color, line.Color);
+				any = true;
+			}
+			return any;
+		}
+		// The value set here; with fallback an unset attribute comes from the global attributes.
+		protected internal virtual object GetAttribute(AttributeCode code, bool fallback)
+		{
+			object value = values[code];
+			if (value == null && fallback && ambient != null && ambient.GlobalAttributes != null)
+				value = ambient.GlobalAttributes.GetAttribute(code);
+			return value;
+		}
+		internal object GetAttribute(AttributeCode code, int series, int point, SeriesPointHitElement hit) { return GetAttribute(code, true); }
+		protected internal virtual bool SetAttribute(AttributeCode attributeCode, object attributeValue)
+		{
+			values[attributeCode] = attributeValue;
+			ApplyRepaintFlags(RepaintFlags.SetAttributes | RepaintFlags.InvalidateChart);
+			return true;
+		}
+		public bool RemoveAttribute(AttributeCode code)
+		{
+			if (!values.ContainsKey(code))
+				return false;
+			values.Remove(code);
+			ApplyRepaintFlags(RepaintFlags.SetAttributes | RepaintFlags.InvalidateChart);
+			return true;
+		}
+		// Each set attribute is stored under its code's name; on load every code is looked for.
+		public void SerializeAttributes(bool save, IPersistBase persist)
+		{
+			foreach (AttributeCode code in Enum.GetValues(typeof(AttributeCode)))
+			{
+				string name = code.ToString();
+				if (save ? !values.ContainsKey(code) : !persist.CanSerialize(name))
+					continue;
+				object value = values[code];
+				Type type = (value != null) ? value.GetType() : CodeType(code);
+				if (type == null)
+					continue;
+				if (type == typeof(Color)) { Color c = (value is Color) ? (Color)value : Color.Empty; persist.Serialize(name, ref c); value = c; }
+				else if (type == typeof(short)) { short v = (value is short) ? (short)value : (short)0; persist.Serialize(name, ref v, (short)0); value = v; }
+				else if (type == typeof(bool)) { bool v = (value is bool) && (bool)value; persist.Serialize(name, ref v, false); value = v; }
+				else if (type == typeof(string)) { string v = value as string; persist.Serialize(name, ref v); value = v; }
+				else if (type == typeof(Font)) { Font v = value as Font; persist.Serialize(name, ref v); value = v; }
+				else if (type == typeof(Point)) { Point v = (value is Point) ? (Point)value : System.Drawing.Point.Empty; persist.Serialize(name, ref v); value = v; }
+				else if (type.IsEnum) { Enum d = (Enum)Enum.ToObject(type, 0); value = persist.Serialize(name, (Enum)(value ?? d), d); }
+				else
+					continue;
+				if (!save)
+					values[code] = value;
+			}
+		}
+		// The type a code's value has in AttributesBase (null for object references).
+		private static Type CodeType(AttributeCode code)
+		{
+			object sample = new AttributesBase().GetAttribute(code);
+			return (sample == null || sample is Axis || sample is Link || sample is Image) ? null : sample.GetType();
+		}
+		internal void ApplyRepaintFlags(RepaintFlags flags)
+		{
+			if (ambient != null)
+				ambient.Repaint(flags);
+		}
+
+		HitType IHitTestElement.HitType { get { return HitType.Point; } }
+		object IHitTestElement.ContextData { get { return this; } }
+		object IUIObject.GetValue(UIValue value) { return null; }
+		string IUIObject.GetString(UIString what) { return Text; }
+		bool IUIObject.MouseTrack(int x, int y) { return false; }
+		// No menu of its own.
+		int IUIObject.GetCommandMenu() { return -1; }
+		void IUIObject.OnCommandEvent(object sender, CommandsEventArgs e, ref bool processed) { }
 	}
 
-	/// <summary>Border attributes of a series or point.</summary>
+	/// <summary>Border attributes of a series or point, kept as the owner's Border_* attributes.</summary>
 	public sealed class BorderAttributes
 	{
-		public Color Color { get; set; }
-		public int Width { get; set; }
-		public DashStyle Style { get; set; }
-		public BorderEffect Effect { get; set; }
-		public bool Visible { get; set; }
-		public bool UseForLines { get; set; }
-		public bool BetweenSegments { get; set; }
+		private readonly PointAttributes owner;
+
+		internal BorderAttributes(PointAttributes owner) { this.owner = owner; }
+		public Color Color { get { return owner.Get(AttributeCode.Border_Color, Color.Empty); } set { owner.SetAttribute(AttributeCode.Border_Color, value); } }
+		public int Width { get { return owner.Get(AttributeCode.Border_Width, (short)1); } set { owner.SetAttribute(AttributeCode.Border_Width, (short)value); } }
+		public DashStyle Style { get { return owner.Get(AttributeCode.Border_Style, DashStyle.Solid); } set { owner.SetAttribute(AttributeCode.Border_Style, value); } }
+		public BorderEffect Effect { get { return owner.Get(AttributeCode.Border_Effect, AttributesBase.BorderEffectDefault); } set { owner.SetAttribute(AttributeCode.Border_Effect, value); } }
+		public bool Visible { get { return owner.Get(AttributeCode.Border_Visible, true); } set { owner.SetAttribute(AttributeCode.Border_Visible, value); } }
+		public bool UseForLines { get { return owner.Get(AttributeCode.Border_UseForLines, false); } set { owner.SetAttribute(AttributeCode.Border_UseForLines, value); } }
+		public bool BetweenSegments { get { return owner.Get(AttributeCode.Border_BetweenSegments, false); } set { owner.SetAttribute(AttributeCode.Border_BetweenSegments, value); } }
 	}
 
-	/// <summary>Point label attributes of a series.</summary>
+	/// <summary>Point label attributes of a series, kept as the owner's PointLabels_* attributes.</summary>
 	public sealed class PointLabelAttributes
 	{
-		public bool Visible { get; set; }
+		private readonly PointAttributes owner;
+
+		internal PointLabelAttributes(PointAttributes owner) { this.owner = owner; }
+		public bool Visible { get { return owner.Get(AttributeCode.PointLabels_Visible, false); } set { owner.SetAttribute(AttributeCode.PointLabels_Visible, value); } }
 	}
 
 	/// <summary>Visual attributes of a series (base of GlobalAttributes), kept by AttributeCode.
-	/// The logic is filled in [chart-2].</summary>
-	public class SeriesAttributes : PointAttributes, IDisposable, ILegendBoxItem
+	/// Gallery state (type, index, properties) is kept beside them.</summary>
+	public class SeriesAttributes : PointAttributes, IDisposable, ILegendBoxItem, IRequiresIndex
 	{
-		public virtual bool ShouldSerializeGallery() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializeMarkerStep() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializeBarShape() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializeMarkerShape() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializeMarkerSize() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializePattern() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializeFillMode() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializeVolume() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializeAlternateColor() { throw new NotImplementedException(); }
-		public virtual bool ShouldSerializeColor() { throw new NotImplementedException(); }
-		public SeriesAttributes(IAmbient ambient, int value) { }
-		public SeriesAttributes() { }
-		public SeriesAttributes(Chart chart, int value) { }
-		public AxisX AxisX { get; set; }
-		public AxisY AxisY { get; set; }
-		public BarShape BarShape { get; set; }
-		public FillMode FillMode { get; set; }
-		public Gallery Gallery { get; set; }
+		private PointLabelAttributes pointLabels;
+		private PointLabelOrganizer organizer;
+
+		public virtual bool ShouldSerializeGallery() { return IsSet(AttributeCode.Gallery); }
+		public virtual bool ShouldSerializeMarkerStep() { return IsSet(AttributeCode.MarkerStep); }
+		public virtual bool ShouldSerializeBarShape() { return IsSet(AttributeCode.BarShape); }
+		public virtual bool ShouldSerializeMarkerShape() { return IsSet(AttributeCode.MarkerShape); }
+		public virtual bool ShouldSerializeMarkerSize() { return IsSet(AttributeCode.MarkerSize); }
+		public virtual bool ShouldSerializePattern() { return IsSet(AttributeCode.Pattern); }
+		public virtual bool ShouldSerializeFillMode() { return IsSet(AttributeCode.FillMode); }
+		public virtual bool ShouldSerializeVolume() { return IsSet(AttributeCode.Volume); }
+		public virtual bool ShouldSerializeAlternateColor() { return IsSet(AttributeCode.AlternateColor); }
+		public virtual bool ShouldSerializeColor() { return IsSet(AttributeCode.Color); }
+		public SeriesAttributes(IAmbient ambient, int value) : base(ambient) { Series = value; OriginalPosition = value; }
+		public SeriesAttributes() { Series = -1; }
+		public SeriesAttributes(Chart chart, int value) : this((IAmbient)chart, value) { }
+		void IRequiresIndex.SetIndex(int index) { Series = index; }
+
+		public AxisX AxisX { get { return (AxisX)GetAttribute(AxisXCode, true); } set { SetAttribute(AxisXCode, value); } }
+		public AxisY AxisY { get { return (AxisY)GetAttribute(AxisYCode, true); } set { SetAttribute(AxisYCode, value); } }
+		private const AttributeCode AxisXCode = AttributeCode.AxisX;
+		private const AttributeCode AxisYCode = AttributeCode.AxisY;
+		public BarShape BarShape { get { return Get(AttributeCode.BarShape, default(BarShape)); } set { SetAttribute(AttributeCode.BarShape, value); } }
+		public FillMode FillMode { get { return Get(AttributeCode.FillMode, default(FillMode)); } set { SetAttribute(AttributeCode.FillMode, value); } }
+		public Gallery Gallery { get { return Get(AttributeCode.Gallery, Gallery.Lines); } set { SetAttribute(AttributeCode.Gallery, value); } }
 		public int GalleryIndex { get; set; }
 		public IGalleryType GalleryType { get; set; }
 		public IGalleryTypeEx GalleryTypeEx { get; set; }
 		public int OriginalPosition { get; set; }
 		public Pane Pane { get; set; }
-		public HatchStyle Pattern { get; set; }
-		public PointLabelAttributes PointLabels { get { throw new NotImplementedException(); } }
-		public PointLabelOrganizer PointLabelOrganizer { get { throw new NotImplementedException(); } }
-		public bool Stacked { get; set; }
+		public HatchStyle Pattern { get { return Get(AttributeCode.Pattern, default(HatchStyle)); } set { SetAttribute(AttributeCode.Pattern, value); } }
+		public PointLabelAttributes PointLabels { get { if (pointLabels == null) pointLabels = new PointLabelAttributes(this); return pointLabels; } }
+		public PointLabelOrganizer PointLabelOrganizer { get { if (organizer == null) { organizer = new PointLabelOrganizer(); AmbientUtils.SetAmbient(organizer, Ambient); } return organizer; } }
+		public bool Stacked { get { return Get(AttributeCode.Stacked, DravoTec.WinForms.Stacked.No) != DravoTec.WinForms.Stacked.No; } set { SetAttribute(AttributeCode.Stacked, value ? DravoTec.WinForms.Stacked.Normal : DravoTec.WinForms.Stacked.No); } }
 		public int RequiredSeries { get; set; }
 		public GalleryProp TypeProp { get; set; }
-		public bool Visible { get; set; }
-		public short Volume { get; set; }
-		public void BringToFront() { throw new NotImplementedException(); }
+		public bool Visible { get { return Get(AttributeCode.Visible, true); } set { SetAttribute(AttributeCode.Visible, value); } }
+		public short Volume { get { return Get(AttributeCode.Volume, (short)0); } set { SetAttribute(AttributeCode.Volume, value); } }
+
+		// Moves this series to the end / the start of the series (drawing) order.
+		public void BringToFront() { MoveTo(int.MaxValue); }
+		public void SendToBack() { MoveTo(0); }
+		private void MoveTo(int position)
+		{
+			Chart chart = Ambient as Chart;
+			if (chart == null || Series < 0)
+				return;
+			int count = chart.Data.Series;
+			position = Math.Min(position, count - 1);
+			int[] order = new int[count];
+			int n = 0;
+			if (position == 0)
+				order[n++] = Series;
+			for (int i = 0; i < count; i++)
+				if (i != Series)
+					order[n++] = i;
+			if (position != 0)
+				order[n] = Series;
+			((IDataEx)chart.Data).ReorderSeries(order);
+			ApplyRepaintFlags(RepaintFlags.ResetOrder | RepaintFlags.InvalidateChart);
+		}
 		public void Dispose() { Dispose(true); }
 		protected virtual void Dispose(bool disposing) { }
-		public void FinishInitialization() { throw new NotImplementedException(); }
-		public int GetSeriesCount() { throw new NotImplementedException(); }
-		public bool IsMultipleColors() { throw new NotImplementedException(); }
-		internal object ResolveAttribute(AttributeCode code, int series, int point, GlobalAttributes global) { throw new NotImplementedException(); }
-		public void SendToBack() { throw new NotImplementedException(); }
-		internal void Set(Gallery gallery, int index, IGalleryType type, IGalleryTypeEx typeEx) { throw new NotImplementedException(); }
+		// Called once the series is in its collection (it then has its ambient and index).
+		public void FinishInitialization()
+		{
+			if (OriginalPosition < 0)
+				OriginalPosition = Series;
+		}
+		// The number of series this series' gallery paints together.
+		public int GetSeriesCount() { return (GalleryType != null) ? GalleryType.GetNumSeries(GalleryIndex) : 1; }
+		// Multiple colours: every point of the series gets its own colour.
+		public bool IsMultipleColors() { return Ambient != null && Ambient.GlobalAttributes != null && Ambient.GlobalAttributes.IsFlag(AttributesFlags.MultipleColors); }
+		// The attribute for series/point: set on this series, else on the global attributes.
+		internal object ResolveAttribute(AttributeCode code, int series, int point, GlobalAttributes global)
+		{
+			object value = GetAttribute(code, false);
+			if (value == null && global != null && global != this)
+				value = global.GetAttribute(code, false);
+			return value;
+		}
+		// Activates a gallery for this series: its code, index among the gallery types and the type.
+		internal void Set(Gallery gallery, int index, IGalleryType type, IGalleryTypeEx typeEx)
+		{
+			SetAttribute(AttributeCode.Gallery, gallery);
+			GalleryIndex = index;
+			GalleryType = type;
+			GalleryTypeEx = typeEx;
+			if (type != null)
+			{
+				TypeProp = type.GetProperties(index);
+				RequiredSeries = type.GetNumSeries(index);
+			}
+		}
 	}
 
 	/// <summary>Read-only property descriptor of a given value type; derived classes supply GetValue.</summary>
@@ -2059,7 +2531,7 @@ namespace DravoTec.WinForms
 		Spread = 1,
 	}
 
-	/// <summary>A grid line drawn at a given value of an axis; its logic is filled in [chart-2].</summary>
+	/// <summary>A grid line drawn at a given value of an axis; not written yet (its members throw).</summary>
 	public class CustomGridLine : IHitTestElement
 	{
 		public Axis Axis { get; set; }
@@ -3141,8 +3613,8 @@ namespace DravoTec.WinForms
 	{
 		public static void BindToolBar(CommandCollection commandCollection, ToolBar toolBar, bool flag1, bool flag2) { throw new NotImplementedException(); }
 		public static Command GetGalleryCommand(ICommandCollection commandCollection, Gallery gallery) { throw new NotImplementedException(); }
-		public static bool IsBarVisible(object obj) { throw new NotImplementedException(); }
-		public static bool IsBarVisible(IDockableBar dockableBar) { throw new NotImplementedException(); }
+		public static bool IsBarVisible(object obj) { return IsBarVisible(obj as IDockableBar); }
+		public static bool IsBarVisible(IDockableBar dockableBar) { return dockableBar != null && dockableBar.Visible; }
 		public static void a() { throw new NotImplementedException(); }
 		public static void a(Chart chart, IGalleryType galleryType) { throw new NotImplementedException(); }
 		public static void a(Chart chart, int value) { throw new NotImplementedException(); }

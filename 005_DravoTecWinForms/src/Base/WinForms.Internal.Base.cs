@@ -1,7 +1,8 @@
 // The base-library declarations of namespace DravoTec.WinForms.Internal that 005/014 are written against and
 // that no file of the tree holds: interfaces, enums, delegates, EventArgs, structs and the
 // classes the pieces call. Classes whose logic belongs to the base library are declared with
-// the members their callers use and throw NotImplementedException until [chart-2] fills them.
+// the members their callers use. The few whose logic is not written yet throw
+// NotImplementedException (see the README).
 using System;
 using System.Text;
 using System.Data;

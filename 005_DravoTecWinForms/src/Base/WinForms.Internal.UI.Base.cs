@@ -1,7 +1,7 @@
 // The base-library declarations of namespace DravoTec.WinForms.Internal.UI that 005/014 are written against and
 // that no file of the tree holds: interfaces, enums, delegates, EventArgs, structs and the
 // classes the pieces call. Classes whose logic belongs to the base library are declared with
-// the members their callers use and throw NotImplementedException until [chart-2] fills them.
+// the members their callers use.
 using System;
 using System.Text;
 using System.Data;
@@ -24,7 +24,11 @@ using DravoTec.WinForms.Adornments;
 
 namespace DravoTec.WinForms.Internal.UI
 {
-	public class ResourceSetOptimized
+	/// <summary>The resource set type the dialogs ask their ResourceManager for: a plain
+	/// ResourceSet read from the dialog's embedded resources.</summary>
+	public class ResourceSetOptimized : ResourceSet
 	{
+		public ResourceSetOptimized(Stream stream) : base(stream) { }
+		public ResourceSetOptimized(IResourceReader reader) : base(reader) { }
 	}
 }

@@ -1,11 +1,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using KeyPad;
 using CL_Works_Pro;
 using AlteVik;
-using DataPackage;
-using ExcelInterface;
 using System.Collections.Concurrent;
 using AppDefines = AlteVik.AppDefines;
 

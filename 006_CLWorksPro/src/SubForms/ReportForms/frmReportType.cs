@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using AlteVik;
-using KeyPad;
 using AppDefines = AlteVik.AppDefines;
 
 namespace CL_Works_Pro.SubForms.ReportForms
