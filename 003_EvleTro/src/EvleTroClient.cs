@@ -999,7 +999,7 @@ namespace EvleTro
             if (type == typeof(VersionInfo)) return "scale-version/clworks";
             if (type == typeof(Store)) return "storeInfo";
             if (type == typeof(Clerk)) return "user";
-            if (type == typeof(Key)) return "keypads";
+            if (type == typeof(Key) || type == typeof(Key8000)) return "keypads";
             if (type == typeof(KeyPadSize)) return "keypadSize";
             if (type == typeof(Upload_Label_info_8000)) return "labelFiles";
             if (type == typeof(PriceCorrection)) return "setupPrice/works";

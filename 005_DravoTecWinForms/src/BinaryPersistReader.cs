@@ -12,7 +12,7 @@ using DravoTec.WinForms.Internal;
 
 namespace DravoTec.WinForms
 {
-	internal sealed class BinaryPersistReader: PersistenceBase, DravoTec.WinForms.Internal.IPersistBase
+	internal sealed class BinaryPersistReader: PersistenceBase, DravoTec.WinForms.Internal.IPersistBase, IDisposable
 	{
 		private BinaryReader reader;
 		private ObjectTable objects;

@@ -146,8 +146,20 @@ namespace DravoTec.WinForms
 		/// Rebuilds every point's attributes from the rules. This only happens when the collection
 		/// is active and chart data exists, and the loop covers every series for each point.
 		/// </summary>
-		// Declared for Chart's point attribute resolution; its logic comes with the base library ([chart-2]).
-		internal void Apply(AttributesBase attributes) { throw new System.NotImplementedException(); }
+		// Applies the rules that hold whatever the point: those for all series whose condition
+		// matches any value (the lowest, zero and the highest). Rules that depend on a point's
+		// value reach it through the point attributes Recalculate stores.
+		internal void Apply(AttributesBase attributes)
+		{
+			if ( !Active )
+				return;
+			foreach ( ConditionalAttributes rule in this ) {
+				Condition condition = rule.Condition;
+				if ( rule.Series == -1 && condition.Active
+					&& condition.Evaluate( -double.MaxValue ) && condition.Evaluate( 0 ) && condition.Evaluate( double.MaxValue ) )
+					rule.Apply( attributes );
+			}
+		}
 
 		public void Recalculate()
 		{

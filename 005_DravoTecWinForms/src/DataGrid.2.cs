@@ -67,8 +67,19 @@ namespace DravoTec.WinForms {
 				type = HighlightType.SeriesPoint;
 			}
 
-			// Declared for DataGrid's cell painting; its logic comes with the base library ([chart-2]).
-			internal void SetCellStyle(HighlightType type, Color textColor, Color alternateColor, StringAlignment alignment) { throw new System.NotImplementedException(); }
+			// The text of the cells painted next: their highlight type, colour and alignment;
+			// the alternate colour (interlaced rows) goes to the second text object, else both
+			// are the same.
+			internal void SetCellStyle(HighlightType type, Color textColor, Color alternateColor, StringAlignment alignment) {
+				this.type = type;
+				DisposeHighlightObjects();
+				if (monochrome) {
+					textColor = Color.Black;
+					alternateColor = Color.Empty;
+				}
+				seriesFont = new Internal.DrawText(textColor, alignment, StringAlignment.Center);
+				strokedFont = alternateColor.IsEmpty ? seriesFont : new Internal.DrawText(alternateColor, alignment, StringAlignment.Center);
+			}
 
 			internal HighlightState PaintCell(bool gridLines, int serIdx, int pointIdx, int x, int y, 
 				ref Rectangle cellRect, string sValue, ref CellLayout layout,

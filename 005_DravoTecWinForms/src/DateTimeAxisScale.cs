@@ -51,8 +51,9 @@ namespace DravoTec.WinForms
 		{
 		}
 
-		// Declared for AxisLayoutInfo; its logic comes with the base library ([chart-2]).
-		public bool UsesDataRange() { throw new System.NotImplementedException(); }
+		// Date labels take their unit (days, months ...) from the span of the data, so it stays
+		// the same while the view is scrolled or zoomed.
+		public bool UsesDataRange() { return true; }
 
 		public void AdjustLogRange(ref double min, ref double max)
 		{

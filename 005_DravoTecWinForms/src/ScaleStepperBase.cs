@@ -168,8 +168,8 @@ namespace DravoTec.WinForms {
 			: base(axis, data, itemsCountToScroll) {
 		}
 
-		// Declared for AxisLayoutInfo; its logic comes with the base library ([chart-2]).
-		public virtual bool UsesDataRange() { throw new NotImplementedException(); }
+		// Numeric labels are spaced over the range shown.
+		public virtual bool UsesDataRange() { return false; }
 
 		public virtual void AdjustLogRange(ref double min, ref double max) {
 			bool forceZero = (this.ValueAxis.Style & AxisStyles.ForceZero) != 0;

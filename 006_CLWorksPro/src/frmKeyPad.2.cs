@@ -205,8 +205,10 @@ namespace CL_Works_Pro
                     // is cast with as, so a record of the other kind arrives as null.
                     if (scaleModel == ScaleModel.CL8000)
                     {
-                        Key8000 key8000 = lstData[0] as Key8000;
-                        m_currKeyPadData = LordedorSetKeyData(key8000, scaleModel);
+                        // 키패드 크기의 답이 먼저 오고, 보낸 뒤의 답에는 Key8000 이 없다: 그때는 그대로 둔다.
+                        Key8000 key8000 = lstData.OfType<Key8000>().FirstOrDefault();
+                        if (key8000 != null)
+                            m_currKeyPadData = LordedorSetKeyData(key8000, scaleModel);
                     }
                     else
                     {

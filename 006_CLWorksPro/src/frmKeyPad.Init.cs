@@ -480,7 +480,7 @@ namespace CL_Works_Pro
         }
 
         /// <summary>
-        /// CL8000 에서 읽은 Key8000: 카테고리 사용 여부와 기능 페이지만 옮긴다 (Key8000KeypadItem 은 내용이 없다).
+        /// CL8000 에서 읽은 Key8000: 카테고리 사용 여부와 키패드 항목(페이지)의 PLU 키를 옮긴다.
         /// </summary>
         private IKeypadData LordedorSetKeyData(Key8000 key, ScaleModel model)
         {
@@ -490,13 +490,33 @@ namespace CL_Works_Pro
             if (key == null)
                 return data;
             for (int i = 0; i < key.arrPLUCategory.Length; i++)
-                if (key.arrPLUCategory[i] != null && key.arrPLUCategory[i].blUseCategory)
-                    data.dicUseCateogry[string.Format("{0}_0", i)] = true;
+            {
+                if (key.arrPLUCategory[i] == null || !key.arrPLUCategory[i].blUseCategory)
+                    continue;
+                data.dicUseCateogry[string.Format("{0}_0", i)] = true;
+                Key8000KeypadItem[] arrItem = key.arrPLUCategory[i].arrKeypadItem;
+                if (arrItem == null || i >= data.KeyData.Length || data.PLUCountPerPage == 0)
+                    continue;
+                for (int j = 0; j < data.KeyData[i].Length; j++)
+                {
+                    int nPage = j / data.PLUCountPerPage, nBtn = j % data.PLUCountPerPage;
+                    if (nPage >= arrItem.Length || arrItem[nPage] == null || arrItem[nPage].arrPlu[nBtn] == 0)
+                        continue;
+                    KeyPadData.KeyRecord rec = data.KeyData[i][j];
+                    rec.Item = KeyItem.PLU;
+                    rec.Value = (int)arrItem[nPage].arrPlu[nBtn];
+                    rec.Text = arrItem[nPage].arrPluName[nBtn];
+                    rec.FontSize = (byte)arrItem[nPage].arrDesign[nBtn].nFontSize;
+                    rec.FontColor = (byte)arrItem[nPage].arrDesign[nBtn].nFontColorCode;
+                    rec.BackColor = (byte)arrItem[nPage].arrDesign[nBtn].nBackColorCode;
+                    data.dicUseCateogry[string.Format("{0}_{1}", i, nPage)] = true;
+                }
+            }
             return data;
         }
 
         /// <summary>
-        /// CL8000 으로 보낼 Key8000: 보낼 카테고리 표시와 기능 페이지의 PLU 칸 표시.
+        /// CL8000 으로 보낼 Key8000: 보낼 카테고리 표시, 그 카테고리의 PLU 키 (키패드 항목 = 페이지), 기능 페이지의 PLU 칸 표시.
         /// </summary>
         private static void SetTransmissionKeyPadData8000(IKeypadData data, ref Key8000 rtnData, Plu_ImageName[] imgNames, int nKeySet)
         {
@@ -508,6 +528,21 @@ namespace CL_Works_Pro
             {
                 if (nKeySet == IMAGE_LIST_MAX_INDEX || nKeySet == i)
                     rtnData.arrPLUCategory[i].blUseCategory |= keyPadData.dicUseCateogry.Keys.Any(x => x.StartsWith(i + "_"));
+                Key8000KeypadItem[] arrItem = rtnData.arrPLUCategory[i].arrKeypadItem;
+                if (!rtnData.arrPLUCategory[i].blUseCategory || arrItem == null || i >= keyPadData.KeyData.Length || keyPadData.PLUCountPerPage == 0)
+                    continue;
+                for (int j = 0; j < keyPadData.KeyData[i].Length; j++)
+                {
+                    int nPage = j / keyPadData.PLUCountPerPage, nBtn = j % keyPadData.PLUCountPerPage;
+                    KeyPadData.KeyRecord rec = keyPadData.KeyData[i][j];
+                    if (rec.Item != KeyItem.PLU || nPage >= arrItem.Length || nBtn >= arrItem[nPage].arrPlu.Length)
+                        continue;
+                    arrItem[nPage].arrPlu[nBtn] = (uint)rec.Value;
+                    arrItem[nPage].arrPluName[nBtn] = rec.Text;
+                    arrItem[nPage].arrDesign[nBtn].nFontSize = rec.FontSize;
+                    arrItem[nPage].arrDesign[nBtn].nFontColorCode = rec.FontColor;
+                    arrItem[nPage].arrDesign[nBtn].nBackColorCode = rec.BackColor;
+                }
             }
             foreach (KeyFunctionPage page in rtnData.arrFunctionPage)
                 for (int j = 0; j < page.arrFunction.Length; j++)

@@ -109,21 +109,9 @@ namespace CL_Works_Pro
 
         private void AddDataMenuEntry()
         {
-            int nIndex = 0;
-            foreach (ToolStripItem item in this.menuMain.Items)
-            {
-                if (item.Tag is int && (int)item.Tag == CMenuCode.MENU_PLUDATA)
-                    return;
-                // The entries stand in the order of their menu codes.
-                if (item.Tag is int && (int)item.Tag < CMenuCode.MENU_PLUDATA)
-                    nIndex = this.menuMain.Items.IndexOf(item) + 1;
-            }
-            ToolStripMenuItem menuData = new ToolStripMenuItem();
-            menuData.Name = "menuData";
-            menuData.Tag = CMenuCode.MENU_PLUDATA;
-            menuData.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "MENU_PLUDATA", "Data");
-            menuData.Click += (s, e) => ShowDataScreen();
-            this.menuMain.Items.Insert(nIndex, menuData);
+            ToolStripMenuItem menuData = AddMenuEntry(CMenuCode.MENU_PLUDATA, "menuData", "MENU_PLUDATA", "Data");
+            if (menuData != null)
+                menuData.Click += (s, e) => ShowDataScreen();
         }
 
         /// <summary>
@@ -132,38 +120,10 @@ namespace CL_Works_Pro
         /// </summary>
         public frmData ShowDataScreen()
         {
-            foreach (Control ctrl in this.pnlScreen.Controls)
-            {
-                frmData screenData = ctrl as frmData;
-                if (screenData != null)
-                    return screenData;
-                AppDefines.IDataTransaction screen = ctrl as AppDefines.IDataTransaction;
-                if (screen != null && !screen.ConfirmCloseForm())
-                    return null;
-            }
-            foreach (Control ctrl in new System.Collections.ArrayList(this.pnlScreen.Controls))
-            {
-                this.pnlScreen.Controls.Remove(ctrl);
-                ctrl.Dispose();
-            }
-
-            StartLoadingDlg("");
-            frmData frm = new frmData(this);
-            frm.TopLevel = false;
-            frm.FormBorderStyle = FormBorderStyle.None;
-            frm.Dock = DockStyle.Fill;
-            frm.Tag = CMenuCode.MENU_PLUDATA;
-            m_currentScreen = frm;
-            this.pnlScreen.Controls.Add(frm);
-            frm.FormClosed += (s, e) =>
-            {
-                if (m_currentScreen == frm)
-                    m_currentScreen = null;
-            };
-            frm.Show();
-            StopLoadingDlg();
-            m_statusItems[CStatusItemIndex.STATUS_MENU_NAME].Text =
-                AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DataMain, "TITLE", "Data");
+            frmData frm = ShowScreen(CMenuCode.MENU_PLUDATA, () => new frmData(this));
+            if (frm != null)
+                m_statusItems[CStatusItemIndex.STATUS_MENU_NAME].Text =
+                    AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.DataMain, "TITLE", "Data");
             return frm;
         }
 

@@ -17,22 +17,9 @@ namespace CL_Works_Pro
         private void AddKeyPadMenuEntry()
         {
             s_mainInstance = this;
-            foreach (ToolStripItem item in this.menuMain.Items)
-            {
-                if (item.Tag is int && (int)item.Tag == CMenuCode.MENU_SPEEDKEY)
-                    return;
-            }
-            int nIndex = 0;
-            foreach (ToolStripItem item in this.menuMain.Items)
-            {
-                // The entries stand in the order of their menu codes.
-                if (item.Tag is int && (int)item.Tag < CMenuCode.MENU_SPEEDKEY)
-                    nIndex = this.menuMain.Items.IndexOf(item) + 1;
-            }
-            ToolStripMenuItem menuKeyPad = new ToolStripMenuItem();
-            menuKeyPad.Name = "menuKeyPad";
-            menuKeyPad.Tag = CMenuCode.MENU_SPEEDKEY;
-            menuKeyPad.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "MENU_SPEEDKEY", "Keypad");
+            ToolStripMenuItem menuKeyPad = AddMenuEntry(CMenuCode.MENU_SPEEDKEY, "menuKeyPad", "MENU_SPEEDKEY", "Keypad");
+            if (menuKeyPad == null)
+                return;
             AddKeyPadMenuItem(menuKeyPad, "MENU_KEYPAD_EDIT", "Keypad editor", null);
             menuKeyPad.DropDownItems.Add(new ToolStripSeparator());
             AddKeyPadMenuItem(menuKeyPad, "MENU_KEYPAD_NEW", "New...", AppDefines.AppFuncCode.FileNew);
@@ -45,7 +32,6 @@ namespace CL_Works_Pro
             menuKeyPad.DropDownItems.Add(new ToolStripSeparator());
             AddKeyPadMenuItem(menuKeyPad, "MENU_KEYPAD_SEND", "Send to scale", AppDefines.AppFuncCode.SEND_KEY_PAD_DATA);
             AddKeyPadMenuItem(menuKeyPad, "MENU_KEYPAD_READ", "Read from scale", AppDefines.AppFuncCode.SAVE_KEY_PAD_DATA);
-            this.menuMain.Items.Insert(nIndex, menuKeyPad);
         }
 
         private void AddKeyPadMenuItem(ToolStripMenuItem menuParent, string strKey, string strDefault, AppDefines.AppFuncCode? func)
@@ -67,38 +53,10 @@ namespace CL_Works_Pro
         /// </summary>
         public frmKeyPad ShowKeyPadScreen()
         {
-            foreach (Control ctrl in this.pnlScreen.Controls)
-            {
-                frmKeyPad screenKeyPad = ctrl as frmKeyPad;
-                if (screenKeyPad != null)
-                    return screenKeyPad;
-                AppDefines.IDataTransaction screen = ctrl as AppDefines.IDataTransaction;
-                if (screen != null && !screen.ConfirmCloseForm())
-                    return null;
-            }
-            foreach (Control ctrl in new System.Collections.ArrayList(this.pnlScreen.Controls))
-            {
-                this.pnlScreen.Controls.Remove(ctrl);
-                ctrl.Dispose();
-            }
-
-            StartLoadingDlg("");
-            frmKeyPad frm = new frmKeyPad(this);
-            frm.TopLevel = false;
-            frm.FormBorderStyle = FormBorderStyle.None;
-            frm.Dock = DockStyle.Fill;
-            frm.Tag = CMenuCode.MENU_SPEEDKEY;
-            m_currentScreen = frm;
-            this.pnlScreen.Controls.Add(frm);
-            frm.FormClosed += (s, e) =>
-            {
-                if (m_currentScreen == frm)
-                    m_currentScreen = null;
-            };
-            frm.Show();
-            StopLoadingDlg();
-            m_statusItems[CStatusItemIndex.STATUS_MENU_NAME].Text =
-                AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.KeyPadForm, "TITLE", "Keypad");
+            frmKeyPad frm = ShowScreen(CMenuCode.MENU_SPEEDKEY, () => new frmKeyPad(this));
+            if (frm != null)
+                m_statusItems[CStatusItemIndex.STATUS_MENU_NAME].Text =
+                    AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.KeyPadForm, "TITLE", "Keypad");
             return frm;
         }
 

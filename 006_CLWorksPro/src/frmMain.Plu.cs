@@ -17,21 +17,9 @@ namespace CL_Works_Pro
         /// </summary>
         private void AddPLUMenuEntry()
         {
-            int nIndex = 0;
-            foreach (ToolStripItem item in this.menuMain.Items)
-            {
-                if (item.Tag is int && (int)item.Tag == CMenuCode.MENU_PLU)
-                    return;
-                // The entries stand in the order of their menu codes.
-                if (item.Tag is int && (int)item.Tag < CMenuCode.MENU_PLU)
-                    nIndex = this.menuMain.Items.IndexOf(item) + 1;
-            }
-            ToolStripMenuItem menuPLU = new ToolStripMenuItem();
-            menuPLU.Name = "menuPLU";
-            menuPLU.Tag = CMenuCode.MENU_PLU;
-            menuPLU.Text = AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "MENU_PLU", "PLU");
-            menuPLU.Click += (s, e) => ShowPLUScreen();
-            this.menuMain.Items.Insert(nIndex, menuPLU);
+            ToolStripMenuItem menuPLU = AddMenuEntry(CMenuCode.MENU_PLU, "menuPLU", "MENU_PLU", "PLU");
+            if (menuPLU != null)
+                menuPLU.Click += (s, e) => ShowPLUScreen();
         }
 
         /// <summary>
@@ -39,37 +27,14 @@ namespace CL_Works_Pro
         /// </summary>
         public frmPLU ShowPLUScreen()
         {
-            foreach (Control ctrl in this.pnlScreen.Controls)
+            return ShowScreen(CMenuCode.MENU_PLU, () =>
             {
-                frmPLU screenPLU = ctrl as frmPLU;
-                if (screenPLU != null)
-                    return screenPLU;
-                AppDefines.IDataTransaction screen = ctrl as AppDefines.IDataTransaction;
-                if (screen != null && !screen.ConfirmCloseForm())
-                    return null;
-            }
-            foreach (Control ctrl in new System.Collections.ArrayList(this.pnlScreen.Controls))
-            {
-                this.pnlScreen.Controls.Remove(ctrl);
-                ctrl.Dispose();
-            }
-
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.DataSave, true);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.Upload, false);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.Delete, true);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.DeleteCheck, true);
-
-            frmPLU frm = new frmPLU(this);
-            m_currentScreen = frm;
-            this.pnlScreen.Controls.Add(frm);
-            frm.FormClosed += (s, e) =>
-            {
-                if (m_currentScreen == frm)
-                    m_currentScreen = null;
-            };
-            frm.Show();
-            m_statusItems[CStatusItemIndex.STATUS_MENU_NAME].Text = frm.Text;
-            return frm;
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.DataSave, true);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.Upload, false);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.Delete, true);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.DeleteCheck, true);
+                return new frmPLU(this);
+            });
         }
 
         /// <summary>

@@ -17,19 +17,10 @@ namespace CL_Works_Pro
 
         private void AddScaleMenuEntry()
         {
-            int nIndex = 0;
-            foreach (ToolStripItem item in this.menuMain.Items)
-            {
-                if (item.Tag is int && (int)item.Tag == CMenuCode.MENU_SCALESET)
-                    return;
-                // The entries stand in the order of their menu codes.
-                if (item.Tag is int && (int)item.Tag < CMenuCode.MENU_SCALESET)
-                    nIndex = this.menuMain.Items.IndexOf(item) + 1;
-            }
-            menuScale = new ToolStripMenuItem();
-            menuScale.Name = "menuScale";
-            menuScale.Tag = CMenuCode.MENU_SCALESET;
-            menuScale.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "MENU_SCALESET", "Scale");
+            ToolStripMenuItem menuNew = AddMenuEntry(CMenuCode.MENU_SCALESET, "menuScale", "MENU_SCALESET", "Scale");
+            if (menuNew == null)
+                return;
+            menuScale = menuNew;
             ToolStripMenuItem itemScreen = new ToolStripMenuItem();
             itemScreen.Name = "MENU_SCALE_SETTING";
             itemScreen.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "MENU_SCALE_SETTING", "Scale settings");
@@ -47,7 +38,6 @@ namespace CL_Works_Pro
             AddScaleMenuItem("MENU_PARAMETER_SAVE_AS", "Save values as...", AppDefines.AppFuncCode.F6);
             AddScaleMenuItem("MENU_PARAMETER_SEND", "Send checked parameters", AppDefines.AppFuncCode.F9);
             AddScaleMenuItem("MENU_PARAMETER_READ", "Read checked parameters", AppDefines.AppFuncCode.F10);
-            this.menuMain.Items.Insert(nIndex, menuScale);
         }
 
         private void AddScaleMenuItem(string strKey, string strDefault, AppDefines.AppFuncCode func)
@@ -72,46 +62,21 @@ namespace CL_Works_Pro
         /// </summary>
         public frmScale ShowScaleScreen()
         {
-            foreach (Control ctrl in this.pnlScreen.Controls)
+            frmScale frm = ShowScreen(CMenuCode.MENU_SCALESET, () =>
             {
-                frmScale screenScale = ctrl as frmScale;
-                if (screenScale != null)
-                    return screenScale;
-                AppDefines.IDataTransaction screen = ctrl as AppDefines.IDataTransaction;
-                if (screen != null && !screen.ConfirmCloseForm())
-                    return null;
-            }
-            foreach (Control ctrl in new System.Collections.ArrayList(this.pnlScreen.Controls))
-            {
-                this.pnlScreen.Controls.Remove(ctrl);
-                ctrl.Dispose();
-            }
-
-            // The main buttons act on data screens; the scale pages take their commands from the
-            // scale menu (SetMenuEnable).
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.DataSave, false);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.Upload, false);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.Delete, false);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.DeleteCheck, false);
-
-            StartLoadingDlg("");
-            frmScale frm = new frmScale(this);
-            frm.TopLevel = false;
-            frm.FormBorderStyle = FormBorderStyle.None;
-            frm.Dock = DockStyle.Fill;
-            frm.Tag = CMenuCode.MENU_SCALESET;
-            m_currentScreen = frm;
-            this.pnlScreen.Controls.Add(frm);
-            frm.FormClosed += (s, e) =>
-            {
-                if (m_currentScreen == frm)
-                    m_currentScreen = null;
-                SetMenuEnable(0);
-            };
-            frm.Show();
-            StopLoadingDlg();
-            m_statusItems[CStatusItemIndex.STATUS_MENU_NAME].Text =
-                AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ScaleSetForm, "SCALE", "Scale");
+                // The main buttons act on data screens; the scale pages take their commands from
+                // the scale menu (SetMenuEnable).
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.DataSave, false);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.Upload, false);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.Delete, false);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.DeleteCheck, false);
+                frmScale screen = new frmScale(this);
+                screen.FormClosed += (s, e) => SetMenuEnable(0);
+                return screen;
+            });
+            if (frm != null)
+                m_statusItems[CStatusItemIndex.STATUS_MENU_NAME].Text =
+                    AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.ScaleSetForm, "SCALE", "Scale");
             return frm;
         }
 

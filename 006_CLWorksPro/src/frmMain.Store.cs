@@ -15,21 +15,9 @@ namespace CL_Works_Pro
         /// </summary>
         private void AddStoreMenuEntry()
         {
-            int nIndex = 0;
-            foreach (ToolStripItem item in this.menuMain.Items)
-            {
-                if (item.Tag is int && (int)item.Tag == CMenuCode.MENU_STOREDATA)
-                    return;
-                // The entries stand in the order of their menu codes.
-                if (item.Tag is int && (int)item.Tag < CMenuCode.MENU_STOREDATA)
-                    nIndex = this.menuMain.Items.IndexOf(item) + 1;
-            }
-            ToolStripMenuItem menuStore = new ToolStripMenuItem();
-            menuStore.Name = "menuStore";
-            menuStore.Tag = CMenuCode.MENU_STOREDATA;
-            menuStore.Text = AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.MainFrame, "MENU_STOREDATA", "Store");
-            menuStore.Click += (s, e) => ShowStoreScreen();
-            this.menuMain.Items.Insert(nIndex, menuStore);
+            ToolStripMenuItem menuStore = AddMenuEntry(CMenuCode.MENU_STOREDATA, "menuStore", "MENU_STOREDATA", "Store");
+            if (menuStore != null)
+                menuStore.Click += (s, e) => ShowStoreScreen();
         }
 
         /// <summary>
@@ -38,43 +26,14 @@ namespace CL_Works_Pro
         /// </summary>
         public frmStore ShowStoreScreen()
         {
-            foreach (Control ctrl in this.pnlScreen.Controls)
+            return ShowScreen(CMenuCode.MENU_STOREDATA, () =>
             {
-                frmStore screenStore = ctrl as frmStore;
-                if (screenStore != null)
-                    return screenStore;
-                AppDefines.IDataTransaction screen = ctrl as AppDefines.IDataTransaction;
-                if (screen != null && !screen.ConfirmCloseForm())
-                    return null;
-            }
-            foreach (Control ctrl in new System.Collections.ArrayList(this.pnlScreen.Controls))
-            {
-                this.pnlScreen.Controls.Remove(ctrl);
-                ctrl.Dispose();
-            }
-
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.DataSave, true);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.Upload, true);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.Delete, true);
-            SetMenuButtonEnable(CMainMenu.MainMenuCode.DeleteCheck, true);
-
-            StartLoadingDlg("");
-            frmStore frm = new frmStore(this);
-            frm.TopLevel = false;
-            frm.FormBorderStyle = FormBorderStyle.None;
-            frm.Dock = DockStyle.Fill;
-            frm.Tag = CMenuCode.MENU_STOREDATA;
-            m_currentScreen = frm;
-            this.pnlScreen.Controls.Add(frm);
-            frm.FormClosed += (s, e) =>
-            {
-                if (m_currentScreen == frm)
-                    m_currentScreen = null;
-            };
-            frm.Show();
-            StopLoadingDlg();
-            m_statusItems[CStatusItemIndex.STATUS_MENU_NAME].Text = frm.Text;
-            return frm;
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.DataSave, true);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.Upload, true);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.Delete, true);
+                SetMenuButtonEnable(CMainMenu.MainMenuCode.DeleteCheck, true);
+                return new frmStore(this);
+            });
         }
     }
 }

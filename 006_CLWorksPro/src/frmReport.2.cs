@@ -284,8 +284,11 @@ namespace CL_Works_Pro
 
                 // The column names come from DB.TbReportClerk. Any dtSource passed in must use the
                 // same column names, whatever report type it holds.
+                // Rows deleted by an earlier call are skipped: reading them would throw and end
+                // the search for this row's duplicates.
                 var query = dtSource.AsEnumerable().Where(
-                        d => d.Field<DateTime>(DB.TbReportClerk.col_ResetDate) == resetDate
+                        d => d.RowState != DataRowState.Deleted
+                        && d.Field<DateTime>(DB.TbReportClerk.col_ResetDate) == resetDate
                         && d.Field<DateTime>(DB.TbReportClerk.col_ResetTime) == resetTime
                         && d.Field<int>(DB.TbReportClerk.col_ScaleID) == nScaleID
                         && d.Field<string>(DB.TbReportClerk.col_ScaleIp) == strScaleIP);

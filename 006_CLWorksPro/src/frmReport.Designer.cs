@@ -150,6 +150,7 @@ namespace CL_Works_Pro
             // 
             // colImage
             // 
+            this.colImage.DefaultCellStyle.NullValue = null;
             this.colImage.Name = "colImage";
             this.colImage.Width = 30;
             // 

@@ -430,7 +430,7 @@ namespace CL_Works_Pro
         {
             frmReportReset frmReset = new frmReportReset();
 
-            if ( frmReset.ShowDialog( this ) != DialogResult.OK )
+            if ( frmReset.ShowDialog() != DialogResult.OK )
             {
                 return;
             }
@@ -474,7 +474,7 @@ namespace CL_Works_Pro
                 dlgSave.FilterIndex = ( m_nExcelVersion > 0 && m_nExcelVersion < 12 ) ? 2 : 1;
                 dlgSave.FileName = string.Format( "Report_{0:yyyyMMdd}", DateTime.Now );
 
-                if ( dlgSave.ShowDialog( this ) == DialogResult.OK )
+                if ( dlgSave.ShowDialog() == DialogResult.OK )
                 {
                     ExportExcel( dlgSave.FileName );
                 }
@@ -548,7 +548,7 @@ namespace CL_Works_Pro
             using ( PrintPreviewDialog dlgPreview = new PrintPreviewDialog() )
             {
                 dlgPreview.Document = GetPrintDocument();
-                dlgPreview.ShowDialog( this );
+                dlgPreview.ShowDialog();
             }
         }
 

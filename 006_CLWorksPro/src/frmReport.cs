@@ -292,9 +292,8 @@ namespace CL_Works_Pro
             // else leaves the view and tables untouched.
             if ( recvData.TransType == (int) TransType.SCALE_GET_REQUEST && recvData.nRecvCount > 0 )
             {
-                // Pending window messages are pumped here, so other UI handlers can run before the
-                // temp view is shown.
-                Application.DoEvents();
+                // No window messages are pumped here: the reply arrives while the transfer window
+                // closes, and pumping inside its ending modal loop keeps that loop from ending.
 
                 SetTempReportView( true );
 

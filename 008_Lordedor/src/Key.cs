@@ -64,10 +64,61 @@ namespace Lordedor
         public static string Make4Download(IConnect scaleConnect, IData[] iData, ref int nResult)
         {
             string jsonKeypad = "";
-            Zaldetor.Scale.Data.Structure.Key dtKeypad = iData[0] as Zaldetor.Scale.Data.Structure.Key;
+            Zaldetor.Scale.Data.Structure.Key dtKeypad = iData[0] as Zaldetor.Scale.Data.Structure.Key ?? ToKey(iData[0] as Key8000);
             jsonKeypad = GetJsonData(dtKeypad);
             nResult = 1;
             return jsonKeypad;
+        }
+
+        /// <summary>
+        /// CL8000 의 Key8000 을 같은 모양의 Key 로 (카테고리의 키패드 항목이 페이지가 된다).
+        /// </summary>
+        private static Zaldetor.Scale.Data.Structure.Key ToKey(Key8000 key8000)
+        {
+            Zaldetor.Scale.Data.Structure.Key key = new Zaldetor.Scale.Data.Structure.Key();
+            key.nNo = key8000.nNo;
+            key.nSelfMetrixType = key8000.nSelfMetrixType;
+            key.arrPLUCategory = new KeyPLUCategory[key8000.arrPLUCategory.Length];
+            for (int i = 0; i < key.arrPLUCategory.Length; i++)
+            {
+                key.arrPLUCategory[i] = new KeyPLUCategory();
+                key.arrPLUCategory[i].blUseCategory = key8000.arrPLUCategory[i].blUseCategory;
+                key.arrPLUCategory[i].arrPLUPage = key8000.arrPLUCategory[i].arrKeypadItem ?? new KeyPLUPage[0];
+            }
+            return key;
+        }
+
+        /// <summary>
+        /// 읽어 온 Key 를 CL8000 의 Key8000 으로 (쓰인 카테고리의 페이지만 옮긴다).
+        /// </summary>
+        private static Key8000 ToKey8000(Zaldetor.Scale.Data.Structure.Key key)
+        {
+            Key8000 key8000 = new Key8000();
+            key8000.nNo = key.nNo;
+            key8000.nSelfMetrixType = key.nSelfMetrixType;
+            key8000.SetSubData(key.GetSubData());
+            key8000.arrFunctionPage = key.arrFunctionPage;
+            key8000.arrPLUCategory = new Key8000PLUCategory[key.arrPLUCategory.Length];
+            for (int i = 0; i < key8000.arrPLUCategory.Length; i++)
+            {
+                key8000.arrPLUCategory[i] = new Key8000PLUCategory();
+                key8000.arrPLUCategory[i].blUseCategory = key.arrPLUCategory[i].blUseCategory;
+                if (key.arrPLUCategory[i].blUseCategory == false)
+                    continue;
+                KeyPLUPage[] arrPage = key.arrPLUCategory[i].arrPLUPage;
+                key8000.arrPLUCategory[i].arrKeypadItem = new Key8000KeypadItem[arrPage.Length];
+                for (int j = 0; j < arrPage.Length; j++)
+                {
+                    Key8000KeypadItem item = new Key8000KeypadItem();
+                    item.arrPlu = arrPage[j].arrPlu;
+                    item.arrPluName = arrPage[j].arrPluName;
+                    item.arrImgName = arrPage[j].arrImgName;
+                    item.arrProductNo = arrPage[j].arrProductNo;
+                    item.arrDesign = arrPage[j].arrDesign;
+                    key8000.arrPLUCategory[i].arrKeypadItem[j] = item;
+                }
+            }
+            return key8000;
         }
 
         #region - Set - 
@@ -446,6 +497,9 @@ namespace Lordedor
                 case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_NEW_DVIC:
                 case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_AVOW_DVIC:
                     rtnData = Interprete4Upload(btRecvBuffer, ref scaleConnect, ref nResultOfParse);
+                    // CL8000 은 Key8000 으로 물었으니 Key8000 으로 돌려준다.
+                    if (((EvleTroClient)scaleConnect).BackupSendData.arrData[0] is Key8000)
+                        rtnData = new IData[] { ToKey8000(rtnData[0] as Zaldetor.Scale.Data.Structure.Key) };
                     break;
                 case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_DOWNLOAD:
                 case (int)ScaleDevice.BgWorkType.BG_WORK_TYPE_CONFIG_MODE:

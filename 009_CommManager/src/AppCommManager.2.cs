@@ -561,6 +561,13 @@ namespace CommManager
                                         }
                                     }
                                 }
+                                // 두 번째 요청은 키패드: 보낼 Key8000 은 다운로드, 없으면 저울의 키패드를 읽는다.
+                                if (sendInfo.sendPage > 1)
+                                {
+                                    Structure.Key8000 key8000 = arrKeySetting != null && arrKeySetting.Length > 0 ? arrKeySetting[0] as Structure.Key8000 : null;
+                                    data = new IData[] { key8000 ?? new Structure.Key8000() { nNo = 1 } };
+                                    sendData.WorkType = (int)(key8000 != null ? TransType.Download : TransType.UploadAll);
+                                }
                             }
                             break;
                         case DataType.INGREDIENT:

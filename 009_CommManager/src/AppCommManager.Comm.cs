@@ -70,6 +70,12 @@ namespace CommManager
             m_wndStatus.Disposed += m_wndStatus_Disposed;
             frmTransmit wndStatus = m_wndStatus;
             wndStatus.ShowDialog(owner);
+            // Mono leaves the owner disabled when the modal window is disposed while shown (Close).
+            Control ctrlOwner = owner as Control;
+            if (ctrlOwner != null)
+            {
+                ctrlOwner.Enabled = true;
+            }
             if (wndStatus.IsDisposed == false)
             {
                 // 창이 [Close] 없이 닫힌 경우에도 연결을 닫고 업로드 결과를 넘긴다.
@@ -502,9 +508,11 @@ namespace CommManager
                             AddRecvData(strScaleKey, recvData);
                         }
                         // 보고서처럼 요청 수가 정해진 경우는 그 수만큼, 테이블은 자료가 없을 때까지 다음 페이지를 요청한다.
+                        // 8000 파라미터와 판매화면 설정은 한 번의 응답에 모두 온다.
                         bool isNext = sendInfo.nTotalDataCount > 0
                             ? sendInfo.sendPage < sendInfo.nTotalDataCount
-                            : (isNoMoreData == false && lstRecv.Count > 0 && m_CommTransInfo.TransType == TransType.UploadAll);
+                            : (isNoMoreData == false && lstRecv.Count > 0 && m_CommTransInfo.TransType == TransType.UploadAll
+                               && m_CommTransInfo.DataType != DataType.PARAMETER_CL8000 && m_CommTransInfo.DataType != DataType.SPARESALESCREENSETTINGCL8000);
                         if (isNext)
                         {
                             SendNextDataHTTP(strScaleKey, null, lstRecv.Count);

@@ -105,7 +105,7 @@ namespace CommManager
         {
             // Upload results reach OnReceiveDataFromScale only when the status window is disposed.
             if (m_CommTransInfo.TransType == TransType.UploadAll ||
-                m_CommTransInfo.TransType == TransType.Upload)
+                m_CommTransInfo.TransType == TransType.Upload || m_CommTransInfo.TransType == TransType.UploadOne)
             {
                 foreach (string strScaleKey in m_mapScaleSendInfo.Keys)
                 {
@@ -351,6 +351,9 @@ namespace CommManager
                     case AlteVik.AppDefines.DataType.WifiBasicSetting:
                     case AlteVik.AppDefines.DataType.WifiAdvancedSetting:
                     case AlteVik.AppDefines.DataType.WifiLMAC:
+                    // CL8000 키패드: [0] 키패드 크기, [1] 키패드 (두 번 요청)
+                    case AlteVik.AppDefines.DataType.KEY8000:
+                    case AlteVik.AppDefines.DataType.KEYPAD_SIZE8000:
                         // BaseType equals System.Array only for single-dimension arrays of
                         // reference or value types, so an array gives its Length and anything else
                         // is one record.
@@ -892,7 +895,11 @@ namespace CommManager
                 case AlteVik.AppDefines.DataType.AreaPartial:
                 case AlteVik.AppDefines.DataType.RunMessage:
                 case AlteVik.AppDefines.DataType.AreaBackground:
+                case AlteVik.AppDefines.DataType.KEY8000:
+                case AlteVik.AppDefines.DataType.KEYPAD_SIZE8000:
                 case AlteVik.AppDefines.DataType.MasterConstants:
+                case AlteVik.AppDefines.DataType.PARAMETER_CL8000:
+                case AlteVik.AppDefines.DataType.SPARESALESCREENSETTINGCL8000:
                     return true;
             }
             return false;

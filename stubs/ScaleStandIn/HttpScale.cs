@@ -282,6 +282,7 @@ namespace ScaleStandIn
                     if (path == "keypads")
                     {
                         m_keypads = JToken.Parse(text);
+                        data = m_keypads;
                         return true;
                     }
                     if (path == "parameter/bulk")
@@ -403,6 +404,10 @@ namespace ScaleStandIn
                     break;
                 case "tax":
                     row["name"] = "";
+                    break;
+                case "setupScaleInfo":
+                    row["periodStdDate"] = "";
+                    row["periodEndDate"] = "";
                     break;
             }
             return row;

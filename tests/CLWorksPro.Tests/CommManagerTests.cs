@@ -167,6 +167,8 @@ namespace CLWorksPro.Tests
             {
                 int nRet = main.SendTransDataToScale(transType, dataType, obData);
                 state = driver.States[scale.strScaleKey];
+                // The main window takes input again once the transfer window is gone.
+                Assert.True(main.Enabled);
                 return nRet;
             }
         }

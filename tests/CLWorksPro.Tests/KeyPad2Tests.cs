@@ -318,29 +318,41 @@ namespace CLWorksPro.Tests
         }
 
         /// <summary>
-        /// A CL8000 send is the keypad size of the layout and a Key8000 that marks the chosen
-        /// category (the packet the editor hands to frmMain.SendTransDataToScale).
+        /// A CL8000 layout goes to the 8000 stand-in (its keypad size, then the Key8000 of the
+        /// chosen category) and comes back by "read from scale" with the same key.
         /// </summary>
         [Fact]
-        public void CL8000LayoutIsSentWithItsKeypadSize()
+        public void CL8000LayoutSentToTheScaleIsReadBack()
         {
-            KeyPadData layout = new KeyPadData(ScaleModel.CL8000, ScaleType.CL8000_Self_7x4);
+            HttpScale scale = new HttpScale();
+            scale.Start(0);
+            m_stops.Add(scale.Stop);
+            UseScale("CL8000", ScaleType.CL8000_Standard_15in_full_7x4, scale.Port).strVersion = "1.0.0.0";
+
+            KeyPadData layout = new KeyPadData(ScaleModel.CL8000, ScaleType.CL8000_Standard_15in_full_7x4);
             layout.DepartmentNo = KeypadTools.DEFAULT_CL7200_SELF_DEPT_NO;
-            layout.SetKeyData(NewPLUKey(ScaleModel.CL8000, ScaleType.CL8000_Self_7x4, 55, "Bread"), 1, 0, 0, 0);
+            layout.SetKeyData(NewPLUKey(ScaleModel.CL8000, ScaleType.CL8000_Standard_15in_full_7x4, 55, "Bread"), 1, 0, 1, 2);
             UseLayout(layout);
 
             using (frmMain main = new frmMain())
+            using (Answerer answerer = new Answerer())
             {
+                // category 2 (index 1) is the one sent
+                answerer.Dialog = form => ((NumericUpDown)Field(form, "numCategory")).Value = 2;
                 main.Show();
                 Application.DoEvents();
                 frmKeyPad editor = main.ShowKeyPadScreen();
-                object[] packet = (object[])Call(editor, "GetSendKeyPadData", TransType.TT1000, 1);
-                KeyPadSize size = Assert.IsType<KeyPadSize>(((IData[])packet[0])[0]);
-                Assert.Equal(7, size.nCol);
-                Assert.Equal(4, size.nRow);
-                Key8000 key = Assert.IsType<Key8000>(((object[])packet[1])[0]);
-                Assert.True(key.arrPLUCategory[1].blUseCategory);
-                Assert.False(key.arrPLUCategory[0].blUseCategory);
+                Assert.True(editor.OnCallFunctions(AppDefines.AppFuncCode.SEND_KEY_PAD_DATA));
+
+                object before = Field(editor, "m_currKeyPadData");
+                Assert.True(editor.OnCallFunctions(AppDefines.AppFuncCode.SAVE_KEY_PAD_DATA));
+
+                IKeypadData read = (IKeypadData)Field(editor, "m_currKeyPadData");
+                Assert.NotSame(before, read);
+                Assert.Equal(ScaleModel.CL8000, read.Model);
+                Assert.Equal(KeyItem.PLU, read.GetKeyData(1, 0, 1, 2).NormalKeyData.KeyItemType);
+                Assert.Equal(55, read.GetKeyData(1, 0, 1, 2).NormalKeyData.KeyItemValue);
+                Assert.Equal(KeyItem.None, read.GetKeyData(1, 0, 0, 0).NormalKeyData.KeyItemType);
                 main.Close();
             }
         }

@@ -67,9 +67,9 @@ namespace Zaldetor.Scale
             }
 
             /// <summary>
-            /// 8000 키패드 항목
+            /// 8000 키패드 항목: 한 페이지의 키 (Key 의 KeyPLUPage 와 같은 칸, 008 Key 코덱이 읽고 쓴다)
             /// </summary>
-            public class Key8000KeypadItem
+            public class Key8000KeypadItem : KeyPLUPage
             {
             }
 

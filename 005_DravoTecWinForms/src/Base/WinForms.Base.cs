@@ -1,8 +1,7 @@
 // The base-library declarations of namespace DravoTec.WinForms that 005/014 are written against and
 // that no file of the tree holds: interfaces, enums, delegates, EventArgs, structs and the
 // classes the pieces call. Classes whose logic belongs to the base library are declared with
-// the members their callers use. The few whose logic is not written yet throw
-// NotImplementedException (see the README).
+// the members their callers use.
 using System;
 using System.Text;
 using System.Data;
@@ -431,7 +430,22 @@ namespace DravoTec.WinForms
 		public int Perspective { get; set; }
 		public bool Rotated { get; set; }
 		public Shadow Shadow { get; set; }
-		public void a(ref Point3D point3D) { throw new NotImplementedException(); }
+		// Turns a point given relative to the chart centre (y up) by the view angles, in
+		// degrees: first about the vertical axis by AngleY, then about the horizontal axis by
+		// AngleX.
+		public void a(ref Point3D point3D)
+		{
+			double angleY = AngleY * Math.PI / 180;
+			double angleX = AngleX * Math.PI / 180;
+			double x = point3D.x, y = point3D.y, z = point3D.z;
+			double x1 = x * Math.Cos(angleY) + z * Math.Sin(angleY);
+			double z1 = -x * Math.Sin(angleY) + z * Math.Cos(angleY);
+			double y2 = y * Math.Cos(angleX) - z1 * Math.Sin(angleX);
+			double z2 = y * Math.Sin(angleX) + z1 * Math.Cos(angleX);
+			point3D.x = (int)Math.Round(x1);
+			point3D.y = (int)Math.Round(y2);
+			point3D.z = (int)Math.Round(z2);
+		}
 		// A copy of these settings.
 		public Attributes3D e() { return (Attributes3D)MemberwiseClone(); }
 		public int Depth { get; set; }
@@ -460,11 +474,62 @@ namespace DravoTec.WinForms
 		public Color TextColor { get; set; }
 	}
 
-	public class CellAttributesCollection
+	/// <summary>Attributes of data grid cells, set for one cell (series, point), a whole series
+	/// (point -1), a whole point (series -1) or all cells (-1, -1).</summary>
+	public class CellAttributesCollection : IRequiresAmbient
 	{
-		public CellAttributesCollection(IAmbient ambient) { }
+		private IAmbient ambient;
+		private readonly Hashtable cells = new Hashtable();
+
+		public CellAttributesCollection(IAmbient ambient) { this.ambient = ambient; }
 		protected CellAttributesCollection() { }
-		public bool TryGetAttributes(CellAttributes attributes, int series, int point) { throw new NotImplementedException(); }
+		void IRequiresAmbient.SetAmbient(IAmbient ambient) { this.ambient = ambient; }
+
+		public CellAttributes this[int series, int point]
+		{
+			get
+			{
+				Point key = new Point(series, point);
+				CellAttributes attributes = (CellAttributes)cells[key];
+				if (attributes == null)
+				{
+					attributes = new CellAttributes();
+					cells[key] = attributes;
+					if (ambient != null)
+						ambient.Repaint(RepaintFlags.DataGridChanged | RepaintFlags.InvalidateChart);
+				}
+				return attributes;
+			}
+		}
+
+		// Applies to attributes what is set for the cell, from the widest setting to the cell's
+		// own; false when nothing is set for it.
+		public bool TryGetAttributes(CellAttributes attributes, int series, int point)
+		{
+			bool found = false;
+			found |= Apply(attributes, -1, -1);
+			found |= Apply(attributes, series, -1);
+			found |= Apply(attributes, -1, point);
+			found |= Apply(attributes, series, point);
+			return found;
+		}
+		private bool Apply(CellAttributes target, int series, int point)
+		{
+			CellAttributes set = (CellAttributes)cells[new Point(series, point)];
+			if (set == null)
+				return false;
+			if (!set.BackColor.IsEmpty)
+				target.BackColor = set.BackColor;
+			if (!set.BorderColor.IsEmpty)
+				target.BorderColor = set.BorderColor;
+			if (set.BorderWidth != 0)
+				target.BorderWidth = set.BorderWidth;
+			if (set.FontStyle != FontStyle.Regular)
+				target.FontStyle = set.FontStyle;
+			if (!set.TextColor.IsEmpty)
+				target.TextColor = set.TextColor;
+			return true;
+		}
 	}
 
 	/// <summary>The chart's licence provider (LicenseManager.Validate goes through it). It is the
@@ -584,17 +649,98 @@ namespace DravoTec.WinForms
 		public void Reset() { index = -1; }
 	}
 
-	public class CustomGridLineCollection
+	/// <summary>The custom grid lines of an axis: lines across the plot area at given values.</summary>
+	public class CustomGridLineCollection : CollectionBase, IDisposable, IRequiresAmbient
 	{
-		public CustomGridLineCollection(object obj, Axis axis) { }
-		protected CustomGridLineCollection() { }
-		public Axis Axis { get; set; }
-		public int Count { get; set; }
-		public void AdjustMargins(ScaleInfoBase scaleInfoBase, Axis axis, RepaintFlags repaintFlags, ref Rectangle bounds, IGraphicsEx graphicsEx) { throw new NotImplementedException(); }
-		internal IUIObject a(MarkPainter painter, Axis axis, bool text) { throw new NotImplementedException(); }
-		internal void b(MarkPainter markPainter, Axis axis, bool flag) { throw new NotImplementedException(); }
-	}
+		// Pixels either side of a line that still hit it.
+		private const int HitTolerance = 2;
+		private IAmbient ambient;
+		private Axis axis;
 
+		public CustomGridLineCollection(object ambient, Axis axis) { this.ambient = ambient as IAmbient; this.axis = axis; }
+		protected CustomGridLineCollection() { }
+		public Axis Axis
+		{
+			get { return axis; }
+			set
+			{
+				axis = value;
+				foreach (CustomGridLine line in InnerList)
+					line.Axis = value;
+			}
+		}
+		public new int Count { get { return InnerList.Count; } }
+		public CustomGridLine this[int index] { get { return (CustomGridLine)InnerList[index]; } }
+		public int Add(CustomGridLine line)
+		{
+			line.Axis = axis;
+			return List.Add(line);
+		}
+		protected override void OnInsertComplete(int index, object value) { Repaint(); }
+		protected override void OnRemoveComplete(int index, object value) { Repaint(); }
+		protected override void OnClearComplete() { Repaint(); }
+		private void Repaint()
+		{
+			if (ambient != null)
+				ambient.Repaint(RepaintFlags.InvalidateChart);
+		}
+		void IRequiresAmbient.SetAmbient(IAmbient ambient) { this.ambient = ambient; }
+		void IDisposable.Dispose() { InnerList.Clear(); }
+
+		// The lines are drawn inside the plot area, so they take no room outside it.
+		public void AdjustMargins(ScaleInfoBase scaleInfo, Axis axis, RepaintFlags repaintFlags, ref Rectangle bounds, IGraphicsEx gx) { }
+
+		// Where a line at value lies across the plot area; false when it is outside the view.
+		private static bool GetLine(ScaleInfoBase scaleInfo, Axis axis, double value, out Point from, out Point to)
+		{
+			Rectangle plot = scaleInfo.m_rcChart;
+			int pixel = axis.ValueToPixel(scaleInfo, value);
+			if (axis.IsHorizontal(scaleInfo))
+			{
+				from = new Point(pixel, plot.Top);
+				to = new Point(pixel, plot.Bottom);
+				return pixel >= plot.Left && pixel <= plot.Right;
+			}
+			from = new Point(plot.Left, pixel);
+			to = new Point(plot.Right, pixel);
+			return pixel >= plot.Top && pixel <= plot.Bottom;
+		}
+
+		// The line under the painter's detection point, or null.
+		internal IUIObject a(MarkPainter painter, Axis axis, bool text)
+		{
+			foreach (CustomGridLine line in InnerList)
+			{
+				Point from, to;
+				if (!GetLine(painter.m_scaleInfo, axis, line.Value, out from, out to))
+					continue;
+				Rectangle hit = Rectangle.FromLTRB(Math.Min(from.X, to.X), Math.Min(from.Y, to.Y), Math.Max(from.X, to.X) + 1, Math.Max(from.Y, to.Y) + 1);
+				hit.Inflate(HitTolerance, HitTolerance);
+				if (hit.Contains(painter.m_xDetect, painter.m_yDetect))
+					return line;
+			}
+			return null;
+		}
+
+		// Lines are drawn in the pass behind the marks, or in front of them when FrontOfData.
+		internal void b(MarkPainter painter, Axis axis, bool before)
+		{
+			foreach (CustomGridLine line in InnerList)
+			{
+				if (line.FrontOfData == before)
+					continue;
+				Point from, to;
+				if (!GetLine(painter.m_scaleInfo, axis, line.Value, out from, out to))
+					continue;
+				Color color = line.Color.IsEmpty ? Color.Gray : line.Color;
+				using (Pen pen = new Pen(color, Math.Max(1, line.Width)))
+				{
+					pen.DashStyle = line.Style;
+					painter.m_gx.Graphics.DrawLine(pen, from, to);
+				}
+			}
+		}
+	}
 	public class CustomLegendItemCollection
 	{
 		public CustomLegendItemCollection(IAmbient ambient) { }
@@ -1055,7 +1201,9 @@ namespace DravoTec.WinForms
 		public void FillRectangle(Brush brush, Rectangle rect) { graphics.FillRectangle(brush, rect); }
 		public void FillRectangle(Brush brush, int x, int y, int width, int height) { graphics.FillRectangle(brush, x, y, width, height); }
 		public void FillRectangles(Brush brush, Rectangle[] rects) { graphics.FillRectangles(brush, rects); }
-		public void RenderToolBarCommand(int commandId, IUIObject owner, Rectangle bounds) { throw new NotImplementedException(); }
+		// What is drawn next over bounds belongs to the command (for outputs that map areas to
+		// objects); a plain Graphics only keeps the current object.
+		public void RenderToolBarCommand(int commandId, IUIObject owner, Rectangle bounds) { currentObject = (owner != null) ? (object)owner : commandId; }
 
 		// Rotates the text by angle degrees around center; a zero-size layout draws from the point.
 		private void DrawRotated(string text, Font font, Brush brush, RectangleF layout, StringFormat format, float angle, Point center)
@@ -1086,15 +1234,97 @@ namespace DravoTec.WinForms
 		public bool Visible { get; set; }
 	}
 
-	/// <summary>The high-low gallery type; not written yet (its members throw).</summary>
-	public class HighLow : IGalleryType
+	/// <summary>The high-low galleries: each point shows a vertical bar from the low to the high
+	/// value with a tick for the close (and, with an open value, a tick for the open), or a
+	/// candle body between open and close. The values come from consecutive series: High, Low,
+	/// Close for HighLowClose; Open, High, Low, Close for OpenHighLowClose and Candlestick.</summary>
+	public class HighLow : IGalleryType, IRequiresAmbient
 	{
+		private IAmbient ambient;
+
 		public HighLow() { }
-		public GalleryProp GetProperties(int gallery) { throw new NotImplementedException(); }
-		public int GetNumSeries(int gallery) { throw new NotImplementedException(); }
-		public object GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase painter) { throw new NotImplementedException(); }
-		public void Paint(int gallery, PaintMarkBase painter, out int first, out int last) { throw new NotImplementedException(); }
-		public void Reset() { throw new NotImplementedException(); }
+		void IRequiresAmbient.SetAmbient(IAmbient ambient) { this.ambient = ambient; }
+		public GalleryProp GetProperties(int gallery) { return GalleryProp.Axis | GalleryProp.Horz | GalleryProp.Centered | GalleryProp.No3D | GalleryProp.NoCluster | GalleryProp.MultipleSeries; }
+		public int GetNumSeries(int gallery) { return (gallery == (int)Gallery.HighLowClose) ? 3 : 4; }
+		public object GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase painter)
+		{
+			if (attr == GalleryAttribute.NumSeriesPaint)
+				return GetNumSeries(gallery);
+			return null;
+		}
+		public void Reset() { }
+
+		// Called for every series and point; the first series of each group draws the whole
+		// group's figure at the point.
+		public void Paint(int gallery, PaintMarkBase painter, out int first, out int last)
+		{
+			first = 1;
+			last = 0;
+			int count = GetNumSeries(gallery);
+			int series = painter.m_currentSeries;
+			if (series % count != 0 || !painter.m_bPaint || painter.m_clippedFlags != 0)
+				return;
+			ScaleInfoBase scale = painter.m_scaleInfo;
+			if (series + count > scale.m_seriesCount)
+				return;
+			bool hasOpen = count == 4;
+			int point = painter.m_currentPoint;
+			double[] values = new double[count];
+			for (int i = 0; i < count; i++)
+			{
+				values[i] = scale.m_data.Y[series + i, point];
+				if (DataValues.IsHidden(values[i]))
+					return;
+			}
+			int offset = hasOpen ? 1 : 0;
+			double open = hasOpen ? values[0] : 0, high = values[offset], low = values[offset + 1], close = values[offset + 2];
+
+			Axis axisY = painter.m_axisY;
+			if (ambient != null)
+			{
+				AxisX axisXSeries;
+				AxisY axisYSeries;
+				ambient.GetSeriesAxes(series, out axisXSeries, out axisYSeries);
+				axisY = axisYSeries;
+			}
+			int position = scale.m_bHorizontal ? painter.m_p3DMarker.y : painter.m_p3DMarker.x;
+			int marks = Math.Max(1, scale.m_nNumMark);
+			Rectangle plot = scale.m_rcChart;
+			int tick = Math.Max(2, (scale.m_bHorizontal ? plot.Height : plot.Width) / marks / 4);
+			int yHigh = axisY.ValueToPixel(scale, high), yLow = axisY.ValueToPixel(scale, low);
+			int yClose = axisY.ValueToPixel(scale, close), yOpen = hasOpen ? axisY.ValueToPixel(scale, open) : 0;
+
+			Graphics g = painter.m_gx.Graphics;
+			Color color = painter.PrimaryColor();
+			using (Pen pen = new Pen(color))
+			{
+				Line(g, pen, scale.m_bHorizontal, position, yHigh, position, yLow);
+				if (gallery == (int)Gallery.Candlestick)
+				{
+					int top = Math.Min(yOpen, yClose), size = Math.Max(1, Math.Abs(yOpen - yClose));
+					Rectangle body = scale.m_bHorizontal ? new Rectangle(top, position - tick, size, 2 * tick) : new Rectangle(position - tick, top, 2 * tick, size);
+					// A falling period (close below open) has a filled body.
+					Color fill = (close < open) ? color : painter.GetElementColor(ElementColor.Background, Color.White);
+					using (SolidBrush brush = new SolidBrush(fill))
+						g.FillRectangle(brush, body);
+					g.DrawRectangle(pen, body);
+				}
+				else
+				{
+					Line(g, pen, scale.m_bHorizontal, position, yClose, position + tick, yClose);
+					if (hasOpen)
+						Line(g, pen, scale.m_bHorizontal, position - tick, yOpen, position, yOpen);
+				}
+			}
+		}
+		// A line given in (point position, value pixel); horizontal charts swap the two.
+		private static void Line(Graphics g, Pen pen, bool horizontal, int p1, int v1, int p2, int v2)
+		{
+			if (horizontal)
+				g.DrawLine(pen, v1, p1, v2, p2);
+			else
+				g.DrawLine(pen, p1, v1, p2, v2);
+		}
 	}
 
 	/// <summary>Licence provider that looks up the runtime key of a type, or the key issued for a
@@ -1197,13 +1427,65 @@ namespace DravoTec.WinForms
 		}
 	}
 
-	public class LegendItemAttributesCollection
+	/// <summary>Attributes of the legend box's entries: of a whole legend collection (series,
+	/// axis labels ...) or of one item of it (index). Collections are listed in the order their
+	/// attributes were first set; the others follow in the chart's order.</summary>
+	public class LegendItemAttributesCollection : IRequiresAmbient
 	{
-		public LegendItemAttributesCollection(IAmbient ambient) { }
+		private IAmbient ambient;
+		private readonly ArrayList keys = new ArrayList();
+		private readonly Hashtable entries = new Hashtable();
+
+		public LegendItemAttributesCollection(IAmbient ambient) { this.ambient = ambient; }
 		protected LegendItemAttributesCollection() { }
-		public System.Collections.IComparer GetComparer() { throw new NotImplementedException(); }
-		public LegendItemAttributes Lookup(ILegendBoxItemCollection items) { throw new NotImplementedException(); }
-		public LegendItemAttributes Lookup(ILegendBoxItemCollection items, int index) { throw new NotImplementedException(); }
+		void IRequiresAmbient.SetAmbient(IAmbient ambient) { this.ambient = ambient; }
+
+		// The attributes of a collection (index -1) or of one item, made when first asked for.
+		public LegendItemAttributes this[ILegendBoxItemCollection items] { get { return Get(items, -1); } }
+		public LegendItemAttributes this[ILegendBoxItemCollection items, int index] { get { return Get(items, index); } }
+		private LegendItemAttributes Get(ILegendBoxItemCollection items, int index)
+		{
+			Hashtable perItem = (Hashtable)entries[items];
+			if (perItem == null)
+			{
+				perItem = new Hashtable();
+				entries[items] = perItem;
+				keys.Add(items);
+			}
+			LegendItemAttributes attributes = (LegendItemAttributes)perItem[index];
+			if (attributes == null)
+			{
+				attributes = new LegendItemAttributes();
+				perItem[index] = attributes;
+				if (ambient != null)
+					ambient.Repaint(RepaintFlags.LegendBoxChanged | RepaintFlags.InvalidateChart);
+			}
+			return attributes;
+		}
+
+		public LegendItemAttributes Lookup(ILegendBoxItemCollection items) { return Lookup(items, -1); }
+		public LegendItemAttributes Lookup(ILegendBoxItemCollection items, int index)
+		{
+			Hashtable perItem = (items == null) ? null : (Hashtable)entries[items];
+			return (perItem == null) ? null : (LegendItemAttributes)perItem[index];
+		}
+		public System.Collections.IComparer GetComparer() { return new OrderComparer(this); }
+
+		private sealed class OrderComparer : System.Collections.IComparer
+		{
+			private readonly LegendItemAttributesCollection owner;
+			public OrderComparer(LegendItemAttributesCollection owner) { this.owner = owner; }
+			private int Order(object items)
+			{
+				int position = owner.keys.IndexOf(items);
+				if (position != -1)
+					return position;
+				ILegendItemCollection[] all = (owner.ambient != null) ? owner.ambient.LegendBoxItems : null;
+				int chartOrder = (all == null) ? -1 : Array.IndexOf(all, items);
+				return owner.keys.Count + ((chartOrder == -1) ? int.MaxValue / 2 : chartOrder);
+			}
+			public int Compare(object x, object y) { return Order(x).CompareTo(Order(y)); }
+		}
 	}
 
 	/// <summary>The objects already read or written in one persistence pass, by their code, so a
@@ -1677,9 +1959,26 @@ namespace DravoTec.WinForms
 			persist.Serialize("InterlacedColor", ref interlacedColor);
 			Grids.InterlacedColor = interlacedColor;
 		}
-		internal void Paint(ScaleInfoBase scaleInfo, IGraphicsEx gx, int min, int max, int offsetFromMin, int offsetFromMax) { throw new NotImplementedException(); }
-		internal void ReSample(ScaleInfoBase scaleInfo, IGraphicsEx gx, int width, int height, int offsetX, int offsetY) { throw new NotImplementedException(); }
-		internal void GetViewRange(out double min, out double max, bool scaled) { throw new NotImplementedException(); }
+		// The pixel layout of an axis over the plot area (width x height), less the pane's
+		// offsets at its two ends: a pane lays out its Y axes, the chart its X axes.
+		internal void Paint(ScaleInfoBase scaleInfo, IGraphicsEx gx, int width, int height, int offsetFromMin, int offsetFromMax)
+		{
+			Axis axis = this as Axis;
+			if (axis != null)
+				axis.CalculateLayout(scaleInfo, gx, width, height, offsetFromMin, offsetFromMax);
+		}
+		internal void ReSample(ScaleInfoBase scaleInfo, IGraphicsEx gx, int width, int height, int offsetX, int offsetY)
+		{
+			Paint(scaleInfo, gx, width, height, offsetX, offsetY);
+		}
+		// The range the axis shows; scaled gives values (log axes undone) in ascending order.
+		internal void GetViewRange(out double min, out double max, bool scaled)
+		{
+			min = max = 0;
+			Axis axis = this as Axis;
+			if (axis != null)
+				axis.GetScaledRange(out min, out max, scaled);
+		}
 	}
 
 	/// <summary>The major and minor grid lines of an axis and its interlaced bands.</summary>
@@ -2532,13 +2831,28 @@ namespace DravoTec.WinForms
 	}
 
 	/// <summary>A grid line drawn at a given value of an axis; not written yet (its members throw).</summary>
-	public class CustomGridLine : IHitTestElement
+	/// <summary>A line across the plot area at a value of its axis.</summary>
+	public class CustomGridLine : IUIObject
 	{
+		private CustomGridLineHighlight highlight;
+		public CustomGridLine() { Width = 1; Style = DashStyle.Solid; }
+		public CustomGridLine(double value) : this() { Value = value; }
 		public Axis Axis { get; set; }
 		public double Value { get; set; }
-		public CustomGridLineHighlight Highlight { get { throw new NotImplementedException(); } }
-		HitType IHitTestElement.HitType { get { throw new NotImplementedException(); } }
-		object IHitTestElement.ContextData { get { throw new NotImplementedException(); } }
+		public Color Color { get; set; }
+		public int Width { get; set; }
+		public DashStyle Style { get; set; }
+		public string Text { get; set; }
+		// Drawn over the marks instead of behind them.
+		public bool FrontOfData { get; set; }
+		public CustomGridLineHighlight Highlight { get { if (highlight == null) highlight = new CustomGridLineHighlight(); return highlight; } }
+		HitType IHitTestElement.HitType { get { return HitType.UIObject; } }
+		object IHitTestElement.ContextData { get { return this; } }
+		object IUIObject.GetValue(UIValue value) { return (value == UIValue.Y) ? (object)Value : null; }
+		string IUIObject.GetString(UIString what) { return (what == UIString.Text || what == UIString.LabelText || what == UIString.ToolTip) ? Text : null; }
+		bool IUIObject.MouseTrack(int mx, int my) { return false; }
+		int IUIObject.GetCommandMenu() { return -1; }
+		void IUIObject.OnCommandEvent(object sender, CommandsEventArgs e, ref bool processed) { }
 	}
 
 	/// <summary>How a custom grid line takes part in highlighting.</summary>
@@ -2733,6 +3047,7 @@ namespace DravoTec.WinForms
 
 	public class LegendItemAttributes
 	{
+		public LegendItemAttributes() { Visible = true; }
 		public FontStyle FontStyle { get; set; }
 		public bool Inverted { get; set; }
 		public Color TextColor { get; set; }
@@ -3611,14 +3926,83 @@ namespace DravoTec.WinForms
 
 	public static class CommandBinder
 	{
-		public static void BindToolBar(CommandCollection commandCollection, ToolBar toolBar, bool flag1, bool flag2) { throw new NotImplementedException(); }
-		public static Command GetGalleryCommand(ICommandCollection commandCollection, Gallery gallery) { throw new NotImplementedException(); }
+		// The commands a new tool bar and menu bar show, in order (those the command table holds).
+		private static readonly CommandId[] ToolBarCommands = new CommandId[] {
+			CommandId.Gallery, CommandId.Color, CommandId.PaletteSelector, CommandId.Show3D, CommandId.Rotate,
+			CommandId.AxisGrid, CommandId.LegendBox, CommandId.DataGrid, CommandId.Zoom, CommandId.Print, CommandId.Options };
+		private static readonly CommandId[] MenuCommands = new CommandId[] {
+			CommandId.Gallery, CommandId.View3D, CommandId.Zoom, CommandId.ExportFile, CommandId.Print, CommandId.Options };
+
+		// Gives the bar the chart's commands and, if it has no items yet, the default set (a menu
+		// bar gets the menu entries).
+		public static void BindToolBar(CommandCollection commandCollection, ToolBar toolBar, bool menu, bool interactiveImage)
+		{
+			if (toolBar == null || commandCollection == null)
+				return;
+			IToolBar bar = toolBar;
+			bar.Commands = commandCollection;
+			if (bar.HasItems)
+				return;
+			ICommandCollection cc = commandCollection;
+			ArrayList ids = new ArrayList();
+			foreach (CommandId id in menu ? MenuCommands : ToolBarCommands)
+				if (cc.GetCommandIndexFromID((int)id) != -1)
+					ids.Add((int)id);
+			bar.Init((int[])ids.ToArray(typeof(int)));
+		}
+		// The entry of the Gallery command's list that stands for gallery, or null.
+		public static Command GetGalleryCommand(ICommandCollection commandCollection, Gallery gallery)
+		{
+			int index = commandCollection.GetCommandIndexFromID((int)gallery);
+			if (index == -1)
+				return null;
+			return commandCollection.GetCommandFromIndex(index);
+		}
 		public static bool IsBarVisible(object obj) { return IsBarVisible(obj as IDockableBar); }
 		public static bool IsBarVisible(IDockableBar dockableBar) { return dockableBar != null && dockableBar.Visible; }
-		public static void a() { throw new NotImplementedException(); }
-		public static void a(Chart chart, IGalleryType galleryType) { throw new NotImplementedException(); }
-		public static void a(Chart chart, int value) { throw new NotImplementedException(); }
-		public static void b(CommandCollection commandCollection, ToolBar toolBar, bool flag1, bool flag2) { throw new NotImplementedException(); }
+		// Extension objects other than galleries bring no commands of their own.
+		public static void a() { }
+		// An extension gallery gets a command (its id is the gallery key) in the Gallery list.
+		public static void a(Chart chart, IGalleryType galleryType)
+		{
+			if (!chart.ShouldSerializeCommands())
+				return;
+			CommandCollection commands = chart.Commands;
+			ICommandCollection cc = commands;
+			int subType;
+			int key = chart.Extensions.GetGalleryKey(galleryType, out subType);
+			if (cc.GetCommandIndexFromID(key) == -1)
+			{
+				Command command = new Command(key);
+				command.Text = Convert.ToString(galleryType.GetAttr(subType, GalleryAttribute.InfoString, null, null), CultureInfo.InvariantCulture);
+				commands.Add(command);
+			}
+			Command list = GetGalleryList(cc);
+			if (list != null && list.SubCommands.IndexOf(key) == -1)
+				list.SubCommands.Insert(list.SubCommands.Count, key);
+		}
+		// The gallery with this key is gone: its entry leaves the Gallery list and the commands.
+		public static void a(Chart chart, int key)
+		{
+			if (!chart.ShouldSerializeCommands())
+				return;
+			ICommandCollection cc = chart.Commands;
+			Command list = GetGalleryList(cc);
+			if (list != null)
+			{
+				int position = list.SubCommands.IndexOf(key);
+				if (position != -1)
+					list.SubCommands.RemoveAt(position);
+			}
+			if (cc.GetCommandIndexFromID(key) != -1)
+				cc.Remove(key);
+		}
+		public static void b(CommandCollection commandCollection, ToolBar toolBar, bool menu, bool interactiveImage) { BindToolBar(commandCollection, toolBar, menu, interactiveImage); }
+		private static Command GetGalleryList(ICommandCollection cc)
+		{
+			int index = cc.GetCommandIndexFromID((int)CommandId.Gallery);
+			return (index == -1) ? null : cc.GetCommandFromIndex(index);
+		}
 	}
 
 	[Flags]

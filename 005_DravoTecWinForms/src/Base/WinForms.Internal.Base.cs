@@ -1,8 +1,7 @@
 // The base-library declarations of namespace DravoTec.WinForms.Internal that 005/014 are written against and
 // that no file of the tree holds: interfaces, enums, delegates, EventArgs, structs and the
 // classes the pieces call. Classes whose logic belongs to the base library are declared with
-// the members their callers use. The few whose logic is not written yet throw
-// NotImplementedException (see the README).
+// the members their callers use.
 using System;
 using System.Text;
 using System.Data;
@@ -83,21 +82,127 @@ namespace DravoTec.WinForms.Internal
 		public int zAxis;
 	}
 
+	/// <summary>A scroll bar drawn inside a chart element (axis, data grid) rather than a
+	/// window: Paint places it, the element routes hits and mouse tracking to it, and a moved
+	/// thumb is reported through IScrollBarContainer.UpdateScrollPosition.</summary>
 	public class EmbeddedScrollBar
 	{
-		public EmbeddedScrollBar(IScrollBarContainer scrollBarContainer) { }
-		public EmbeddedScrollBar(Axis axis) { }
+		private const int MinThumb = 6;
+		private IScrollBarContainer container;
+		private Rectangle bounds;
+		private Flags flags;
+		private int range;
+		private double visibleFraction = 1;
+		private int position;
+		private bool tracking;
+		private int trackStart;
+		private int trackStartPosition;
+
+		public EmbeddedScrollBar(IScrollBarContainer scrollBarContainer) { container = scrollBarContainer; }
+		public EmbeddedScrollBar(Axis axis) : this((IScrollBarContainer)axis) { }
 		protected EmbeddedScrollBar() { }
-		public bool Horizontal { get; set; }
-		public int Position { get; set; }
-		public UITrackDirection BeginTrack(int value1, int value2) { throw new NotImplementedException(); }
-		public void EndTrack() { throw new NotImplementedException(); }
-		public void Initialize(int value1, double value2, int value3, Flags flags) { throw new NotImplementedException(); }
-		public bool IsHit(object obj, object obj2) { throw new NotImplementedException(); }
-		public bool IsHit(int value1, int value2) { throw new NotImplementedException(); }
-		public void Paint(object obj, Color color, Color color2, ref Rectangle bounds) { throw new NotImplementedException(); }
-		public void Paint(IGraphicsEx graphicsEx, Color color, Color color2, ref Rectangle bounds) { throw new NotImplementedException(); }
-		public void Track(int value1, int value2) { throw new NotImplementedException(); }
+		public bool Horizontal { get { return (flags & Flags.Horz) != 0; } set { flags = value ? (flags | Flags.Horz) : (flags & ~Flags.Horz); } }
+		public int Position { get { return position; } set { position = Math.Max(0, Math.Min(value, range)); } }
+
+		// length: the bar's length in pixels; scale: the visible share of the whole (a data grid
+		// gives page/count, at most 1) or the pixels per visible unit (an axis, above 1); range:
+		// how far the position can go (0..range).
+		public void Initialize(int length, double scale, int range, Flags flags)
+		{
+			this.flags = flags;
+			this.range = Math.Max(0, range);
+			if (scale <= 0 || double.IsNaN(scale) || double.IsInfinity(scale))
+				visibleFraction = 1;
+			else if (scale <= 1)
+				visibleFraction = scale;
+			else
+			{
+				double visible = length / scale;
+				visibleFraction = (visible + this.range > 0) ? visible / (visible + this.range) : 1;
+			}
+			Position = position;
+		}
+
+		private int TrackLength { get { return Horizontal ? bounds.Width : bounds.Height; } }
+		private int ThumbLength { get { return Math.Min(TrackLength, Math.Max(MinThumb, (int)(TrackLength * visibleFraction))); } }
+		// Position 0 is at the left, or at the top with Top2Bottom, else at the bottom.
+		private int ThumbOffset
+		{
+			get
+			{
+				int free = TrackLength - ThumbLength;
+				int offset = (range == 0) ? 0 : (int)((long)free * position / range);
+				return (Horizontal || (flags & Flags.Top2Bottom) != 0) ? offset : free - offset;
+			}
+		}
+		private Rectangle ThumbBounds
+		{
+			get
+			{
+				return Horizontal
+					? new Rectangle(bounds.X + ThumbOffset, bounds.Y, ThumbLength, bounds.Height)
+					: new Rectangle(bounds.X, bounds.Y + ThumbOffset, bounds.Width, ThumbLength);
+			}
+		}
+		private int Along(int x, int y) { return Horizontal ? x : y; }
+
+		// A press on the thumb starts a drag; elsewhere on the bar it pages toward the press.
+		public UITrackDirection BeginTrack(int x, int y)
+		{
+			if (!IsHit(x, y))
+				return UITrackDirection.None;
+			if (ThumbBounds.Contains(x, y))
+			{
+				tracking = true;
+				trackStart = Along(x, y);
+				trackStartPosition = position;
+				return Horizontal ? UITrackDirection.Horizontal : UITrackDirection.UpDown;
+			}
+			int page = Math.Max(1, (int)Math.Round(range * visibleFraction / Math.Max(1e-9, 1 - visibleFraction)));
+			bool beforeThumb = Along(x, y) < Along(ThumbBounds.X, ThumbBounds.Y);
+			bool forward = (Horizontal || (flags & Flags.Top2Bottom) != 0) ? !beforeThumb : beforeThumb;
+			SetPosition(position + (forward ? page : -page));
+			return UITrackDirection.None;
+		}
+		public void Track(int x, int y)
+		{
+			if (!tracking)
+				return;
+			int free = TrackLength - ThumbLength;
+			if (free <= 0)
+				return;
+			int delta = Along(x, y) - trackStart;
+			if (!Horizontal && (flags & Flags.Top2Bottom) == 0)
+				delta = -delta;
+			SetPosition(trackStartPosition + (int)Math.Round((double)delta * range / free));
+		}
+		public void EndTrack() { tracking = false; }
+		private void SetPosition(int value)
+		{
+			int old = position;
+			Position = value;
+			if (position != old && container != null)
+				container.UpdateScrollPosition(this);
+		}
+
+		public bool IsHit(object x, object y) { return IsHit(Convert.ToInt32(x), Convert.ToInt32(y)); }
+		public bool IsHit(int x, int y) { return bounds.Contains(x, y); }
+		public void Paint(object gx, Color backColor, Color foreColor, ref Rectangle bounds) { Paint((IGraphicsEx)gx, backColor, foreColor, ref bounds); }
+		// The track in the back colour (boxed with DrawBox), the thumb in the fore colour.
+		public void Paint(IGraphicsEx gx, Color backColor, Color foreColor, ref Rectangle bounds)
+		{
+			this.bounds = bounds;
+			Graphics g = gx.Graphics;
+			using (SolidBrush back = new SolidBrush(backColor))
+				g.FillRectangle(back, bounds);
+			Rectangle thumb = ThumbBounds;
+			thumb.Inflate(Horizontal ? 0 : -1, Horizontal ? -1 : 0);
+			using (SolidBrush fore = new SolidBrush(foreColor))
+				g.FillRectangle(fore, thumb);
+			if ((flags & Flags.DrawBox) != 0)
+				using (Pen pen = new Pen(foreColor))
+					g.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
+		}
 		[Flags]
 		public enum Flags
 		{
@@ -210,8 +315,31 @@ namespace DravoTec.WinForms.Internal
 		public double m_nLogY;
 		public ScaleFlags m_flags;
 		public AllowChanges m_chartAllowChanges;
-		public void RecalculateData() { throw new NotImplementedException(); }
-		public void h() { throw new NotImplementedException(); }
+		// Counts of the data shown: series (and how many are visible), points, and the marks
+		// from the scroll position to the end.
+		public void RecalculateData()
+		{
+			if (m_data == null)
+			{
+				m_seriesCount = m_pointCount = m_visibleSeriesCount = m_nNumMark = 0;
+				return;
+			}
+			m_seriesCount = m_data.Series;
+			m_pointCount = m_data.Points;
+			m_bUseXData = m_data.X != null && m_data.X.HasData;
+			SeriesAttributesCollection series = m_data.GetSeriesAttributes();
+			m_visibleSeriesCount = 0;
+			for (int i = 0; i < m_seriesCount; i++)
+				if (series == null || i >= series.Count || series[i].Visible)
+					m_visibleSeriesCount++;
+			m_firstSeries = 0;
+			m_lastSeries = m_seriesCount - 1;
+			ScrollDataTo(m_nScrollPos);
+			m_nNumMark = m_pointCount - m_nScrollPos;
+			m_nRemainder = 0;
+		}
+		// A new layout: the axes mark again which margins they use.
+		public void h() { m_usedMargins = 0; }
 	}
 
 	public class SeriesIndexConverter

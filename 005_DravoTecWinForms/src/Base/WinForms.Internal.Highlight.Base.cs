@@ -1,8 +1,7 @@
 // The base-library declarations of namespace DravoTec.WinForms.Internal.Highlight that 005/014 are written against and
 // that no file of the tree holds: interfaces, enums, delegates, EventArgs, structs and the
 // classes the pieces call. Classes whose logic belongs to the base library are declared with
-// the members their callers use. The few whose logic is not written yet throw
-// NotImplementedException (see the README).
+// the members their callers use.
 using System;
 using System.Text;
 using System.Data;

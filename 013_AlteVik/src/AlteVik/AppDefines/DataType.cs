@@ -130,7 +130,7 @@ namespace AlteVik.AppDefines
         ServerUploadFirmwareList = 5060, ServiceMode = 5061, SleepMode = 5062, Standalone_Txn = 5063,
         Standby = 5064, StandbyBackgrd = 5065, TraceDefineMessage = 5066, WEIGHT_RANGE = 5067,
         WifiAdvancedSetting = 5068, WifiBasicSetting = 5069, WifiLMAC = 5070, WifiSelectAP = 5071,
-        // Where the keypad editor's layout comes from (frmKeyPad): a scale, the keypad settings, a file.
-        SCALE = 6000, SETTING_KEYPAD = 6001, BROWSE_KEYPAD = 6002,
+        // frmKeyPad: SCALE a layout from a scale; SETTING_KEYPAD/BROWSE_KEYPAD the CL8000 keypad send/read (CommManager's KEY8000/KEYPAD_SIZE8000).
+        SCALE = 6000, SETTING_KEYPAD = KEY8000, BROWSE_KEYPAD = KEYPAD_SIZE8000,
     }
 }
