@@ -43,6 +43,8 @@ namespace CLWorksPro.Tests
             AppPath.AppDocumentPath = m_strDir;
             Assert.True(CDBCreator.CreateDatabaseFiles());
             Assert.True(AppInitialize.LoadAppConfiguration());
+            // Each test builds its own scale list (the shipped one points at the README's stand-ins).
+            ExecuteMainDB((manager, nDBID) => Assert.Equal(1, manager.ExcuteCmdByQuery(nDBID, "DELETE FROM TbScale")));
             ScaleManager.ClearScaleList();
         }
 
