@@ -342,7 +342,7 @@ namespace DravoTec.WinForms
 			}
 			if (create)
 			{
-				ResourceSet set = GetResourceSet("Tools.Commands", typeof(Chart));
+				ResourceSet set = GetResourceSet("Tools.Commands", null);
 				if (set.GetObject("Commands") != null)
 				{
 					if (merge)

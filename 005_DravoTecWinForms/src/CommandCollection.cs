@@ -196,7 +196,12 @@ namespace DravoTec.WinForms
 
         Image LoadImage(string name)
         {
-            return (Image)reader.a.GetObject(name);
+            // The command table carries no icon strip (res/Tools.Commands.restext): a missing one
+            // is a blank strip with one imageWidth x imageWidth cell per resource command.
+            Image image = (Image)reader.a.GetObject(name);
+            if (image == null && imageWidth > 0)
+                image = new Bitmap(imageWidth * Math.Max(resourceCount, 1), imageWidth, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            return image;
         }
 
         /// <summary>

@@ -110,7 +110,8 @@ namespace CL_Works_Pro
             this.tableLayoutPanelSubMenu.RowCount = 3;
             this.tableLayoutPanelSubMenu.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 35F));
             this.tableLayoutPanelSubMenu.RowStyles.Add(new System.Windows.Forms.RowStyle());
-            this.tableLayoutPanelSubMenu.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            // The menu grid takes the rest of the height (Mono gives a panel's spare height to no row).
+            this.tableLayoutPanelSubMenu.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanelSubMenu.Size = new System.Drawing.Size(220, 485);
             this.tableLayoutPanelSubMenu.TabIndex = 0;
             // 

@@ -77,8 +77,10 @@ namespace DravoTec.WinForms.Adornments
 
 		protected override void ReadGradientStops(IResourceProvider scResource)
 		{
-			Bitmap scSkinResource = (Bitmap) scResource.LoadImage("ImgBorder.bmp");
-			Bitmap scMaskResource = (Bitmap) scResource.LoadImage("ImgMask.bmp");
+			// The skins carry no images (res/Borders.restext): a missing one is a blank pixel, which
+			// no cell of their empty sprite sheets refers to.
+			Bitmap scSkinResource = (Bitmap) scResource.LoadImage("ImgBorder.bmp") ?? new Bitmap(1, 1);
+			Bitmap scMaskResource = (Bitmap) scResource.LoadImage("ImgMask.bmp") ?? new Bitmap(1, 1);
 			// Black pixels in the mask become transparent, so only the non-black parts take the
 			// tint.
 			scMaskResource.MakeTransparent(Color.Black);

@@ -1526,7 +1526,8 @@ namespace DravoTec.WinForms
 		public Size m_szSizeLabel;
 	}
 
-	public class PersistReader
+	// A value held in CommandCollection's field (its Dispose reads reader.c before any Init).
+	public struct PersistReader
 	{
 		public ResourceSet a;
 		public MemoryStream b;
