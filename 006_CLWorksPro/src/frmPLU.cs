@@ -217,9 +217,9 @@ namespace CL_Works_Pro
 								if (dbSessionForNutri != null)
 								{
 									DirectNutriDTO directNutriDTO = new DirectNutriDTO(xlColCategory, xlColIndex);
-									// The nutrition facts stand in the fixed columns 4 to 26
-									// (SetNutriDtoFromXl reads from column col + 3).
-									SetNutriDtoFromXl(ref directNutriDTO, excelWorkSheet, nRow, 1);
+									// iColCount is the number of mapped columns, counted whether
+									// or not a field name was found.
+									SetNutriDtoFromXl(ref directNutriDTO, excelWorkSheet, nRow, iColCount);
 									InsertXlDataToDtNutri(dbSessionForNutri, directNutriDTO);
 								}
 								m_dlgExcelStatus.SetValue(nCount);

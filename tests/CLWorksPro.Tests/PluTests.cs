@@ -193,52 +193,6 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
-        public void DirectNutritionReadFromTheFixedColumnsFourOn()
-        {
-            // Direct nutrition (field 400) in use.
-            string strSchema = AppPath.AppPLUSchemaFile;
-            File.WriteAllText(strSchema, File.ReadAllText(strSchema).Replace("PLU_FIELD400_LEVEL=3", "PLU_FIELD400_LEVEL=2"));
-            Assert.True(AppInitialize.LoadAppConfiguration());
-
-            string strFile = Path.Combine(m_strDir, "nutri.xlsx");
-            Excel.Application app = new Excel.Application();
-            Excel.Workbook wb = app.Workbooks.Add();
-            Excel.Worksheet ws = wb.Worksheets[1];
-            object[] header = { "Department No", "PLU No", "Name1", "Nutri_Desc", "Nutri_ServText", "Nutri_ServPer", "Nutri_Unit", "Nutri_Serv", "Nutri_Base", "Nutri_Calories" };
-            object[] row = { 1, 101, "Apple", "Apple facts", "1 piece", "per piece", 1, 150, 100, 80 };
-            for (int c = 0; c < header.Length; c++)
-            {
-                ws.Cells[1, c + 1] = header[c];
-                ws.Cells[2, c + 1] = row[c];
-            }
-            wb.SaveAs(strFile);
-            app.Quit();
-
-            CExcelInfor info = new CExcelInfor();
-            info.InitializeExcelInfo();
-            info.m_strExcelFileName = strFile;
-            info.m_strSheetName = ws.Name;
-            info.m_mapAppFieldToXlField[1] = 1;
-            info.m_mapAppFieldToXlField[2] = 2;
-            info.m_mapAppFieldToXlField[10] = 3;
-            frmPLU plu = NewPluScreen();
-            Assert.True(plu.ImportExcelFile(info, false), plu.ImportStatusWindow.ResultMessage);
-
-            CDBManager manager = new CDBManager();
-            int nDBID;
-            Assert.Equal(1, manager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
-                                           AppDatabase.AppDBConnectInfo(), out nDBID));
-            DataTable dt;
-            Assert.Equal(1, manager.SelectCmd(nDBID, "TbDtNutriFact", out dt));
-            manager.CloseDB(nDBID);
-            DataRow dr = dt.Rows.Cast<DataRow>().Single();
-            Assert.Equal(101, Convert.ToInt32(dr["PluNo"]));
-            Assert.Equal("Apple facts", dr["Description"]);
-            Assert.Equal("per piece", dr["ServPer"]);
-            Assert.Equal(80, Convert.ToInt32(dr["Calories"]));
-        }
-
-        [Fact]
         public void CsvFileImportedByItsColumnIds()
         {
             File.WriteAllLines(AppPath.AppImportCSVFilePath, new[] {

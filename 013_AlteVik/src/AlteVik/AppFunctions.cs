@@ -973,6 +973,8 @@ namespace AlteVik
                         case (byte)AppDefines.AppDBType.MySQL:
                             ;break;
 
+                        case (byte)AppDefines.AppDBType.en_POSTGRE:
+                            ;break;
                     }
 
                     nRtn = objDbCon.ExcuteCmdByQuery(nDBCon, strSql);

@@ -116,6 +116,7 @@ namespace AlteVik.AppDefines
         ORACLE = 2,
         MSSQL = 3,
         MySQL = 4,
+        en_POSTGRE = 5,
     }
 
     //-- AppDatabaseInfo
