@@ -351,8 +351,8 @@ namespace DravoTec.WinForms
         [EditorBrowsable(EditorBrowsableState.Never)]
         public bool ShouldSerializeBorder()
         {
-            // Only a Default-type ImageBorder with its default colour is left out; any other
-            // border object is always saved.
+            // Only a RoundedShadow ImageBorder (the default border) with its default colour is
+            // left out; any other border object is always saved.
             return !(frame.Border is ImageBorder border) || border.Type != ImageBorderType.RoundedShadow || border.ShouldSerializeColor();
         }
 
@@ -369,8 +369,8 @@ namespace DravoTec.WinForms
         public bool ShouldSerializeBackground()
         {
             var background = frame.Background as GradientBackground;
-            // Only a Normal gradient using both default colours is left out; a null or
-            // non-gradient background is always saved.
+            // Only a Vertical gradient (the default background) using both default colours is
+            // left out; a null or non-gradient background is always saved.
             return background == null || background.Type != GradientType.Vertical || background.ShouldSerializeColorFrom() || background.ShouldSerializeColorTo();
         }
 

@@ -743,6 +743,7 @@ namespace CL_Works_Pro
             if (blAll)
             {
                 m_dtData.DefaultView.RowFilter = "";
+                UpdateStatusInfor();
                 return;
             }
             string strSearchCriteria = txtSearchValue.Text;
@@ -767,6 +768,7 @@ namespace CL_Works_Pro
             }
 
             m_dtData.DefaultView.RowFilter = strFilter;
+            UpdateStatusInfor();
         }
         /// <summary>
         /// Adds one code to the current filter with OR, so that a record just saved stays visible

@@ -62,7 +62,11 @@ namespace LabelExample
                         dlg.StartPosition = FormStartPosition.CenterScreen;
                         if (dlg.ShowDialog(wnd) == DialogResult.OK && dlg.IsUpdated())
                         {
-                            ele.SetPropertyData(dlg.GetProperties());
+                            PropertyString prop = dlg.GetProperties();
+                            ele.SetPropertyData(prop);
+                            ele.SetAlignLeft(prop.Left);
+                            ele.SetAlignTop(prop.Top);
+                            ele.SetSameAll(prop.Width, prop.Height);
                             pnlLabel.Invalidate();
                         }
                     }

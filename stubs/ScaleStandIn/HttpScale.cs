@@ -292,7 +292,8 @@ namespace ScaleStandIn
                     }
                     if (parts.Length == 2 && parts[1] == "success")
                     {
-                        return true;
+                        // A refresh signal: answered only for a table (or the keypads) it holds.
+                        return m_tables.ContainsKey(parts[0]) || parts[0] == "keypads";
                     }
                     if ((parts.Length == 2 && parts[1] == "bulk") || path == "products/bulk/custom")
                     {

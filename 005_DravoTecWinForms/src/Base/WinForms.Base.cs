@@ -4020,11 +4020,13 @@ namespace DravoTec.WinForms
 		public static ILabelCollection CreateEmpty() { return new LabelCollection(null); }
 	}
 
+	/// <summary>Stand-in for the maker's licence server, which checks the issued verification
+	/// codes and which this build does not reach: it always refuses, and stays so (the licence
+	/// check stays in force).</summary>
 	public static class LicenseChecker
 	{
-		/// <summary>Checks a registered key's verification code. The issued codes are checked by
-		/// the maker's service, which this build does not reach, so no code verifies here: the
-		/// caller then treats the key as unverified (ChartLicense.Validate/CheckFeatureAccess).</summary>
+		/// <summary>Checks a registered key's verification code: no code verifies here, so the
+		/// caller treats the key as unverified (ChartLicense.Validate/CheckFeatureAccess).</summary>
 		public static bool Verify(LicenseFeatures flags, string code, ref LicenseFeatures allowed)
 		{
 			return false;
