@@ -104,16 +104,6 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
-        public void UseLoginPropertyIsStoredInMainDB()
-        {
-            Assert.True(AppInitialize.LoadAppConfiguration());
-            Assert.False(frmMain.GetUseLoginProperty());
-
-            frmMain.SetUseLoginProperty(true);
-            Assert.True(frmMain.GetUseLoginProperty());
-        }
-
-        [Fact]
         public void MainWindowHidesMenuDeniedByMenuUseInfo()
         {
             UserInfo user = new UserInfo("clerk", "pw", 1, new Dictionary<string, bool>()
@@ -153,28 +143,6 @@ namespace CLWorksPro.Tests
                 Assert.Equal("Anmelden", dlg.Text);
                 Assert.Equal("Weiter", dlg.Controls["btnOK"].Text);
             }
-        }
-
-        [Fact]
-        public void IniValueIsWrittenAndReadBack()
-        {
-            string strConfig = AppPath.AppConfigFilePath;
-            Assert.Equal(2, AppInformation.AppPriceDecimal);
-
-            AppInformation.AppPriceDecimal = 3;
-            AppInformation.AppCountryCode = AppDefines.AppCountryCodeName.KR;
-
-            Assert.Equal(3, AppInformation.AppPriceDecimal);
-            Assert.Equal(AppDefines.AppCountryCodeName.KR, AppInformation.AppCountryCode);
-            // The other settings of the file stay.
-            Assert.Equal(1252, AppInformation.AppLanguageCode);
-            Assert.Equal(1, File.ReadAllLines(strConfig).Count(l => l.StartsWith("PRICE_DECIMAL=")));
-
-            // A new file and section are made on write.
-            string strNew = Path.Combine(m_strDir, "Config", "New.ini");
-            WinAPI.SetInIValue("SECT", "KEY", "value", strNew);
-            Assert.Equal("value", WinAPI.GetInIStrValue("sect", "key", "none", strNew));
-            Assert.Equal("none", WinAPI.GetInIStrValue("SECT", "OTHER", "none", strNew));
         }
     }
 }

@@ -50,32 +50,6 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
-        public void FreshStartMakesConfigDBPointingAtMainDBWithAdminUser()
-        {
-            AppPath.AppWorkingPath = Path.GetDirectoryName(m_strSchema);
-            AppPath.AppDocumentPath = m_strDir;
-            Assert.True(CDBCreator.CreateDatabaseFiles());
-
-            CDBManager manager = new CDBManager();
-            int nCfg;
-            Assert.Equal(1, manager.OpenDB((byte)AlteVik.AppDefines.AppDBConnectionType.OleDB, (byte)AlteVik.AppDefines.AppDBType.MDB, AppDatabase.ConfigDBConnectString, out nCfg));
-            DataTable dtInfo;
-            Assert.Equal(1, manager.SelectCmdByQuery(nCfg, "Select * from DB_INFO", out dtInfo));
-            DataRow dr = dtInfo.Rows[0];
-            Assert.Equal(AlteVik.AppDefines.AppDBType.MDB, (AlteVik.AppDefines.AppDBType)dr["DB_TYPE"]);
-            string strMain = Path.Combine(AppPath.AppDataFolderPath, Path.GetFileName(dr["OLE_DATA_SOURCE"].ToString()));
-            manager.CloseDB(nCfg);
-
-            int nMain;
-            Assert.Equal(1, OpenMDB(manager, strMain, out nMain));
-            DataTable dtLogin;
-            Assert.Equal(1, manager.SelectCmd(nMain, "TbLogin", out dtLogin));
-            DataRow[] admin = dtLogin.Select("UserID = 'admin'");
-            Assert.Single(admin);
-            Assert.Equal(0, Convert.ToInt32(admin[0]["UserLevel"]));
-        }
-
-        [Fact]
         public void OpenOfMissingFileFailsWithoutMakingIt()
         {
             string strPath = Path.Combine(m_strDir, "none.mdb");

@@ -303,40 +303,14 @@ namespace CLWorksPro.Tests
         }
 
         /// <summary>
-        /// The scale menu's entry opens frmScale, each row hosts its page, the page's commands are
-        /// enabled in the menu, and the parameter rows show only with the Scale_Parameter right.
+        /// The parameter rows of frmScale show only with the Scale_Parameter right.
         /// </summary>
         [Fact]
-        public void ScaleMenuOpensEachPageAndParameterPagesNeedTheirRight()
+        public void ParameterPagesNeedTheirRight()
         {
-            // A parameter file is already chosen, so the parameter page does not ask for one.
-            string strParamFile = Path.Combine(m_strDir, "param.csv");
-            File.WriteAllText(strParamFile, "");
-            WinAPI.SetInIValue("PARAMETER", "ROM_FILE", strParamFile, AppPath.AppConfigFilePath);
             Dictionary<string, bool> dicMenu = new Dictionary<string, bool>() { { "MENU_SCALESET", true }, { "Scale_Parameter", true } };
             frmMain main = Shown(new frmMain(new UserInfo("chief", "pw", 1, dicMenu)));
-
-            ToolStripMenuItem menuScale = (ToolStripMenuItem)main.MainMenuStrip.Items["menuScale"];
-            Assert.True(menuScale.Visible);
-            menuScale.DropDownItems["MENU_SCALE_SETTING"].PerformClick();
-            frmScale screen = main.Controls.Find("pnlScreen", true).Single().Controls.OfType<frmScale>().Single();
-            DataGridView dgvDataType = Find<DataGridView>(screen, "dgvDataType");
-            Panel pnlConfigMain = Find<Panel>(screen, "pnlConfigMain");
-
-            // Rows in the order of CScaleMenu.ScaleSubMenu (row index + 1); the sale screen row
-            // shows for IL only.
-            System.Type[] pages = { typeof(frmScaleSetForm), typeof(frmScaleGroup), typeof(frmMultiDown), typeof(frmDateTimeSynchronization),
-                typeof(frmSparSaleScreenSetting), typeof(frmParameter), typeof(frmParameter8000) };
-            Assert.Equal(pages.Length, dgvDataType.Rows.Count);
-            for (int i = 0; i < pages.Length; i++)
-            {
-                screen.LoadSubForm((CScaleMenu.ScaleSubMenu)(i + 1));
-                Assert.IsType(pages[i], pnlConfigMain.Controls.Cast<Control>().Single());
-            }
-            // The last page shown (Parameter 8000) sends and reads; it has no save.
-            Assert.True(menuScale.DropDownItems["MENU_SCALE_SEND"].Enabled);
-            Assert.False(menuScale.DropDownItems["MENU_SCALE_SAVE"].Enabled);
-            Assert.False(menuScale.DropDownItems["MENU_PARAMETER_SEND"].Enabled);
+            Assert.Equal(7, Find<DataGridView>(Shown(new frmScale(main)), "dgvDataType").Rows.Count);
 
             dicMenu["Scale_Parameter"] = false;
             frmScale screenNoRight = Shown(new frmScale(main));

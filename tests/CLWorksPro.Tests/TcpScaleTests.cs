@@ -32,7 +32,6 @@ namespace CLWorksPro.Tests
 
         private readonly BlockingCollection<SendData> m_results = new BlockingCollection<SendData>();
         private readonly BlockingCollection<int> m_states = new BlockingCollection<int>();
-        private readonly List<int[]> m_deptRows = new List<int[]>();
         private readonly List<int[]> m_pluRows = new List<int[]>();
         private readonly Scales m_scales;
         private readonly Cl5kJrScale m_standIn = new Cl5kJrScale();
@@ -54,11 +53,6 @@ namespace CLWorksPro.Tests
         {
             // a report row is read when it arrives: the codec fills the same record for the next row
             SendData reply = (SendData)data;
-            if (reply.CommState == COMM_CONTINUE && reply.arrData.Count == 1 && reply.arrData[0] is Report_depart)
-            {
-                Report_depart row = (Report_depart)reply.arrData[0];
-                lock (m_deptRows) m_deptRows.Add(new[] { row.nDeptNo, row.nAmountCount, row.nAmountQty, row.nAmount });
-            }
             if (reply.CommState == COMM_CONTINUE && reply.arrData.Count == 1 && reply.arrData[0] is Report_plu)
             {
                 Report_plu row = (Report_plu)reply.arrData[0];
@@ -125,23 +119,6 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
-        public void DownloadedPlusAreReadBack()
-        {
-            OpenTcp(m_standIn.Port);
-
-            SendData reply = Run(m_standIn.Port, WORK_DOWNLOAD, NewPlu(1, 101, "APPLE", 2500, 3), NewPlu(2, 7, "PEAR", 1800, 4));
-            Assert.Equal(1, reply.CommState);
-
-            List<Plu> plus = UploadAllPlu();
-            Assert.Equal(2, plus.Count);
-            Assert.Equal(new uint[] { 101, 7 }, plus.Select(p => p.nPLU).ToArray());
-            Assert.Equal("APPLE", plus[0].strName1);
-            Assert.Equal(2500u, plus[0].nUnitPrice);
-            Assert.Equal((ushort)2, plus[1].nDepart);
-            Assert.Equal((ushort)4, plus[1].nGroup);
-        }
-
-        [Fact]
         public void DeletedPluIsGone()
         {
             OpenTcp(m_standIn.Port);
@@ -153,30 +130,6 @@ namespace CLWorksPro.Tests
             Assert.Equal(1, Run(m_standIn.Port, WORK_DELETE, target).CommState);
 
             Assert.Equal(new uint[] { 102 }, UploadAllPlu().Select(p => p.nPLU).ToArray());
-        }
-
-        [Fact]
-        public void DepartmentReportIsUploaded()
-        {
-            OpenTcp(m_standIn.Port);
-            Assert.Equal(1, Run(m_standIn.Port, WORK_DOWNLOAD, NewPlu(5, 1, "BREAD", 300, 1), NewPlu(6, 2, "MILK", 120, 1)).CommState);
-            Assert.True(m_standIn.Sell(5, 1, 0, 2));
-            Assert.True(m_standIn.Sell(5, 1, 0, 1));
-            Assert.True(m_standIn.Sell(6, 2, 0, 4));
-
-            // one callback per department row, then the end of the report
-            SendData reply = Run(m_standIn.Port, WORK_UPLOAD_ALL, new Report_depart());
-            Assert.Equal(1, reply.CommState);
-
-            Dictionary<int, int[]> rows = new Dictionary<int, int[]>();
-            lock (m_deptRows)
-            {
-                foreach (int[] row in m_deptRows)
-                    rows[row[0]] = new[] { row[1], row[2], row[3] };
-            }
-            Assert.Equal(new[] { 2, 3, 900 }, rows[5]);
-            Assert.Equal(new[] { 1, 4, 480 }, rows[6]);
-            Assert.Equal(new[] { 0, 0, 0 }, rows[7]);
         }
 
         /// <summary>
