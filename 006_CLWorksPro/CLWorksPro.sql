@@ -470,7 +470,7 @@ CREATE TABLE TbParameter8000 (
 
 -- Scales (ScaleManager reads TbScale filtered by CommType: 1 serial, 2 TCP/IP, 3 FTP, 4 HTTP)
 CREATE TABLE TbScale (
-    AutoScaleID INTEGER PRIMARY KEY AUTOINCREMENT,
+    AutoScaleID INTEGER PRIMARY KEY,
     ID INT,
     ScaleName VARCHAR(255),
     Model VARCHAR(50),

@@ -270,6 +270,50 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
+        public void ScaleAddedAfterADeleteKeepsItsIDInTheDatabase()
+        {
+            AddRows("TbScaleGroup", new object[] { "GroupName", "Counters" });
+            frmMain main = Shown(new frmMain());
+            frmScaleSetForm page = Shown(new frmScaleSetForm(main));
+            DataTable dtScale = (DataTable)Find<DataGridView>(page, "dgvScale").DataSource;
+            Func<int, DataRow> addScale = nPort =>
+            {
+                Find<Button>(page, "btnAdd").PerformClick();
+                DataRow drNew = dtScale.Rows[dtScale.Rows.Count - 1];
+                drNew["IPAddress"] = "127.0.0.1";
+                drNew["TCPPort"] = nPort;
+                return drNew;
+            };
+            Func<string> dbScales = () =>
+            {
+                string strRows = null;
+                ExecuteMainDB((manager, nDBID) =>
+                {
+                    DataTable dtDb, dtMember;
+                    manager.SelectCmd(nDBID, "TbScale", out dtDb);
+                    manager.SelectCmd(nDBID, "TbScaleGroupMember", out dtMember);
+                    strRows = string.Join(",", dtDb.Rows.Cast<DataRow>().Select(r => r["AutoScaleID"]))
+                        + " | " + string.Join(",", dtMember.Rows.Cast<DataRow>().Select(r => r["GroupID"] + ":" + r["AutoScaleID"]));
+                });
+                return strRows;
+            };
+
+            addScale(20001);
+            DataRow drGone = addScale(20002);
+            Assert.True(page.OnCallFunctions(AppDefines.AppFuncCode.ConfirmDataFn));
+            drGone.Delete();
+            Assert.True(page.OnCallFunctions(AppDefines.AppFuncCode.ConfirmDataFn));
+            DataRow dr = addScale(20003);
+            dr["GroupID"] = 1;
+            Assert.True(page.OnCallFunctions(AppDefines.AppFuncCode.ConfirmDataFn));
+            Assert.Equal("1,2 | 1:2", dbScales());
+
+            dr.Delete();
+            Assert.True(page.OnCallFunctions(AppDefines.AppFuncCode.ConfirmDataFn));
+            Assert.Equal("1 | ", dbScales());
+        }
+
+        [Fact]
         public void MultiDownloadOfTwoTablesReachesTheScale()
         {
             AddRows("TbGroup", new object[] { "Code", 3, "GroupName", "FRUIT" }, new object[] { "Code", 4, "GroupName", "FISH" });
