@@ -40,6 +40,8 @@ namespace CL_Works_Pro
 		// the PLU shown in the edit controls
 		private DataRow m_drCurrent = null;
 		private int m_nPrintRow = 0;
+		// the printed list starts with what identifies a PLU, then the list's other columns
+		private static readonly string[] PRINT_FIRST_COLUMNS = { "DeptNo", "PluNo", "Name1", "UnitPrice" };
 
 		/// <summary>
 		/// The edit controls and the PLU field (Zaldetor schema ID) each shows.
@@ -687,7 +689,7 @@ namespace CL_Works_Pro
 		#region Print
 
 		/// <summary>
-		/// The list of PLUs (the columns the list shows) as a print document.
+		/// The list of PLUs (the columns the list shows, PRINT_FIRST_COLUMNS first) as a print document.
 		/// </summary>
 		public PrintDocument GetPrintDocument()
 		{
@@ -700,7 +702,8 @@ namespace CL_Works_Pro
 
 		private void PrintDocument_PrintPage(object sender, PrintPageEventArgs e)
 		{
-			List<DataGridViewColumn> lstCols = PLUDataListView.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+			Func<DataGridViewColumn, int> firstOrder = c => { int n = Array.IndexOf(PRINT_FIRST_COLUMNS, c.DataPropertyName); return n < 0 ? PRINT_FIRST_COLUMNS.Length : n; };
+			List<DataGridViewColumn> lstCols = PLUDataListView.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(firstOrder).ThenBy(c => c.DisplayIndex).ToList();
 			using (Font font = new Font(FontFamily.GenericSansSerif, 8F))
 			using (Font fontBold = new Font(FontFamily.GenericSansSerif, 8F, FontStyle.Bold))
 			{

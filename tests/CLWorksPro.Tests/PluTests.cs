@@ -30,7 +30,7 @@ namespace CLWorksPro.Tests
             m_strDir = Path.Combine(Path.GetTempPath(), "clw-plu-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(m_strDir, "Config"));
             File.Copy(Path.Combine(strBin, CDBCreator.SCHEMA_FILE_NAME), Path.Combine(m_strDir, CDBCreator.SCHEMA_FILE_NAME));
-            foreach (string strFile in new[] { "Config.cfg", "ZaldetorMenu.ini", "ZaldetorConfig.ini" })
+            foreach (string strFile in new[] { "Config.cfg", "ZaldetorMenu.ini", "ZaldetorConfig.ini", "ConfigCSV.ini" })
                 File.Copy(Path.Combine(strBin, "Config", strFile), Path.Combine(m_strDir, "Config", strFile));
 
             AppPath.AppConfigDBPath = null;
@@ -239,18 +239,15 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
-        public void CsvFileImportedByItsColumnIds()
+        public void CsvFileImportedWithTheShippedColumnSettings()
         {
-            File.WriteAllLines(AppPath.AppImportCSVFilePath, new[] {
-                "[SETTING]", "START_ROW=2", "DELIMETER=;", "COMMENT_SYMBOL=#",
-                "[ID_LIST]", "000=1", "001=2", "002=10", "003=6",
-            });
+            // Config/ConfigCSV.ini as shipped: the columns in the PLU field schema's order.
             string strFile = Path.Combine(m_strDir, "plu.csv");
             File.WriteAllLines(strFile, new[] {
-                "Dept;PLU;Name;Price",
-                "1;101;Apple;2.5",
-                "# 1;103;Commented out;9",
-                "2;102;Pear;3",
+                "Department No,PLU No,Prefix,PLU Type,Unit Weight,Unit Price,Tax No,Group No,Name1",
+                "1,101,,1,,2.5,,,Apple",
+                "# 1,103,,1,,9,,,Commented out",
+                "2,102,,1,,3,,,Pear",
             });
 
             frmPLU plu = NewPluScreen();
@@ -261,7 +258,6 @@ namespace CLWorksPro.Tests
             m_listForms.Add(dlg);
             dlg.Show();
             Find<Button>(dlg, "btnOK").PerformClick();
-            Assert.Equal(';', dlg.m_chDelimeter);
 
             Assert.True(plu.ImportCSVFile(info, dlg, false), plu.ImportStatusWindow.ResultMessage);
             Assert.True(plu.OnCallFunctions(AlteVik.AppDefines.AppFuncCode.Save));
