@@ -46,6 +46,12 @@ namespace Cl5kJr
             switch (nWorkType)
             {
                 case Zaldetor.ScaleDevice.WORK_UPLOAD:
+                    // Clerk and tax totals have no reply frame here: not supported in this model.
+                    if (((Zaldetor.ScaleDevice)scaleConnect).WorkData == Zaldetor.UploadType.UploadClerk || ((Zaldetor.ScaleDevice)scaleConnect).WorkData == Zaldetor.UploadType.UploadTax)
+                    {
+                        nResult = -1007;
+                        break;
+                    }
                     // The request number must be assigned before the packet is built, because
                     // Make4Upload reads nNo from sendData.
                     SetNextUploadNo(scaleConnect, ref sendData);
@@ -621,19 +627,22 @@ namespace Cl5kJr
                         // get a fresh object, so only these two keep their earlier fields.
                         itfData = (Zaldetor.Scale.Data.Structure.Report_scale)itfData;
                         ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).nNo = nStartTime;
+                        // The scale report is this reply (the reset time): it ends the page.
+                        if (nCommState == Zaldetor.UploadState.ETHERNET_STATE_WAIT_FOR_4U_SEND)
+                            nCommState = Zaldetor.UploadState.ETHERNET_STATE_WAIT_FOR_RECV_NONE;
                         if (scaleConnect.GetKind() == Zaldetor.ConnectKind.ETHERNET)
                         {
-                            // Date and time both receive the first three reset bytes.
+                            // The reset bytes are the date (year, month, day) and then the time.
                             Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetTime, 0, 3);
                         }
                         else
                         {
                             Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetTime, 0, 3);
                         }
                     }
@@ -646,14 +655,14 @@ namespace Cl5kJr
                         {
                             Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetTime, 0, 3);
                         }
                         else
                         {
                             Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetTime, 0, 3);
                         }
                     }
@@ -671,14 +680,14 @@ namespace Cl5kJr
                         {
                             Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetTime, 0, 3);
                         }
                         else
                         {
                             Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetTime, 0, 3);
                         }
                     }
@@ -691,14 +700,14 @@ namespace Cl5kJr
                         {
                             Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetTime, 0, 3);
                         }
                         else
                         {
                             Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetTime, 0, 3);
                         }
                     }
@@ -711,14 +720,14 @@ namespace Cl5kJr
                         {
                             Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetTime, 0, 3);
                         }
                         else
                         {
                             Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetTime, 0, 3);
                         }
                     }
@@ -731,14 +740,14 @@ namespace Cl5kJr
                         {
                             Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetTime, 0, 3);
                         }
                         else
                         {
                             Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
                                            , ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetDate, 0, 3);
-                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
                                            , ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetTime, 0, 3);
                         }
                     }
@@ -801,6 +810,7 @@ namespace Cl5kJr
             }
 
             dataReport = (Zaldetor.Scale.Data.Structure.Report_plu)itfData;            
+            SetResetDate(scaleConnect, dataReport.arrResetDate, dataReport.arrResetTime);
             
             // STX 검사...
             if (arrRecvBuffer[0] == 'W')
@@ -923,6 +933,7 @@ namespace Cl5kJr
             }
             
             dataReport = (Zaldetor.Scale.Data.Structure.Report_depart)itfData;
+            SetResetDate(scaleConnect, dataReport.arrResetDate, dataReport.arrResetTime);
            
             // STX 검사...
             if (arrRecvBuffer[0] == 'W')
@@ -1033,6 +1044,7 @@ namespace Cl5kJr
             }
 
             dataReport = (Zaldetor.Scale.Data.Structure.Report_group)itfData;
+            SetResetDate(scaleConnect, dataReport.arrResetDate, dataReport.arrResetTime);
 
             // Packet을 해석한다!!!
             // STX 검사...
@@ -1145,6 +1157,7 @@ namespace Cl5kJr
             }
             
             dataReport = (Zaldetor.Scale.Data.Structure.Report_hourly)itfData;
+            SetResetDate(scaleConnect, dataReport.arrResetDate, dataReport.arrResetTime);
             
             // Packet을 해석한다!!!
             // STX 검사...
@@ -1504,6 +1517,18 @@ namespace Cl5kJr
             }
 
             return nMaxNoLength;
+        }
+
+        /// <summary>
+        /// Every report row carries the scale's reset date and time (the reply to 100000010, kept
+        /// on the connection), which tells the rows of one report period from those of another.
+        /// </summary>
+        private void SetResetDate(Zaldetor.IConnect scaleConnect, byte[] arrResetDate, byte[] arrResetTime)
+        {
+            byte[] arrResetData = scaleConnect.GetKind() == Zaldetor.ConnectKind.ETHERNET
+                                ? ((Zaldetor.Ethernet.Client)scaleConnect).arrResetData : ((Zaldetor.Serial.Port)scaleConnect).arrResetData;
+            Buffer.BlockCopy(arrResetData, 0, arrResetDate, 0, 3);
+            Buffer.BlockCopy(arrResetData, 3, arrResetTime, 0, 3);
         }
 
         // 배열이 비어있는지 검산

@@ -96,9 +96,9 @@ namespace Lordedor
 
             string strRecvApiData = recvJsonData.ToString();
 
-            // The reply body must be a bare JSON array, otherwise JArray.Parse throws. This
-            // includes REPORT_DELETE, which parses the body before its branch runs.
-            JArray jArrayContent = JArray.Parse(strRecvApiData);
+            // The reply body must be a bare JSON array, otherwise JArray.Parse throws. The reply
+            // to REPORT_DELETE carries no rows and is not read.
+            JArray jArrayContent = ((ScaleDevice)scaleConnect).WorkData == (Int32)BusinessReport.REPORT_DELETE ? null : JArray.Parse(strRecvApiData);
 
             IData[] iDataArr = null;
             // WorkData holds the report kind that was requested. A value with no matching case
@@ -219,7 +219,7 @@ namespace Lordedor
                     reportData.nPluNo = Convert.ToInt32(jobj["product_id"].ToString());
                     reportData.nPluType = Convert.ToInt32(jobj["product_type"].ToString());
 
-                    reportData.nTotalCount = Convert.ToInt32(jobj["pluCount"].ToString());
+                    reportData.nSaleCount = Convert.ToInt32(jobj["pluCount"].ToString());
                     reportData.nSalePrice = GetDecimalValue(jobj, "total_price", nPriceDecimal);
                     reportData.nSaleWeight = GetDecimalValue(jobj, "weight", nWeightDecimal);
                     reportData.nSalePCS = Convert.ToInt32(jobj["qty"].ToString());

@@ -714,11 +714,15 @@ namespace CommManager
             // another send.
             if (dataSend.arrData.Count > 0)
             {
-                // Barcode data goes to the scale under its own work type, and every other type
-                // uses the transfer type.
+                // Barcode data and the report delete (sent as the report reset is) go to the scale
+                // under their own work types, and every other type uses the transfer type.
                 if (dataSend.arrData[0].GetCode() == (int)RAW_WIPER_TYPE.BARCODE)
                 {
                     dataSend.WorkType = (int)LOCAL_CONTROL.DOWNLOAD_BARCODE_ALL;
+                }
+                else if (dataSend.arrData[0].GetCode() == GlobalStruct.Report_delete.Code)
+                {
+                    dataSend.WorkType = (int)TransType.DeleteAll;
                 }
                 else
                 {

@@ -900,6 +900,7 @@ namespace CommManager
                 case AlteVik.AppDefines.DataType.MasterConstants:
                 case AlteVik.AppDefines.DataType.PARAMETER_CL8000:
                 case AlteVik.AppDefines.DataType.SPARESALESCREENSETTINGCL8000:
+                case AlteVik.AppDefines.DataType.REPORT:
                     return true;
             }
             return false;

@@ -336,9 +336,9 @@ namespace ScaleStandIn
                 payload[9] = (byte)m_resetTime.Second;
                 return Frame('W', 'U', 0, payload);
             }
-            if (nNo > REPORT_HOUR_BASE)
+            if (nNo >= REPORT_HOUR_BASE)
                 return TotalsReply(nNo, Find(m_hourTotals, (int)(nNo - REPORT_HOUR_BASE)));
-            if (nNo > REPORT_GROUP_BASE)
+            if (nNo >= REPORT_GROUP_BASE)
                 return TotalsReply(nNo, Find(m_groupTotals, (int)(nNo - REPORT_GROUP_BASE)));
             if (nNo > REPORT_DEPT_BASE)
                 return TotalsReply(nNo, Find(m_deptTotals, (int)(nNo - REPORT_DEPT_BASE)));

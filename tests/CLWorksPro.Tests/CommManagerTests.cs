@@ -68,7 +68,7 @@ namespace CLWorksPro.Tests
             return scale;
         }
 
-        private static ScaleInfo UseScale(string strModel, string strVersion, int nPort)
+        internal static ScaleInfo UseScale(string strModel, string strVersion, int nPort)
         {
             ScaleInfo scale = new ScaleInfo();
             scale.ScaleCommType = ScaleNetworkType.TCPIP;
@@ -239,6 +239,35 @@ namespace CLWorksPro.Tests
                 Assert.Equal(2, pluReport.nSaleCount);
                 Assert.Equal(750, pluReport.nSaleWeight);
                 Assert.Equal((int)TransType.SCALE_GET_REQUEST, page.Received[0].TransType);
+            }
+        }
+
+        /// <summary>
+        /// The report kinds as the report dialog gives them with "delete after upload" ticked: the
+        /// scale report, the PLU report, then the delete.
+        /// </summary>
+        [Fact]
+        public void ReportUploadWithDeleteEndsAndClearsTheCl5000J()
+        {
+            Cl5kJrScale standIn = StartCl5kJr();
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                ReceivingPage page = new ReceivingPage();
+                main.m_currentScreen = page;
+                SendState? state;
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.DATA_PLU, new Plu[] { NewPlu(1, 7, "BEEF", 1000) }, out state));
+                Assert.True(standIn.Sell(1, 7, 500, 0));
+
+                AppDefines.REPORT_DATA_TYPE[] kinds = { AppDefines.REPORT_DATA_TYPE.SCALE, AppDefines.REPORT_DATA_TYPE.PLU, AppDefines.REPORT_DATA_TYPE.DELETE };
+                Assert.Equal(1, Send(main, scale, TransType.SCALE_GET_REQUEST, AppDefines.DataType.REQUEST_REPORT_SUMMARY, kinds, out state));
+                Assert.Equal(SendState.Complete, state);
+                Assert.Equal(500, page.Records().OfType<Report_plu>().Single(r => r.nPluNo == 7).nSaleWeight);
+
+                // the scale holds no sales any more
+                page.Received.Clear();
+                Assert.Equal(1, Send(main, scale, TransType.SCALE_GET_REQUEST, AppDefines.DataType.REQUEST_REPORT_SUMMARY, new[] { AppDefines.REPORT_DATA_TYPE.PLU }, out state));
+                Assert.DoesNotContain(page.Records().OfType<Report_plu>(), r => r.nPluNo == 7);
             }
         }
 

@@ -89,18 +89,21 @@ namespace CLWorksPro.Tests
         }
 
         /// <summary>
-        /// Answers the dialogs as they show: the report kinds (PLU and department, no delete),
-        /// the reset (the scale's Z1 and Z2 data), the transfer window (Start, then Close).
+        /// Answers the dialogs as they show: the report kinds (PLU and department, delete after
+        /// upload as asked), the reset (the scale's Z1 and Z2 data), the transfer window (Start,
+        /// then Close).
         /// </summary>
         private class DialogDriver : IDisposable
         {
             private readonly Timer m_timer = new Timer();
+            private readonly bool m_bDelete;
             private readonly DateTime m_deadline = DateTime.Now.AddSeconds(90);
             private bool m_started;
             private readonly HashSet<Form> m_answered = new HashSet<Form>();
 
-            public DialogDriver()
+            public DialogDriver(bool bDelete = false)
             {
+                m_bDelete = bDelete;
                 m_timer.Interval = 100;
                 m_timer.Tick += Tick;
                 m_timer.Start();
@@ -122,7 +125,7 @@ namespace CLWorksPro.Tests
                     {
                         lst.SetItemChecked(i, i == (int)AppDefines.REPORT_DATA_TYPE.REPORT_PLU || i == (int)AppDefines.REPORT_DATA_TYPE.REPORT_DEPARTMENT);
                     }
-                    Find<CheckBox>(type, "chkScaleDelete").Checked = false;
+                    Find<CheckBox>(type, "chkScaleDelete").Checked = m_bDelete;
                     Find<Button>(type, "btnOK").PerformClick();
                     return;
                 }
@@ -277,6 +280,69 @@ namespace CLWorksPro.Tests
 
                 SelectKind(frm, AppDefines.REPORT_DATA_TYPE.REPORT_DEPARTMENT);
                 Assert.Contains(Shown(frm), r => r[0].StartsWith("DID:1") && r[2] == "2");
+            }
+        }
+
+        [Fact]
+        public void UploadsOfTwoReportPeriodsAreBothKept()
+        {
+            frmMain main;
+            Cl5kJrScale standIn = StartScaleWithBeef(out main);
+            using (main)
+            {
+                frmReport frm = main.ShowReportScreen();
+                Assert.True(standIn.Sell(1, 7, 500, 0));
+                using (new DialogDriver())
+                {
+                    frm.OnCallFunctions(AppDefines.AppFuncCode.Upload);
+                }
+                frm.OnCallFunctions(AppDefines.AppFuncCode.Save);
+
+                // the next day's period starts with the scale's report reset (kept to the second)
+                System.Threading.Thread.Sleep(1000);
+                using (new DialogDriver())
+                {
+                    Get<Button>(frm, "btnResetData").PerformClick();
+                }
+                Assert.True(standIn.Sell(1, 7, 250, 0));
+                using (new DialogDriver())
+                {
+                    frm.OnCallFunctions(AppDefines.AppFuncCode.Upload);
+                }
+                frm.OnCallFunctions(AppDefines.AppFuncCode.Save);
+
+                Assert.Equal(2, CountRows("TbReportPlu"));
+                SelectKind(frm, AppDefines.REPORT_DATA_TYPE.REPORT_PLU);
+                Assert.Equal(new[] { "2", Amount(750) }, new[] { Shown(frm)[0][2], Shown(frm)[0][3] });
+            }
+        }
+
+        [Fact]
+        public void ReportUploadedFrom8000IsStoredAndDeletedFromTheScale()
+        {
+            HttpScale standIn = new HttpScale();
+            standIn.Start(0);
+            m_stops.Add(standIn.Stop);
+            CommManagerTests.UseScale("CL8000", "1.0.0.0", standIn.Port);
+            standIn.RecordSale(1, 25, 12.5, 0.35, 1);
+            standIn.RecordSale(1, 26, 4.0, 0, 2);
+            using (frmMain main = new frmMain())
+            {
+                main.Show();
+                frmReport frm = main.ShowReportScreen();
+                using (new DialogDriver(true))
+                {
+                    frm.OnCallFunctions(AppDefines.AppFuncCode.Upload);
+                }
+                frm.OnCallFunctions(AppDefines.AppFuncCode.Save);
+
+                Assert.Equal(2, CountRows("TbReportPlu"));
+                SelectKind(frm, AppDefines.REPORT_DATA_TYPE.REPORT_DEPARTMENT);
+                Assert.Contains(Shown(frm), r => r[0].StartsWith("DID:1") && r[2] == "2" && r[3] == Amount(1650));
+                using (System.Net.WebClient client = new System.Net.WebClient())
+                {
+                    Assert.Contains("\"data\":[]", client.DownloadString(string.Format("http://127.0.0.1:{0}/transactions/report/plu", standIn.Port)));
+                }
             }
         }
 
