@@ -47,7 +47,8 @@ namespace Cl5kJr
             {
                 case Zaldetor.ScaleDevice.WORK_UPLOAD:
                     // Clerk and tax totals have no reply frame here: not supported in this model.
-                    if (((Zaldetor.ScaleDevice)scaleConnect).WorkData == Zaldetor.UploadType.UploadClerk || ((Zaldetor.ScaleDevice)scaleConnect).WorkData == Zaldetor.UploadType.UploadTax)
+                    int nWorkData = ((Zaldetor.ScaleDevice)scaleConnect).WorkData;
+                    if (nWorkData == Zaldetor.UploadType.UploadClerk || nWorkData == Zaldetor.UploadType.UploadTax)
                     {
                         nResult = -1007;
                         break;

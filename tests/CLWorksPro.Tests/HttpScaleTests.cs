@@ -130,7 +130,7 @@ namespace CLWorksPro.Tests
             Tuple<IData[], int> report = Exchange(WORK_UPLOAD_ALL, new Report_plu { nNo = 1 });
             Assert.Equal(1, report.Item2);
             Report_plu beef = report.Item1.Cast<Report_plu>().Single(r => r.nDeptNo == 1 && r.nPluNo == 25);
-            Assert.Equal(2, beef.nTotalCount);
+            Assert.Equal(2, beef.nSaleCount);
             Assert.Equal(1875, beef.nSalePrice);
             Assert.Equal(525, beef.nSaleWeight);
             Assert.Equal(2, beef.nSalePCS);
