@@ -1152,6 +1152,10 @@ namespace Zaldetor.ZaldetorIOLib
                     // follow-up calls with the same data continue.
                     if (rsScale.CountOnMultiSend == 0 || clData.WorkType == WORK_DOWN_ADD)
                     {
+                        if (rsScale.CountOnMultiSend == 0 && clData.WorkType == WORK_DOWN_ADD)
+                        {
+                            rsScale.arrTransData.Clear();
+                        }
                         rsScale.WorkType = clData.WorkType;
                         // The item is picked by CountOnMultiSend, which must be below
                         // arrData.Count or the list indexer throws.
@@ -1239,6 +1243,22 @@ namespace Zaldetor.ZaldetorIOLib
                         if (nCount == RESULT_CONTINUE)
                         {
                             rsScale.IsSendRemain = true;
+                        }
+                    }
+                    else if (nCount == NOT_SUPPORT_IP && clData.WorkType == WORK_DOWN_ADD && clData.arrData.Count > 1)
+                    {
+                        // A kind the codec has no frame for is passed over in a multi-item download and
+                        // kept to be reported at the end of the job (HandleSucess); the next item goes out.
+                        rsScale.arrTransData.Add(clData.arrData[multiDataCount]);
+                        rsScale.CountOnMultiSend++;
+                        if (rsScale.CountOnMultiSend < clData.arrData.Count)
+                        {
+                            nRet = SendDataToScale(strKey, clData);
+                        }
+                        else
+                        {
+                            rsScale.CountOnMultiSend = 0;
+                            nRet = nCount;
                         }
                     }
                     else
@@ -2039,9 +2059,15 @@ namespace Zaldetor.ZaldetorIOLib
                 else if (scale.WorkType == WORK_DOWN_ADD && scale.BackupSendData.arrData.Count > 1)
                 {
                     scale.CountOnMultiSend++;
-                    if (scale.BackupSendData.arrData.Count > scale.CountOnMultiSend && nResultOfParse == RESULT_SUCCESS)
+                    bool isNext = scale.BackupSendData.arrData.Count > scale.CountOnMultiSend && nResultOfParse == RESULT_SUCCESS;
+                    if (isNext)
                     {
                         nRet = SendDataToScale(strKey, scale.BackupSendData);
+                        // NOT_SUPPORT_IP: none of the items left had a frame, so the job ends here.
+                        isNext = nRet != NOT_SUPPORT_IP;
+                    }
+                    if (isNext)
+                    {
                         // Only a plain success between items is shown as COMM_CONTINUE; any other
                         // state is passed on as it is.
                         if (nCommState == DATA_SUCCESS)
@@ -2058,6 +2084,13 @@ namespace Zaldetor.ZaldetorIOLib
                     {
                         clBuffer.CommState = nCommState;
                         clBuffer.arrData.Add(InterpretedData);
+                        // The items passed over for want of a frame are reported with the end of the job.
+                        if (scale.arrTransData.Count > 0 && nCommState == DATA_SUCCESS)
+                        {
+                            clBuffer.CommState = NOT_SUPPORT_IP;
+                            clBuffer.arrData.AddRange(scale.arrTransData);
+                        }
+                        scale.arrTransData.Clear();
 
                         scale.CountOnMultiSend = 0;
                         // COMM_REBOOT and COMM_CLOSE are reported as DATA_SUCCESS, then the link

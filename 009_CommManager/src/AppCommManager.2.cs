@@ -60,12 +60,17 @@ namespace CommManager
                 case DataType.KTRACE_PART:
                 case DataType.PARAMETER_CL8000:
                 case DataType.SPARESALESCREENSETTINGCL8000:
+                case DataType.DATA_NUTRITION:
                     listSendData.Add(GetTableData(strScaleKey, nTransType, nDataType));
                     break;
                 case DataType.STORE:
                 case DataType.CLERK:
                 case DataType.STORE_LINK:
                 case DataType.SCROLL_MSG:
+                case DataType.STORE_LABELCAPTION:
+                case DataType.STORE_SCANNERMAP:
+                case DataType.STORE_MOVIE_FILE:
+                case DataType.STORE_PRICECORRECTION:
                 case DataType.ENVIRONMENT_SETUP:
                 case DataType.CATCH_WEIGHT:
                 case DataType.LABEL_PRINTER:

@@ -659,10 +659,6 @@ namespace CommManager
 
         private void ShowTransResult(string strScaleKey, int nResult)
         {
-            // 전송 결과 Display
-            string strCaptionCode = string.Empty;
-            string strCaptionText = string.Empty;
-
             // Success shows nothing. Every failure shows a caption with the numeric code added,
             // for example "Communication Error (-3)".
             if (nResult == (int)ErrorCommON.SUCCESS)
@@ -670,7 +666,19 @@ namespace CommManager
                 /* 정상 처리인 경우 */
                 return;
             }
-            else if (nResult == (int)ErrorCommON.RESULT_NOT_SUPPORT_IN_THISMODEL)
+
+            SetStateInformation(strScaleKey, SendState.Fail, GetTransResultText(nResult));
+        }
+
+        /// <summary>
+        /// 전송 결과 코드의 문구, 예: "Not support in this model (-1007)"
+        /// </summary>
+        private string GetTransResultText(int nResult)
+        {
+            string strCaptionCode = string.Empty;
+            string strCaptionText = string.Empty;
+
+            if (nResult == (int)ErrorCommON.RESULT_NOT_SUPPORT_IN_THISMODEL)
             {
                 strCaptionCode = "ERROR_NOT_SUPPORT_IN_THISMODEL";
                 strCaptionText = "Not support in this model";
@@ -686,11 +694,8 @@ namespace CommManager
                 strCaptionText = "Communication Error";
             }
 
-            SetStateInformation(strScaleKey,
-                                SendState.Fail,
-                                AppFunctions.GetCaption(AppCaptionCategory.MainFrame,
-                                            strCaptionCode, strCaptionText)
-                                    + string.Format(" ({0})", nResult));
+            return AppFunctions.GetCaption(AppCaptionCategory.MainFrame, strCaptionCode, strCaptionText)
+                   + string.Format(" ({0})", nResult);
         }
 
         private int ProcNextSendDataToScale(string strScaleKey)

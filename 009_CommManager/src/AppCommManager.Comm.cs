@@ -69,12 +69,19 @@ namespace CommManager
             m_wndStatus.OnAction += StatusWnd_OnAction;
             m_wndStatus.Disposed += m_wndStatus_Disposed;
             frmTransmit wndStatus = m_wndStatus;
+            // 모달 루프가 끄는 창: 주 창에 얹힌 화면 폼(frmData, 그 페이지 ...)도 열린 폼이다.
+            List<Form> lstEnabledForms = Application.OpenForms.Cast<Form>().Where(f => f.Enabled).ToList();
             wndStatus.ShowDialog(owner);
-            // Mono leaves the owner disabled when the modal window is disposed while shown (Close).
+            // Mono leaves the owner and the other open forms disabled when the modal window is
+            // disposed while shown (Close).
             Control ctrlOwner = owner as Control;
             if (ctrlOwner != null)
             {
                 ctrlOwner.Enabled = true;
+            }
+            foreach (Form frm in lstEnabledForms.Where(f => f.IsDisposed == false))
+            {
+                frm.Enabled = true;
             }
             if (wndStatus.IsDisposed == false)
             {
@@ -397,6 +404,10 @@ namespace CommManager
                         }
                     }
                     return isLast ? TransStatus.Complete : TransStatus.SendNext;
+                case (int)ErrorCommON.RESULT_NOT_SUPPORT_IN_THISMODEL:
+                    // 여러 레코드 다운로드의 끝: 저울 코덱에 프레임이 없는 종류는 건너뛰었다 (arrData 에 그 레코드).
+                    nErrorCode = recvData.CommState;
+                    return isLast ? TransStatus.Complete : TransStatus.SendNext;
                 default:
                     nErrorCode = recvData.CommState;
                     return TransStatus.Fail;
@@ -449,13 +460,14 @@ namespace CommManager
                 case TransStatus.Complete:
                 case TransStatus.Success:
                     sendInfo.Status = TransStatus.Complete;
+                    // 건너뛴 종류가 있으면 그 결과(Not support in this model (-1007))를 함께 보인다.
                     SetStateInformation(strScaleKey, SendState.Complete,
-                        AppFunctions.GetCaption(AppCaptionCategory.CommManager, "SEND_COMPLETE", "Completed"));
+                        AppFunctions.GetCaption(AppCaptionCategory.CommManager, "SEND_COMPLETE", "Completed")
+                        + (nErrorCode == 0 ? "" : " - " + GetTransResultText(nErrorCode)));
                     break;
                 case TransStatus.Fail:
                     sendInfo.Status = TransStatus.Fail;
-                    SetStateInformation(strScaleKey, SendState.Fail,
-                        AppFunctions.GetCaption(AppCaptionCategory.MainFrame, "ERROR_DEFAULT", "Communication Error") + string.Format(" ({0})", nErrorCode));
+                    SetStateInformation(strScaleKey, SendState.Fail, GetTransResultText(nErrorCode));
                     break;
                 default:
                     sendInfo.Status = TransStatus.Processing;

@@ -354,6 +354,16 @@ namespace CommManager
                     // CL8000 키패드: [0] 키패드 크기, [1] 키패드 (두 번 요청)
                     case AlteVik.AppDefines.DataType.KEY8000:
                     case AlteVik.AppDefines.DataType.KEYPAD_SIZE8000:
+                    // 한 줄씩 보내는 그 밖의 표 (CL5000J 코덱에 레코드가 있는 것)
+                    case AlteVik.AppDefines.DataType.Origin:
+                    case AlteVik.AppDefines.DataType.Tax:
+                    case AlteVik.AppDefines.DataType.Barcode:
+                    case AlteVik.AppDefines.DataType.Symbol:
+                    case AlteVik.AppDefines.DataType.Ingredient:
+                    case AlteVik.AppDefines.DataType.STORE:
+                    case AlteVik.AppDefines.DataType.CLERK:
+                    case AlteVik.AppDefines.DataType.SCROLL_MSG:
+                    case AlteVik.AppDefines.DataType.STORE_LABELCAPTION:
                         // BaseType equals System.Array only for single-dimension arrays of
                         // reference or value types, so an array gives its Length and anything else
                         // is one record.

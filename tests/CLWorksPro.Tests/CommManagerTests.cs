@@ -113,6 +113,7 @@ namespace CLWorksPro.Tests
             private readonly DateTime m_deadline = DateTime.Now.AddSeconds(90);
             private bool m_started;
             public readonly Dictionary<string, SendState?> States = new Dictionary<string, SendState?>();
+            public readonly Dictionary<string, string> Messages = new Dictionary<string, string>();
 
             public TransmitDriver(params string[] keys)
             {
@@ -143,9 +144,12 @@ namespace CLWorksPro.Tests
                 if (wnd.IsFinished || DateTime.Now > m_deadline)
                 {
                     m_timer.Stop();
+                    DataGridView grid = (DataGridView)wnd.Controls.Find("dgvScaleList", true).Single();
                     foreach (string key in m_keys)
                     {
                         States[key] = wnd.GetState(key);
+                        Messages[key] = grid.Rows.Cast<DataGridViewRow>().Where(r => (string)r.Tag == key)
+                            .Select(r => Convert.ToString(r.Cells[frmTransmit.COL_MESSAGE].Value)).Single();
                     }
                     if (!wnd.IsFinished)
                     {
@@ -163,13 +167,49 @@ namespace CLWorksPro.Tests
 
         private static int Send(frmMain main, ScaleInfo scale, TransType transType, AppDefines.DataType dataType, object obData, out SendState? state)
         {
+            string strMessage;
+            return Send(main, scale, transType, dataType, obData, out state, out strMessage);
+        }
+
+        private static int Send(frmMain main, ScaleInfo scale, TransType transType, AppDefines.DataType dataType, object obData, out SendState? state, out string strMessage)
+        {
             using (TransmitDriver driver = new TransmitDriver(scale.strScaleKey))
             {
                 int nRet = main.SendTransDataToScale(transType, dataType, obData);
                 state = driver.States[scale.strScaleKey];
+                strMessage = driver.Messages[scale.strScaleKey];
                 // The main window takes input again once the transfer window is gone.
                 Assert.True(main.Enabled);
                 return nRet;
+            }
+        }
+
+        /// <summary>The records the CL5000J stand-in holds under a frame letter, read as the scale is asked ('R' + letter, 1, 2 ...).</summary>
+        private static List<string> Held(Cl5kJrScale standIn, char cLetter)
+        {
+            List<string> lstHeld = new List<string>();
+            using (TcpClient client = new TcpClient("127.0.0.1", standIn.Port))
+            {
+                NetworkStream stream = client.GetStream();
+                client.ReceiveTimeout = 5000;
+                for (uint n = 1; ; n++)
+                {
+                    byte[] request = Cl5kJrScale.Frame('R', cLetter, 0, BitConverter.GetBytes(n));
+                    stream.Write(request, 0, request.Length);
+                    List<byte> received = new List<byte>();
+                    byte[] buffer = new byte[1024];
+                    while (received.Count < 10 || received.Count < BitConverter.ToUInt16(received.ToArray(), 7) + 13)
+                    {
+                        int nRead = stream.Read(buffer, 0, buffer.Length);
+                        Assert.True(nRead > 0);
+                        received.AddRange(buffer.Take(nRead));
+                    }
+                    if (BitConverter.ToUInt32(received.ToArray(), 10) == 0)
+                    {
+                        return lstHeld;
+                    }
+                    lstHeld.Add(System.Text.Encoding.ASCII.GetString(received.ToArray(), 14, received.Count - 17));
+                }
             }
         }
 
@@ -259,6 +299,77 @@ namespace CLWorksPro.Tests
                 Assert.Equal(1, Send(main, scale, TransType.UploadAll, AppDefines.DataType.DATA_DEPARTMENT, null, out state));
                 Assert.Equal(SendState.Complete, state);
                 Assert.Equal(new[] { "Cheese", "Wine" }, page.Records().OfType<Depart>().OrderBy(d => d.nNo).Select(d => d.strName).ToArray());
+            }
+        }
+
+        [Fact]
+        public void EveryOriginOfThePageReachesTheCl5000J()
+        {
+            Cl5kJrScale standIn = StartCl5kJr();
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                SendState? state;
+                Origin[] origins = { new Origin() { nNo = 1, strName = "NORWAY" }, new Origin() { nNo = 2, strName = "FRANCE" }, new Origin() { nNo = 3, strName = "SPAIN" } };
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.DATA_ORIGIN, origins, out state));
+                List<string> held = Held(standIn, 'O');
+                Assert.Equal(3, held.Count);
+                Assert.Contains("SPAIN", held[2]);
+            }
+        }
+
+        [Fact]
+        public void NutritionReachesTheCl5000J()
+        {
+            Cl5kJrScale standIn = StartCl5kJr();
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                SendState? state;
+                Nutrition[] nutrition = { new Nutrition() { nNo = 1, strServingSize = "100 G" }, new Nutrition() { nNo = 2, strServingSize = "1 SLICE" } };
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.DATA_NUTRITION, nutrition, out state));
+                Assert.Contains("1 SLICE", Held(standIn, 'C')[1]);
+            }
+        }
+
+        [Fact]
+        public void LabelCaptionsReachTheCl5000J()
+        {
+            Cl5kJrScale standIn = StartCl5kJr();
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                SendState? state;
+                Label_Caption[] captions = { new Label_Caption() { nNo = 1, strName = "PACKED ON" }, new Label_Caption() { nNo = 2, strName = "SELL BY" } };
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.STORE_LABELCAPTION, captions, out state));
+                Assert.Contains("SELL BY", Held(standIn, 'X')[1]);
+            }
+        }
+
+        /// <summary>
+        /// Data Sync sends PLUs, departments, groups and taxes as one batch: the CL5000J codec has no
+        /// department record, so those are passed over and named, and the rest still arrives.
+        /// </summary>
+        [Fact]
+        public void DataSyncBatchPassesOverKindsTheCl5000JHasNoRecordFor()
+        {
+            Cl5kJrScale standIn = StartCl5kJr();
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                SendState? state;
+                string strMessage;
+                IData[] batch = { NewPlu(1, 101, "APPLE", 2500), NewPlu(2, 7, "PEAR", 1800), new Depart() { nNo = 1, strName = "FRUIT" },
+                                  new Depart() { nNo = 2, strName = "VEG" }, new Group() { nNo = 1, strName = "FRESH" }, new Tax() { nNo = 1, nValue = 750 } };
+                Send(main, scale, TransType.STX_ETX_PACKET, AppDefines.DataType.DATA_PLU_MULTIDOWNLOAD, batch, out state, out strMessage);
+                Assert.Equal(SendState.Complete, state);
+                Assert.Contains("Not support in this model (-1007)", strMessage);
+                Assert.Equal(2, Held(standIn, 'Q').Count + Held(standIn, 't').Count);
+
+                ReceivingPage page = new ReceivingPage();
+                main.m_currentScreen = page;
+                Assert.Equal(1, Send(main, scale, TransType.UploadAll, AppDefines.DataType.DATA_PLU, null, out state));
+                Assert.Equal(new uint[] { 101, 7 }, page.Records().OfType<Plu>().Where(p => p.nPLU > 0).Select(p => p.nPLU).ToArray());
             }
         }
 

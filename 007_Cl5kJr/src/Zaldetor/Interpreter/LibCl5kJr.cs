@@ -15,6 +15,8 @@ namespace Zaldetor.Interpreter
 	/// </summary>
 	public class LibCl5kJr
 	{
+		private const int RESULT_NOT_SUPPORT_IN_THISMODEL = -1007;
+
 		private Cl5kJr.Plu pluGenerator;
 		private Cl5kJr.Group groupGenerator;
 		private Cl5kJr.SaleMsg salemsgGenerator;
@@ -71,7 +73,7 @@ namespace Zaldetor.Interpreter
 		/// <summary>
 		/// Picks the generator from the WorkData set on the connection, not from sendData, so the
 		/// caller must set the work type on the connection before calling. An unmatched WorkData
-		/// returns null and leaves nResult untouched.
+		/// returns null with nResult -1007 (not supported in this model).
 		/// </summary>
 		public byte[] GenerateSendData(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
         {
@@ -219,7 +221,10 @@ namespace Zaldetor.Interpreter
 					btSend = labelGenerator.MakePacket(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
 
-
+                // A kind with no generator here (department, tare, scanner map ...) gives no packet.
+                default:
+                    nResult = RESULT_NOT_SUPPORT_IN_THISMODEL;
+                    break;
             }
 
             return btSend;
