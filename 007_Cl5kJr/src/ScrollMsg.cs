@@ -841,11 +841,10 @@ namespace Cl5kJr
             if (nRecvExpectSize == 0 && nRecvCurSize > 10)
             {
                 // 기대하는 패킷의 크기가 결정되지 않았고 저장된 크기가 10보다 크다.
-                if (nWorkType == (int)Zaldetor.CL5000_WorkType.DOWNLOAD ||
-                    nWorkType == (int)Zaldetor.CL5000_WorkType.UPLOAD ||
-                    nWorkType == (int)Zaldetor.CL5000_WorkType.DELETE)
+                if (nWorkType == (int)Zaldetor.CL5000_WorkType.UPLOAD)
                 {
-                    // CL-5000J Work Type.
+                    // A read is answered with the data ('W') or a refusal ('N'); a write or delete
+                    // with 'G' or 'N' (as Interprete4Dowlnoad and Interprete4DeleteOne read them).
                     if (btRecv[0] != (byte)Zaldetor.STX.W &&
                         btRecv[0] != (byte)Zaldetor.STX.N)
                     {
@@ -869,7 +868,6 @@ namespace Cl5kJr
                 }
                 else
                 {
-                    // 싱글타입 라벨 프린터 Work Type.
                     if (btRecv[0] != (byte)Zaldetor.STX.G &&
                         btRecv[0] != (byte)Zaldetor.STX.N)
                     {

@@ -318,6 +318,21 @@ namespace CLWorksPro.Tests
             }
         }
 
+        /// <summary>The scale acknowledges each scroll message with 'G': the codec must take that reply to go on.</summary>
+        [Fact]
+        public void EveryScrollMessageReachesTheCl5000J()
+        {
+            Cl5kJrScale standIn = StartCl5kJr();
+            ScaleInfo scale = UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                SendState? state;
+                ScrollMsg[] messages = { new ScrollMsg() { nNo = 1, strMessage = "FRESH FISH" }, new ScrollMsg() { nNo = 2, strMessage = "CLOSED SUNDAY" } };
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.STORE_SCROLLMSG, messages, out state));
+                Assert.Contains("CLOSED SUNDAY", Held(standIn, 'H')[1]);
+            }
+        }
+
         [Fact]
         public void NutritionReachesTheCl5000J()
         {
