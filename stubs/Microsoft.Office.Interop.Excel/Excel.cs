@@ -738,8 +738,8 @@ namespace Microsoft.Office.Interop.Excel
 		}
 
 		/// <summary>
-		/// Writes as Excel does: numbers stay numbers, and text that reads as a number (in the
-		/// current culture) is stored as that number.
+		/// Numbers, booleans and dates keep their type; text is stored as the text it is, so a
+		/// value written as "1.300" reads back as "1.300".
 		/// </summary>
 		internal static void WriteCell(ICell cell, object value)
 		{
@@ -760,17 +760,7 @@ namespace Microsoft.Office.Interop.Excel
 			}
 			if (value is string)
 			{
-				string str = (string)value;
-				double d;
-				if (str.Trim().Length > 0 && str.Trim() == str
-					&& double.TryParse(str, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out d))
-				{
-					cell.SetCellValue(d);
-				}
-				else
-				{
-					cell.SetCellValue(str);
-				}
+				cell.SetCellValue((string)value);
 				return;
 			}
 			if (value is IConvertible && !(value is char))
