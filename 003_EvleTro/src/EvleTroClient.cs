@@ -292,8 +292,9 @@ namespace EvleTro
                     url = makeImageURL(ffilename, strDataType);
                     break;
                 case "movie":
-                    SlideShow slideShow = arrData[0] as SlideShow;
-                    filename = slideShow.strName;
+                    // A slide show's file or a movie (MovieFile): both name their file.
+                    IFilePath slideShow = arrData[0] as IFilePath;
+                    filename = slideShow.GetFileName();
                     ffilename = Path.GetFileName(filename);
                     url = makeImageURL(ffilename, strDataType);
                     break;
@@ -1032,6 +1033,7 @@ namespace EvleTro
             if (type == typeof(Ktrace_slaught)) return "krSlaughter";
             if (type == typeof(Ktrace_Use)) return "krUse";
             if (type == typeof(Ingredient)) return "ingredient";
+            if (type == typeof(DateInfo)) return "dateTime";
             return "";
         }
 

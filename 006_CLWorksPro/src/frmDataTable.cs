@@ -387,8 +387,17 @@ namespace CL_Works_Pro
             Array arrSend = Array.CreateInstance(listSend[0].GetType(), listSend.Count);
             for (int i = 0; i < listSend.Count; i++)
                 arrSend.SetValue(listSend[i], i);
-            frmMainFrame.SendTransDataToScale(TransType.Download, m_sendDataType, arrSend);
+            frmMainFrame.SendTransDataToScale(TransType.Download, m_sendDataType, MakeSendObject(arrSend));
             return true;
+        }
+
+        /// <summary>
+        /// What the rows' records are sent to the scales as: the records themselves, unless a page
+        /// sends more with them.
+        /// </summary>
+        protected virtual object MakeSendObject(Array arrSend)
+        {
+            return arrSend;
         }
 
         private void UpdateSubMenuCount()

@@ -145,6 +145,24 @@ namespace CL_Works_Pro
             };
         }
 
+        /// <summary>
+        /// The slide show goes to the scales as [0] its movie and image files, one SlideShow item
+        /// each with its path in the image folder (else the video folder), null when the rows name
+        /// none, and [1] its entries (the rows' records).
+        /// </summary>
+        protected override object MakeSendObject(Array arrSend)
+        {
+            List<Zaldetor.Scale.Data.Structure.SlideShow> listFiles = new List<Zaldetor.Scale.Data.Structure.SlideShow>();
+            foreach (string strName in m_dtData.AsEnumerable().Where(dr => dr.RowState != DataRowState.Deleted).SelectMany(GetFileList).Distinct())
+            {
+                string strPath = Path.Combine(AppPath.AppImagePath, strName);
+                if (!File.Exists(strPath))
+                    strPath = Path.Combine(AppPath.AppVideoPath, strName);
+                listFiles.Add(new Zaldetor.Scale.Data.Structure.SlideShow() { strName = strPath });
+            }
+            return new object[] { listFiles.Count > 0 ? listFiles.ToArray() : null, arrSend };
+        }
+
         /// <summary>The file names of a row's File column.</summary>
         public static List<string> GetFileList(DataRow dr)
         {

@@ -48,6 +48,7 @@ namespace Lordedor
         DWR_LBL_8000 = Structure.Upload_Label_info_8000.Code,
         DWR_ADJ_PRICE = Structure.PriceCorrection.Code,
         DWR_PARM_8000 = Structure.Parameter8000.Code,
+        DWR_SCALE_DATE = Structure.DateInfo.Code,
         // No record carries this code: file sends to the 8000 come as Plu_image, MovieFile or
         // SlideShow records.
         DWR_FILE_SEND = -1

@@ -222,27 +222,21 @@ namespace CommManager
 
         private void InitSendInfoCL8000(ref CScaleSendInfo scaleSendInfo)
         {
-            // For signage, a null first element means only a scroll message is sent. Otherwise
-            // nMaxCount comes from the slide show array length, and the sub step depends on
-            // whether that element is also an IData[].
+            // The slide show ([0] its movie/image files, [1] its entries) sends the files first
+            // (sub step ADVERTISE_MOVIE), then the entries (ADVERTISE_IMAGE, see
+            // MakeNextStepSendData); a null first element means only the entries are sent.
             if (m_CommTransInfo.DataType == DataType.DIGITALSIGAGEMESSAGE)
             {
                 var arrData = m_CommTransInfo.Data as Object[];
                 if (arrData[0] == null)
                 {
-                    scaleSendInfo.nSubStep = (int)DataType.SCROLL_MSG;
+                    m_CommTransInfo.nMaxCount = (arrData[1] as IData[]).Length;
+                    scaleSendInfo.nSubStep = (int)DataType.ADVERTISE_IMAGE;
                 }
                 else
                 {
                     m_CommTransInfo.nMaxCount = (arrData[0] as Structure.SlideShow[]).Length;
-                    if (arrData[0] is IData[])
-                    {
-                        scaleSendInfo.nSubStep = (int)DataType.DIGITALSIGAGEMESSAGE;
-                    }
-                    else
-                    {
-                        scaleSendInfo.nSubStep = (int)DataType.SCROLL_MSG;
-                    }
+                    scaleSendInfo.nSubStep = (int)DataType.ADVERTISE_MOVIE;
                 }
             }
             else
@@ -267,8 +261,7 @@ namespace CommManager
             // not carry over.
             sendData = new SendData();
 
-            // Signage sends the sub step as its DataType, so the same transfer can go out as a
-            // scroll message or as signage.
+            // The slide show sends its sub step (its files or its entries) as its DataType.
             if(m_CommTransInfo.DataType == DataType.DIGITALSIGAGEMESSAGE)
             {
                 sendData.DataType = sendInfo.nSubStep;

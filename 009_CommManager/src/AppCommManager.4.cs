@@ -318,6 +318,11 @@ namespace CommManager
                         this.MakeDownloadDataCL8000_Parameter(sendInfo, ref sendData);
                     }
                     break;
+                case DataType.ALL:
+                    {
+                        this.MakeDownloadDataCL8000_Multi(sendInfo, ref sendData);
+                    }
+                    break;
                 default:
                     {
                         this.MakeDownloadDataCL8000_Else(sendInfo, ref sendData);
@@ -342,8 +347,9 @@ namespace CommManager
             int nDataCount = sendInfo.nSendCountOnce;
             object[] objData = m_CommTransInfo.Data as object[];
 
-            // nSubStep chooses the source array: Data[1] holds slide images and Data[0] holds the
-            // movie. nMaxCount follows whichever array is used.
+            // nSubStep chooses the source array: Data[1] holds the slide show's entries and
+            // Data[0] its movie/image files (the Movie page sends its files alone, as Data
+            // itself). nMaxCount follows whichever array is used.
             if (sendInfo.nSubStep == (int)DataType.ADVERTISE_IMAGE)
             {
                 sendBuffer = objData[1] as IData[];
@@ -351,7 +357,9 @@ namespace CommManager
             }
             else
             {
-                sendBuffer = objData[0] as IData[];
+                sendBuffer = objData[0] as IData[] ?? objData as IData[];
+                // The 8000 takes one file per request (EvleTroClient uploads the first record's).
+                nDataCount = 1;
 
                 // The movie may be stored as a single IData rather than an array, so it is wrapped
                 // into an array of one element.
@@ -375,6 +383,25 @@ namespace CommManager
                 }
                 sendData.arrData.Add(sendBuffer[i]);
             }
+            sendInfo.nSentCount = sendData.arrData.Count;
+        }
+
+        // Data Sync (several kinds in one batch): the 8000 takes one kind per request, as the
+        // request's URL comes from its first record, so a request ends where the kind changes.
+        private void MakeDownloadDataCL8000_Multi(CScaleSendInfo sendInfo, ref GlobalStruct.SendData sendData)
+        {
+            IData[] sendBuffer = GetSendData(m_CommTransInfo.Data);
+            int nIndex = sendInfo.nCurrentDataIndex;
+
+            for (int i = nIndex; i < (nIndex + sendInfo.nSendCountOnce) && i < sendBuffer.Length; i++)
+            {
+                if (sendBuffer[i].GetType() != sendBuffer[nIndex].GetType())
+                {
+                    break;
+                }
+                sendData.arrData.Add(sendBuffer[i]);
+            }
+            sendInfo.nSentCount = sendData.arrData.Count;
         }
 
         // CategoryName(지종명) Data
@@ -390,6 +417,11 @@ namespace CommManager
             if (objData[0] == null)
             {
                 sendBuffer = objData[1] as IData[];
+            }
+            else if (objData[0] is IData[] == false)
+            {
+                // The category name page sends its names alone, as Data itself.
+                sendBuffer = objData as IData[];
             }
             else
             {
@@ -873,7 +905,7 @@ namespace CommManager
                 m_mapScaleSendInfo[sendInfo.strScaleKey].nCurrentDataIndex = 0;
                 m_listBuffer.Clear();
             }
-            else if (m_CommTransInfo.DataType == DataType.ADVERTISE_MOVIE)
+            else if (m_CommTransInfo.DataType == DataType.ADVERTISE_MOVIE || m_CommTransInfo.DataType == DataType.DIGITALSIGAGEMESSAGE)
             {
                 m_CommTransInfo.TransType = TransType.Download;
                 object[] objData = m_CommTransInfo.Data as object[];

@@ -222,8 +222,8 @@ namespace CommManager
         }
 
         /// <summary>
-        /// Returns a MovieFile whose name is set only when MovieName is non-blank after trimming. A
-        /// blank or missing name gives a default MovieFile.
+        /// Returns a MovieFile whose file (MovieName in the video folder) is set only when MovieName
+        /// is non-blank after trimming. A blank or missing name gives a default MovieFile.
         /// </summary>
         public static MovieFile MakeMovieData(DataRow dtRow)
         {
@@ -236,7 +236,7 @@ namespace CommManager
             if (val != null && Convert.ToString(val).Trim().Length > 0)
             {
                 movie = new MovieFile();
-                movie.strName = Convert.ToString(val);
+                movie.strName = System.IO.Path.Combine(AppPath.AppVideoPath, Convert.ToString(val));
             }
 
             return movie;

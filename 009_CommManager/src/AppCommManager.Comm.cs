@@ -508,11 +508,12 @@ namespace CommManager
                             AddRecvData(strScaleKey, recvData);
                         }
                         // 보고서처럼 요청 수가 정해진 경우는 그 수만큼, 테이블은 자료가 없을 때까지 다음 페이지를 요청한다.
-                        // 8000 파라미터와 판매화면 설정은 한 번의 응답에 모두 온다.
+                        // 8000 파라미터, 판매화면 설정과 날짜는 한 번의 응답에 모두 온다.
                         bool isNext = sendInfo.nTotalDataCount > 0
                             ? sendInfo.sendPage < sendInfo.nTotalDataCount
                             : (isNoMoreData == false && lstRecv.Count > 0 && m_CommTransInfo.TransType == TransType.UploadAll
-                               && m_CommTransInfo.DataType != DataType.PARAMETER_CL8000 && m_CommTransInfo.DataType != DataType.SPARESALESCREENSETTINGCL8000);
+                               && m_CommTransInfo.DataType != DataType.PARAMETER_CL8000 && m_CommTransInfo.DataType != DataType.SPARESALESCREENSETTINGCL8000
+                               && m_CommTransInfo.DataType != DataType.DATE_INFO);
                         if (isNext)
                         {
                             SendNextDataHTTP(strScaleKey, null, lstRecv.Count);
@@ -526,13 +527,18 @@ namespace CommManager
                 default:
                     {
                         // 다운로드/삭제: 보낸 만큼 index를 넘기고 남은 자료가 있으면 계속 보낸다.
-                        int nSent = Math.Max(1, sendInfo.nSendCountOnce);
+                        int nSent = sendInfo.nSentCount > 0 ? sendInfo.nSentCount : Math.Max(1, sendInfo.nSendCountOnce);
                         if (isNoMoreData == false && sendInfo.nCurrentDataIndex + nSent < sendInfo.nTotalDataCount)
                         {
                             SetStateInformation(strScaleKey, SendState.Working, string.Format("{0} ({1}/{2})",
                                 AppFunctions.GetCaption(AppCaptionCategory.CommonCaption, "SEND_PROCESSING", "Processing..."),
                                 sendInfo.nCurrentDataIndex + nSent, sendInfo.nTotalDataCount));
                             SendNextDataHTTP(strScaleKey, null, nSent);
+                        }
+                        else if (isNoMoreData == false && sendInfo.nSubStep == (int)DataType.ADVERTISE_MOVIE)
+                        {
+                            // 슬라이드 쇼의 파일을 모두 보냈으면 항목을 보낸다.
+                            ProcCompleteAndSendNextDataHTTP(strScaleKey);
                         }
                         else
                         {

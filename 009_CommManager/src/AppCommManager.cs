@@ -351,6 +351,23 @@ namespace CommManager
                     case AlteVik.AppDefines.DataType.WifiBasicSetting:
                     case AlteVik.AppDefines.DataType.WifiAdvancedSetting:
                     case AlteVik.AppDefines.DataType.WifiLMAC:
+                    case AlteVik.AppDefines.DataType.TAX:
+                    case AlteVik.AppDefines.DataType.ORIGIN:
+                    case AlteVik.AppDefines.DataType.BARCODE:
+                    case AlteVik.AppDefines.DataType.SYMBOL:
+                    case AlteVik.AppDefines.DataType.INGREDIENT:
+                    case AlteVik.AppDefines.DataType.KTRACEABILITY:
+                    case AlteVik.AppDefines.DataType.KTRACE_GRADE:
+                    case AlteVik.AppDefines.DataType.KTRACE_SLAUGHT:
+                    case AlteVik.AppDefines.DataType.KTRACE_USE:
+                    case AlteVik.AppDefines.DataType.KTRACE_PART:
+                    case AlteVik.AppDefines.DataType.STORE:
+                    case AlteVik.AppDefines.DataType.CLERK:
+                    case AlteVik.AppDefines.DataType.SCROLL_MSG:
+                    case AlteVik.AppDefines.DataType.CATEGORY_NAME:
+                    case AlteVik.AppDefines.DataType.PRICE_CORRECTION:
+                    case AlteVik.AppDefines.DataType.ADVERTISE_MOVIE:
+                    case AlteVik.AppDefines.DataType.ALL:
                     // CL8000 키패드: [0] 키패드 크기, [1] 키패드 (두 번 요청)
                     case AlteVik.AppDefines.DataType.KEY8000:
                     case AlteVik.AppDefines.DataType.KEYPAD_SIZE8000:
@@ -777,14 +794,14 @@ namespace CommManager
                             int nWeightDecPoint = AppInformation.AppWeightDecimal;
                             int nPercentDecPoint = AppInformation.AppPercentDecimal;
                             int nNutriDecPoint = AppInformation.AppNutritionDecimal;
-                            // Data types outside isAllowDataType8000 are never opened.
+                            // Data types outside isAllowDataType8000 are never opened: the 8000 has no record for them.
                             if (isAllowDataType8000(m_CommTransInfo.DataType))
                             {
                                 nOpenResult = m_clScales.OpenHTTP(nScaleModelCode, strVersion, strIPAddress, nTcpPort, nTimeout, 3, nPriceDecPoint, nWeightDecPoint, nPercentDecPoint, nNutriDecPoint, nStoreCode);
                             }
                             else
                             {
-                                nOpenResult = 0;
+                                nOpenResult = (int)ErrorCommON.RESULT_NOT_SUPPORT_IN_THISMODEL;
                             }
                             if (nOpenResult == 1)
                             {
@@ -805,17 +822,20 @@ namespace CommManager
                         switch (nOpenResult)
                         {
                             case -1007:
-                                strState = "ERROR_NOT_SUPPORT_IN_THISMODEL ";
+                                strState = "ERROR_NOT_SUPPORT_IN_THISMODEL";
+                                strDefaultState = "Not support in this model";
                                 break;
                             case -1003:
                                 strState = "ERROR_WRONG_PARAMETER";
+                                strDefaultState = "Wrong Parameter";
                                 break;
                             default:
                                 strState = "ERROR_DEFAULT";
+                                strDefaultState = "Communication Error";
                                 break;
                         }
                         SetStateInformation(clsInfo.strScaleKey, SendState.Fail,
-                            AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, strState, strDefaultState));
+                            AlteVik.AppFunctions.GetCaption(AppDefines.AppCaptionCategory.CommonCaption, strState, strDefaultState) + string.Format(" ({0})", nOpenResult));
                     }
                 }
                 // Returns 1 only when every listed scale counted as a success.
@@ -900,6 +920,25 @@ namespace CommManager
                 case AlteVik.AppDefines.DataType.MasterConstants:
                 case AlteVik.AppDefines.DataType.PARAMETER_CL8000:
                 case AlteVik.AppDefines.DataType.SPARESALESCREENSETTINGCL8000:
+                case AlteVik.AppDefines.DataType.TAX:
+                case AlteVik.AppDefines.DataType.ORIGIN:
+                case AlteVik.AppDefines.DataType.BARCODE:
+                case AlteVik.AppDefines.DataType.SYMBOL:
+                case AlteVik.AppDefines.DataType.INGREDIENT:
+                case AlteVik.AppDefines.DataType.KTRACEABILITY:
+                case AlteVik.AppDefines.DataType.KTRACE_GRADE:
+                case AlteVik.AppDefines.DataType.KTRACE_SLAUGHT:
+                case AlteVik.AppDefines.DataType.KTRACE_USE:
+                case AlteVik.AppDefines.DataType.KTRACE_PART:
+                case AlteVik.AppDefines.DataType.STORE:
+                case AlteVik.AppDefines.DataType.CLERK:
+                case AlteVik.AppDefines.DataType.SCROLL_MSG:
+                case AlteVik.AppDefines.DataType.CATEGORY_NAME:
+                case AlteVik.AppDefines.DataType.PRICE_CORRECTION:
+                case AlteVik.AppDefines.DataType.ADVERTISE_MOVIE:
+                case AlteVik.AppDefines.DataType.ADVERTISE_IMAGE:
+                case AlteVik.AppDefines.DataType.DATE_INFO:
+                case AlteVik.AppDefines.DataType.ALL:
                     return true;
             }
             return false;

@@ -179,6 +179,10 @@ namespace CommManager
         public int nCurrentDataIndex = 0;
         public int nTotalDataCount = 0;
         public int nSendCountOnce = 1;
+        /// <summary>
+        /// CL8000: 마지막 요청에 담긴 자료 수 (0이면 nSendCountOnce)
+        /// </summary>
+        public int nSentCount = 0;
         public int nSubStep = 0;
         /// <summary>
         /// 1부터 시작하는 페이지

@@ -1,7 +1,7 @@
 // Stand-in for an 8000 scale's HTTP/JSON API (the program's EvleTro client and Lordedor codec),
 // for runs and tests without the device. Usable in-process (new HttpScale().Start(0)) and from
 // Program. It listens on 127.0.0.1, keeps what it is sent (departments, products and the other tables,
-// parameters, keypads, uploaded files, its sales) and answers every read from what it holds.
+// parameters, keypads, uploaded files, its date and time, its sales) and answers every read from what it holds.
 // Replies use the scale's envelope {"code","data","message"}; tables are read in pages
 // {"content":[...],"empty":bool}, pages counted from 1 with "size" rows each.
 using System;
@@ -30,6 +30,8 @@ namespace ScaleStandIn
         private readonly Dictionary<string, JObject> m_parameters = new Dictionary<string, JObject>();
         private JToken m_keypads = new JArray();
         private JToken m_slideshowParameter = new JObject();
+        /// <summary>The date and time last sent ("yyyy-MM-dd HH:mm:ss"); null: the PC's clock.</summary>
+        private string m_strDateTime;
         private readonly List<JObject> m_sales = new List<JObject>();
         private DateTime m_reportStart = DateTime.Now;
 
@@ -190,6 +192,22 @@ namespace ScaleStandIn
                         data = Report(parts[2]);
                         return true;
                     }
+                    if (path == "dateTime")
+                    {
+                        data = m_strDateTime ?? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                        return true;
+                    }
+                    if (path == "setupPrice/works")
+                    {
+                        data = Page(path, GetInt(query, "page", 1), GetInt(query, "size", 20));
+                        return true;
+                    }
+                    if (path == "movie")
+                    {
+                        // the movie and slide show files uploaded, by name
+                        data = new JArray(Files("MOVIE").Select(f => new JObject(new JProperty("fileName", f.Key), new JProperty("size", f.Value.Length))));
+                        return true;
+                    }
                     if (path == "parameter/slideshow")
                     {
                         JToken wait = m_slideshowParameter.SelectToken("..advertisementWaitTime");
@@ -247,6 +265,19 @@ namespace ScaleStandIn
 
                 case "POST":
                 case "PUT":
+                    if (path == "dateTime/bulk")
+                    {
+                        m_strDateTime = (string)JObject.Parse(text)["dateTime"];
+                        return true;
+                    }
+                    if (path == "setupPrice/works/bulk")
+                    {
+                        foreach (JObject row in JArray.Parse(text))
+                        {
+                            Store("setupPrice/works", row);
+                        }
+                        return true;
+                    }
                     if (path == "transactions")
                     {
                         RecordSale(JObject.Parse(text));

@@ -9,6 +9,7 @@ using AlteVik;
 using AlteVik.AppScale;
 using CL_Works_Pro;
 using CommManager;
+using Newtonsoft.Json.Linq;
 using ScaleStandIn;
 using Xunit;
 using static Zaldetor.Scale.Data;
@@ -66,6 +67,16 @@ namespace CLWorksPro.Tests
             scale.Start(0);
             m_stops.Add(scale.Stop);
             return scale;
+        }
+
+        /// <summary>The rows an 8000 stand-in holds in a table, read as a client reads them.</summary>
+        private static JToken[] Held(HttpScale scale, string strTable)
+        {
+            using (WebClient client = new WebClient())
+            {
+                string strReply = client.DownloadString(string.Format("http://127.0.0.1:{0}/{1}?page=1&size=50", scale.Port, strTable));
+                return JObject.Parse(strReply)["data"]["content"].ToArray();
+            }
         }
 
         private static ScaleInfo UseScale(string strModel, string strVersion, int nPort)
@@ -259,6 +270,61 @@ namespace CLWorksPro.Tests
                 Assert.Equal(1, Send(main, scale, TransType.UploadAll, AppDefines.DataType.DATA_DEPARTMENT, null, out state));
                 Assert.Equal(SendState.Complete, state);
                 Assert.Equal(new[] { "Cheese", "Wine" }, page.Records().OfType<Depart>().OrderBy(d => d.nNo).Select(d => d.strName).ToArray());
+            }
+        }
+
+        [Fact]
+        public void DataSyncBatchOfPlusAndDepartmentsReachesThe8000()
+        {
+            HttpScale standIn = StartHttp();
+            ScaleInfo scale = UseScale("CL8000", "1.0.0.0", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                SendState? state;
+                // one batch of the ticked tables, as Data Sync (frmMultiDown) sends it
+                IData[] batch = { NewPlu(1, 101, "APPLE", 2500), NewPlu(2, 7, "PEAR", 1800),
+                                  new Depart() { nNo = 1, strName = "Fruit" }, new Depart() { nNo = 2, strName = "Veg" } };
+                Assert.Equal(1, Send(main, scale, TransType.STX_ETX_PACKET, AppDefines.DataType.DATA_PLU_MULTIDOWNLOAD, batch, out state));
+                Assert.Equal(SendState.Complete, state);
+                Assert.Equal(new[] { "1-101 APPLE", "2-7 PEAR" }, Held(standIn, "products").Select(p => p["departmentId"] + "-" + p["productId"] + " " + p["name1"]).ToArray());
+                Assert.Equal(new[] { "Fruit", "Veg" }, Held(standIn, "departments").Select(d => (string)d["name"]).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ClerksOfTheStorePageReachThe8000()
+        {
+            HttpScale standIn = StartHttp();
+            ScaleInfo scale = UseScale("CL8000", "1.0.0.0", standIn.Port);
+            using (frmMain main = new frmMain())
+            {
+                SendState? state;
+                Clerk[] clerks = { new Clerk() { nNo = 1, strName = "KIM", strNickName = "K", strPassword = "" },
+                                   new Clerk() { nNo = 2, strName = "LEE", strNickName = "L", strPassword = "" } };
+                Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.STORE_CLERK, clerks, out state));
+                Assert.Equal(SendState.Complete, state);
+                Assert.Equal(new[] { "1 KIM", "2 LEE" }, Held(standIn, "user").Select(c => c["code"] + " " + c["id"]).ToArray());
+            }
+        }
+
+        [Fact]
+        public void DateAndTimeSetOnThe8000AreReadBack()
+        {
+            ScaleInfo scale = UseScale("CL8000", "1.0.0.0", StartHttp().Port);
+            using (frmMain main = new frmMain())
+            {
+                ReceivingPage page = new ReceivingPage();
+                main.m_currentScreen = page;
+                SendState? state;
+
+                DateInfo date = new DateInfo() { nNo = 1 };
+                date.arrSystemDate = new byte[] { 24, 3, 5, 14, 7, 9 };
+                Assert.Equal(1, Send(main, scale, TransType.DOWNLOAD_DATA, AppDefines.DataType.DATE_INFO, date, out state));
+                Assert.Equal(SendState.Complete, state);
+
+                Assert.Equal(1, Send(main, scale, TransType.UPLOAD_ALL_DATA, AppDefines.DataType.DATE_INFO, null, out state));
+                Assert.Equal(SendState.Complete, state);
+                Assert.Equal(new byte[] { 24, 3, 5, 14, 7, 9 }, page.Records().OfType<DateInfo>().Single().arrSystemDate.Take(6).ToArray());
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Windows.Forms;
@@ -11,6 +12,7 @@ using AlteVik.AppScale;
 using CL_Works_Pro;
 using CommManager;
 using DBManager;
+using Newtonsoft.Json.Linq;
 using ScaleStandIn;
 using Xunit;
 using AppDefines = AlteVik.AppDefines;
@@ -321,6 +323,52 @@ namespace CLWorksPro.Tests
                 Assert.Null(page.EditFilesOfCurrentRow());
                 Assert.Equal(new[] { Path.Combine(AppPath.AppImagePath, "sale.jpg"), Path.Combine(AppPath.AppVideoPath, "promo.mp4") },
                              listGiven.ToArray());
+                store.Close();
+            }
+        }
+
+        [Fact]
+        public void SlideShowSentToThe8000CarriesItsImageFiles()
+        {
+            HttpScale standIn = new HttpScale();
+            standIn.Start(0);
+            m_stops.Add(standIn.Stop);
+            ScaleInfo scale = new ScaleInfo();
+            scale.ScaleCommType = ScaleNetworkType.TCPIP;
+            scale.strModel = "CL8000";
+            scale.strName = "Scale " + standIn.Port;
+            scale.strVersion = "1.0.0.0";
+            scale.strIPAddress = "127.0.0.1";
+            scale.nTcpPort = standIn.Port;
+            scale.strScaleKey = string.Format("{0}_{1}", scale.strIPAddress, scale.nTcpPort);
+            ScaleManager.SetScaleList(new List<ScaleInfo> { scale });
+            // the images as the slide show editor left them in the image folder
+            Directory.CreateDirectory(AppPath.AppImagePath);
+            File.WriteAllBytes(Path.Combine(AppPath.AppImagePath, "sale.png"), new byte[] { 1, 2, 3 });
+            File.WriteAllBytes(Path.Combine(AppPath.AppImagePath, "fish.png"), new byte[] { 4, 5 });
+
+            using (frmMain main = new frmMain())
+            using (frmStore store = new frmStore(main))
+            {
+                store.Show();
+                Application.DoEvents();
+                frmStoreSlideShow page = OpenPage<frmStoreSlideShow>(store, AppDefines.StoreSubMenuCode.SlideShow);
+                page.AddNewRow()["File"] = "sale.png,fish.png";
+
+                using (TransmitDriver driver = new TransmitDriver(scale.strScaleKey))
+                {
+                    Assert.True(page.SendToScale());
+                    Assert.Equal(SendState.Complete, driver.State);
+                }
+                // the scale holds the slide show's entry and each image file with its bytes
+                using (WebClient client = new WebClient())
+                {
+                    string strUrl = string.Format("http://127.0.0.1:{0}/", standIn.Port);
+                    JToken entries = JObject.Parse(client.DownloadString(strUrl + "slideshow?page=1&size=10"))["data"]["content"];
+                    Assert.Equal("sale.png,fish.png", (string)entries.Single()["fileName"]);
+                    JToken files = JObject.Parse(client.DownloadString(strUrl + "movie"))["data"];
+                    Assert.Equal(new[] { "fish.png 2", "sale.png 3" }, files.Select(f => f["fileName"] + " " + f["size"]).OrderBy(f => f).ToArray());
+                }
                 store.Close();
             }
         }

@@ -12,6 +12,8 @@ namespace Zaldetor.Interpreter
     /// </summary>
     public class LibLordedor
     {
+        private const int RESULT_NOT_SUPPORT_IN_THISMODEL = -1007;
+
         /// <summary>
         /// The argument is overwritten with LibConfig.Instance and never stored, so the caller's
         /// LibConfig has no effect outside this constructor.
@@ -23,8 +25,8 @@ namespace Zaldetor.Interpreter
 
         /// <summary>
         /// Builds the outgoing payload for the current command. nResult starts at 0 and is set only
-        /// by the handler or by the fixed cases below; an unlisted command returns an empty string
-        /// with nResult still 0.
+        /// by the handler or by the fixed cases below; an unlisted command (a record the 8000 has
+        /// none of) returns an empty string with nResult -1007, "Not support in this model".
         /// </summary>
         public string GenerateSendData(int nLanguage, IConnect scaleConnect, IData[] iData, ref int nResult )
         {
@@ -151,6 +153,12 @@ namespace Zaldetor.Interpreter
                     break;
                 case (int)DwrCommand.DWR_DATA_KT_TRACEINGR://22
                     _postString = Lordedor.Ingredient.MakeSendData(scaleConnect, iData, ref nResult);
+                    break;
+                case (int)DwrCommand.DWR_SCALE_DATE:
+                    _postString = Lordedor.ScaleDate.MakeSendData(scaleConnect, iData, ref nResult);
+                    break;
+                default:
+                    nResult = RESULT_NOT_SUPPORT_IN_THISMODEL;
                     break;
             }
 
@@ -285,6 +293,9 @@ namespace Zaldetor.Interpreter
                     break;
                 case (int)DwrCommand.DWR_DATA_KT_TRACEINGR:
                     iData = Lordedor.Ingredient.RecvData(rcvDTO, ref clientInfo, ref nResultOfParse);
+                    break;
+                case (int)DwrCommand.DWR_SCALE_DATE:
+                    iData = Lordedor.ScaleDate.RecvData(rcvDTO, ref clientInfo, ref nResultOfParse);
                     break;
             }
 

@@ -189,9 +189,9 @@ namespace AlteVik.AppScale
                 InitScaleInfo();
             List<AppScale.ScaleInfo> lstScale = new List<ScaleInfo>();
             
-            // For this setting only CL8000 scales are returned, in a new list. Every other data
-            // type gets the cached list itself.
-            if(AppDefines.DataType.DATA_SPAR_SALE_SCREENT_SETTING == dataType)
+            // For this setting and the 8000 parameters only CL8000 scales are returned, in a new
+            // list. Every other data type gets the cached list itself.
+            if(AppDefines.DataType.DATA_SPAR_SALE_SCREENT_SETTING == dataType || AppDefines.DataType.DATA_PARAMETER_8000 == dataType)
             {
                 lstScale.Clear();
                 foreach (AppScale.ScaleInfo stScale in m_lstScale)
