@@ -266,8 +266,9 @@ namespace CommManager
             // not carry over.
             sendData = new SendData();
 
-            // The slide show sends its sub step (its files or its entries) as its DataType.
-            if(m_CommTransInfo.DataType == DataType.DIGITALSIGAGEMESSAGE)
+            // The slide show sends its sub step (its files or its entries) as its DataType; only
+            // the 8000 has sub steps, the other models send it as the transfer's own DataType.
+            if(m_CommTransInfo.DataType == DataType.DIGITALSIGAGEMESSAGE && sendInfo.nSubStep != 0)
             {
                 sendData.DataType = sendInfo.nSubStep;
             }
