@@ -212,7 +212,7 @@ namespace CLWorksPro.Tests
             SendData job = new SendData();
             job.WorkType = WORK_DOWNLOAD;
             job.arrData.Add(NewPlu(1, 101, "APPLE", 2500, 3));
-            Assert.Equal(-1003, m_scales.SendData("127.0.0.1", m_standIn.Port, job));
+            Assert.Equal(-1007, m_scales.SendData("127.0.0.1", m_standIn.Port, job));
         }
 
         /// <summary>

@@ -6,11 +6,11 @@ namespace Zaldetor.Interpreter
 	/// Front end of the CL5000 (ASCII protocol) generators, as LibCl5kJr is for the CL5000J: it
 	/// routes each send or receive by the connection's current WorkData to the generator of that
 	/// data kind. Only Parameter8000 and PriceCorrection have a Cl5k generator; any other kind
-	/// gives no packet and nResult = -1003 (Scales reports it as a failed send).
+	/// gives no packet and nResult = -1007 ("Not support in this model").
 	/// </summary>
 	public class LibCl5k
 	{
-		private const int RESULT_NOT_SUPPORTED = -1003;
+		private const int RESULT_NOT_SUPPORTED = -1007;
 
 		private LibConfig m_libConfig;
 		private Zaldetor.Scale.DtNutriDataRecvFromDBDelegate m_dgtDtNutriRecvFromDB;
