@@ -155,6 +155,15 @@ namespace CL_Works_Pro
         }
 
         /// <summary>
+        /// PLU 표에서 단품번호의 부서번호 (PLU 표에 없으면 nDefaultDeptNo)
+        /// </summary>
+        private static int GetDeptNoOfPLU(System.Data.DataTable tblPLU, uint nPLUNo, int nDefaultDeptNo)
+        {
+            System.Data.DataRow[] drs = tblPLU == null ? new System.Data.DataRow[0] : tblPLU.Select(string.Format("{0} = {1}", "PluNo", nPLUNo));
+            return drs.Length > 0 ? drs[0]["DeptNo"].ToType(nDefaultDeptNo) : nDefaultDeptNo;
+        }
+
+        /// <summary>
         /// 사용하는 카테고리 플래그 설정
         /// </summary>
         /// <param name="iKeyPadData"></param>
@@ -199,7 +208,7 @@ namespace CL_Works_Pro
         /// <param name="nKeySet"></param>
         /// <param name="arrPLU"></param>
         /// <param name="arrImage"></param>
-        private static void MakePLUImageData8000(IKeypadData data, bool blAllKeySet, int nKeySet, 
+        private static void MakePLUImageData8000(IKeypadData data, bool blAllKeySet, int nKeySet, System.Data.DataTable tblPLU,
             out Plu_ImageName[] arrPLU, out Plu_image[] arrImage)
         {
 
@@ -276,7 +285,9 @@ namespace CL_Works_Pro
 
                         if (keyPadData.PLUNo[i][j] != 0)
                         {
-                            strImgLocation = GetImageLocationByDeptNoAndPLUNo(nDepartmentNo, (int)keyPadData.PLUNo[i][j]);  // 이미지 위치
+                            // CL8000 키패드에는 부서가 없다: PLU 의 부서는 PLU 표에서 찾는다.
+                            int nDeptNo = GetDeptNoOfPLU(tblPLU, keyPadData.PLUNo[i][j], nDepartmentNo);
+                            strImgLocation = GetImageLocationByDeptNoAndPLUNo(nDeptNo, (int)keyPadData.PLUNo[i][j]);  // 이미지 위치
 
                             // Only images that exist are resized and copied into _Temp. Otherwise
                             // strImgLocation keeps the source path, even though that file is
@@ -294,7 +305,7 @@ namespace CL_Works_Pro
                             // A PLU with an image is listed for LAN or WLAN. An empty PLU below,
                             // whose picture name is "", is listed only for LAN.
                             plu.strPictureFile = Path.GetFileName(strImgLocation) ?? string.Empty;
-                            plu.nDepart = (ushort)nDepartmentNo;
+                            plu.nDepart = (ushort)nDeptNo;
                             plu.nPLU = keyPadData.PLUNo[i][j];
 
                             if (AppScale.ScaleManager.ScaleNetworkType == AlteVik.AppScale.ScaleNetworkType.TCPIP ||

@@ -516,7 +516,8 @@ namespace CL_Works_Pro
         }
 
         /// <summary>
-        /// CL8000 으로 보낼 Key8000: 보낼 카테고리 표시, 그 카테고리의 PLU 키 (키패드 항목 = 페이지), 기능 페이지의 PLU 칸 표시.
+        /// CL8000 으로 보낼 Key8000: 보낼 카테고리 표시, 그 카테고리의 PLU 키 (키패드 항목 = 페이지, 키마다 그 PLU 의 부서/이미지 = imgNames),
+        /// 기능 페이지의 PLU 칸 표시.
         /// </summary>
         private static void SetTransmissionKeyPadData8000(IKeypadData data, ref Key8000 rtnData, Plu_ImageName[] imgNames, int nKeySet)
         {
@@ -542,6 +543,9 @@ namespace CL_Works_Pro
                     arrItem[nPage].arrDesign[nBtn].nFontSize = rec.FontSize;
                     arrItem[nPage].arrDesign[nBtn].nFontColorCode = rec.FontColor;
                     arrItem[nPage].arrDesign[nBtn].nBackColorCode = rec.BackColor;
+                    Plu_ImageName img = imgNames == null ? null : imgNames.FirstOrDefault(n => n.nPLU == (uint)rec.Value);
+                    if (img != null)
+                        arrItem[nPage].arrImgName[nBtn] = img;
                 }
             }
             foreach (KeyFunctionPage page in rtnData.arrFunctionPage)

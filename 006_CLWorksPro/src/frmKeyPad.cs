@@ -611,7 +611,7 @@ namespace CL_Works_Pro
             Plu_image[] arrPLUImages;
             if (m_currKeyPadData.Model == ScaleModel.CL8000)
             {
-                MakePLUImageData8000(m_currKeyPadData, false, nSelKeySet, out arrPLUImageInfo, out arrPLUImages);
+                MakePLUImageData8000(m_currKeyPadData, false, nSelKeySet, m_tblPLUData, out arrPLUImageInfo, out arrPLUImages);
             }
             else
             {

@@ -309,7 +309,7 @@ namespace Lordedor
                         jsonObject.Add(new JsonNumericValue("typeId", nPlu));
                         jsonObject.Add(new JsonNumericValue("productId", nPlu));
                         jsonObject.Add(new JsonNumericValue("productShortCode", nPlu));
-                        jsonObject.Add(new JsonNumericValue("departmentId", 1));
+                        jsonObject.Add(new JsonNumericValue("departmentId", dtPage.arrImgName[nKeyNo].nDepart));
                         jsonObject.Add(new JsonStringValue("type", "PRODUCT"));
                         jsonObject.Add(new JsonStringValue("name", strproductName));
                         jsonObject.Add(new JsonStringValue("imgName", imgName));
