@@ -803,8 +803,8 @@ CREATE TABLE TbMenuUseInfo (
     PRIMARY KEY (UserID)
 );
 -- The scale list points at the stand-in scales of stubs/ScaleStandIn on this machine (README).
-INSERT INTO TbScale (ID, ScaleName, Model, ModelType, CommType, Country, Category, IPAddress, TCPPort, Vender, SerialPort, Speed, Parity, DataBit, StopBit, Ver1, Ver2, Ver3, Ver4) VALUES (1, 'CL5000J', 'CL5000J', 0, 2, '1', 0, '127.0.0.1', 20304, '', '', 0, 0, 8, 1, '2.1.8', '1.7', '', '');
-INSERT INTO TbScale (ID, ScaleName, Model, ModelType, CommType, Country, Category, IPAddress, TCPPort, Vender, SerialPort, Speed, Parity, DataBit, StopBit, Ver1, Ver2, Ver3, Ver4) VALUES (2, 'CL8000', 'CL8000', 0, 2, '1', 0, '127.0.0.1', 8080, '', '', 0, 0, 8, 1, '1', '0', '0', '0');
+INSERT INTO TbScale (ID, ScaleName, Model, ModelType, CommType, Country, Category, IPAddress, TCPPort, Vender, SerialPort, Speed, Parity, DataBit, StopBit, Ver1, Ver2, Ver3, Ver4) VALUES (1, 'CL5000J', 'CL5000J', 1, 2, '1', 0, '127.0.0.1', 20304, '', '', 0, 0, 8, 1, '2.1.8', '1.7', '', '');
+INSERT INTO TbScale (ID, ScaleName, Model, ModelType, CommType, Country, Category, IPAddress, TCPPort, Vender, SerialPort, Speed, Parity, DataBit, StopBit, Ver1, Ver2, Ver3, Ver4) VALUES (2, 'CL8000', 'CL8000', 11, 2, '1', 0, '127.0.0.1', 8080, '', '', 0, 0, 8, 1, '1', '0', '0', '0');
 INSERT INTO TbLogin (UserID, UserPassword, UserLevel) VALUES ('admin', 'admin', 0);
 INSERT INTO TbMenuUseInfo (UserID, MENU_PLU, MENU_PLUDATA, MENU_STOREDATA, MENU_REPORT, MENU_SPEEDKEY, MENU_LABEL, MENU_SCALESET, MENU_CONFIG, Scale_Parameter) VALUES ('admin', 1, 1, 1, 1, 1, 1, 1, 1, 1);
 

@@ -285,10 +285,6 @@ namespace CL_Works_Pro
             {
                 ProcSetCurrentKeyPadData(recvData);
             }
-            else
-            {
-                MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_MODEL_TYPE_MISMATCHED", "Model or Type Mismatched!"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
         }
 
         #region Implement of IDataTransaction
@@ -309,12 +305,17 @@ namespace CL_Works_Pro
             scaleModel = MatchModel(scaleModel);
             scaleType = MatchType(scaleModel, scaleType, recvData);
             // Received data is applied only when both the mapped model and the mapped type equal
-            // the keypad being edited; otherwise the data is dropped without a message.
+            // the keypad being edited; otherwise the data is dropped and the user is told, once
+            // the transfer window that hands the reply on while it closes is gone.
             if (CheckScaleType(scaleModel, scaleType))
             {
                 ProcSetCurrKeyPadData(recvData);
                 DrawKeyPadDataFile(m_currKeyPadData);
                 SelectKey(ZERO_POSITION, KeyGroup.Speed, true);
+            }
+            else
+            {
+                BeginInvoke(new MethodInvoker(() => MessageBox.Show(this, AppFunctions.GetCaption(AppCaptionCategory.KeyPadForm, "MSG_MODEL_TYPE_MISMATCHED", "Model or Type Mismatched!"), "CL-Works Pro", MessageBoxButtons.OK, MessageBoxIcon.Error)));
             }
         }
 

@@ -644,8 +644,7 @@ namespace CL_Works_Pro
             if (m_currKeyPadData.Model == ScaleModel.CL8000)
             {
                 Point curPoint = GetIndexOf(key);
-                // Records that the cell is in use for CL8000. Dictionary.Add throws if the same
-                // category, page and cell key is already recorded.
+                // Records that the cell is in use for CL8000.
                 SetCurrItemState(m_nCurrCategoryIndex, m_nCurrPageIndex, curPoint, false);
             }
 
@@ -665,7 +664,7 @@ namespace CL_Works_Pro
             if (bRemove)
                 targetData.dicUseCateogry.Remove(strKey);
             else
-                targetData.dicUseCateogry.Add(strKey, true); 
+                targetData.dicUseCateogry[strKey] = true;
         }
 
         private void deleteToolStripMenuItem_Click(object sender, EventArgs e)

@@ -128,6 +128,7 @@ namespace CL_Works_Pro
                 this.m_dicMatchCL3000.Add("CL3000", ScaleModel.CL3000);
                 this.m_dicMatchCL3000.Add("CN1", ScaleModel.CN1);
                 this.m_dicMatchCL5000.Add("CL5000", ScaleModel.CL5000);
+                this.m_dicMatchCL5000.Add("CL5000J", ScaleModel.CL5000J);
                 this.m_dicMatchCL5000.Add("CL5200(N)", ScaleModel.CL5200);
                 this.m_dicMatchCL5000.Add("CL5200J", ScaleModel.CL5200J);
                 this.m_dicMatchCL5000.Add("CL5500(N)", ScaleModel.CL5500);

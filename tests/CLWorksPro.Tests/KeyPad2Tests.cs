@@ -75,13 +75,6 @@ namespace CLWorksPro.Tests
             manager.CloseDB(nDBID);
         }
 
-        private static CtrlKeyMain NewPLUKey(ScaleModel model, ScaleType type, int nPLU, string strName)
-        {
-            CtrlKeyMain key = new CtrlKeyMain(null, model, type, false);
-            key.SetCtrlSubKey(true, KeyItem.PLU, nPLU, 0, strName);
-            return key;
-        }
-
         /// <summary>The layout becomes the editor's last file, so the editor opens it.</summary>
         private void UseLayout(IKeypadData data)
         {
@@ -91,19 +84,34 @@ namespace CLWorksPro.Tests
             WinAPI.SetInIValue("KEYPAD", "LAST_KPD_FILE", strKPD, AppPath.AppConfigFilePath);
         }
 
-        private static ScaleInfo UseScale(string strModel, ScaleType type, int nPort)
+        /// <summary>
+        /// The shipped scale row of that name (CLWorksPro.sql), moved to the stand-in's port, is
+        /// the only scale in the list.
+        /// </summary>
+        private static void UseShippedScale(string strName, int nPort)
         {
-            ScaleInfo scale = new ScaleInfo();
-            scale.ScaleCommType = ScaleNetworkType.TCPIP;
-            scale.strModel = strModel;
-            scale.nType = (int)type;
-            scale.strName = "Scale " + nPort;
-            scale.strVersion = "2.1.8,1.7,1";
-            scale.strIPAddress = "127.0.0.1";
+            ScaleInfo scale = ScaleManager.GetScaleList().Single(s => s.strName == strName);
             scale.nTcpPort = nPort;
             scale.strScaleKey = string.Format("{0}_{1}", scale.strIPAddress, scale.nTcpPort);
             ScaleManager.SetScaleList(new List<ScaleInfo> { scale });
-            return scale;
+        }
+
+        /// <summary>
+        /// The new-layout dialog: the tab, each combo's entry (name, then the entry's text), then
+        /// the list item whose caption holds strItem. Other dialogs are left as they come.
+        /// </summary>
+        private static void PickLayout(Form form, string strTab, string strItem, params string[] arrCombo)
+        {
+            if (!(form is frmSelectKeyPadLayout))
+                return;
+            ((TabControl)Field(form, "tabKeypad")).SelectedTab = (TabPage)Field(form, strTab);
+            for (int i = 0; i < arrCombo.Length; i += 2)
+            {
+                ComboBox cmb = (ComboBox)Field(form, arrCombo[i]);
+                cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString().StartsWith("[" + arrCombo[i + 1] + ","));
+            }
+            ListView lst = (ListView)Field(form, "lstview" + strTab.Substring(3));
+            lst.Items.Cast<ListViewItem>().First(x => x.Text.Contains(strItem)).Selected = true;
         }
 
         /// <summary>
@@ -130,7 +138,10 @@ namespace CLWorksPro.Tests
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (!form.Visible || form is frmMain || form is frmKeyPad)
+                    // frmMain's loading window is a plain Form
+                    if (!form.Visible || form is frmMain || form is frmKeyPad || form.GetType() == typeof(Form))
+                        continue;
+                    if (m_answered.Contains(form))
                         continue;
                     frmTransmit wnd = form as frmTransmit;
                     if (wnd != null)
@@ -144,15 +155,16 @@ namespace CLWorksPro.Tests
                         {
                             if (!wnd.IsFinished)
                                 Press(wnd, "btnCancel");
-                            Press(wnd, "btnClose");
+                            // posted: closing hands the replies on, which may show a message box
+                            // that this timer answers once its tick has returned
+                            wnd.BeginInvoke((System.Action)(() => Press(wnd, "btnClose")));
+                            m_answered.Add(wnd);
                             m_started = false;
                         }
                         continue;
                     }
-                    if (m_answered.Contains(form))
-                        continue;
                     m_answered.Add(form);
-                    if (form is frmKeyPadDialogBase)
+                    if (form is frmKeyPadDialogBase || form is frmSelectKeyPadLayout)
                     {
                         if (Dialog != null)
                             Dialog(form);
@@ -160,8 +172,8 @@ namespace CLWorksPro.Tests
                     }
                     else
                     {
-                        // a message box
-                        Messages.Add(string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
+                        // a message box (Mono's MessageBoxForm keeps its text in msgbox_text)
+                        Messages.Add(form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string ?? form.Text);
                         // the first button: OK or Yes
                         Button btn = form.Controls.OfType<Button>().FirstOrDefault();
                         if (btn != null)
@@ -274,122 +286,115 @@ namespace CLWorksPro.Tests
         }
 
         /// <summary>
-        /// A CL5000J layout (Key records) goes to the stand-in scale and comes back by "read from
-        /// scale" with the same keys.
+        /// A CL5000J Bench layout made in the layout dialog goes to the shipped CL5000J row's scale
+        /// (stand-in), its keys are cleared, and "read from scale" brings the same keys back.
         /// </summary>
         [Fact]
-        public void LayoutSentToTheScaleIsReadBackEqual()
+        public void CL5000JLayoutSentToTheShippedRowIsReadBackEqual()
         {
             Cl5kJrScale scale = new Cl5kJrScale();
             scale.Start(0);
             m_stops.Add(scale.Stop);
-            UseScale("CL5000J", ScaleType.Bench, scale.Port);
-
-            KeyPadData layout = new KeyPadData(ScaleModel.CL5000J, ScaleType.Bench);
-            layout.DepartmentNo = 1;
-            layout.SetKeyData(NewPLUKey(ScaleModel.CL5000J, ScaleType.Bench, 101, "Apple"), 0, 0, 0, 0);
-            layout.SetKeyData(NewPLUKey(ScaleModel.CL5000J, ScaleType.Bench, 202, "Pear"), 0, 0, 1, 3);
-            UseLayout(layout);
+            UseShippedScale("CL5000J", scale.Port);
 
             using (frmMain main = new frmMain())
             using (Answerer answerer = new Answerer())
             {
+                answerer.Dialog = f => PickLayout(f, "tabCL5000", "Bench", "cmbSelectModel", "CL5000J");
                 main.Show();
                 Application.DoEvents();
                 frmKeyPad editor = main.ShowKeyPadScreen();
+                CtrlKeyMain[][] keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
+                editor.ApplyDataToCtrlKey(keys[0][0], new DragDropItem(KeyItem.PLU, 101, 0, "Apple"));
+                editor.ApplyDataToCtrlKey(keys[1][3], new DragDropItem(KeyItem.PLU, 202, 0, "Pear"));
                 Assert.True(editor.OnCallFunctions(AppDefines.AppFuncCode.SEND_KEY_PAD_DATA));
 
-                // The keys are cleared in the editor, then read back from the scale.
-                CtrlKeyMain[][] keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
-                Call(editor, "ClearKey", new List<CtrlKeyMain>() { keys[0][0], keys[1][3] });
-                Assert.Equal(KeyItem.None, keys[0][0].NormalKey.Item);
-                object before = Field(editor, "m_currKeyPadData");
+                Call(editor, "btnClearAllKey_Click", editor, EventArgs.Empty);
                 Assert.True(editor.OnCallFunctions(AppDefines.AppFuncCode.SAVE_KEY_PAD_DATA));
 
                 IKeypadData read = (IKeypadData)Field(editor, "m_currKeyPadData");
-                Assert.NotSame(before, read);
                 Assert.Equal(ScaleModel.CL5000J, read.Model);
                 Assert.Equal(101, read.GetKeyData(0, 0, 0, 0).NormalKeyData.KeyItemValue);
-                Assert.Equal(KeyItem.PLU, read.GetKeyData(0, 0, 1, 3).NormalKeyData.KeyItemType);
                 Assert.Equal(202, read.GetKeyData(0, 0, 1, 3).NormalKeyData.KeyItemValue);
                 Assert.Equal(KeyItem.None, read.GetKeyData(0, 0, 1, 2).NormalKeyData.KeyItemType);
+                Assert.Empty(answerer.Messages);
                 main.Close();
             }
         }
 
         /// <summary>
-        /// A CL8000 layout goes to the 8000 stand-in (its keypad size, then the Key8000 of the
-        /// chosen category) and comes back by "read from scale" with the same key.
+        /// A CL8000 Standard layout made in the layout dialog goes to the shipped CL8000 row's scale
+        /// (8000 stand-in) with each PLU's department, and comes back by "read from scale". A key
+        /// that "Clear all" emptied takes a PLU again.
         /// </summary>
         [Fact]
-        public void CL8000LayoutSentToTheScaleIsReadBack()
+        public void CL8000LayoutSentToTheShippedRowIsReadBackEqual()
         {
+            Query("INSERT INTO TbDepartment (Code, DeptName, Speedkey) VALUES (2, 'Fish', 2)");
+            Query("INSERT INTO TbPlu (DeptNo, PluNo, ItemCode, PluType, Name1, UnitPrice) VALUES (2, 201, 201, 1, 'Salmon', 20)");
             HttpScale scale = new HttpScale();
             scale.Start(0);
             m_stops.Add(scale.Stop);
-            UseScale("CL8000", ScaleType.CL8000_Standard_15in_full_7x4, scale.Port).strVersion = "1.0.0.0";
-
-            KeyPadData layout = new KeyPadData(ScaleModel.CL8000, ScaleType.CL8000_Standard_15in_full_7x4);
-            layout.DepartmentNo = KeypadTools.DEFAULT_CL7200_SELF_DEPT_NO;
-            layout.SetKeyData(NewPLUKey(ScaleModel.CL8000, ScaleType.CL8000_Standard_15in_full_7x4, 55, "Bread"), 1, 0, 1, 2);
-            UseLayout(layout);
+            UseShippedScale("CL8000", scale.Port);
 
             using (frmMain main = new frmMain())
             using (Answerer answerer = new Answerer())
             {
-                // category 2 (index 1) is the one sent
-                answerer.Dialog = form => ((NumericUpDown)Field(form, "numCategory")).Value = 2;
+                answerer.Dialog = f => PickLayout(f, "tabCL8000", "full 7x4", "cmbSelectType", "Standard_15in", "cmbKeypadType", "Full");
                 main.Show();
                 Application.DoEvents();
                 frmKeyPad editor = main.ShowKeyPadScreen();
+                CtrlKeyMain[][] keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
+                editor.ApplyDataToCtrlKey(keys[0][0], new DragDropItem(KeyItem.PLU, 201, 0, "Salmon"));
+                Call(editor, "btnClearAllKey_Click", editor, EventArgs.Empty);
+                editor.ApplyDataToCtrlKey(keys[0][0], new DragDropItem(KeyItem.PLU, 201, 0, "Salmon"));
+                editor.ApplyDataToCtrlKey(keys[1][2], new DragDropItem(KeyItem.PLU, 55, 0, "Bread"));
                 Assert.True(editor.OnCallFunctions(AppDefines.AppFuncCode.SEND_KEY_PAD_DATA));
+                string strHeld = new System.Net.WebClient().DownloadString("http://127.0.0.1:" + scale.Port + "/keypads/info");
+                Assert.Matches("\"productId\":201,[^}]*\"departmentId\":2", strHeld);
 
-                object before = Field(editor, "m_currKeyPadData");
+                Call(editor, "btnClearAllKey_Click", editor, EventArgs.Empty);
                 Assert.True(editor.OnCallFunctions(AppDefines.AppFuncCode.SAVE_KEY_PAD_DATA));
 
                 IKeypadData read = (IKeypadData)Field(editor, "m_currKeyPadData");
-                Assert.NotSame(before, read);
-                Assert.Equal(ScaleModel.CL8000, read.Model);
-                Assert.Equal(KeyItem.PLU, read.GetKeyData(1, 0, 1, 2).NormalKeyData.KeyItemType);
-                Assert.Equal(55, read.GetKeyData(1, 0, 1, 2).NormalKeyData.KeyItemValue);
-                Assert.Equal(KeyItem.None, read.GetKeyData(1, 0, 0, 0).NormalKeyData.KeyItemType);
+                Assert.Equal(ScaleType.CL8000_Standard_15in_full_7x4, read.Type);
+                Assert.Equal(201, read.GetKeyData(0, 0, 0, 0).NormalKeyData.KeyItemValue);
+                Assert.Equal(55, read.GetKeyData(0, 0, 1, 2).NormalKeyData.KeyItemValue);
+                Assert.Equal(KeyItem.None, read.GetKeyData(0, 0, 1, 1).NormalKeyData.KeyItemType);
+                Assert.Empty(answerer.Messages);
                 main.Close();
             }
         }
 
+        /// <summary>
+        /// A CL5000 layout read from the CL5000J row: the CL5000J's reply is refused with a message
+        /// and the layout being edited stays.
+        /// </summary>
         [Fact]
         public void LayoutOfAnotherModelIsRefusedOnRead()
         {
-            KeyPadData layout = new KeyPadData(ScaleModel.CL5000J, ScaleType.Bench);
-            layout.DepartmentNo = 1;
-            UseLayout(layout);
-            ScaleInfo other = UseScale("CL5000", ScaleType.Bench, 20001);
-
-            Key key = new Key() { nNo = 1 };
-            key.arrPLUCategory[0].arrPLUPage[0].arrPlu[0] = 77;
-            AppDefines.StRecvDataFromScale recv = new AppDefines.StRecvDataFromScale()
-            {
-                strScaleKey = other.strScaleKey,
-                nRecvCount = 1,
-                objRecvData = new List<IData>() { key },
-            };
+            Cl5kJrScale scale = new Cl5kJrScale();
+            scale.Start(0);
+            m_stops.Add(scale.Stop);
+            UseShippedScale("CL5000J", scale.Port);
 
             using (frmMain main = new frmMain())
+            using (Answerer answerer = new Answerer())
             {
+                answerer.Dialog = f => PickLayout(f, "tabCL5000", "Bench", "cmbSelectModel", "CL5000");
                 main.Show();
                 Application.DoEvents();
                 frmKeyPad editor = main.ShowKeyPadScreen();
+                CtrlKeyMain[][] keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
+                editor.ApplyDataToCtrlKey(keys[0][0], new DragDropItem(KeyItem.PLU, 101, 0, "Apple"));
+                Assert.True(editor.OnCallFunctions(AppDefines.AppFuncCode.SEND_KEY_PAD_DATA));
                 object before = Field(editor, "m_currKeyPadData");
-                editor.ReceiveDataFromMain(recv);
-                Assert.Same(before, Field(editor, "m_currKeyPadData"));
+                Assert.Equal(ScaleModel.CL5000, ((IKeypadData)before).Model);
 
-                // The same reply from a CL5000J is applied.
-                ScaleInfo same = UseScale("CL5000J", ScaleType.Bench, 20002);
-                recv.strScaleKey = same.strScaleKey;
-                editor.ReceiveDataFromMain(recv);
-                IKeypadData read = (IKeypadData)Field(editor, "m_currKeyPadData");
-                Assert.NotSame(before, read);
-                Assert.Equal(77, read.GetKeyData(0, 0, 0, 0).NormalKeyData.KeyItemValue);
+                Assert.True(editor.OnCallFunctions(AppDefines.AppFuncCode.SAVE_KEY_PAD_DATA));
+                Application.DoEvents();
+                Assert.Same(before, Field(editor, "m_currKeyPadData"));
+                Assert.Equal(new[] { "Model or Type Mismatched!" }, answerer.Messages);
                 main.Close();
             }
         }
