@@ -65,6 +65,7 @@ namespace CommManager
                     break;
                 case DataType.STORE:
                 case DataType.CLERK:
+                case DataType.STORE_CUSTOMER:
                 case DataType.STORE_LINK:
                 case DataType.SCROLL_MSG:
                 case DataType.STORE_LABELCAPTION:

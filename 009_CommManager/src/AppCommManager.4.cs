@@ -691,11 +691,34 @@ namespace CommManager
 
         private void ShowTransResult(string strScaleKey, int nResult)
         {
-            // Success shows nothing. Every failure shows a caption with the numeric code added,
+            // Success shows nothing. A failure shows a caption with the numeric code added,
             // for example "Communication Error (-3)".
             if (nResult == (int)ErrorCommON.SUCCESS)
             {
                 /* 정상 처리인 경우 */
+                return;
+            }
+            // In a batch of kinds (Data Sync, the report upload) a kind that this scale's codec has
+            // no record for is passed over: the later kinds are sent, and the row ends
+            // "Completed - Not support in this model (-1007)".
+            bool isBatch = m_CommTransInfo.DataType == DataType.DATA_PLU_MULTIDOWNLOAD
+                || (m_CommTransInfo.DataType == DataType.REPORT && m_CommTransInfo.TransType == TransType.SCALE_GET_REQUEST);
+            if (nResult == (int)ErrorCommON.RESULT_NOT_SUPPORT_IN_THISMODEL && isBatch)
+            {
+                m_mapScaleSendInfo[strScaleKey].nPassedOver = nResult;
+                ScaleInfo scale = ScaleManager.GetScaleList().Find(s => s.strScaleKey == strScaleKey);
+                if (scale != null && scale.strModel == "CL8000")
+                {
+                    // as a request that the 8000 answered with nothing
+                    ProcRecvDataFromHTTPScale(strScaleKey, null, 1);
+                }
+                else
+                {
+                    // as the scale's own -1007 for a kind it passed over
+                    GlobalStruct.SendData passedOver = new GlobalStruct.SendData();
+                    passedOver.CommState = nResult;
+                    ProcRecvDataFromScale(strScaleKey, passedOver);
+                }
                 return;
             }
 

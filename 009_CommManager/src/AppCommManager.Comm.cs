@@ -461,6 +461,10 @@ namespace CommManager
                 case TransStatus.Success:
                     sendInfo.Status = TransStatus.Complete;
                     // 건너뛴 종류가 있으면 그 결과(Not support in this model (-1007))를 함께 보인다.
+                    if (nErrorCode == 0)
+                    {
+                        nErrorCode = sendInfo.nPassedOver;
+                    }
                     SetStateInformation(strScaleKey, SendState.Complete,
                         AppFunctions.GetCaption(AppCaptionCategory.CommManager, "SEND_COMPLETE", "Completed")
                         + (nErrorCode == 0 ? "" : " - " + GetTransResultText(nErrorCode)));

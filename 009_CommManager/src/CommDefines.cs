@@ -185,6 +185,10 @@ namespace CommManager
         public int nSentCount = 0;
         public int nSubStep = 0;
         /// <summary>
+        /// 묶음 전송에서 건너뛴 종류의 결과 (Not support in this model, -1007). 0이면 없음
+        /// </summary>
+        public int nPassedOver = 0;
+        /// <summary>
         /// 1부터 시작하는 페이지
         /// </summary>
         public int sendPage = 1;

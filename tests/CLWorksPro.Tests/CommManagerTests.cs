@@ -294,8 +294,8 @@ namespace CLWorksPro.Tests
         }
 
         /// <summary>
-        /// The report kinds as the report dialog gives them with "delete after upload" ticked: the
-        /// scale report, the PLU report, then the delete.
+        /// The report kinds as the report dialog opens (every kind ticked, "delete after upload" on):
+        /// the CL5000J has no clerk or tax report, so those are passed over, and the delete runs.
         /// </summary>
         [Fact]
         public void ReportUploadWithDeleteEndsAndClearsTheCl5000J()
@@ -310,9 +310,11 @@ namespace CLWorksPro.Tests
                 Assert.Equal(1, Send(main, scale, TransType.Download, AppDefines.DataType.DATA_PLU, new Plu[] { NewPlu(1, 7, "BEEF", 1000) }, out state));
                 Assert.True(standIn.Sell(1, 7, 500, 0));
 
-                AppDefines.REPORT_DATA_TYPE[] kinds = { AppDefines.REPORT_DATA_TYPE.SCALE, AppDefines.REPORT_DATA_TYPE.PLU, AppDefines.REPORT_DATA_TYPE.DELETE };
-                Assert.Equal(1, Send(main, scale, TransType.SCALE_GET_REQUEST, AppDefines.DataType.REQUEST_REPORT_SUMMARY, kinds, out state));
+                AppDefines.REPORT_DATA_TYPE[] kinds = Enumerable.Range(0, 8).Select(i => (AppDefines.REPORT_DATA_TYPE)i).ToArray();
+                string strMessage;
+                Assert.Equal(1, Send(main, scale, TransType.SCALE_GET_REQUEST, AppDefines.DataType.REQUEST_REPORT_SUMMARY, kinds, out state, out strMessage));
                 Assert.Equal(SendState.Complete, state);
+                Assert.Contains("Not support in this model (-1007)", strMessage);
                 Assert.Equal(500, page.Records().OfType<Report_plu>().Single(r => r.nPluNo == 7).nSaleWeight);
 
                 // the scale holds no sales any more
@@ -428,21 +430,29 @@ namespace CLWorksPro.Tests
             }
         }
 
+        /// <summary>
+        /// The 8000 codec has no nutrition record: in a Data Sync batch that kind is passed over and
+        /// named, and the stores after it still arrive.
+        /// </summary>
         [Fact]
-        public void DataSyncBatchOfPlusAndDepartmentsReachesThe8000()
+        public void DataSyncBatchPassesOverKindsThe8000HasNoRecordFor()
         {
             HttpScale standIn = StartHttp();
             ScaleInfo scale = UseScale("CL8000", "1.0.0.0", standIn.Port);
             using (frmMain main = new frmMain())
             {
                 SendState? state;
+                string strMessage;
                 // one batch of the ticked tables, as Data Sync (frmMultiDown) sends it
                 IData[] batch = { NewPlu(1, 101, "APPLE", 2500), NewPlu(2, 7, "PEAR", 1800),
-                                  new Depart() { nNo = 1, strName = "Fruit" }, new Depart() { nNo = 2, strName = "Veg" } };
-                Assert.Equal(1, Send(main, scale, TransType.STX_ETX_PACKET, AppDefines.DataType.DATA_PLU_MULTIDOWNLOAD, batch, out state));
+                                  new Depart() { nNo = 1, strName = "Fruit" }, new Depart() { nNo = 2, strName = "Veg" },
+                                  new Nutrition() { nNo = 1 }, new Store() { nNo = 1, strName = "Main St", strTel = "555", strDescription = "" } };
+                Send(main, scale, TransType.STX_ETX_PACKET, AppDefines.DataType.DATA_PLU_MULTIDOWNLOAD, batch, out state, out strMessage);
                 Assert.Equal(SendState.Complete, state);
+                Assert.Contains("Not support in this model (-1007)", strMessage);
                 Assert.Equal(new[] { "1-101 APPLE", "2-7 PEAR" }, Held(standIn, "products").Select(p => p["departmentId"] + "-" + p["productId"] + " " + p["name1"]).ToArray());
                 Assert.Equal(new[] { "Fruit", "Veg" }, Held(standIn, "departments").Select(d => (string)d["name"]).ToArray());
+                Assert.Equal(new[] { "Main St" }, Held(standIn, "storeInfo").Select(d => (string)d["name"]).ToArray());
             }
         }
 
