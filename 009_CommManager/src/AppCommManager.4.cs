@@ -712,6 +712,11 @@ namespace CommManager
                     // as a request that the 8000 answered with nothing
                     ProcRecvDataFromHTTPScale(strScaleKey, null, 1);
                 }
+                else if (m_CommTransInfo.DataType == DataType.DATA_PLU_MULTIDOWNLOAD)
+                {
+                    // the scale library has passed over every kind left in the batch: the job ends
+                    ProcTransStatus(strScaleKey, TransStatus.Complete, nResult, 0);
+                }
                 else
                 {
                     // as the scale's own -1007 for a kind it passed over
