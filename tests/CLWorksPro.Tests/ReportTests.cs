@@ -66,15 +66,7 @@ namespace CLWorksPro.Tests
             standIn.Start(0);
             m_stops.Add(standIn.Stop);
 
-            ScaleInfo scale = new ScaleInfo();
-            scale.ScaleCommType = ScaleNetworkType.TCPIP;
-            scale.strModel = "CL5000J";
-            scale.strName = "Scale " + standIn.Port;
-            scale.strVersion = "2.1.8,1.7,1";
-            scale.strIPAddress = "127.0.0.1";
-            scale.nTcpPort = standIn.Port;
-            scale.strScaleKey = string.Format("{0}_{1}", scale.strIPAddress, scale.nTcpPort);
-            ScaleManager.SetScaleList(new List<ScaleInfo> { scale });
+            ScaleInfo scale = CommManagerTests.UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
 
             main = new frmMain();
             main.Show();

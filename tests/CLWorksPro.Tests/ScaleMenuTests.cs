@@ -122,20 +122,6 @@ namespace CLWorksPro.Tests
             });
         }
 
-        private static ScaleInfo UseScale(int nPort)
-        {
-            ScaleInfo scale = new ScaleInfo();
-            scale.ScaleCommType = ScaleNetworkType.TCPIP;
-            scale.strModel = "CL5000J";
-            scale.strName = "Scale " + nPort;
-            scale.strVersion = "2.1.8,1.7,1";
-            scale.strIPAddress = "127.0.0.1";
-            scale.nTcpPort = nPort;
-            scale.strScaleKey = string.Format("{0}_{1}", scale.strIPAddress, scale.nTcpPort);
-            ScaleManager.SetScaleList(new List<ScaleInfo> { scale });
-            return scale;
-        }
-
         /// <summary>The screen shown in frmMain: keeps what the scales sent back.</summary>
         private class ReceivingPage : AppDefines.IDataTransaction
         {
@@ -320,7 +306,7 @@ namespace CLWorksPro.Tests
             AddRows("TbPlu",
                 new object[] { "DeptNo", 1, "PluNo", 21, "PluType", 1, "Name1", "KIWI", "UnitPrice", 300 },
                 new object[] { "DeptNo", 1, "PluNo", 22, "PluType", 1, "Name1", "SOLE", "UnitPrice", 1500 });
-            ScaleInfo scale = UseScale(StartCl5kJr().Port);
+            ScaleInfo scale = CommManagerTests.UseScale("CL5000J", "2.1.8,1.7,1", StartCl5kJr().Port);
             frmMain main = Shown(new frmMain());
             frmMultiDown page = Shown(new frmMultiDown(main));
             main.m_currentScreen = page;
@@ -429,9 +415,7 @@ namespace CLWorksPro.Tests
         [Fact]
         public void Parameter8000SentFromPageIsReadBackFromScale()
         {
-            ScaleInfo scale = UseScale(StartHttp().Port);
-            scale.strModel = "CL8000";
-            scale.strVersion = "1.0.0.0";
+            ScaleInfo scale = CommManagerTests.UseScale("CL8000", "1.0.0.0", StartHttp().Port);
             frmMain main = Shown(new frmMain());
             frmParameter8000 page = Shown(new frmParameter8000(main));
             main.m_currentScreen = page;

@@ -224,15 +224,7 @@ namespace CLWorksPro.Tests
             Cl5kJrScale standIn = new Cl5kJrScale();
             standIn.Start(0);
             m_stops.Add(standIn.Stop);
-            ScaleInfo scale = new ScaleInfo();
-            scale.ScaleCommType = ScaleNetworkType.TCPIP;
-            scale.strModel = "CL5000J";
-            scale.strName = "Scale " + standIn.Port;
-            scale.strVersion = "2.1.8,1.7,1";
-            scale.strIPAddress = "127.0.0.1";
-            scale.nTcpPort = standIn.Port;
-            scale.strScaleKey = string.Format("{0}_{1}", scale.strIPAddress, scale.nTcpPort);
-            ScaleManager.SetScaleList(new List<ScaleInfo> { scale });
+            ScaleInfo scale = CommManagerTests.UseScale("CL5000J", "2.1.8,1.7,1", standIn.Port);
 
             using (frmMain main = new frmMain())
             using (frmStore store = new frmStore(main))
@@ -333,15 +325,7 @@ namespace CLWorksPro.Tests
             HttpScale standIn = new HttpScale();
             standIn.Start(0);
             m_stops.Add(standIn.Stop);
-            ScaleInfo scale = new ScaleInfo();
-            scale.ScaleCommType = ScaleNetworkType.TCPIP;
-            scale.strModel = "CL8000";
-            scale.strName = "Scale " + standIn.Port;
-            scale.strVersion = "1.0.0.0";
-            scale.strIPAddress = "127.0.0.1";
-            scale.nTcpPort = standIn.Port;
-            scale.strScaleKey = string.Format("{0}_{1}", scale.strIPAddress, scale.nTcpPort);
-            ScaleManager.SetScaleList(new List<ScaleInfo> { scale });
+            ScaleInfo scale = CommManagerTests.UseScale("CL8000", "1.0.0.0", standIn.Port);
             // the images as the slide show editor left them in the image folder
             Directory.CreateDirectory(AppPath.AppImagePath);
             File.WriteAllBytes(Path.Combine(AppPath.AppImagePath, "sale.png"), new byte[] { 1, 2, 3 });
