@@ -631,14 +631,41 @@ namespace Cl5kJr
                         // The scale report is this reply (the reset time): it ends the page.
                         if (nCommState == Zaldetor.UploadState.ETHERNET_STATE_WAIT_FOR_4U_SEND)
                             nCommState = Zaldetor.UploadState.ETHERNET_STATE_WAIT_FOR_RECV_NONE;
-                        SetResetDate(scaleConnect, ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetDate, ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetTime);
+                        if (scaleConnect.GetKind() == Zaldetor.ConnectKind.ETHERNET)
+                        {
+                            // The reset bytes are the date (year, month, day) and then the time.
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetTime, 0, 3);
+                        }
+                        else
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_scale)itfData).arrResetTime, 0, 3);
+                        }
                     }
                     break;
                 case Zaldetor.UploadType.UploadClerk:
                     {
                         itfData = new Zaldetor.Scale.Data.Structure.Report_clerk();
                         ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).nNo = nStartTime;
-                        SetResetDate(scaleConnect, ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetDate, ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetTime);
+                        if (scaleConnect.GetKind() == Zaldetor.ConnectKind.ETHERNET)
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetTime, 0, 3);
+                        }
+                        else
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_clerk)itfData).arrResetTime, 0, 3);
+                        }
                     }
                     break;
                 case Zaldetor.UploadType.UploadPLU:
@@ -650,28 +677,80 @@ namespace Cl5kJr
                     {
                         itfData = (Zaldetor.Scale.Data.Structure.Report_depart)itfData;
                         ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).nNo = nStartTime;
-                        SetResetDate(scaleConnect, ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetDate, ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetTime);
+                        if (scaleConnect.GetKind() == Zaldetor.ConnectKind.ETHERNET)
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetTime, 0, 3);
+                        }
+                        else
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_depart)itfData).arrResetTime, 0, 3);
+                        }
                     }
                     break;
                 case Zaldetor.UploadType.UploadGroup:
                     {
                         itfData = new Zaldetor.Scale.Data.Structure.Report_group();
                         ((Zaldetor.Scale.Data.Structure.Report_group)itfData).nNo = nStartTime;
-                        SetResetDate(scaleConnect, ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetDate, ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetTime);
+                        if (scaleConnect.GetKind() == Zaldetor.ConnectKind.ETHERNET)
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetTime, 0, 3);
+                        }
+                        else
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_group)itfData).arrResetTime, 0, 3);
+                        }
                     }
                     break;
                 case Zaldetor.UploadType.UploadHourly:
                     {
                         itfData = new Zaldetor.Scale.Data.Structure.Report_hourly();
                         ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).nNo = nStartTime;
-                        SetResetDate(scaleConnect, ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetDate, ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetTime);
+                        if (scaleConnect.GetKind() == Zaldetor.ConnectKind.ETHERNET)
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetTime, 0, 3);
+                        }
+                        else
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_hourly)itfData).arrResetTime, 0, 3);
+                        }
                     }
                     break;
                 case Zaldetor.UploadType.UploadTax:
                     {
                         itfData = new Zaldetor.Scale.Data.Structure.Report_tax();
                         ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).nNo = nStartTime;
-                        SetResetDate(scaleConnect, ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetDate, ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetTime);
+                        if (scaleConnect.GetKind() == Zaldetor.ConnectKind.ETHERNET)
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetTime, 0, 3);
+                        }
+                        else
+                        {
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 0
+                                           , ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetDate, 0, 3);
+                            Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).arrResetData, 3
+                                           , ((Zaldetor.Scale.Data.Structure.Report_tax)itfData).arrResetTime, 0, 3);
+                        }
                     }
                     break;
                 case Zaldetor.UploadType.UploadDelete:
