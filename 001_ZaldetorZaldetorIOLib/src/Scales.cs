@@ -1054,8 +1054,8 @@ namespace Zaldetor.ZaldetorIOLib
 
         #region send : command from host   
         /// <summary>
-        /// Sends to a serial link. Unlike the Ethernet overload, it keeps the link's
-        /// SendCountInOneStep, so a step count left from an earlier job carries into this one.
+        /// Sends to a serial link. Like the Ethernet overload, it restarts the link's
+        /// SendCountInOneStep, so each job begins at its first sequence element.
         /// </summary>
         public int SendData(string strPort, SendData clData)
         {
@@ -1071,6 +1071,10 @@ namespace Zaldetor.ZaldetorIOLib
             string key = string.Format("{0}_{1}", strPort, ZALDETOR_SERIAL_PORT);
             if (m_mapClients.ContainsKey(key))
             {
+                if (m_mapClients[key] is ScaleDevice)
+                {
+                    ((ScaleDevice)m_mapClients[key]).SendCountInOneStep = 0;
+                }
                 nRet = SendDataToScale(key, clData);
             }
             else // Open이 되어있지 않을 때.
@@ -2437,11 +2441,15 @@ namespace Zaldetor.ZaldetorIOLib
         }
 
         /// <summary>
-        /// Called by LibCl5k during decoding. It needs the delegate from the nutrition constructor
-        /// to be set.
+        /// Called by LibCl5k during decoding. Without the delegate from the nutrition constructor
+        /// it returns an empty set.
         /// </summary>
         private Dictionary<String, String> OnDtNutriDataFromCommManager(int deptNo, int pluNo)
         {
+            if (this.m_dgtDtNutriRecvFromDB == null)
+            {
+                return new Dictionary<String, String>();
+            }
             return this.m_dgtDtNutriRecvFromDB(deptNo, pluNo);
         }
         #endregion
