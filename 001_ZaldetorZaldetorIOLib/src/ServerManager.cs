@@ -78,6 +78,13 @@ namespace Zaldetor.ZaldetorIOLib {
                 return nRet;
             }
 
+            // A registered server that is no longer open (its listener could not bind, or has
+            // stopped) is dropped, so that it is opened again below.
+            IServer clStopped = GetServer(nPort);
+            if (clStopped != null && !clStopped.IsOpen()) {
+                m_dicServers.Remove(nPort);
+            }
+
             // AddServer returns 0 when the port is already registered, so opening a port twice
             // returns 0 without calling Open again.
             if (AddServer(nPort, nMaximumConnections) == 1) {
