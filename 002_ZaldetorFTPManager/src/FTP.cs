@@ -254,6 +254,7 @@ namespace Zaldetor.FTPManager
             request.Timeout = 3000;
             request.Method = WebRequestMethods.Ftp.UploadFile;
             request.Credentials = new NetworkCredential(UserID, Password);
+            request.ContentLength = new FileInfo(strFileLocation).Length;
             state.Request = request;
             state.FileName = strFileLocation;
 
@@ -368,10 +369,9 @@ namespace Zaldetor.FTPManager
 
             try
             {
-                // The whole file is read into memory, and ContentLength must be set before the
-                // request stream is taken.
+                // The whole file is read into memory; ContentLength was set before the request
+                // stream was started.
                 byte[] bytes = File.ReadAllBytes(state.FileName);
-                state.Request.ContentLength = bytes.Length;
                 using (Stream requestStream = state.Request.EndGetRequestStream(ar))
                 {
                     requestStream.Write(bytes, 0, bytes.Length);
