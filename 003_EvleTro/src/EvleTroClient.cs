@@ -229,12 +229,13 @@ namespace EvleTro
             string url = "";
             HttpMethod method = HttpMethod.Delete;
 
-            // Label deletions also take this branch, but the cast to Plu_image gives null for a
-            // Label_info and GetFileName then throws.
+            // Label deletions also take this branch; their file name comes from the Label_info.
             if (strDataType.Equals("plu_img") || strDataType.Equals("category_img") || strDataType.Equals("label"))
             {
                 Plu_image plu_img = sendData.arrData[0] as Plu_image;
-                string filename = plu_img.GetFileName();
+                string filename = strDataType.Equals("label")
+                    ? (sendData.arrData[0] as Label_info).strName
+                    : plu_img.GetFileName();
                 string ffilename = Path.GetFileName(filename);
 
                 string imgUrl = makeImageURL(ffilename, strDataType);
