@@ -58,7 +58,7 @@ namespace DravoTec.WinForms
 			if (b && Ambient.ScaleInfo.m_nNumMark != Ambient.ScaleInfo.m_pointCount)
 			{
 				int num = Ambient.ScaleInfo.m_nNumMark;
-				for (int i = 0; i <= Ambient.ScaleInfo.m_nNumMark; i++)
+				for (int i = 0; i < Ambient.ScaleInfo.m_nNumMark; i++)
 				{
 					if (labelCollection[scrollPosition + i].Length == 0)
 					{
@@ -148,7 +148,7 @@ namespace DravoTec.WinForms
 			{
 				// The bounds are settled before the sign and the cursor are derived from them, so
 				// the cursor is placed relative to the final first point.
-				AdornmentRenderer.OrderBounds(ref paintMark.m_firstPoint, ref paintMark.m_lastPoint);
+				AdornmentRenderer.Swap(ref paintMark.m_firstPoint, ref paintMark.m_lastPoint);
 			}
 			paintMark.m_pointSign = ((!reverse) ? 1 : (-1));
 			// The cursor starts one step before the first point so that the first increment in
