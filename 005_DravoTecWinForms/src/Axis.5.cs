@@ -353,14 +353,14 @@ namespace DravoTec.WinForms
         return false;
       if (autoMin == double.MaxValue)
         return false;
-      return autoMax != -1.79769313486231E+308;
+      return autoMax != -double.MaxValue;
     }
 
     private bool IsRangeInverted()
     {
       if (autoMin == double.MaxValue)
         return false;
-      if (autoMin == -1.79769313486231E+308)
+      if (autoMin == -double.MaxValue)
         return true;
       return autoMin > autoMax;
     }
