@@ -104,7 +104,7 @@ namespace DravoTec.WinForms
 					}
 
 					m_currentSection++;
-					m_highlightedSection = this[m_currentSection];
+					m_highlightedSection = this[m_reversed ? sectionCount - 1 - m_currentSection : m_currentSection];
 
 					m_valueMin = m_reversed ? -m_highlightedSection.To : m_highlightedSection.From;
 					double sectionTo = m_reversed ? -m_highlightedSection.From : m_highlightedSection.To;
