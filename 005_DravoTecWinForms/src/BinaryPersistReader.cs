@@ -388,7 +388,7 @@ namespace DravoTec.WinForms
 					code = System.Type.GetTypeCode( t );
 				}
 			} else {
-				t = null;
+				t = ( o != null ) ? o.GetType ().GetElementType () : typeof ( object );
 				code = TypeCode.Object;
 			}
 
