@@ -172,6 +172,9 @@ namespace DravoTec.WinForms
 			// OnDeserialization after loading.
 			ClearExtensionHost();
 			FileContents contents = (FileContents)persist.FileContents;
+			bool completed = false;
+			try
+			{
 
 			if (!template)
 			{
@@ -326,8 +329,15 @@ namespace DravoTec.WinForms
 			if ((contents & FileContents.DataBind) != 0)
 				dataSourceSettings = (DataSourceSettings)persist.Serialize("DataSourceSettings", dataSourceSettings, "DataSourceSettings", (ObjFlags)0);
 
-			frame.IgnoreLayout -= 1;
-			((IDisposable)persist).Dispose();
+			completed = true;
+			}
+			finally
+			{
+				frame.IgnoreLayout -= 1;
+				((IDisposable)persist).Dispose();
+				if (!completed)
+					ResetExtensionHost();
+			}
 
 			// Saving only reattaches the extensions; loading runs the whole relinking pass in
 			// OnDeserialization.
