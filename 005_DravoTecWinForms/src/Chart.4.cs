@@ -76,6 +76,7 @@ namespace DravoTec.WinForms
 			int plotted = (numSeries != null) ? (int) numSeries : att.RequiredSeries;
 
 			double seriesTotal = Hidden;
+			int totalSeries = -1;
 			double pointTotal = Hidden;
 			double maxNeg, absMax;
 			double pointMaxNeg, pointAbsMax;
@@ -177,8 +178,9 @@ namespace DravoTec.WinForms
 							break;
 						case 'P':
 						case 'T':
-							// Point and series totals are computed at most once per call and
-							// reused by later tokens; Hidden marks "not yet computed".
+							// The point total is computed at most once per call and the series
+							// total once per series, then reused by later tokens; Hidden marks
+							// "not yet computed".
 							if (DataValues.IsHidden(pointTotal))
 								pointTotal = data.GetPointTotal(point, out pointMaxNeg, out pointAbsMax);
 							if (c == 'T')
@@ -220,8 +222,11 @@ namespace DravoTec.WinForms
 							break;
 						case 'p':
 						case 't':
-							if (DataValues.IsHidden(seriesTotal))
+							if (DataValues.IsHidden(seriesTotal) || (totalSeries != series))
+							{
 								seriesTotal = data.GetSeriesTotal(series, out maxNeg, out absMax);
+								totalSeries = series;
+							}
 							if (c == 't')
 							{
 								dataPt = seriesTotal;
