@@ -396,7 +396,7 @@ namespace DravoTec.WinForms
 				MemoryStream stream = new MemoryStream();
 				Export(FileFormat.BinaryTemplate, stream);
 				stream.Flush();
-				byte[] imgArray = stream.GetBuffer();
+				byte[] imgArray = stream.ToArray();
 				String result = Convert.ToBase64String(imgArray);
 				stream.Close();
 				return result;
