@@ -230,7 +230,7 @@ namespace DravoTec.WinForms
             // The cached image is drawn to the screen only after BeginPaint has finished rendering
             // into it; on the non-cached path the painter already wrote straight to e.Graphics.
             if (cacheImages)
-                e.Graphics.DrawImage(m_backBuffer, rc.Location);
+                e.Graphics.DrawImage(m_backBuffer, ClientRectangle.Location);
 
             // The flag is cleared only after a full render, so later paints reuse the buffer until
             // RefreshChart or InvalidateMarkerRegion set it again.
