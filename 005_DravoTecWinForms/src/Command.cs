@@ -533,6 +533,9 @@ namespace DravoTec.WinForms
         {
             foreach (int id in list)
             {
+                if (id == -1)
+                    continue;
+
                 ICommand subItem = commands[id];
 
                 subItem.ParentIndex = parentIndex;
