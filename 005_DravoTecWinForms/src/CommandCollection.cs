@@ -520,7 +520,9 @@ namespace DravoTec.WinForms
                         foreach (int id in command2.SubCommands)
                         {
                             int pos3 = this.IndexOf(id);
-                            ICommand sub = this.commands[pos3];
+                            if (pos3 == -1)
+                                continue;
+                            ICommand sub = GetCommand(pos3);
                             if ((sub.State & CommandStates.Checked) != 0)
                             {
                                 lastPos = pos3;
@@ -1114,8 +1116,8 @@ namespace DravoTec.WinForms
         /// copying into.</param>
         public void CopyTo(Command[] items, int index)
         {
-            // Copies the whole backing array, including unused and null slots beyond Count.
-            commands.CopyTo(items, index);
+            // Copies only the used slots, up to Count.
+            Array.Copy(commands, 0, items, index, itemCount);
         }
 
         /// <summary>
@@ -1138,7 +1140,7 @@ namespace DravoTec.WinForms
 
         void ICollection.CopyTo(Array array, int index)
         {
-            commands.CopyTo(array, index);
+            Array.Copy(commands, 0, array, index, itemCount);
         }
 
         bool ICollection.IsSynchronized
