@@ -152,7 +152,7 @@ namespace DravoTec.WinForms {
 				}
 
 				// Font and color return to their defaults only when this cell changed them.
-				if (restoreFont)
+				if (restoreFont || dimmed)
 				{
 					ncellForeColor = Color.Empty;
 					ncellFont = baseFont;
