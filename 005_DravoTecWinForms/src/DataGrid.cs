@@ -1303,7 +1303,7 @@ namespace DravoTec.WinForms
 				cell.X = cell.Right;
 			}
 
-			verticalRange.legendItems.AfterLoop(PM);
+			horizontalRange.legendItems.AfterLoop(PM);
 		}
 
 		// Paints the values of the visible cells
@@ -1957,7 +1957,7 @@ namespace DravoTec.WinForms
 
 		void IDockableBarMouse.OnMouseLeave()
 		{
-			if ( activeScrollBar == null )
+			if ( activeScrollBar != null )
 				return;
 			if ( verticalRange.selection == -1 )
 				highlightAttributes.NotifyMouseLeave( this );
