@@ -69,6 +69,7 @@ namespace DravoTec.WinForms.DataProviders
                     this.maxPoints = this.galleryDesign.DesiredPoints;
                 }
             }
+            this.xRange.SetCount(this.maxPoints);
             // Starts before the first row so that the first MoveNext lands on position 0.
             this.position = -1;
         }
@@ -369,6 +370,7 @@ namespace DravoTec.WinForms.DataProviders
             set
             {
                 this.maxPoints = value;
+                this.xRange.SetCount(this.maxPoints);
             }
         }
 
@@ -436,7 +438,7 @@ namespace DravoTec.WinForms.DataProviders
                 {
                     descriptorArray[index] = new SeriesDescriptor(string.Format(CultureInfo.CurrentCulture, "{0}{1}", new object[] { CrossTabFieldPrefix, index }), typeof(double), index);
                 }
-                else if ((index == 0) && ((this.style & RandomDataStyles.Labels) != 0))
+                else if ((index == (((this.style & RandomDataStyles.XValues) != 0) ? 1 : 0)) && ((this.style & RandomDataStyles.Labels) != 0))
                 {
                     descriptorArray[index] = new SeriesDescriptor("Label", typeof(string), index);
                 }
@@ -646,6 +648,15 @@ namespace DravoTec.WinForms.DataProviders
                     value -= decrease;
                 }
                 return value;
+            }
+
+            public void SetCount(int count)
+            {
+                if (count != this.count)
+                {
+                    this.count = count;
+                    this.values = null;
+                }
             }
 
             public double GetMinimum()
