@@ -116,6 +116,12 @@ namespace DravoTec.WinForms.DataProviders {
 			// The first line is consumed here and kept in line, so MoveNext returns it as the
 			// first row unless it is taken as a header below.
 			this.line = this.reader.ReadLine();
+			if (this.line == null || this.line.Length == 0) {
+				this.itemCount = 0;
+				this.row = new string[0];
+				this.itemProperties = new PropertyDescriptorCollection(new PropertyDescriptor[0]);
+				return this.itemProperties;
+			}
 			firstChar = this.line[0];
 			// A line that starts with a separator has an empty top-left cell, read as a header row
 			// over a leading label column.
@@ -159,14 +165,14 @@ namespace DravoTec.WinForms.DataProviders {
 			// and the types are then taken from the second line, which becomes the first data row.
 			if (allStrings || this.hasColumnNames) {
 				this.line = this.reader.ReadLine();
-				lineLength = this.line.Length;
+				lineLength = this.line == null ? 0 : this.line.Length;
 				lineIndex = 0;
 				ip = 0;
 				if (hasLegend) {
 					this.ParseItem(this.line, lineLength, ref lineIndex, true);
 					++ip;
 				}
-				while (ip < this.itemCount) {
+				while (this.line != null && ip < this.itemCount) {
 					ft = this.ParseItem(this.line, lineLength, ref lineIndex, true);
 					Type type = this.GetDataType(ft);
 					ColumnDescriptor pd = (ColumnDescriptor)descs[ip];
