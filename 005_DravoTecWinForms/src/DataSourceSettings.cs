@@ -290,9 +290,15 @@ namespace DravoTec.WinForms
             // The Updating flag makes OnDataChanged ignore change events raised by the provider
             // while this load is reading it.
             this.state |= DataSourceState.Updating;
-            this.Load();
-            this.state &= ~DataSourceState.Updating;
-            chart.EndUpdate();
+            try
+            {
+                this.Load();
+            }
+            finally
+            {
+                this.state &= ~DataSourceState.Updating;
+                chart.EndUpdate();
+            }
         }
 
         private void Load()
