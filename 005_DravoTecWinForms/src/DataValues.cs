@@ -206,12 +206,12 @@ namespace DravoTec.WinForms {
             }
             if (newPoints > this.pointCount) {
                 if (newPoints > allocatedPoints) {
-                    // Aggressive mode doubles the current capacity once past one block, otherwise
-                    // takes one full block. For example, with a block of 128 and 200 allocated,
-                    // asking for 300 gives 400.
+                    // Aggressive mode doubles the current capacity once past one block, or takes the
+                    // requested size when doubling falls short, otherwise takes one full block. For
+                    // example, with a block of 128 and 200 allocated, asking for 300 gives 400.
                     if (AggressiveAllocation) {
                         if (newPoints > allocationBlock)
-                            allocatedPoints *= 2;
+                            allocatedPoints = Math.Max(allocatedPoints * 2, newPoints);
                         else
                             allocatedPoints = allocationBlock;
                     }
@@ -745,6 +745,7 @@ namespace DravoTec.WinForms {
             }
 
             position = startValue;
+            carry = 0;
             int groupStart = 0;
             int point = 0;
             interval = layout.ComputeFirstTick(startValue, startValue, step, ref adjusted);
