@@ -104,7 +104,9 @@ namespace DravoTec.WinForms {
 			if ( galleryType != null ) {
 				int index;
 				int key = this.GetGalleryKey(galleryType, out index);
-				this.galleryMap.Remove(key);
+				if ( galleryMap != null ) {
+					this.galleryMap.Remove(key);
+				}
 				if ( chart != null ) {
 					CommandBinder.a(chart, key);
 				}
@@ -383,7 +385,7 @@ namespace DravoTec.WinForms {
 
 		static bool ResetGalleryIfActive(object extension, Chart chart) {
 			IGalleryTypeEx galleryTypeEx = extension as IGalleryTypeEx;
-			if ( galleryTypeEx != null ) {
+			if ( galleryTypeEx != null && chart != null ) {
 				GlobalAttributes allSeries = chart.AllSeries;
 				if ( allSeries.GalleryTypeEx == galleryTypeEx ) {
 					Gallery gallery = Gallery.Lines;
