@@ -143,11 +143,12 @@ namespace DravoTec.WinForms.Galleries
 
 			// double.MaxValue marks a point with no value; it is skipped without adding to the
 			// buffer or m_nValues.
-			if (p.m_dValue == double.MaxValue)
+			bool noValue = (p.m_dValue == double.MaxValue);
+			if (noValue && p.m_currentPoint != p.m_lastPoint)
 				return;
 
-			hasValue = true;
-			if (p.m_hiddenCount != 0)
+			hasValue = !noValue;
+			if (hasValue && p.m_hiddenCount != 0)
 			{
 				if (p.m_hidden)
 				{
@@ -184,7 +185,8 @@ namespace DravoTec.WinForms.Galleries
 				m_count++;
 			}
 
-			p.m_nValues++;
+			if (!noValue)
+				p.m_nValues++;
 
 			// After the last point, close the open run, flag the drawing as done and rewind to the
 			// first point so the caller walks the series again for the second pass.
@@ -680,7 +682,10 @@ namespace DravoTec.WinForms.Galleries
 			}
 
 			if (x1 > x2)
+			{
 				AdornmentRenderer.Swap(ref x1, ref x2);
+				AdornmentRenderer.Swap(ref y1, ref y2);
+			}
 
 			x1 = System.Math.Max(p.m_minXPix, x1);
 			x2 = System.Math.Min(p.m_maxXPix, x2);
