@@ -81,7 +81,8 @@ namespace DravoTec.WinForms.Galleries
 			sum_value += A_1.m_dMarkerValue;
 
 			old_x = x;
-			// Advances the position by half a slot so the next point's bar lands in its slot.
+			// Moves the position to the centre of the bar's slot, which GetPointPos then takes as
+			// the point's position. The caller restores m_xyIndex before the next point.
 			A_1.m_xyIndex += A_1.m_scaleInfo.m_xSign * A_1.m_xyDist/2;
 			A_1.GetPointPos();
 
