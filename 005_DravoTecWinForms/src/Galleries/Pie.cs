@@ -633,7 +633,7 @@ namespace DravoTec.WinForms.Galleries {
 			}
 			// Outside the top face, a 3D chart can still hit the side wall of a slice below the
 			// centre. The wall's height is depth.
-			if (!pmb.IsFlag(AttributesFlags.Show3D) || angle<Math.PI)
+			if (!pmb.IsFlag(AttributesFlags.Show3D) || angle<180d)
 				return false;
 			pmb.m_currentPoint=point;
 			return y+(py-yCenter)<=depth;
