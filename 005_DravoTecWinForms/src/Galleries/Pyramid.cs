@@ -188,7 +188,7 @@ namespace DravoTec.WinForms.Galleries
                 if (p_pmb.m_pointSign >= 0)
                 {
                     if (this.DistributeHeight)
-                        nHeight = (int) (Math.Abs(p_pmb.m_dValue) / p_pmb.m_dTotalSeries * nOriginalHeight);
+                        nHeight = (int) (Math.Abs(p_pmb.m_dAcumMax) / p_pmb.m_dTotalSeries * nOriginalHeight);
                     else
                     {
                         // The running total is used rather than this point's value, so the result
