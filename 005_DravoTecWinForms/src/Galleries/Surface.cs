@@ -369,8 +369,8 @@ namespace DravoTec.WinForms.Galleries {
 			double maxValue;
 			axis.GetScaledRange(out minValue, out maxValue, true);
 			double step = this.CalculateStep(axis, minValue, maxValue);
-			// This uses the full axis Min..Max span, the same span that NextItem labels.
-			return (int)System.Math.Ceiling((axis.Max - axis.Min) / step);
+			// This uses the scaled axis range, the same range that Paint splits into bands.
+			return (int)System.Math.Abs(System.Math.Ceiling((maxValue - minValue) / step));
 		}
 
 		bool ILegendItemCollection.HasKeyLegends {
