@@ -39,10 +39,10 @@ namespace DravoTec.WinForms
 			angle = 0.0;
 			x -= centerX;
 			y -= centerY;
-			// On either axis the slope is zero or undefined, so the larger radius is returned
-			// without measuring the point.
+			// On either axis the slope is zero or undefined, so the radius on that axis is used
+			// directly; the center itself returns the larger radius.
 			if (x == 0 || y == 0)
-				return (double)System.Math.Max(radiusX, radiusY);
+				return (x == 0 && y == 0) ? (double)System.Math.Max(radiusX, radiusY) : (x == 0 ? (double)radiusY - System.Math.Abs((double)y) : (double)radiusX - System.Math.Abs((double)x));
 			double slope = (double)y / (double)x;
 			// Atan covers only -90..90 degrees, but sin and cos appear squared below, so the
 			// quadrant does not matter.
