@@ -148,7 +148,7 @@ namespace DravoTec.WinForms {
 					AmbientUtils.SetAmbient(this.attr.galleryType, Ambient);
 					this.galHelper--;
 					IGalleryType [] galleries = this.galleries;
-					for (int i = 0; i < galleries.Length; i++) {
+					for (int i = 0; galleries != null && i < galleries.Length; i++) {
 						IGalleryType type = galleries[i];
 						if (type != this.attr.galleryType)
 							AmbientUtils.SetAmbient(type, Ambient);
@@ -186,8 +186,8 @@ namespace DravoTec.WinForms {
 					if (MessageBox.Show(message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, this.ch.GetMessageBoxOptions()) != DialogResult.Yes)
 						return false;
 				}
-				// If the chart removes any per-series override, no series differs any more, so the
-				// whole multi mask is cleared rather than only the bit for this attribute.
+				// The chart reports success only when no series, point or conditional attributes
+				// are left, so no series differs any more and the whole multi mask is cleared.
 				if (this.ch.RemoveAttribute(attributeCode))
 					this.MultiMask = 0;
 			}
