@@ -58,7 +58,10 @@ namespace DravoTec.WinForms {
     /// transient bits Ignoring, HoverPending, Queued and Url2 come back cleared.
     /// </summary>
     void IPersistable.Serialize(bool isSaving, IPersistBase persist) {
-      flags = (HighlightFlags)persist.Serialize("Flags", flags & HighlightFlags.Persisted, HighlightFlags.Default);
+      HighlightFlags persistedFlags = (HighlightFlags)persist.Serialize("Flags", flags & HighlightFlags.Persisted, HighlightFlags.Default);
+      if (!isSaving) {
+        flags = persistedFlags;
+      }
       speed = (HighlightSpeed)persist.Serialize("Speed", speed, HighlightSpeed.Normal);
       highlightAttributes = (PointAttributes)persist.Serialize("PointAttributes", highlightAttributes, null, default(ObjFlags));
     }
