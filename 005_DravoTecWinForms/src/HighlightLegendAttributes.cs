@@ -19,8 +19,8 @@ namespace DravoTec.WinForms {
       Persistent = 1 << 9,
       ClickToOpen = 1 << 10,
       /// <summary>
-      /// Links is left out of both masks, so SerializeFlags drops it and the url cursor and click
-      /// paths stay off unless Links is set again after loading.
+      /// Links is left out of both masks, so it is not stored; SerializeFlags keeps its current
+      /// value, as it does the mode bits.
       /// </summary>
       DefaultFlags = Enabled3 | Persistent | ClickToOpen,
       AllFlags = Enabled3 | Persistent | ClickToOpen
@@ -84,8 +84,8 @@ namespace DravoTec.WinForms {
     /// <param name="ib">A <see cref="IPersistBase"/> value.</param>
     internal void SerializeFlags(IPersistBase ib) {
       // Masking with DefaultFlags keeps the mode bits and Links out of the stored value, and the
-      // assignment replaces them with whatever the store returns.
-      flags = (HighlightFlags)ib.Serialize("Flags", (Enum)(flags & HighlightFlags.DefaultFlags), (Enum)HighlightFlags.DefaultFlags);
+      // assignment keeps their current values while taking the stored flags from the store.
+      flags = (flags & ~HighlightFlags.DefaultFlags) | ((HighlightFlags)ib.Serialize("Flags", (Enum)(flags & HighlightFlags.DefaultFlags), (Enum)HighlightFlags.DefaultFlags) & HighlightFlags.DefaultFlags);
     }
 
     void Clear() {
