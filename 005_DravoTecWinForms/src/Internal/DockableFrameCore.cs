@@ -436,7 +436,7 @@ namespace DravoTec.WinForms.Internal
                 // load
                 archive.Serialize("_Pos", ref pos, 0);
                 while(pos != 0) {
-                    IDockableBar bar = (IDockableBar)archive.Serialize("_DockableBar", null, null, ObjFlags.Contents);
+                    IDockableBar bar = (IDockableBar)archive.Serialize("_Contents", null, null, ObjFlags.Contents);
                     // Loaded bars pass through Add, so they are re-sorted by ZOrder and attached
                     // to this frame and its ambient.
                     Add(bar, false);
