@@ -125,7 +125,7 @@ namespace DravoTec.WinForms.Internal
 
         /// <summary>
         /// Markup text is drawn fragment by fragment from a near-aligned box placed by
-        /// CalculateRectangle, so the format's alignment stays Near afterwards.
+        /// CalculateRectangle; the format's alignment is restored afterwards.
         /// </summary>
         public void DrawString(IGraphicsEx gx, Font font, string text, Point pt)
         {
@@ -141,6 +141,7 @@ namespace DravoTec.WinForms.Internal
 
             Rectangle r;
             CalculateRectangle(pt, _trd.GetSize(), out r);
+            StringAlignment oldAlignment = _format.Alignment;
             _format.Alignment = StringAlignment.Near;
 
             // Every fragment rotates about the anchor point, so the whole run turns as one line.
@@ -153,6 +154,8 @@ namespace DravoTec.WinForms.Internal
                 r.X += t.width;
             }
             
+            _format.Alignment = oldAlignment;
+
             // The layout is released after drawing, so the next call parses the markup again.
             _trd.Release();
             _trd = null;
@@ -204,7 +207,7 @@ namespace DravoTec.WinForms.Internal
             }
 
             // Fragments must be drawn near-aligned at their computed X, otherwise each would be
-            // realigned inside its own box; the format's alignment stays Near afterwards.
+            // realigned inside its own box; the format's alignment is restored afterwards.
             _format.Alignment = StringAlignment.Near;
             rotationPoint = Point.Empty;
 
@@ -225,6 +228,8 @@ namespace DravoTec.WinForms.Internal
 
                 r2.X += t.width;
             }
+
+            _format.Alignment = alignment;
 
             _trd.Release();
             _trd = null;
@@ -279,6 +284,8 @@ namespace DravoTec.WinForms.Internal
             {
                 SetMarkup(text, font, gx);
                 size = _trd.GetSize();
+                _trd.Release();
+                _trd = null;
             }
 
             // Calculate bounding Rectangle
@@ -459,7 +466,8 @@ namespace DravoTec.WinForms.Internal
 
                     while (r.Read())
                     {
-                        r.MoveToContent();
+                        if (r.NodeType != XmlNodeType.Whitespace && r.NodeType != XmlNodeType.SignificantWhitespace)
+                            r.MoveToContent();
                         string name = r.Name.ToLower(culture);
                         // Self-closing tags are skipped, so they neither push nor change the
                         // style.
