@@ -212,7 +212,7 @@ namespace DravoTec.WinForms.Internal.Highlight
                         // the pane only the point test decides.
                         if (m_firstSeries == -1)
                         {
-                            if (this.m_pane != null && m_chart.Series[info.Series].Pane != this.m_pane)
+                            if (this.m_pane != null && info.Series != -2 && m_chart.Series[info.Series].Pane != this.m_pane)
                                 return HighlightState.Normal;
                         }
                         else
