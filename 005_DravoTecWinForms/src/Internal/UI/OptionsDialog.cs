@@ -101,9 +101,8 @@ namespace DravoTec.WinForms.Internal.UI {
 				return false;
 
 			OptionsDialog dlg = new OptionsDialog(instance, uiobject, category, resources, defaultTab);
-			// Only DialogResult.OK counts as success. No button in this form sets DialogResult,
-			// and closing through Close yields Cancel, so this returns false unless a page sets
-			// the result itself.
+			// Only DialogResult.OK counts as success. The OK button sets it after the changes
+			// apply, and closing any other way yields Cancel.
 			bool b = dlg.ShowDialog(owner as System.Windows.Forms.Control) == DialogResult.OK;
 			// The dialog is disposed explicitly because a form shown modally is not disposed when
 			// it closes.
@@ -613,7 +612,10 @@ namespace DravoTec.WinForms.Internal.UI {
 		}
 
 		private void OnOkClick(object sender, EventArgs e) {			
-			if (this.ApplyChanges()) this.Close();
+			if (this.ApplyChanges()) {
+				this.DialogResult = DialogResult.OK;
+				this.Close();
+			}
 		}
 
 		/// <summary>
