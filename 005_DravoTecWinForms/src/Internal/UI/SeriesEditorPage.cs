@@ -101,8 +101,10 @@ internal sealed class SeriesEditorPage : AxisPageBase {
 
   protected override void OnHandleDestroyed(EventArgs e) {
     base.OnHandleDestroyed(e);
-    if (highlightBrush != null)
+    if (highlightBrush != null) {
       highlightBrush.Dispose();
+      highlightBrush = null;
+    }
   }
 
   void CreateControls ()
@@ -387,6 +389,8 @@ internal sealed class SeriesEditorPage : AxisPageBase {
   }
 
   void DrawItemBackground(object sender, DrawItemEventArgs e) {
+    if (highlightBrush == null)
+      highlightBrush = new SolidBrush (Color.FromArgb (64, SystemColors.Highlight.R, SystemColors.Highlight.G, SystemColors.Highlight.B));
     e.Graphics.FillRectangle (((Control) sender).Enabled ? ((e.State & DrawItemState.Selected) != 0 ? highlightBrush : SystemBrushes.Window) : SystemBrushes.Control, e.Bounds);
   }
 
