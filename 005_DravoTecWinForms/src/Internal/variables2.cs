@@ -357,9 +357,9 @@ namespace DravoTec.WinForms.Internal {
 				case AttributeCode.AlternateColor: alternateColor=(Color)thisValue; break;
 				case AttributeCode.Picture: image=(Image)thisValue; break;
 				case AttributeCode.PointLabels_BackColor: pointLabels.backColor=(Color)thisValue; break;
-				// The value must be boxed as a short, not as a HatchStyle or an int. Unboxing to
-				// short throws InvalidCastException for any other boxed type.
-				case AttributeCode.Pattern: pattern=(HatchStyle)(short)thisValue; break;
+				// The value may be boxed as a HatchStyle, a short or an int; it is converted
+				// to the enum's integer value.
+				case AttributeCode.Pattern: pattern=(HatchStyle)Convert.ToInt32(thisValue, CultureInfo.InvariantCulture); break;
 				case AttributeCode.Border_Visible: SetFlag(AttributesFlags.NoBorders, !(bool)thisValue); break;
 				case AttributeCode.PointLabels_Visible: pointLabels.visible=(bool)thisValue; break;
 				case AttributeCode.Text: text=(string)thisValue; break;
