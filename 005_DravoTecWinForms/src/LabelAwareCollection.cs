@@ -304,6 +304,15 @@ namespace DravoTec.WinForms
 			// sizes lose it.
 			UpdateText(index, String.Empty);
 			base.RemoveAt(index);
+
+			if (index == mMaxCharsIndex || index == mMaxLinesIndex)
+				mLabelSizeValid = false;
+
+			if (index < mMaxCharsIndex)
+				mMaxCharsIndex--;
+
+			if (index < mMaxLinesIndex)
+				mMaxLinesIndex--;
 		}
 
 		public override void Clear()
