@@ -54,9 +54,9 @@ namespace DravoTec.WinForms
                 index = row * columns + col;
 
                 // When every series is visible, the cell index maps straight to a series by
-                // dividing by the series each cell consumes.
+                // multiplying by the series each cell consumes.
                 if (!IsMulti(MultiFlag.Gallery) && m_scaleInfo.m_visibleSeriesCount == seriesCount)
-                    m_currentSeries = index / attributesAlias.GetReqSeries();
+                    m_currentSeries = index * attributesAlias.GetReqSeries();
                 else
                 {
                     // Otherwise walk the series, counting only visible ones, until the index-th
