@@ -56,7 +56,7 @@ namespace DravoTec.WinForms
 				case FillMode.Gradient:
 					// Gradient fill.
 					if (m_prevFillMode != FillMode.Gradient || cFill != m_fillColor ||
-						cAlternateFill != m_fillColorAlternate)
+						cAlternateFill != m_fillColorAlternate || bRecalc)
 						brush = CreateGradientBrush(cFill, cAlternateFill, rDim, bRecalc);
 					break;
 			}
@@ -420,7 +420,7 @@ namespace DravoTec.WinForms
 			Point3D ptVisible;
 			// When the engine reports this point as visible, the marker is moved forward by the
 			// depth width so it sits on the front face.
-			if (m_engine3D.IsVisible(0, 0, 100, out ptVisible))
+			if (m_engine3D != null && m_engine3D.IsVisible(0, 0, 100, out ptVisible))
 				z += m_zWidth;
 
 			if (bShow3D)
