@@ -633,7 +633,7 @@ namespace DravoTec.WinForms
 		internal void UpdateTitleDock(ScaleInfoBase si)
 		{
 			if (title != null)
-				title.Dock = si.m_bHorizontal ? DockArea.Top : DockArea.Right;
+				title.Dock = si.m_bHorizontal ? DockArea.Right : DockArea.Top;
 		}
 
 		/// <summary>
