@@ -22,10 +22,10 @@ namespace DravoTec.WinForms
 				namespacePrefix	   += ".";
 				assembly		= targetType.Assembly;
 				baseAssembly		= assembly;
-				assemblyStack		= new Stack();
 			}
 			flags			= Internal.PersFlags.CaseMatch | Internal.PersFlags.IncludeCommon;
 			elementStack	= new Stack();
+			assemblyStack	= new Stack();
 			objects			= new ArrayList();
 		}
 
