@@ -131,7 +131,7 @@ namespace DravoTec.WinForms {
         /// <param name="items">The destination array.</param>
         /// <param name="index">The index in the destination array to allocate to.</param>
         public void CopyTo(PointAttributes[] items, int index) {
-            this.hashtable.CopyTo(items, index);
+            this.hashtable.Values.CopyTo(items, index);
         }
 
         /// <summary>
