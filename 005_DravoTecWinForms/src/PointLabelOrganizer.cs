@@ -86,6 +86,7 @@ namespace DravoTec.WinForms {
       //================================================================
       //
       MeasureLabels(g);
+      if (placed != null && placed.Count != unplaced.Count) ClearPlacements();
       // Arrangement runs only when no layout is cached; the fixBad argument selects line-following
       // slot guesses.
       if (placed == null && this.autoArrange) {
