@@ -240,8 +240,8 @@ namespace DravoTec.WinForms
 			} else {
 				this.outlinePen=new Pen(color);
 			}
-			if(!attributes.Enabled) return;
-			if(attributes.Shadow==Shadow.None) {
+			if(!attributes.Enabled && be!=BorderEffect.Raised) return;
+			if(attributes.Enabled && attributes.Shadow==Shadow.None) {
 				this.sideFaceBrush=new SolidBrush(color);
 				this.sideFacePen=AdornmentRenderer.CreatePen(this.sideFaceBrush);
 				return;
@@ -1086,8 +1086,8 @@ namespace DravoTec.WinForms
 			double step;
 			if(hTrapFactor==0) {
 				count=BuildRing(sides,midX,end.y,midZ,halfWidth,halfDepth,bottomRing,out step,end.x);
-				for(int i=0; i<sides; ++i) topRing[i]=bottomRing[i];
-				for(int i=0; i<sides; ++i) topRing[i].y=start.y;
+				for(int i=0; i<count; ++i) topRing[i]=bottomRing[i];
+				for(int i=0; i<count; ++i) topRing[i].y=start.y;
 			} else {
 				int insetX=AdornmentRenderer.Proportion(wTrapFactor,halfWidth,hTrapFactor);
 				int insetZ=AdornmentRenderer.Proportion(wTrapFactor,halfDepth,hTrapFactor);
