@@ -577,7 +577,7 @@ namespace DravoTec.WinForms {
       back = BackColor;
       AdornmentRenderer.ColorPrepare(back, out dark, out light);
       paint.painterBack = this;
-      paint.brushBack = new SolidBrush(Color.Red);
+      paint.brushBack = new SolidBrush(back);
       paint.penSeparatorDark = null;
       paint.penSeparatorLight = null;
       paint.fontText = Font;
