@@ -70,10 +70,12 @@ namespace DravoTec.WinForms
 			{
 				if (toolBar == value)
 					return;
+				int id = command != null ? command.ID : commandIndex;
 				this.toolBar = value;
+				command = null;
 				// Without a toolbar the setter only stores the raw value, so it is run again here
 				// to resolve the command against the new toolbar's commands.
-				CommandId = commandIndex;
+				CommandId = id;
 			}
 		}
 		public int CommandId
