@@ -73,6 +73,7 @@ namespace DravoTec.WinForms
 				// null or empty value keeps the flag unset.
 				_customFormat = null;
 				_customFormatSeparatorIndex = -1;
+				_flags &= ~ValueFormatFlags.HasCustomFormat;
 				persist.Serialize( "CustomFormat", ref _customFormat );
 				if( !string.IsNullOrEmpty( _customFormat ) )
 				{
@@ -122,6 +123,8 @@ namespace DravoTec.WinForms
 			// pattern.
 			if( ( _flags & ValueFormatFlags.HasCustomFormat ) != 0 )
 			{
+				if( repaint && ( _ambient != null ) )
+					_ambient.Repaint( AffectedMargins | RepaintFlags.UpdateMargins | RepaintFlags.Invalidate | RepaintFlags.InvalidateSeriesLayout );
 				return;
 			}
 			// Captured before regenerating so a change of the leading format character (for
@@ -244,6 +247,7 @@ namespace DravoTec.WinForms
 			string oldFormat = _customFormat;
 			int index = _customFormatSeparatorIndex;
 			_customFormat = GetFormqt();
+			_customFormatSeparatorIndex = -1;
 			string res = FormatNumber( val );
 			_customFormat = oldFormat;
 			_customFormatSeparatorIndex = index;
