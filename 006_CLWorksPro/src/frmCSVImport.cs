@@ -123,12 +123,11 @@ namespace CL_Works_Pro
             DgvPLUList.Columns[1].Visible = false;
             DgvPLUList.Columns[2].DefaultCellStyle.BackColor = Color.LightGray;
             int nStartRow = WinAPI.GetInIIntValue("SETTING", "START_ROW", "1", AppPath.AppImportCSVFilePath);
-            // Value is set before Minimum and Maximum, so a stored start row outside 0..100 (the
-            // NumericUpDown default range) throws, and one larger than the file's line count is
-            // clamped when Maximum is set.
-            this.numStartRow.Value = nStartRow;
+            // Minimum and Maximum are set before Value, and a stored start row outside that range
+            // is clamped to it.
             this.numStartRow.Minimum = 1;
             this.numStartRow.Maximum = m_startRowMaxCount;
+            this.numStartRow.Value = Math.Max(this.numStartRow.Minimum, Math.Min(this.numStartRow.Maximum, nStartRow));
             
             this.txtCommentSymbol.Text = WinAPI.GetInIStrValue("SETTING", "COMMENT_SYMBOL", "#", AppPath.AppImportCSVFilePath);
             // Limits the delimiter to one character so Convert.ToChar in OK and Refresh gets a
@@ -539,7 +538,7 @@ namespace CL_Works_Pro
                     string[] arrfinalcolumnvalue = new string[sFinalColumnValue.Length];
                     arrfinalcolumnvalue = sFinalColumnValue.Split(new char[] { chDelimeter });
 
-                    for (int k = 0; k < arrfinalcolumnvalue.Length; k++)
+                    for (int k = 0; k < arrfinalcolumnvalue.Length && k < DgvPLUList.RowCount; k++)
                     {
                         nCheckvalue = string.Format("{0}", arrfinalcolumnvalue[k]);
                         nCheckvalue.Trim();
@@ -550,9 +549,8 @@ namespace CL_Works_Pro
 
                         if (arrCheckValue.Length >= 2)
                         {
-                            // Row k of the grid takes column k of the file. A line with more
-                            // columns than there are grid rows throws here, because the grid has
-                            // exactly m_mapPLUFieldInfo.Count rows.
+                            // Row k of the grid takes column k of the file. Columns beyond the
+                            // grid's row count are not shown.
                             DgvPLUList[COLUMN_VALUE, k].Value = arrCheckValue[1];
                         }
                         else
