@@ -60,6 +60,7 @@ namespace CL_Works_Pro
                 this.btnAdd.Enabled = false;
                 this.btnModify.Enabled = false;
                 this.btnDelete.Enabled = false;
+                this.checkUseLogin.Enabled = false;
 
             }
 
@@ -79,6 +80,8 @@ namespace CL_Works_Pro
         }
         private void LoadCaptionUserListView()
         {
+            if (this.m_tblLogin == null)
+                return;
             foreach (DataColumn col in this.m_tblLogin.Columns)
             {
                 this.dgvDataView.Columns[col.ColumnName].HeaderText = 
