@@ -310,6 +310,11 @@ namespace CL_Works_Pro
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                this.m_tmrCurrentTime.Stop();
+                this.m_tmrCurrentTime.Dispose();
+            }
             base.Dispose(disposing);
         }
 
