@@ -775,8 +775,8 @@ namespace CL_Works_Pro
                 this.txtSelectedDept.Text = Convert.ToString(this.dgvEditView.SelectedRows[0].Cells[0].Value);
                 this.txtSelectedPluNo.Text = Convert.ToString(this.dgvEditView.SelectedRows[0].Cells[1].Value);
                 this.txtSelectedPluName.Text = Convert.ToString(this.dgvEditView.SelectedRows[0].Cells[2].Value);
-                // Convert.ToInt32 turns DBNull into 0, which ShowPluType ignores.
-                int type = Convert.ToInt32(this.dgvEditView.SelectedRows[0].Cells[3].Value);
+                // GetSelectedPluType turns DBNull into 0, which ShowPluType ignores.
+                int type = this.GetSelectedPluType();
                 this.ShowPluType(type);
             }
         }
