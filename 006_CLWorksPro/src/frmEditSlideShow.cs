@@ -19,10 +19,10 @@ namespace CL_Works_Pro
         public List<string> m_lstFiles = new List<string>();
 
         /// <summary>
-        /// List.Contains compares exactly, so only the spellings listed here match. "webm" is
-        /// accepted only in lower case.
+        /// Extensions are lowered before lookup, so any letter case of the spellings listed here
+        /// matches.
         /// </summary>
-        private List<string> m_lstImageExtensionList = new List<string>(new string[] { "jpg", "png", "bmp", "gif", "JPG", "PNG", "BMP", "GIF" });
+        private List<string> m_lstImageExtensionList = new List<string>(new string[] { "jpg", "jpeg", "png", "bmp", "gif", "JPG", "JPEG", "PNG", "BMP", "GIF" });
         private List<string> m_lstMovieExtensionList = new List<string>(new string[] { "AVI", "WMV", "MP4", "MKV", "M4V", "MOV", "avi", "wmv", "mp4", "mkv", "m4v", "mov", "webm" });
 
         private Dictionary<CaptionNum, string> m_mapCaption = new Dictionary<CaptionNum, string>();
@@ -242,7 +242,7 @@ namespace CL_Works_Pro
                 if (!String.IsNullOrEmpty(strFullPath) && nLimitNumberTemp < nLimitNumber)
                 {
                     // Names containing a comma are rejected along with unknown extensions. The
-                    // extension match is case-sensitive (see the extension lists).
+                    // extension match ignores case (see the extension lists).
                     if (Path.GetFileName(strFullPath).IndexOf(cChar) == -1 && IsValidFile(strFullPath))
                     {
                         lstTempStrOfSelectedFile.Add(strFullPath);
@@ -357,11 +357,11 @@ namespace CL_Works_Pro
 
                         if (strArr.Length >= 2 && strArr[strArr.Length - 1] != null)
                         {
-                            if (m_lstImageExtensionList.Contains(strArr[strArr.Length - 1]))
+                            if (m_lstImageExtensionList.Contains(strArr[strArr.Length - 1].ToLowerInvariant()))
                             {
                                 lstFilePathByCommonFolder.Add(Path.Combine(AppPath.AppImagePath, strFilePath));
                             }
-                            else if (m_lstMovieExtensionList.Contains(strArr[strArr.Length - 1]))
+                            else if (m_lstMovieExtensionList.Contains(strArr[strArr.Length - 1].ToLowerInvariant()))
                             {
                                 lstFilePathByCommonFolder.Add(Path.Combine(AppPath.AppVideoPath, strFilePath));
                             }
@@ -385,7 +385,7 @@ namespace CL_Works_Pro
 
                 if (strArr.Length >= 2 && strArr[strArr.Length - 1] != null)
                 {
-                    if (m_lstImageExtensionList.Contains(strArr[strArr.Length - 1]) || m_lstMovieExtensionList.Contains(strArr[strArr.Length - 1]))
+                    if (m_lstImageExtensionList.Contains(strArr[strArr.Length - 1].ToLowerInvariant()) || m_lstMovieExtensionList.Contains(strArr[strArr.Length - 1].ToLowerInvariant()))
                     {
                         isValidFile = true;
                     }
@@ -410,13 +410,13 @@ namespace CL_Works_Pro
 
                 if (strArr.Length >= 2 && strArr[1] != null)
                 {
-                    if (m_lstImageExtensionList.Contains(strArr[strArr.Length - 1]))
+                    if (m_lstImageExtensionList.Contains(strArr[strArr.Length - 1].ToLowerInvariant()))
                     {
                         // Per-file results and error messages are not checked. Copying goes on
                         // with the next file either way.
                         frmKeyPad.CopyKeyImageToImageFolder(strReceivedFile, out strFile, out strErrMsg);
                     }
-                    else if (m_lstMovieExtensionList.Contains(strArr[strArr.Length - 1]))
+                    else if (m_lstMovieExtensionList.Contains(strArr[strArr.Length - 1].ToLowerInvariant()))
                     {
                         CopyVideoToCommonImageFolder(strReceivedFile, out strVideoFile, out strErrMsg);
                     }
