@@ -376,6 +376,7 @@ namespace CL_Works_Pro
                 if (m_clExcelInfo.m_mapAppFieldToXlField.ContainsKey(nFieldNumber))
                 {
                     nColIndex = m_clExcelInfo.m_mapAppFieldToXlField[nFieldNumber];
+                    m_clExcelInfo.m_mapAppFieldToXlField[nFieldNumber] = -1;
                     foreach (DataGridViewRow dgr in DgvExcelColList.Rows)
                     {
                         if (Convert.ToInt32(dgr.Cells[1].Value) == nColIndex)
@@ -757,10 +758,16 @@ namespace CL_Works_Pro
         {
             // The workbook is closed before Excel quits, and both references are released, so no
             // Excel process is left running after the dialog.
-            xlWorkBook.Close();
+            if (xlWorkBook != null)
+            {
+                xlWorkBook.Close();
+            }
             xlApp.Quit();
 
-            releaseObject(xlWorkBook);
+            if (xlWorkBook != null)
+            {
+                releaseObject(xlWorkBook);
+            }
             releaseObject(xlApp);
         }
 
