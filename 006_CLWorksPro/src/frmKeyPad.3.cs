@@ -114,7 +114,7 @@ namespace CL_Works_Pro
                         for (int k = 1; k <= width; k++)
                         {
                             str3 = Convert.ToString(Convert.ToString((worksheet.Cells[j, k] as Range).Value));
-                            int num = Convert.ToInt32(str3);
+                            int num = string.IsNullOrEmpty(str3) ? 0 : Convert.ToInt32(str3);
                             // Empty cells are skipped, so a blank cell leaves the key as cleared
                             // above rather than keeping its old assignment.
                             if (((j % 2) == 0) && (!string.IsNullOrEmpty(str3)))
