@@ -211,10 +211,9 @@ namespace CL_Works_Pro
                 ptPasteIndex.X = (ptTarget.X + copiable.Index.X) - ptFirst.X;
                 ptPasteIndex.Y = (ptTarget.Y + copiable.Index.Y) - ptFirst.Y;
 
-                // Only the upper bounds are checked, so entries that fall past the right or bottom
-                // edge of the grid are dropped. The order of the clipboard entries decides which
-                // key counts as the first one.
-                if ((ctrlKeyArray != null) && (ctrlKeyArray.Length > ptPasteIndex.Y) && (ctrlKeyArray[ptPasteIndex.Y].Length > ptPasteIndex.X))
+                // Entries that fall outside any edge of the grid are dropped. The order of the
+                // clipboard entries decides which key counts as the first one.
+                if ((ctrlKeyArray != null) && (ptPasteIndex.X >= 0) && (ptPasteIndex.Y >= 0) && (ctrlKeyArray.Length > ptPasteIndex.Y) && (ctrlKeyArray[ptPasteIndex.Y].Length > ptPasteIndex.X))
                 {
                     // The cloned key data taken at copy time is written into the target key. The
                     // display type and the font scale are then set again, because the copied key
@@ -432,6 +431,7 @@ namespace CL_Works_Pro
                     if (ctrlKeyFirst.MergeData == KeypadTools.dicMergyFigure[MergyFigure.Merged])
                     {
                         SelectKey(ctrlKeyFirst.MergeParent, keyGroup, blClear);
+                        ResumePanelLayout();
                         return;
                     }
                 }
