@@ -430,7 +430,7 @@ namespace CL_Works_Pro
                         break;
                     case DialogResult.Yes:
                         //변경된 내용 저장
-                        Save(strFileName);
+                        Save(LastKPDFile);
                         break;
                     case DialogResult.Cancel:
                         //파일 저장 취소
