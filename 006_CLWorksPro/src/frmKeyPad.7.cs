@@ -152,11 +152,11 @@ namespace CL_Works_Pro
 						menuFont.Enabled			= btnFont.Enabled;
 						menuBackColor.Enabled		= btnBackColor.Enabled;
 						menuStyle.Enabled			= btnStyle.Enabled;
-						// This uses the field m_lstSelectedKey instead of the parameter, and
-						// First() throws if that list is empty. Image menus are offered only for
-						// PLU or Category keys.
-						menuImage.Enabled			= (m_lstSelectedKey.First().NormalKey.Item == KeyItem.PLU
-														|| m_lstSelectedKey.First().NormalKey.Item == KeyItem.Category)
+						// With no key selected the image menus stay disabled. Image menus are
+						// offered only for PLU or Category keys.
+						menuImage.Enabled			= lstSelectedKey.Count > 0
+														&& (lstSelectedKey.First().NormalKey.Item == KeyItem.PLU
+														|| lstSelectedKey.First().NormalKey.Item == KeyItem.Category)
 														&& (btnAddImage.Enabled || btnEditImage.Enabled || btnClearImage.Enabled);
 						if (menuImage.Enabled)
 						{
@@ -856,7 +856,7 @@ namespace CL_Works_Pro
 				// either one cancels the jump.
 				if (form.CategoryNo > 0 && form.PageNo > 0)
 				{
-					KeyPadDataV2			clsData				= ((KeyPadDataV2)m_currKeyPadData);
+					KeyPadDataV2			clsData				= m_currKeyPadData as KeyPadDataV2;
 					Int32					nUpdateID			= m_nCurrCategoryIndex;
 					Int32					nUpdatePageID		= m_nCurrPageIndex;
 

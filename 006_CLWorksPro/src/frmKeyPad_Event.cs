@@ -53,8 +53,13 @@ namespace CL_Works_Pro
             int nPageIndex = nPageCode - 1;
 
             // The current indices change only when the page exists, so a failed move leaves the
-            // current view as it was.
-            if (((KeyPadDataV2)m_currKeyPadData).GetPage(nCategoryIndex, nPageIndex) != null)
+            // current view as it was. Older layouts have every category and page up to
+            // CATEGORY_MAX and PAGE_COUNT of their model and type.
+            bool blExists = (m_currKeyPadData is KeyPadDataV2)
+                ? ((KeyPadDataV2)m_currKeyPadData).GetPage(nCategoryIndex, nPageIndex) != null
+                : (nCategoryIndex < KeypadInfo.Get(m_currKeyPadData.Model, m_currKeyPadData.Type, "CATEGORY_MAX").ToType(0)
+                    && nPageIndex < KeypadInfo.Get(m_currKeyPadData.Model, m_currKeyPadData.Type, "PAGE_COUNT").ToType(0));
+            if (blExists)
             {
                 m_nCurrCategoryIndex = nCategoryIndex;
                 m_nCurrPageIndex = nPageIndex;
