@@ -840,13 +840,16 @@ namespace CL_Works_Pro
                             }
                         }
 
-                        //이름과 코드 다시 대입
-                        currKeypadData.GetPage(nCategoryIndex, frmPageAdd.nPageCode - 1).Name = frmPageAdd.strPageName;
-                        currKeypadData.GetPage(nCategoryIndex, frmPageAdd.nPageCode - 1).Code = (uint)frmPageAdd.nPageCode;
+                        if (nPageCode == frmPageAdd.nPageCode || blIsEdited)
+                        {
+                            //이름과 코드 다시 대입
+                            currKeypadData.GetPage(nCategoryIndex, frmPageAdd.nPageCode - 1).Name = frmPageAdd.strPageName;
+                            currKeypadData.GetPage(nCategoryIndex, frmPageAdd.nPageCode - 1).Code = (uint)frmPageAdd.nPageCode;
 
-                        //페이지 리스트의 코드와 이름을 수정해줌.
-                        dgvPage.Rows[dgvPage.CurrentCell.RowIndex].Cells[COLUMN_PAGE_CODE].Value = (uint)frmPageAdd.nPageCode;
-                        dgvPage.Rows[dgvPage.CurrentCell.RowIndex].Cells[COLUMN_PAGE_NAME].Value = frmPageAdd.strPageName;
+                            //페이지 리스트의 코드와 이름을 수정해줌.
+                            dgvPage.Rows[dgvPage.CurrentCell.RowIndex].Cells[COLUMN_PAGE_CODE].Value = (uint)frmPageAdd.nPageCode;
+                            dgvPage.Rows[dgvPage.CurrentCell.RowIndex].Cells[COLUMN_PAGE_NAME].Value = frmPageAdd.strPageName;
+                        }
 
                         //설정한 페이지 이름으로 레이블 에딧에 내용 갱신해준다
                         int newPageCode = 0;
