@@ -141,7 +141,7 @@ namespace CL_Works_Pro
 							{
 								// A department cell that fails to parse leaves nDept at 0, because
 								// TryParse writes 0 on failure.
-								Int32.TryParse(excelWorkSheet.Cells[nRow, nDepXlIndex].Value.ToString(), out nDept);
+								Int32.TryParse(Convert.ToString(excelWorkSheet.Cells[nRow, nDepXlIndex].Value), out nDept);
 							}
 							else
 							{
@@ -179,7 +179,7 @@ namespace CL_Works_Pro
 										if (sField == "DeptNo")
 										{
 											sValue = Convert.ToString(excelWorkSheet.Cells[nRow, nXlIndex].Value);
-											if (sValue == null)
+											if (string.IsNullOrEmpty(sValue))
 											{
 												sValue = "1";
 											}
