@@ -1013,10 +1013,10 @@ namespace CL_Works_Pro
                                                         (ushort)(AlteVik.Extensions.ConvertTo<ushort>(arrSplitedValue[4], 0) - DF_AND_CALCULATION_VALUE);
                                     if (Zaldetor.Scale.Data.Structure.dicPLUFieldMappingInfo.ContainsKey(nTargetValue))
                                     {
-                                        if (Zaldetor.Scale.Data.Structure.dicPLUFieldMappingInfo.TryGetValue(nTargetValue, out nCaptionNo))
+                                        if (Zaldetor.Scale.Data.Structure.dicPLUFieldMappingInfo.TryGetValue(nTargetValue, out nCaptionNo) && !dicPLUCaption.ContainsKey((int)nCaptionNo))
                                         {
-                                            // Add throws if two rows map to the same caption
-                                            // number.
+                                            // The first row that maps to a caption number
+                                            // wins.
                                             dicPLUCaption.Add((int)nCaptionNo, arrSplitedValue[3]);
                                         }
                                     }
