@@ -236,7 +236,7 @@ namespace CL_Works_Pro
             {
                 // Rows with an empty field name are not saved, so they disappear once the dialog
                 // is confirmed.
-                if (!string.IsNullOrEmpty(DgvPLUList[COLUMN_FIELD_NAME, i].Value.ToString()))
+                if (!string.IsNullOrEmpty(Convert.ToString(DgvPLUList[COLUMN_FIELD_NAME, i].Value)))
                 {
                     nCode = Convert.ToInt32(DgvPLUList[COLUMN_ID, i].Value);
                     // A field ID of 0 has no slot in the file, so such rows are not saved.
