@@ -561,8 +561,8 @@ namespace CL_Works_Pro
 
         /// <summary>
         /// Each branch clears and refills the list for the chosen model. ListView.Clear also
-        /// removes columns, not only items. Any model without its own case, CL3000 included,
-        /// refills the CL5000 list with Bench, Pole and Hanging.
+        /// removes columns, not only items. Any model without its own case refills the CL5000
+        /// list with Bench, Pole and Hanging.
         /// </summary>
         private void cmbSelectModel_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -602,6 +602,12 @@ namespace CL_Works_Pro
                     // The 12x6 hanging layout is offered for CL5200 only outside the USA.
                     if (AlteVik.AppInformation.AppCountryCode != AlteVik.AppDefines.AppCountryCodeName.US)
                         this.lstviewCL5000.Items.Add(this.CL5200N_HANGING_12X6, 12);
+                    break;
+
+                case ScaleModel.CL3000:
+                    this.lstviewCL3000.Clear();
+                    this.lstviewCL3000.Items.Add(this.BENCH, 1);
+                    this.lstviewCL3000.Items.Add(this.POLE, 2);
                     break;
 
                 // CN1 offers only the Pole layout, and that list lives on the CL3000 tab.
