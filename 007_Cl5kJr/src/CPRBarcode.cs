@@ -128,15 +128,16 @@ namespace CL_Works_Pro_LabelEditor
         }
         public override void Draw(Graphics g, int dx, int dy, float zoom)
         {
+            using (Bitmap image = GetRenderImage())
             if (!IsRotation)
             {
                 // GetRenderImage runs before the size arguments are evaluated and may move X1, so
                 // the width reads the updated value.
-                g.DrawImage(GetRenderImage(), (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
+                g.DrawImage(image, (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
             }
             else
             {
-                g.DrawImage(GetRenderImage(), (X + dx) * zoom, (Y + dy) * zoom, (originX - X + (X1 - originX1) + (originY1 - originY)) * zoom, (originY - Y + (Y1 - originY1) + (originX1 - originX)) *zoom);
+                g.DrawImage(image, (X + dx) * zoom, (Y + dy) * zoom, (originX - X + (X1 - originX1) + (originY1 - originY)) * zoom, (originY - Y + (Y1 - originY1) + (originX1 - originX)) *zoom);
             }
         }
 
@@ -186,7 +187,7 @@ namespace CL_Works_Pro_LabelEditor
             length = Math.Max(0, Math.Min(SetBarcode(ref pb, pt), 320 * 240));
             // pb.Width is read after the call, so the renderer's width replaces the box width of
             // an unrotated barcode.
-            if (pb.Rotation == 0)
+            if (!(pb.Rotation == 1 || pb.Rotation == 3))
             {
                 width = pb.Width;
                 X1 = X + pb.Width;
