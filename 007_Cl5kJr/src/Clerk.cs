@@ -540,7 +540,6 @@ namespace Cl5kJr
                             nCommState = (int)EResult4ScaleInterface.UnknownResult;
                         }
                     }
-                    nCommState = (int)EResult4ScaleInterface.OK;
                 }
                 else
                 {
@@ -782,8 +781,8 @@ namespace Cl5kJr
                     if (trecv_buf[0] == ECommand.ResWrite && trecv_buf[1] == ECommand.ResClerk)
                     {
                         // For these work types, a write-clerk reply longer than 36 bytes is capped
-                        // at 36. Otherwise the bytes received so far are taken as the whole reply.
-                        nExpectRecvSize = (usRightPartLength > 36) ? 36 : nTotalRecvSize; // mode send ok -> read all data
+                        // at 36. Otherwise it expects its length + 13 bytes like any other reply.
+                        nExpectRecvSize = (usRightPartLength > 36) ? 36 : usRightPartLength + 10 + nCheckSumSize; // mode send ok -> read all data
                     }
                     else
                     {
