@@ -388,7 +388,6 @@ namespace Cl5kJr
             else if ((int) ingredient2.nNo == (int) ushort.MaxValue)
               nCommState = -95;
           }
-          nCommState = 1;
         }
         else
         {
@@ -581,7 +580,7 @@ namespace Cl5kJr
           return 0;
         }
         int num3 = 3;
-        ushort num5 = Convert.ToUInt16(buffer1[7]);
+        ushort num5 = BitConverter.ToUInt16(buffer1, 7);
         if ((num2 == 2000 || num2 == 2001 || num2 == 2002) && (int) buffer1[0] == 82 && (int) buffer1[1] == 77)
         {
           ushort num6 = num5;
