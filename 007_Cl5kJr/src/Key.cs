@@ -661,23 +661,16 @@ namespace Cl5kJr
 
 
 
-                // For a 'W','K' upload reply, what has arrived so far counts as the whole packet
-                // unless the size read exceeds 580. Interprete4Upload then checks that all the
-                // item data is there.
+                // For a 'W','K' upload reply, the two-byte data size at byte 7 plus the 10 header
+                // bytes and 3 trailer bytes gives the whole packet. Interprete4Upload then checks
+                // that all the item data is there.
                 if (((workType == 2000)
                     || (workType == 2001)
                     || (workType == 2002))
                     && (m_arrRecvBuffer[0] == 'W')
                     && (m_arrRecvBuffer[1] == 'K'))
                 {
-                    if (nSize > 580)
-                    {
-                        nRecvExpectSize = 580;
-                    }
-                    else
-                    {
-                        nRecvExpectSize = nRecvCurSize;
-                    }
+                    nRecvExpectSize = BitConverter.ToUInt16(m_arrRecvBuffer, 7) + 10 + err;
                 }
                 else
                 {
