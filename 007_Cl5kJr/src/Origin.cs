@@ -615,8 +615,6 @@ namespace Cl5kJr
               nCommState = -95;
             }
           }
-
-          nCommState = 1;
         }
         else
         {
@@ -871,15 +869,15 @@ namespace Cl5kJr
         if (((nWorkType == (int)WorkType.UPLOAD) || (nWorkType == (int)WorkType.UPLOAD_ALL) || (nWorkType == (int)WorkType.MULTI_UPLOAD))
           && btBuffer[0] == 0x57 && btBuffer[1] == 0x4F)
         {
-          // Upload 'W','O' replies are capped at 36 bytes. Shorter ones are taken as complete at
-          // their current size.
+          // Upload 'W','O' replies are capped at 36 bytes. Shorter ones expect their length plus
+          // 13 bytes of framing.
           if (nTemp > 36)
           {
             nRecvExpectSize = 36;
           }
           else
           {
-            nRecvExpectSize = nRecvCurSize;
+            nRecvExpectSize = nTemp + 10 + nOffset;
           }
         }
         else
