@@ -570,6 +570,9 @@ namespace Cl5kJr
             int nOffset = 0;
             int nStartTime = 0;
 
+            if (nResult != (int)Zaldetor.UploadState.COMM_STATE_RECV_SUCCESS)
+                return null;
+
             // STX 검사...
             if (arrRecvBuffer[0] == 'W')
             {
@@ -1465,9 +1468,7 @@ namespace Cl5kJr
                 nSize = Convert.ToUInt16(arrRecvBuffer[7]);
 
                 // [2008.10.09] : [NAK 처리]
-                if (bIsUploadWork && arrRecvBuffer[0] == 'W' && arrRecvBuffer[1] == 'U')
-                    nRecvExpectSize = nRecvCurSize;
-                else if (bIsUploadWork && arrRecvBuffer[0] == 'G' && arrRecvBuffer[1] == 'U')
+                if (bIsUploadWork && arrRecvBuffer[0] == 'G' && arrRecvBuffer[1] == 'U')
                     nRecvExpectSize = nRecvCurSize;
                 else
                     nRecvExpectSize = nSize + 10 + nSpliterSize; // STX, SPLITER, NO, SPLITER, NO, CMD, SPLITER, SIZE, ETX63, BCC 라서 HITATCH_HEADER_SIZE = 10 이다.
