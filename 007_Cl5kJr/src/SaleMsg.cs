@@ -593,7 +593,6 @@ namespace Cl5kJr
                         else if (saleRecvData.nNo == 0xFFFF)
                             nCommState = (int)CommState.Error.NOT_FOUND;
                     }
-                    nCommState = (int)CommState.Success.SUCCESS;
                 }
                 else
                 {
@@ -858,10 +857,11 @@ namespace Cl5kJr
                     if (recvBuffer[0] == 'W' &&
                         recvBuffer[1] == 'G')
                     {
-                        // A fetch reply starting with 'W','G' is capped at 34 bytes. With a length
-                        // of 34 or less it is expected to be 15 + 3 = 18 bytes.
-                        if (usLength > 0x22)
-                            nRecvExpectSize = (0x22);
+                        // A fetch reply starting with 'W','G' with a length of 34 or more is
+                        // expected to be 34 + 10 + 3 = 47 bytes. With a shorter length it is
+                        // expected to be 15 + 3 = 18 bytes.
+                        if (usLength >= 0x22)
+                            nRecvExpectSize = (0x22) + 10 + nUniqueWorkSum;
                         else
                             nRecvExpectSize = 15 + nUniqueWorkSum;
                     }
