@@ -71,6 +71,7 @@ namespace Cl5kJr
             originY1 = el.getOriginY1();
 
             IsRotation = el.IsRotation;
+            IsGroup = el.IsGroup;
 
             IsLine = el.IsLine;
             IsHLine = el.IsHLine;
