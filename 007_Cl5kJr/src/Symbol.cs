@@ -561,8 +561,6 @@ namespace Cl5kJr
                         else if (symbol.nNo == UInt16.MaxValue)
                             nCommState = -95;// 해당 Index가 존재하지 않을때
                     }
-
-                    nCommState = Zaldetor.ScaleDevice.COMM_SUCCESS_ONE;
                 }
                 else
                 {
@@ -818,9 +816,8 @@ namespace Cl5kJr
                 // lengths above 255 are cut to their low byte here.
                 nSizeOfPacket = Convert.ToUInt16(arrByteData[7]);
 
-                // For the upload-type work codes, a "WY" reply gets its expected size from the
-                // length field instead of the general formula. A length above 14 caps the
-                // expectation at 14; otherwise the bytes already held are taken as the whole
+                // For the upload-type work codes, a "WY" reply with a length above 14 caps the
+                // expectation at 14; otherwise it expects its length + 13 bytes like any other
                 // reply.
                 if ((nWorkType == Zaldetor.ScaleDevice.RUN_ASCII || nWorkType == Zaldetor.ScaleDevice.RUN_ALL_USERLEVEL || nWorkType == Zaldetor.ScaleDevice.RUN_UPLOAD_ALL)
                     && arrByteData[0] == 'W' && arrByteData[1] == 'Y')
@@ -832,7 +829,7 @@ namespace Cl5kJr
                     }
                     else // ACK
                     {
-                        nRecvExpectSize = nRecvCurSize;
+                        nRecvExpectSize = nSizeOfPacket + 10 + nSizeOfCommand;
                     }
                 }
                 else
