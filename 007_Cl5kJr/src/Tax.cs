@@ -574,6 +574,7 @@ namespace Cl5kJr
                 else
                 {
                     // Checksum OK
+                    nCommState = 1;
                     if (arrayRecvBuffer[nRecvPos + 1] == Zaldetor.DkPacket.commandt)
                     {
 
@@ -596,10 +597,6 @@ namespace Cl5kJr
                             nCommState = -95;
                         }
                     }
-                    
-                    // This assignment runs after the nNo checks, so the -99 and -95 states set
-                    // just above do not survive to the caller.
-                    nCommState = 1;
                 }
             }
             else
@@ -864,16 +861,9 @@ namespace Cl5kJr
                 {
                     if ((btRecvPacket[0] == Zaldetor.DkPacket.commandW) && (btRecvPacket[1] == Zaldetor.DkPacket.commandt))
                     {
-                        // An upload data reply with a length above 10 is considered complete at 10
-                        // bytes. A shorter one is complete with whatever has arrived.
-                        if (btLength2 > 10)
-                        {
-                            nRecvExpectSize = 10;
-                        }
-                        else
-                        {
-                            nRecvExpectSize = nRecvCurSize;
-                        }
+                        // An upload data reply is complete once its header, data and tail have
+                        // all arrived.
+                        nRecvExpectSize = btLength2 + 10 + nTailLength;
                     }
                     else
                     {
