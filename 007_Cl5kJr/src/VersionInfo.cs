@@ -1006,6 +1006,7 @@ namespace Cl5kJr
                 {
                     if (btRecvHolder[i] == 0x57 || btRecvHolder[i] == 0x52)
                     {
+                        nCtrlCount++;
                         nCheckLength = nRecvCurSize - i;
 
                         if (nCheckLength >= 2)
