@@ -189,8 +189,8 @@ namespace Lordedor
         }
 
         /// <summary>
-        /// The first slot is filled so callers get one record. An empty reply array "[]" throws
-        /// IndexOutOfRangeException here.
+        /// Each slot is filled so callers get one record per item in the reply array. An empty
+        /// reply array "[]" yields an empty result.
         /// </summary>
         public static IData[] Interprete4Download(object jsonBuffer)
         {
@@ -198,7 +198,10 @@ namespace Lordedor
             var array = JArray.Parse(_json);
 
             IData[] iData = new IData[array.Count];
-            iData[0] = new Zaldetor.Scale.Data.Structure.CategoryName();
+            for (var i = 0; i < iData.Length; i++)
+            {
+                iData[i] = new Zaldetor.Scale.Data.Structure.CategoryName();
+            }
             return iData;
         }
     }
