@@ -115,9 +115,9 @@ namespace Lordedor
 
                 // A JSON null code converts to 0. A negative code throws OverflowException.
                 parameter8000.nId = Convert.ToUInt32(item["code"]);
-                parameter8000.strMenu = item["menuName"].ToString() == null ? "" : item["menuName"].ToString();
-                parameter8000.strCaption = item["fieldName"].ToString() == null ? "" : item["fieldName"].ToString();
-                parameter8000.strValue = item["value"].ToString() == null ? "" : item["value"].ToString();
+                parameter8000.strMenu = item["menuName"] == null ? "" : item["menuName"].ToString();
+                parameter8000.strCaption = item["fieldName"] == null ? "" : item["fieldName"].ToString();
+                parameter8000.strValue = item["value"] == null ? "" : item["value"].ToString();
 
                 arrParameter8000[idx] = parameter8000;
                 idx++;
