@@ -233,6 +233,7 @@ namespace Lordedor
                 scrollMsg.nNo = Convert.ToUInt32(item["id"].ToString());
                 scrollMsg.strMessage = item["fileName"].ToString() == null ? "" : item["fileName"].ToString();
                 scrollMsg.blUse = Convert.ToBoolean(item["useAdvertisement"]);
+                scrollMsg.blDateSetting = Convert.ToBoolean(item["dateSetting"]);
 
                 scrollMsg.arrWeek[0] = Convert.ToBoolean(item["monday"]);
                 scrollMsg.arrWeek[1] = Convert.ToBoolean(item["tuesday"]);
