@@ -200,7 +200,7 @@ namespace Lordedor
                     Convert.ToDouble(joRecvonfig["ratio"]);
                 // Two fixed decimals with the point removed give the stored hundredths, so 12.5
                 // becomes "12.50" and then 1250. Ratios with more decimals are rounded first.
-                strRatio = string.Format("{0:0.00}", dbRatio);
+                strRatio = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", dbRatio);
                 strRatio = strRatio.Replace(".", "");            
                 sqTaxChild.nValue = Convert.ToUInt32(strRatio);
 
