@@ -126,7 +126,7 @@ namespace CommManager
 
             // Only CL8000 resets its paging counters here. Other models take nTotalDataCount in
             // MakeSendData, after their data is fetched.
-            if (scaleTemp.strModel == "CL8000")
+            if (scaleTemp != null && scaleTemp.strModel == "CL8000")
             {
                 InitSendInfoCL8000(ref sendInfo);
             }
@@ -170,7 +170,7 @@ namespace CommManager
         {
             // CL8000 returns before the country check, so its protocol does not depend on the
             // country code.
-            if (scaleInfo.strModel == "CL8000")
+            if (scaleInfo != null && scaleInfo.strModel == "CL8000")
             {
                 sendData.ProtocolType = PROTOCOL_TYPE.PROTOCOL_TYPE_SERIAL_ETHERNET;
                 return;
@@ -215,7 +215,7 @@ namespace CommManager
         {
             InitSendData(sendInfo, ref sendData);
 
-            switch (scale.strModel)
+            switch (scale != null ? scale.strModel : null)
             {
                 case "CL8000":
                     MakeSendDataCL8000(sendInfo, ref sendData);
