@@ -505,9 +505,8 @@ namespace CommManager
                                 stRecvDataFromScale.TransType = nWorkType;
                                 stRecvDataFromScale.nResult = recvSendDataValue.CommState;
                                 stRecvDataFromScale.nRecvCount = recvSendDataValue.arrData.Count;
-                                // This assumes the list holds at least one item; an empty or null
-                                // list throws here.
-                                stRecvDataFromScale.objRecvData = recvSendDataValue.arrData[0];
+                                // An empty list is stored as no received object.
+                                stRecvDataFromScale.objRecvData = (recvSendDataValue.arrData.Count > 0) ? recvSendDataValue.arrData[0] : null;
                                 m_mapScaleRecvData.Add(strScaleKey, stRecvDataFromScale);
                                 retTransStatus = TransStatus.Complete;
                             }
