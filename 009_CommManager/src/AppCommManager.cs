@@ -184,9 +184,9 @@ namespace CommManager
                         if (ob[0] is object[] && ob[1] is object[])
                         {
                             object[] ob2 = ob[1] as object[];
-                            // The Length test is made on the outer array, but the element read is
-                            // ob2[2], so ob2 needs at least three elements or the index throws.
-                            if (ob.Length > 2 && ob2[2] as Zaldetor.Scale.Data.Structure.Plu_image[] != null)
+                            // The Length test is made on the inner array, since the element read is
+                            // ob2[2].
+                            if (ob2.Length > 2 && ob2[2] as Zaldetor.Scale.Data.Structure.Plu_image[] != null)
                             {
                                 m_CommTransInfo.nMaxCount = GetDataMaxCount4Upload(AlteVik.AppDefines.DataType.PluImage, ob2[2] as Zaldetor.Scale.Data.Structure.Plu_image[]);
                                 m_isKeypadImgComplete = true;
