@@ -343,6 +343,7 @@ namespace ExcelManager
                     // The map value is an Excel column number, not a list row, so the matching
                     // list row is found by comparing it with the hidden column-number cell.
                     nCurrSelRowIndex = m_clExcelInfo.m_mapAppFieldToXlField[nXlColIndex];
+                    m_clExcelInfo.m_mapAppFieldToXlField[nXlColIndex] = -1;
 
                     foreach (DataGridViewRow csExRow in this.DgvExcelColList.Rows)
                     {
@@ -664,9 +665,9 @@ namespace ExcelManager
         {
             // The workbook is closed and Excel quit before releasing, so no Excel process stays
             // running after the dialog.
-            xlWorkBook.Close(Type.Missing, Type.Missing, Type.Missing);
+            if (xlWorkBook != null) xlWorkBook.Close(Type.Missing, Type.Missing, Type.Missing);
             xlApp.Quit();
-            releaseObject(xlWorkBook);
+            if (xlWorkBook != null) releaseObject(xlWorkBook);
             releaseObject(xlApp);
         }
 
