@@ -96,7 +96,7 @@ namespace AlteVik.AppDefines
             {AppCountryCodeName.UA, "uk"},
             {AppCountryCodeName.CR, "es-CR"},
             {AppCountryCodeName.NL, "nl"},
-            {AppCountryCodeName.CZ, "cz"},
+            {AppCountryCodeName.CZ, "cs"},
             {AppCountryCodeName.NO, "nb-NO"}
         };
 
