@@ -46,13 +46,14 @@ namespace AlteVik.AppDefines
 
 		/// <summary>
 		/// Holds a single subscriber; adding a new handler replaces the previous one. The base
-		/// handler is added again on each add, so the wrapper can run more than once per paint.
+		/// handler stays registered once, so the wrapper runs once per paint.
 		/// </summary>
 		public new event DataGridViewCellPaintingEventHandler CellPainting
 		{
 			add
 			{
 				this.dgvCellPaintingEvent = value;
+				base.CellPainting -= this.dgvDataView_CellPaintingEvent;
 				base.CellPainting += this.dgvDataView_CellPaintingEvent;
 			}
 			remove
@@ -67,6 +68,7 @@ namespace AlteVik.AppDefines
 			add
 			{
 				this.dgvEditingControlShowing = value;
+				base.EditingControlShowing -= this.dgvDataView_EditingControlShowing;
 				base.EditingControlShowing += this.dgvDataView_EditingControlShowing;
 			}
 			remove
@@ -194,7 +196,7 @@ namespace AlteVik.AppDefines
 				{
 					// Text field k goes into grid cell k+1 because column 0 is skipped.
 					// Primary-key columns are left unchanged.
-					if (base.Rows.Count > i && base.Rows[i].Cells.Count - 1 >= k + 1 && this.lstPrimarKey != null && !this.lstPrimarKey.Contains(((DataRowView)base.Rows[i].DataBoundItem).Row.Table.Columns[k].ColumnName))
+					if (base.Rows.Count > i && base.Rows[i].DataBoundItem != null && base.Rows[i].Cells.Count - 1 >= k + 1 && this.lstPrimarKey != null && !this.lstPrimarKey.Contains(((DataRowView)base.Rows[i].DataBoundItem).Row.Table.Columns[k].ColumnName))
 					{
 						base.Rows[i].Cells[k + 1].Value = (array2[k].Contains("¤") ? array2[k].Replace("¤", "\r\n") : array2[k]);
 					}
@@ -228,7 +230,7 @@ namespace AlteVik.AppDefines
 					this.lstPrimarKey = new List<string>(from e in this.arrPrimaryKey.AsEnumerable<DataColumn>()
 					select e.ColumnName);
 				}
-				if (base.CurrentCell.RowIndex >= 0 && base.CurrentCell.ColumnIndex > 0)
+				if (base.CurrentCell != null && base.CurrentCell.RowIndex >= 0 && base.CurrentCell.ColumnIndex > 0)
 				{
 					this.CopyCurrentCellData();
 				}
@@ -242,11 +244,11 @@ namespace AlteVik.AppDefines
 			{
 				if (keyData == (Keys.Control | Keys.V))
 				{
-					if (base.CurrentCell.ColumnIndex > 0)
+					if (base.CurrentCell != null && base.CurrentCell.ColumnIndex > 0)
 					{
 						this.PasteCurrentCellData();
 					}
-					else
+					else if (base.CurrentCell != null)
 					{
 						this.PasteDataToDataGridView();
 					}
