@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 
 using System.Linq;
 
@@ -637,30 +638,30 @@ namespace AlteVik
         public static float ConvertWithDelimeterToSingle(int nVale, int nDecimal = 1, AppDefines.AppDelimiter delimiter = AppDefines.AppDelimiter.Period)
         {
             float returnValue;
-            // Parsing uses the current culture. If the delimiter differs from the culture's
-            // decimal separator, TryParse can fail and 0 is returned.
-            returnValue = float.TryParse(ConvertValueWithDelimiter(nVale, nDecimal, delimiter), out returnValue) ? returnValue : 0.0f;
+            // Parsing treats the delimiter as the decimal separator, independent of the current
+            // culture. If the text cannot be parsed, 0 is returned.
+            returnValue = float.TryParse(ConvertValueWithDelimiter(nVale, nDecimal, delimiter), NumberStyles.Float, new NumberFormatInfo { NumberDecimalSeparator = Convert.ToChar(delimiter).ToString() }, out returnValue) ? returnValue : 0.0f;
             return returnValue;
         }
 
         public static float ConvertWithDelimeterToSingle(int nVale, char cDelimiter, int nDecimal = 1)
         {
             float returnValue;
-            returnValue = float.TryParse(ConvertValueWithDelimiter(nVale, cDelimiter, nDecimal), out returnValue) ? returnValue : 0.0f;
+            returnValue = float.TryParse(ConvertValueWithDelimiter(nVale, cDelimiter, nDecimal), NumberStyles.Float, new NumberFormatInfo { NumberDecimalSeparator = cDelimiter.ToString() }, out returnValue) ? returnValue : 0.0f;
             return returnValue;
         }
 
         public static double ConvertIntWithDelimiterToDouble(int nValue, int nDecimal = 1, AppDefines.AppDelimiter delimiter = AppDefines.AppDelimiter.Period)
         {
             double convertVll;
-            convertVll = double.TryParse(ConvertValueWithDelimiter(nValue, nDecimal, delimiter), out convertVll) ? convertVll : 0.0;
+            convertVll = double.TryParse(ConvertValueWithDelimiter(nValue, nDecimal, delimiter), NumberStyles.Float, new NumberFormatInfo { NumberDecimalSeparator = Convert.ToChar(delimiter).ToString() }, out convertVll) ? convertVll : 0.0;
             return convertVll;
         }
 
         public static double ConvertIntWithDelimiterToDouble(int nValue, char cDelimiter, int nDecimal = 1)
         {
             double convertVll;
-            convertVll = double.TryParse(ConvertValueWithDelimiter(nValue, cDelimiter, nDecimal), out convertVll) ? convertVll : 0.0;
+            convertVll = double.TryParse(ConvertValueWithDelimiter(nValue, cDelimiter, nDecimal), NumberStyles.Float, new NumberFormatInfo { NumberDecimalSeparator = cDelimiter.ToString() }, out convertVll) ? convertVll : 0.0;
             return convertVll;
         }
 
