@@ -55,12 +55,12 @@ namespace DravoTec.WinForms.Adornments
 				return Color.Transparent;
 			}
 			parts = text.Split(new Char[] { ',' });
-			// "r,g,b" gets alpha 0 and so comes out fully transparent; "a,r,g,b" carries its own
+			// "r,g,b" gets alpha 255 and so comes out fully opaque; "a,r,g,b" carries its own
 			// alpha. Color.FromArgb throws for components outside 0-255.
 			if (parts.Length == 3)
 			{
 				index = 0;
-				alpha = 0;
+				alpha = 255;
 			}
 			else if (parts.Length == 4)
 			{
