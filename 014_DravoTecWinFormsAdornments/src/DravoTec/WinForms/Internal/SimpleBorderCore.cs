@@ -232,14 +232,14 @@ namespace DravoTec.WinForms.Internal
 						y = dyBottom;
 						dyBottom = tmp;
 					}
-					gx.FillRectangle(brLight, x, y, dx, 1);
+					gx.FillRectangle(brLight, rc.X, y, dx, 1);
 				}
 				if ((wEdge & BorderCoreType.Flat) == 0)
 				{
 					if ((wFlags & BorderCoreFlag.Right) != 0)
-						gx.FillRectangle(brDark, dxRight, y, 1, dy);
+						gx.FillRectangle(brDark, dxRight, rc.Y, 1, dy);
 					if ((wFlags & BorderCoreFlag.Bottom) != 0)
-						gx.FillRectangle(brDark, x, dyBottom, dx + 1, 1);
+						gx.FillRectangle(brDark, rc.X, dyBottom, dx + 1, 1);
 				}
 			}
 
