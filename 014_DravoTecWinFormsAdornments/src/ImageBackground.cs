@@ -96,10 +96,10 @@ namespace DravoTec.WinForms.Adornments
 		private Rectangle GetImageSection(System.Drawing.Size imageSize, Point client, Rectangle boundary, int left, int top)
 		{
 			// The section starts at the client offset inside the image and runs to the image's far
-			// edge. A zero or negative width means the offset is past the image, and nothing is
-			// drawn.
+			// edge. A zero or negative width or height means the offset is past the image, and
+			// nothing is drawn.
 			Rectangle imageSection = new Rectangle(client.X, client.Y, imageSize.Width - client.X, imageSize.Height - client.Y);
-			if (imageSection.Width <= 0)
+			if (imageSection.Width <= 0 || imageSection.Height <= 0)
 				return Rectangle.Empty;
 
 			// Trims the section so that, drawn at left/top, it ends at the boundary.
@@ -169,8 +169,9 @@ namespace DravoTec.WinForms.Adornments
         AdornmentFlags IAdornment.Draw(AdornmentItem type, IGraphicsEx gx, ref Rectangle r, ref AdornmentInfo ai, ref PaintInfo pi)
 		{
             Color clrBack = ai.clrBack;
-            // If the paint info gives no colour, the frame's ambient background colour is used.
-            if (clrBack.IsEmpty)
+            // If the paint info gives no colour and a host is set, the frame's ambient background
+            // colour is used.
+            if (clrBack.IsEmpty && ai.host != null)
                 clrBack = (ai.host.FrameAmbient as IAmbientDisplay).GetElementColor(ElementColor.Background);
 
             // With no image, only the background is filled.
