@@ -330,7 +330,6 @@ namespace DravoTec.WinForms.Adornments
 		private void DrawBorderCommon( ref PaintInfo paintInfo, ref Rectangle rArea, ref PaintSettings sizes )
 		{
 			Rectangle r = new Rectangle( 0, 0, 0, 0 );
-			m_painter.AdjustBounds( ref rArea, m_border );
 			int top, bottom;
 			DrawBorderRow( ref paintInfo, ref rArea, ref sizes, sizes.TopStyle, sizes.BottomStyle, sizes.LeftStyle, out top, out bottom );
 			sizes.Offset = Math.Max( top, bottom );
@@ -942,8 +941,8 @@ namespace DravoTec.WinForms.Adornments
 		}
 
 		/// <summary>
-		/// Primary (side) areas report the vertical span of RightRectangle; other areas report its
-		/// horizontal span.
+		/// Primary (side) areas report the vertical span of RightRectangle; other areas report the
+		/// horizontal span of TopRectangle.
 		/// </summary>
 		void IAdornment.GetInternalOffset( IAdornment adornment, DockArea position, out int offset, out int length )
 		{
@@ -953,8 +952,8 @@ namespace DravoTec.WinForms.Adornments
 				length = m_border.RightRectangle.Height;
 				return;
 			}
-			offset = m_border.RightRectangle.Left;
-			length = m_border.RightRectangle.Width;
+			offset = m_border.TopRectangle.Left;
+			length = m_border.TopRectangle.Width;
 		}
 
 		AdornmentFlags IAdornment.Flags
