@@ -300,7 +300,7 @@ namespace DravoTec.WinForms.Adornments
 		{
 			SpriteFrame frame = this[nId];
 
-			if (frame.Image == null)
+			if (frame.Image == null || frame.Bounds.Width == 0 || frame.Bounds.Height == 0)
 				return true;
 
 			Size scSize = frame.Bounds.Size;
@@ -310,7 +310,7 @@ namespace DravoTec.WinForms.Adornments
 			{
 				if ((nId & PaintStyle.Code32768) != 0)
 				{
-					scSize.Width = nXDefault;
+					scSize.Width = nXDefault + scMinSize.Width - nXDefault % scMinSize.Width;
 				}
 				else if ((nId & PaintStyle.Code2048) != 0)
 				{
