@@ -239,13 +239,12 @@ namespace Zaldetor.Ethernet
                     if (thisSocket.Connected)
                     {
                         thisSocket.Shutdown(SocketShutdown.Both);  // 데이타 송수신 중단
-                        thisSocket.Close();
-                        thisSocket = null;
-                        // Connection flags are reset only when the socket was connected; a socket
-                        // that never connected stays assigned.
-                        m_blOnTryOpen = false;
-                        nRes = 1;
                     }
+                    thisSocket.Close();
+                    thisSocket = null;
+                    // Connection flags are reset whether or not the socket was connected.
+                    m_blOnTryOpen = false;
+                    nRes = 1;
                 }
                 catch
                 {
@@ -314,6 +313,7 @@ namespace Zaldetor.Ethernet
                 if (thisSocket.Connected)             // 기존에 대기중인 연결 닫기
                 {
                     Close();
+                    InitSocket();
                 }
 
                 if (Ip.Length < 1)
@@ -592,6 +592,26 @@ namespace Zaldetor.Ethernet
             }
             catch (Exception ex)
             {
+                StateObject stErr = ar.AsyncState as StateObject;
+                if (stErr != null && thisSocket != null && stErr.workSocket == thisSocket)
+                {
+                    try
+                    {
+                        Close();
+                        // 상태 메시지 표시
+                        if (m_dgtCallBackRecvState != null)
+                        {
+                            RecvSate clRecvSt = new RecvSate();
+                            clRecvSt.StCode = 0x05;
+                            clRecvSt.StText = STATE.StateText[clRecvSt.StCode];
+
+                            m_dgtCallBackRecvState(recvFrom, clRecvSt);
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
             }
         }
 
