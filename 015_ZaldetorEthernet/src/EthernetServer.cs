@@ -161,6 +161,12 @@ namespace Zaldetor.Ethernet
             if (m_dgtCallbackRecvState == null || m_dgtCallbackRecvData == null)
                 return nRetResult;
 
+            if (m_blThreadStop && m_thListener != null)
+            {
+                m_thListener.Join();
+                m_sockServer = null;
+            }
+
             // The flag is cleared before the thread starts so the accept loop does not exit at
             // once.
             m_blThreadStop = false;
@@ -176,8 +182,8 @@ namespace Zaldetor.Ethernet
 
         private void ListenerThread()
         {
-            // The listening socket is created only once; after Close it is still non-null, so a
-            // later Open starts a thread that returns at once without listening.
+            // The listening socket is created only once per Open; Open clears it after the
+            // listener has stopped, so a later Open listens again.
             if (m_sockServer == null)
             {
                 m_sockServer = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -210,7 +216,10 @@ namespace Zaldetor.Ethernet
                             // Add throws on a duplicate key, which would end the listener loop;
                             // keys are unique only while each closed client is removed from the
                             // table.
-                            m_dicClient.Add(strKey, sockClient);
+                            lock (m_dicClient)
+                            {
+                                m_dicClient.Add(strKey, sockClient);
+                            }
 
                             if (m_dgtCallbackRecvState != null)
                             {
@@ -239,6 +248,8 @@ namespace Zaldetor.Ethernet
                 }
                 catch (Exception)
                 {
+                    m_blThreadStop = true;
+                    m_sockServer.Close();
                 }
             }
         }
@@ -270,11 +281,14 @@ namespace Zaldetor.Ethernet
             Tuple<Socket, byte[]> state = ar.AsyncState as Tuple<Socket, byte[]>;
             Socket sockClient = state.Item1;
             byte[] bArrRecvBuffer = state.Item2;
-            IPEndPoint remoteEndPoint = sockClient.RemoteEndPoint as IPEndPoint;
-            string strKey = remoteEndPoint.ToString().Replace(":", "_");
+            IPEndPoint remoteEndPoint = null;
+            string strKey = null;
 
             try
             {
+                remoteEndPoint = sockClient.RemoteEndPoint as IPEndPoint;
+                strKey = remoteEndPoint.ToString().Replace(":", "_");
+
                 // A result of zero means the peer closed the connection in an orderly way; a reset
                 // or closed socket throws instead and goes to the catch block.
                 int nSize = sockClient.EndReceive(ar);
@@ -312,8 +326,11 @@ namespace Zaldetor.Ethernet
                         sockClient.Shutdown(SocketShutdown.Both);
                         sockClient.Close();
 
-                        if(m_dicClient.ContainsKey(strKey))
-                            m_dicClient.Remove(strKey);
+                        lock (m_dicClient)
+                        {
+                            if(m_dicClient.ContainsKey(strKey))
+                                m_dicClient.Remove(strKey);
+                        }
                     }
 
                     if (m_dgtCallbackRecvState != null)
@@ -339,11 +356,20 @@ namespace Zaldetor.Ethernet
             }
             catch (Exception)
             {
-                sockClient.Shutdown(SocketShutdown.Both);
+                try
+                {
+                    sockClient.Shutdown(SocketShutdown.Both);
+                }
+                catch (Exception)
+                {
+                }
                 sockClient.Close();
 
-                if (m_dicClient.ContainsKey(strKey))
-                    m_dicClient.Remove(strKey);
+                lock (m_dicClient)
+                {
+                    if (strKey != null && m_dicClient.ContainsKey(strKey))
+                        m_dicClient.Remove(strKey);
+                }
             }
         }
 
@@ -374,13 +400,16 @@ namespace Zaldetor.Ethernet
             // listening socket is closed.
             m_blThreadStop = true;
 
-            foreach (Socket sockClient in m_dicClient.Values)
+            lock (m_dicClient)
             {
-                sockClient.Shutdown(SocketShutdown.Both);
-                sockClient.Close();
-            }
+                foreach (Socket sockClient in m_dicClient.Values)
+                {
+                    sockClient.Shutdown(SocketShutdown.Both);
+                    sockClient.Close();
+                }
 
-            m_dicClient.Clear();
+                m_dicClient.Clear();
+            }
             m_sockServer.Close();
 
             m_thListener.Interrupt();
