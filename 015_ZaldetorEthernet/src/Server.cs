@@ -32,8 +32,8 @@ namespace Zaldetor.Ethernet
         private DataReceiveDelegate m_dgtCallBackRecvState;
         private int m_nTimeout;
         /// <summary>
-        /// Entries are added on the listener thread and removed from socket callbacks without any
-        /// lock.
+        /// Entries are added on the listener thread and removed from socket callbacks under a
+        /// lock on the map.
         /// </summary>
         private Dictionary<string, Socket> m_mapClients;
         private string m_strIP = "";
@@ -49,8 +49,7 @@ namespace Zaldetor.Ethernet
 
         public byte[] m_arrSendBuffer;
         /// <summary>
-        /// One receive buffer is shared by every accepted client, so a callback may see bytes
-        /// written by another client's read.
+        /// Sets the size of the receive buffer that each accepted client gets for its own reads.
         /// </summary>
         public byte[] m_arrRecvBuffer;
         public int m_nRecvExpectSize;
@@ -159,14 +158,18 @@ namespace Zaldetor.Ethernet
         /// <param name="ar"></param>
         public void OnRecvCallBack(IAsyncResult ar)
         {
-            // RemoteEndPoint is read before the try block, so if the socket is already disposed
-            // the exception escapes the callback.
-            Socket sock = (Socket)ar.AsyncState;
-            IPEndPoint endPoint = (IPEndPoint)sock.RemoteEndPoint;
-            string strKey = string.Format("{0}_{1}", endPoint.Address.ToString(), endPoint.Port);
+            // RemoteEndPoint is read inside the try block, so a disposed socket is handled by
+            // the catch.
+            object[] arrState = (object[])ar.AsyncState;
+            Socket sock = (Socket)arrState[0];
+            byte[] arrRecvBuffer = (byte[])arrState[1];
+            IPEndPoint endPoint = null;
+            string strKey = "";
 
             try
             {
+                endPoint = (IPEndPoint)sock.RemoteEndPoint;
+                strKey = string.Format("{0}_{1}", endPoint.Address.ToString(), endPoint.Port);
                 Int32 nDataRead = sock.EndReceive(ar);
                 if (nDataRead > 0)
                 {
@@ -180,15 +183,15 @@ namespace Zaldetor.Ethernet
                         recvFrom.Name = endPoint.Address.ToString();
                         recvFrom.Port = endPoint.Port;
 
-                        // The whole shared buffer is passed, so only the first RecvSize bytes
+                        // The whole client buffer is passed, so only the first RecvSize bytes
                         // belong to this read.
-                        m_dgtCallBackRecvData(recvFrom, m_arrRecvBuffer);
+                        m_dgtCallBackRecvData(recvFrom, arrRecvBuffer);
                     }
 
                     // Another receive is posted only after the callback returns, so each client
                     // has one outstanding read at a time.
-                    sock.BeginReceive(m_arrRecvBuffer, 0, m_arrRecvBuffer.Length,
-                          SocketFlags.None, new AsyncCallback(OnRecvCallBack), sock);
+                    sock.BeginReceive(arrRecvBuffer, 0, arrRecvBuffer.Length,
+                          SocketFlags.None, new AsyncCallback(OnRecvCallBack), arrState);
                 }
                 else
                 {
@@ -197,9 +200,12 @@ namespace Zaldetor.Ethernet
                     // A zero-byte read means the peer closed, so the socket is dropped and state
                     // code 5 is reported.
                     sock.Close();
-                    if (m_mapClients.ContainsKey(strKey))
+                    lock (m_mapClients)
                     {
-                        m_mapClients.Remove(strKey);
+                        if (m_mapClients.ContainsKey(strKey))
+                        {
+                            m_mapClients.Remove(strKey);
+                        }
                     }
 
                     if (m_dgtCallBackRecvState != null)
@@ -224,16 +230,21 @@ namespace Zaldetor.Ethernet
             }
             catch (Exception ex)
             {
-                sock.Shutdown(SocketShutdown.Both);
-                sock.Close();
-                if (m_mapClients.ContainsKey(strKey))
+                try
                 {
-                    m_mapClients.Remove(strKey);
+                    sock.Shutdown(SocketShutdown.Both);
                 }
-                // Once the buffers are nulled, later BeginReceive or SendData calls fail until
-                // they are allocated again.
-                m_arrRecvBuffer = null;
-                m_arrSendBuffer = null;
+                catch (Exception)
+                {
+                }
+                sock.Close();
+                lock (m_mapClients)
+                {
+                    if (m_mapClients.ContainsKey(strKey))
+                    {
+                        m_mapClients.Remove(strKey);
+                    }
+                }
             }
         }
 
@@ -245,22 +256,30 @@ namespace Zaldetor.Ethernet
         public void OnSendCallback(IAsyncResult ar)
         {
             Socket sock = (Socket)ar.AsyncState;
-            IPEndPoint endPoint = (IPEndPoint)sock.RemoteEndPoint;
-            string strKey = string.Format("{0}_{1}", endPoint.Address.ToString(), endPoint.Port);
+            string strKey = "";
             try
             {
+                IPEndPoint endPoint = (IPEndPoint)sock.RemoteEndPoint;
+                strKey = string.Format("{0}_{1}", endPoint.Address.ToString(), endPoint.Port);
                 sock.EndSend(ar);
             }
             catch (Exception ex)
             {
-                sock.Shutdown(SocketShutdown.Both);
-                sock.Close();
-                if (m_mapClients.ContainsKey(strKey))
+                try
                 {
-                    m_mapClients.Remove(strKey);
+                    sock.Shutdown(SocketShutdown.Both);
                 }
-                m_arrRecvBuffer = null;
-                m_arrSendBuffer = null;
+                catch (Exception)
+                {
+                }
+                sock.Close();
+                lock (m_mapClients)
+                {
+                    if (m_mapClients.ContainsKey(strKey))
+                    {
+                        m_mapClients.Remove(strKey);
+                    }
+                }
             }
         }
 
@@ -300,7 +319,10 @@ namespace Zaldetor.Ethernet
                         IPEndPoint endPoint = (IPEndPoint)sock.RemoteEndPoint;
                         string strKey = string.Format("{0}_{1}", endPoint.Address, endPoint.Port);
                         // Add throws if the same ip_port key is already registered.
-                        m_mapClients.Add(strKey, sock);
+                        lock (m_mapClients)
+                        {
+                            m_mapClients.Add(strKey, sock);
+                        }
 
                         // 클라이언트 접속 알림
                         if (m_dgtCallBackRecvState != null)
@@ -321,8 +343,9 @@ namespace Zaldetor.Ethernet
                             m_dgtCallBackRecvState(recvFrom, clRecvSt);
                         }
 
-                        sock.BeginReceive(m_arrRecvBuffer, 0, m_arrRecvBuffer.Length,
-                            SocketFlags.None, new AsyncCallback(OnRecvCallBack), sock);
+                        byte[] arrRecvBuffer = new byte[m_arrRecvBuffer.Length];
+                        sock.BeginReceive(arrRecvBuffer, 0, arrRecvBuffer.Length,
+                            SocketFlags.None, new AsyncCallback(OnRecvCallBack), new object[] { sock, arrRecvBuffer });
                     }
                 }
                 if (IsThreadStop)
@@ -373,7 +396,16 @@ namespace Zaldetor.Ethernet
 
             // The flag must be cleared before the thread starts, or the accept loop exits at once.
             IsThreadStop = false;
-            Thread myThread = new Thread(new ThreadStart(ListenWorkerThread));
+            Thread myThread = new Thread(new ThreadStart(() =>
+            {
+                try
+                {
+                    ListenWorkerThread();
+                }
+                catch (Exception)
+                {
+                }
+            }));
             myThread.Start();
 
             nRes = 1;
@@ -428,13 +460,18 @@ namespace Zaldetor.Ethernet
             IsThreadStop = true;
             ConnectListenSrv();
             // gracefully shutdown all the sockets in the clientSockets map
-            foreach (Socket socket in m_mapClients.Values)
+            List<Socket> listClients;
+            lock (m_mapClients)
+            {
+                listClients = new List<Socket>(m_mapClients.Values);
+                m_mapClients.Clear();
+            }
+            foreach (Socket socket in listClients)
             {
                 //Clients를 모두 Shutdwon, Close 시킨다. 
                 socket.Shutdown(SocketShutdown.Both);
                 socket.Close();
             }
-            m_mapClients.Clear();
 
             if (IsListen())
             {
@@ -479,9 +516,14 @@ namespace Zaldetor.Ethernet
             int nRet = 0;
             // The key must match the "ip_port" format used when the client was accepted.
             string strKey = string.Format("{0}_{1}", strClientIP, nPort);
-            if (m_mapClients.ContainsKey(strKey))
+            Socket sock;
+            bool blFound;
+            lock (m_mapClients)
             {
-                Socket sock = m_mapClients[strKey];
+                blFound = m_mapClients.TryGetValue(strKey, out sock);
+            }
+            if (blFound)
+            {
                 // The cast throws if iData is not SendData.
                 SendData sendData = (SendData)iData;
                 int nSubData = sendData.GetSubData();
@@ -492,7 +534,7 @@ namespace Zaldetor.Ethernet
                     m_arrSendBuffer = sendData.btBuffer;
                 }
 
-                if (sock.Connected && m_arrSendBuffer.Length > 0)
+                if (sock.Connected && m_arrSendBuffer != null && m_arrSendBuffer.Length > 0)
                 {
                     sock.BeginSend(m_arrSendBuffer, 0, m_arrSendBuffer.Length, SocketFlags.None,
                         new AsyncCallback(OnSendCallback), sock);
