@@ -375,6 +375,7 @@ namespace Cl5k
             int nMainVer = Zaldetor.VERSION.GetIntMainVer(strVersion);
             int nAnswerNum = 0;
             bool blGetData = false;
+            int nRecordStart = 0;
             if (btBuffer[nCheckpoint] == 'W')
             {
                 while (nCheckpoint < nCurrentSize)
@@ -382,7 +383,7 @@ namespace Cl5k
                     nCheckpoint += 1;
                     if (nStep == 0)
                     {
-                        if (btBuffer[nCheckpoint] == 'A' && nCheckpoint == 3)
+                        if (btBuffer[nCheckpoint] == 'A' && nCheckpoint == nRecordStart + 3)
                         {
                             blGetData = true;
                             strTemp = "";
@@ -550,6 +551,7 @@ namespace Cl5k
                             break;
                         else if (btBuffer[nCheckpoint] == 'W')
                         {
+                            nRecordStart = nCheckpoint;
                             nCheckpoint -= 1;
                             nStep = 0;
                         }
