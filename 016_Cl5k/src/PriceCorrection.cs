@@ -231,7 +231,7 @@ namespace Cl5k
             nContentPosition++;
 
             // Example: code 3 with a 13-byte body gives "W32F0A,0003L00D:". The code is padded to
-            // four hex digits, which the fixed offset 11 in CheckRecvPacket relies on when reading
+            // four hex digits, which the fixed offset 12 in CheckRecvPacket relies on when reading
             // replies.
             string strCmd = string.Format("W32F0A,{0:X04}L{1:X03}:", sendPacket.nCode, nLength);
 
@@ -686,8 +686,8 @@ namespace Cl5k
                             nStartPosition += 1;
                         }
 
-                        // P= is optional. Without it the stage stays at 2, and the loop only moves
-                        // on if a P= appears later.
+                        // P= is optional. Without it, a Q= at this point moves the stage straight
+                        // on to 3.
                         if (nStartPosition + 1 < nRecvSize && btRecvBuffer[nStartPosition] == 0x50 && btRecvBuffer[nStartPosition + 1] == 0x3D) // 'P='
                         {
                             // The name length is two hex digits, the same as the "P={0:X02}." form
@@ -732,6 +732,10 @@ namespace Cl5k
 
                             nPriceLength += 1;
 
+                        }
+                        else if (nStartPosition + 1 < nRecvSize && btRecvBuffer[nStartPosition] == 0x51 && btRecvBuffer[nStartPosition + 1] == 0x3D) // Q=
+                        {
+                            nPriceLength += 1;
                         }
                     }
 
@@ -1150,13 +1154,13 @@ namespace Cl5k
                     if (nRecvExpectSize == 0 && nRecvCurSize >= 16)
                     {
                         #region GetRecvExpectSize
-                        Byte[] btDataLength = new Byte[4];
+                        Byte[] btDataLength = new Byte[3];
 
-                        // Bytes 11..14 hold the four hex digits after 'L' in a header such as
+                        // Bytes 12..14 hold the three hex digits after 'L' in a header such as
                         // "W32F0A,0001L044:". This assumes a four-digit code field. The 17 added
                         // below covers the 16 header characters plus one more byte; for "L044" the
                         // total is 0x44 + 17 = 85 bytes.
-                        Buffer.BlockCopy(btBuffer, 11, btDataLength, 0, 4);
+                        Buffer.BlockCopy(btBuffer, 12, btDataLength, 0, 3);
 
                         nRecvExpectSize = Convert.ToInt32(Zaldetor.Scale.Language.GetStringOfBuffer(btDataLength), 16);
 
