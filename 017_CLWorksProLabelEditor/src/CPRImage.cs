@@ -87,9 +87,12 @@ namespace CL_Works_Pro_LabelEditor
 
         public override void Draw(Graphics g, int dx, int dy, float zoom)
         {
-            // GetRenderImage is the first argument, so it runs before the size is computed and
+            // GetRenderImage runs before the size is computed, so
             // X1/Y1 already hold the rendered size.
-            g.DrawImage(GetRenderImage(), (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
+            using (Bitmap bmpRender = GetRenderImage())
+            {
+                g.DrawImage(bmpRender, (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
+            }
         }
 
         private Bitmap GetRenderImage()
