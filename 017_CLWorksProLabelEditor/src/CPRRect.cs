@@ -101,7 +101,10 @@ namespace CL_Works_Pro_LabelEditor
 
         public override void Draw(Graphics g, int dx, int dy, float zoom)
         {
-            g.DrawImage(GetRenderImage(), (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
+            using (Bitmap bmpRender = GetRenderImage())
+            {
+                g.DrawImage(bmpRender, (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
+            }
         }
 
         /// <summary>
