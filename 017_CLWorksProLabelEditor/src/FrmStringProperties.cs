@@ -259,31 +259,37 @@ namespace CL_Works_Pro_LabelEditor
 		}
 
 		/// <summary>
-		/// Non-numeric text in Left, Top, Width or Height makes Convert.ToInt32 throw
-		/// FormatException. Byte fields go through Convert.ToByte, which throws OverflowException
+		/// Non-numeric text in Left, Top, Width or Height keeps the dialog open and changes
+		/// nothing. Byte fields go through Convert.ToByte, which throws OverflowException
 		/// above 255.
 		/// </summary>
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			int tempValue = Convert.ToInt32(this.txtLeft.Text);
+			int left, top, width, height;
+			if( !int.TryParse(this.txtLeft.Text, out left) || !int.TryParse(this.txtTop.Text, out top) || !int.TryParse(this.txtWidth.Text, out width) || !int.TryParse(this.txtHeight.Text, out height) )
+			{
+				this.DialogResult = DialogResult.None;
+				return;
+			}
+			int tempValue = left;
 			if( m_propertyString.Left != tempValue )
 			{
 				m_propertyString.Left = tempValue;
 				m_isUpdated = true;
 			}
-			tempValue = Convert.ToInt32(this.txtTop.Text);
+			tempValue = top;
 			if( m_propertyString.Top != tempValue )
 			{
 				m_propertyString.Top = tempValue;
 				m_isUpdated = true;
 			}
-			tempValue = Convert.ToInt32(this.txtWidth.Text);
+			tempValue = width;
 			if( m_propertyString.Width != tempValue )
 			{
 				m_propertyString.Width = tempValue;
 				m_isUpdated = true;
 			}
-			tempValue = Convert.ToInt32(this.txtHeight.Text);
+			tempValue = height;
 			if( m_propertyString.Height != tempValue )
 			{
 				m_propertyString.Height = tempValue;
