@@ -217,6 +217,7 @@ namespace Zaldetor.Serial
                         if (thisPort.IsOpen == true)
                         {
                             Close();
+                            InitSocket();
                         }
 
                         thisPort.PortName = strPort;
