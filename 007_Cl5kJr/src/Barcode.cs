@@ -521,6 +521,9 @@ namespace Cl5kJr
 		CheckSumValue   = CHECKSUM.GetBccSum(recvBuffer, 2, nRecvSize - 4);
 		if((recvBuffer[nRecvSize - 2] & 0xFF) == CheckSumValue)
 		{
+		    // END is set whenever the checksum matches, even if the second byte is not STX_B and
+		    // no fields were read. Number 0 (end of the list) and 0xFFFF give -99 and -95.
+		    nCommState	= (int)Zaldetor.Scale.Event.STATUS.END;
 		    // 応答パケット(1)：バーコード番号が受け取られた場合
 		    if(recvBuffer[1] == CODE.STX_B)
 		    {
@@ -539,11 +542,11 @@ namespace Cl5kJr
 			// Zero padding is trimmed, so a short format comes back without trailing NULs.
 			responseData.strFormat = Language.GetUnicodStringOfBuffer(temp, nLanguage, -1).Trim(new Char[] { '\0' });
 
-			nCommState	= (int)Zaldetor.Scale.Event.STATUS.END;
+			if(responseData.nNo == 0)
+			    nCommState	= -99;
+			else if(responseData.nNo == 0xFFFF)
+			    nCommState	= -95;
 		    }
-		    // END is set whenever the checksum matches, even if the second byte is not STX_B and
-		    // no fields were read.
-		    nCommState	= (int)Zaldetor.Scale.Event.STATUS.END;
 	        }
 		else
 		{
@@ -798,14 +801,14 @@ namespace Cl5kJr
 		    if(btData[0] == CODE.STX_W && btData[1] == CODE.STX_B)
 		    {
 			// A STX_W/STX_B upload reply with a size above 36 is capped at 36 bytes. A smaller one
-			// is taken as complete in whatever has arrived so far.
+			// expects its size + 13 bytes.
 			if(nPacketSize > 36)
 			{
 			    ExpectSize = 36;
 			}
 			else
-			{	    // 一つのパケットに全て入っている場合
-			    ExpectSize = nCurSize;
+			{
+			    ExpectSize	= nPacketSize + Constant.CA_CONNECT_DEFAULT_PACKET_SIZE_STA + nCheckSumCnt;
 			}
 		    }
 		    else

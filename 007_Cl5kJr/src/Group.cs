@@ -1089,16 +1089,17 @@ namespace Cl5kJr
                         && (recvBuffer[(int)CL6K_CMD_INDEX.IDX_Process] == 'Q'))
                     {  
                         // For a group record reply on an upload run, the expected size is capped
-                        // at 36 bytes; a length field of 36 or less takes the bytes already held
-                        // as complete. Every other reply expects the length field plus the
-                        // empty-info size plus the header size.
+                        // at 36 bytes. A length field of 36 or less, like every other reply,
+                        // expects the length field plus the empty-info size plus the header size.
                         if (nLen > 36)
                         {
                             nRecvExpectSize = 36;
                         }
                         else
                         {
-                            nRecvExpectSize = nRecvCurSize;
+                            nRecvExpectSize = nLen
+                                          + (int)CL6K_CMD_DEF.INFO_EMPTY
+                                          + nAddResizeLength;
                         }                   
                     }
                     else 

@@ -874,14 +874,14 @@ namespace Cl5kJr
                     if ((arrTempRecvBuffer[0] == 'W') && (arrTempRecvBuffer[1] == 'X'))
                     {
                         // A "WX" reply longer than 24 declares 24 as its expected size. Otherwise
-                        // the bytes already held count as the whole packet.
+                        // it expects its length + 13 bytes.
                         if (nLength > 24)
                         {
                             nRecvExpectSize = 24;
                         }
                         else
                         {
-                            nRecvExpectSize = nRecvCurSize;
+                            nRecvExpectSize = nLength + 10 + nNormalCheckSum;
                         }
                     }
                     else

@@ -1045,11 +1045,11 @@ namespace Cl5kJr
                     if (btRecvPacket[0] == 'W' && btRecvPacket[1] == 'C')
                     {
                         // For 'W','C' data, a length above 76 caps the expectation at 76.
-                        // Otherwise the bytes already received count as complete.
+                        // Otherwise it expects its length + 13 bytes.
                         if (usLength > 76)
                             nRecvExpectSize = 76; //적어도 받아야 하는 길이 76
                         else
-                            nRecvExpectSize = nRecvCurSize;
+                            nRecvExpectSize = (usLength + 10 + nCheckSum);
                     }
                     else
                         nRecvExpectSize = (usLength + 10 + nCheckSum);

@@ -904,15 +904,15 @@ namespace Cl5kJr
                 if ((((nWorkType == (int)Zaldetor.CL5000_WorkType.DOWNLOAD) || (nWorkType == (int)Zaldetor.CL5000_WorkType.UPLOAD) || (nWorkType == (int)Zaldetor.CL5000_WorkType.DELETE))
                         && (ReceivedSTX1 == (Byte)'W' && ReceivedSTX2 == (Byte)'H')))
                 {
-                    // For 'W','H' replies in these work types the expected size is capped at 104
-                    // or taken as what is already held, so the frame counts as complete now.
+                    // For 'W','H' replies in these work types the expected size is capped at 104;
+                    // a shorter one expects length + 13 bytes like any other frame.
                     if (usDataLen > 104)
                     {
                         nRecvExpectSize = 104;
                     }
                     else
                     {
-                        nRecvExpectSize = nRecvCurSize;
+                        nRecvExpectSize = usDataLen + 10 + nSizeOfHeader;
                     }
                 }
                 else

@@ -1086,12 +1086,11 @@ namespace Cl5kJr
                     if (recvBuffer[0] == 'W' && recvBuffer[1] == 'S')
                     {
                         // A "WS" data reply expects at most 130 bytes. If its length byte is 130
-                        // or less, the expected size becomes the count already received, so the
-                        // packet counts as complete on this chunk.
+                        // or less, it expects its length + 13 bytes.
                         if (nValSize > 130)    // Store 종류일 경우는 길이가 130 을 넘으면 할 수 없이 자르도록 한다. 받을 최대 크기는 130 으로 한다. 대부분 저울에서 제공하지도 않지만.
                             nRecvExpectSize = 130;
                         else
-                            nRecvExpectSize = nRecvCurSize;
+                            nRecvExpectSize = (int)(nValSize + 10 + nCamSize);
                     }
                     else
                         nRecvExpectSize = (int)(nValSize + 10 + nCamSize);    // Stx + Len + Cmd + Sub + Etx + Bcc + CR + nCamSize
