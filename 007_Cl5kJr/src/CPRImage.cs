@@ -80,8 +80,9 @@ namespace Cl5kJr
         {
             // GetRenderImage is evaluated before the size arguments and resets X1 and Y1, so
             // DrawImage gets the rendered size.
-            g.DrawImage(GetRenderImage(), (this.X + dx) * zoom, (this.Y + dy) * zoom,
-                       (this.X1 - this.X) * zoom, (this.Y1 - this.Y) * zoom);
+            using (System.Drawing.Bitmap image = GetRenderImage())
+                g.DrawImage(image, (this.X + dx) * zoom, (this.Y + dy) * zoom,
+                           (this.X1 - this.X) * zoom, (this.Y1 - this.Y) * zoom);
         }
 
         System.Drawing.Bitmap GetRenderImage()

@@ -94,7 +94,8 @@ namespace CL_Works_Pro_LabelEditor
         {
             // GetRenderImage runs before the size arguments are evaluated and resets X1 or Y1, so
             // the drawn box uses the new thickness.
-            g.DrawImage(GetRenderImage(), (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
+            using (Bitmap image = GetRenderImage())
+                g.DrawImage(image, (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
         }
 
         private Bitmap GetRenderImage()

@@ -90,8 +90,9 @@ namespace Cl5kJr
         {
             // The picture is rendered again on every draw. The offset is added before zooming:
             // X=10, dx=5 and zoom 2 draw at 30.
-            g.DrawImage(GetRenderImage(), (this.X + dx) * zoom, (this.Y + dy) * zoom,
-                       (this.X1 - this.X) * zoom, (this.Y1 - this.Y) * zoom);
+            using (System.Drawing.Bitmap image = GetRenderImage())
+                g.DrawImage(image, (this.X + dx) * zoom, (this.Y + dy) * zoom,
+                           (this.X1 - this.X) * zoom, (this.Y1 - this.Y) * zoom);
         }
 
         System.Drawing.Bitmap GetRenderImage()

@@ -135,13 +135,14 @@ namespace CL_Works_Pro_LabelEditor
         }
         public override void Draw(Graphics g, int dx, int dy, float zoom)
         {
+            using (Bitmap image = GetRenderImage())
             if (!IsRotation)
             {
-                g.DrawImage(GetRenderImage(), (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
+                g.DrawImage(image, (X + dx) * zoom, (Y + dy) * zoom, (X1 - X) * zoom, (Y1 - Y) * zoom);
             }
             else
             {
-                g.DrawImage(GetRenderImage(), (X + dx) * zoom, (Y + dy) * zoom, (originX - X + (X1 - originX1) + (originY1 - originY)) * zoom, (originY - Y + (Y1 - originY1) + (originX1 - originX)) * zoom);
+                g.DrawImage(image, (X + dx) * zoom, (Y + dy) * zoom, (originX - X + (X1 - originX1) + (originY1 - originY)) * zoom, (originY - Y + (Y1 - originY1) + (originX1 - originX)) * zoom);
             }
         }
 

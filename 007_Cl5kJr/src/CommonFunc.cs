@@ -50,11 +50,11 @@ namespace CL_Works_Pro_LabelEditor
             int pos = 0;
             int w, h;
             byte c;
-            // Bitmap and Graphics are created before the try, so bmp is set even when the method
-            // returns false; the Graphics is not disposed here.
+            // The Bitmap is created before the try, so bmp is set even when the method returns
+            // false.
             bmp = new Bitmap(width, height);
-            Graphics g = Graphics.FromImage(bmp);
-            g.Clear(Color.White);
+            using (Graphics g = Graphics.FromImage(bmp))
+                g.Clear(Color.White);
 
             try
             {
