@@ -24,6 +24,7 @@ namespace CL_Works_Pro_LabelEditor
             originY = el.getOriginY();
             originY1 = el.getOriginY1();
             IsRotation = el.IsRotation;
+            IsGroup = el.IsGroup;
             IsLine = el.IsLine;
             IsHLine = el.IsHLine;
             IsVLine = el.IsVLine;
