@@ -697,10 +697,13 @@ namespace Lordedor
             String str = jsonBuffer.ToString();
             JArray jObj = JArray.Parse(str);
 
-            // The array has one slot per element of the response. Only slot 0 is filled, and the
-            // others stay null. An empty response array makes the index throw.
+            // The array has one slot per element of the response, each filled. An empty response
+            // array gives an empty result.
             IData[] iData = new IData[jObj.Count];
-            iData[0] = new Zaldetor.Scale.Data.Structure.Plu();
+            for (var i = 0; i < iData.Length; i++)
+            {
+                iData[i] = new Zaldetor.Scale.Data.Structure.Plu();
+            }
 
             return iData;
         }
