@@ -574,7 +574,7 @@ namespace DravoTec.WinForms
                     // Little-endian with no byte order mark, so the bytes decode with
                     // Encoding.Unicode and no mark ends up in the text.
                     ExportText( ms, new UnicodeEncoding(false, false) );
-                    char[] u = System.Text.Encoding.Unicode.GetChars(ms.GetBuffer());
+                    char[] u = System.Text.Encoding.Unicode.GetChars(ms.ToArray());
                     StringBuilder sb = new StringBuilder( u.Length );
                     sb.Append( u );
                     Clipboard.SetDataObject( new DataObject(DataFormats.UnicodeText, sb), true );

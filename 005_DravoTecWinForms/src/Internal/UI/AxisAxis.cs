@@ -87,8 +87,9 @@ namespace DravoTec.WinForms.Internal.UI
 		protected override void OnHandleDestroyed(System.EventArgs e)
 		{
 			base.OnHandleDestroyed(e);
-			// The highlight brush belongs to this page and is released with its handle.
-			if(highlightBrush!=null)highlightBrush.Dispose();
+			// The highlight brush belongs to this page and is released with its handle; it is made
+			// again when an item is next drawn.
+			if(highlightBrush!=null){highlightBrush.Dispose();highlightBrush=null;}
 		}
 		void CreateControls()
 		{
@@ -372,6 +373,11 @@ namespace DravoTec.WinForms.Internal.UI
 		}
 		void DrawItemBackground(object sender,System.Windows.Forms.DrawItemEventArgs args)
 		{
+			if(highlightBrush==null)
+				highlightBrush=new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(64,
+					System.Drawing.SystemColors.Highlight.R,
+					System.Drawing.SystemColors.Highlight.G,
+					System.Drawing.SystemColors.Highlight.B));
 			// Disabled combos use the control colour, selected items the translucent highlight,
 			// and other items the window colour.
 			args.Graphics.FillRectangle(((Control)sender).Enabled?
