@@ -1,8 +1,12 @@
 using System;
 using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.IO;
 using System.Reflection;
 using DravoTec.WinForms;
+using DravoTec.WinForms.Adornments;
+using DravoTec.WinForms.Galleries;
 using DravoTec.WinForms.Internal;
 using Xunit;
 
@@ -71,6 +75,113 @@ namespace CLWorksPro.Tests
 
 			Assert.Equal(LicenseFeatures.CryptographyDoesNotVerify, Call(license, "GetRuntimeFlags"));
 			Assert.Equal(LicenseFeatures.Initialized, Call(license, "GetFlags"));
+		}
+	}
+
+	/// <summary>
+	/// The chart library's data provider and command collection, on plain input without a chart.
+	/// </summary>
+	public class ChartLibraryTests
+	{
+		[Fact]
+		public void TextProvider_HeaderLineOnly_GivesNamedColumnsAndNoRows()
+		{
+			IDataProvider provider = new DravoTec.WinForms.DataProviders.TextProvider(new StringReader("Name,Price\n"));
+
+			PropertyDescriptorCollection columns = provider.GetItemProperties();
+
+			Assert.Equal(2, columns.Count);
+			Assert.Equal("Name", columns[0].Name);
+			Assert.Equal("Price", columns[1].Name);
+			Assert.False(provider.MoveNext());
+		}
+
+		[Fact]
+		public void CommandCollection_CopyTo_ArrayOfCount_CopiesTheCommands()
+		{
+			CommandCollection commands = new CommandCollection();
+			Command command = new Command(1);
+			commands.Add(command);
+
+			Command[] items = new Command[commands.Count];
+			commands.CopyTo(items, 0);
+
+			Assert.Same(command, items[0]);
+
+			object[] objects = new object[commands.Count];
+			((System.Collections.ICollection)commands).CopyTo(objects, 0);
+
+			Assert.Same(command, objects[0]);
+		}
+	}
+
+	/// <summary>
+	/// Parts of the chart library that work without a Chart (which needs a licence key here):
+	/// the extension collection, the attribute stores and the image background.
+	/// </summary>
+	public class ChartPartsTests
+	{
+		// A user gallery that also takes part in gallery activation.
+		sealed class ExtendedGallery : IGalleryType, IGalleryTypeEx
+		{
+			public GalleryProp GetProperties(int A_0) { return GalleryProp.Axis; }
+			public int GetNumSeries(int A_0) { return 1; }
+			public object GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3) { return null; }
+			public void Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3) { A_2 = 0; A_3 = 1; }
+			public void Reset() { }
+			public bool CanActivate(int gallery, int series) { return true; }
+			public void Activate(int gallery, bool activate, int series, Chart chart) { }
+		}
+
+		[Fact]
+		public void ExtensionCollection_RemoveGalleryWithoutChart_RemovesIt()
+		{
+			ExtensionCollection extensions = new ExtensionCollection();
+			Pareto pareto = new Pareto();
+			ExtendedGallery extended = new ExtendedGallery();
+			extensions.Add(pareto);
+			extensions.Add(extended);
+
+			extensions.Remove(pareto);
+			extensions.Remove(extended);
+
+			Assert.Equal(0, extensions.Count);
+		}
+
+		[Fact]
+		public void AttributesBase_SetPatternWithHatchStyle_StoresIt()
+		{
+			AttributesBase attributes = new AttributesBase();
+
+			attributes.SetAttribute(AttributeCode.Pattern, HatchStyle.Cross);
+
+			Assert.Equal(HatchStyle.Cross, (HatchStyle)attributes.GetAttribute(AttributeCode.Pattern));
+		}
+
+		[Fact]
+		public void PointAttributesCollection_CopyTo_CopiesTheStoredAttributes()
+		{
+			PointAttributesCollection points = new PointAttributesCollection();
+			PointAttributes stored = points[0, 1];
+			PointAttributes[] items = new PointAttributes[1];
+
+			points.CopyTo(items, 0);
+
+			Assert.Same(stored, items[0]);
+		}
+
+		[Fact]
+		public void ImageBackground_DrawWithoutHost_FillsTheBackColor()
+		{
+			ImageBackground background = new ImageBackground();
+			background.BackColor = Color.Blue;
+			using (Bitmap bitmap = new Bitmap(10, 10))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				background.Draw(graphics, new Rectangle(0, 0, 10, 10), Color.Red);
+
+				Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(5, 5).ToArgb());
+			}
 		}
 	}
 }

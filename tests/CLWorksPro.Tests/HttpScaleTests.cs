@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -108,6 +109,46 @@ namespace CLWorksPro.Tests
             Assert.Equal(new uint[] { 25, 7 }, plus.Select(p => (uint)p.nPLU));
             Assert.Equal(new uint[] { 1250, 899 }, plus.Select(p => (uint)p.nUnitPrice));
             Assert.Equal(1, (int)plus[0].nPLUType);
+        }
+
+        /// <summary>
+        /// A scroll message whose date setting is on keeps it when it is read back from the scale.
+        /// </summary>
+        [Fact]
+        public void ScrollMessageKeepsItsDateSetting()
+        {
+            ScrollMsg message = new ScrollMsg { nNo = 1, strMessage = "fish.jpg", blUse = true, blDateSetting = true, nFontSize = 9, nBlinkCt = 30, nSpeed = 5 };
+            message.arrStartDate = new byte[] { 24, 3, 5 };
+            message.arrEndDate = new byte[] { 24, 4, 5 };
+            message.arrStartTime = new byte[] { 9, 5, 0 };
+            message.arrEndTime = new byte[] { 18, 30, 0 };
+            Assert.Equal(1, Exchange(WORK_DOWNLOAD, message).Item2);
+
+            ScrollMsg read = Exchange(WORK_UPLOAD_ALL, new ScrollMsg { nNo = 1 }).Item1.Cast<ScrollMsg>().Single();
+            Assert.True(read.blUse);
+            Assert.True(read.blDateSetting);
+        }
+
+        /// <summary>
+        /// Where the decimal separator is a comma, a tax rate still comes back in hundredths.
+        /// </summary>
+        [Fact]
+        public void TaxRateIsReadBackWhereTheDecimalSeparatorIsAComma()
+        {
+            CultureInfo previous = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1, Exchange(WORK_DOWNLOAD, new Tax { nNo = 1, nValue = 1250, nType = 1 }).Item2);
+
+                Tuple<IData[], int> page = Exchange(WORK_UPLOAD_ALL, new Tax { nNo = 1 });
+                Assert.Equal(1, page.Item2);
+                Assert.Equal(1250u, page.Item1.Cast<Tax>().Single().nValue);
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = previous;
+            }
         }
 
         [Fact]

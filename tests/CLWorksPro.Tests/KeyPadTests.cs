@@ -181,6 +181,107 @@ namespace CLWorksPro.Tests
             }
         }
 
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control ctrl in parent.Controls)
+            {
+                yield return ctrl;
+                foreach (Control child in AllControls(ctrl))
+                    yield return child;
+            }
+        }
+
+        /// <summary>
+        /// Answers each message box with Yes, and the jump dialog with category 2, page 3.
+        /// </summary>
+        private static Timer AnswerYesAndJumpDialogs()
+        {
+            Timer timer = new Timer() { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form is frmMoveToCategoryPage)
+                    {
+                        ((NumericUpDown)Field(form, "numCategory")).Value = 2;
+                        ((NumericUpDown)Field(form, "numPage")).Value = 3;
+                        ((Button)form.AcceptButton).PerformClick();
+                    }
+                    else if (form.Visible && form.GetType().Name.Contains("MessageBox"))
+                    {
+                        Button yes = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+                        if (yes != null)
+                            yes.PerformClick();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void OpeningAnotherLayoutSavesTheChangesToTheLayoutTheyWereMadeIn()
+        {
+            KeyPadData other = new KeyPadData(ScaleModel.CL5000, ScaleType.Bench);
+            other.DepartmentNo = 1;
+            other.SetKeyData(NewPLUKey(ScaleModel.CL5000, ScaleType.Bench, 11, "Melon"), 0, 0, 0, 0);
+            string strOther = Path.Combine(AppPath.AppKeyPadPath, "other.kpd");
+            string strOwn = Path.Combine(AppPath.AppKeyPadPath, "own.kpd");
+            string strMsg;
+            Assert.True(HandleKPDFile.SerializeKeyPadDataFile(other, strOther, out strMsg), strMsg);
+
+            using (frmMain main = new frmMain())
+            using (Timer timer = AnswerNewLayoutDialogs())
+            using (Timer answer = AnswerYesAndJumpDialogs())
+            {
+                main.Show();
+                Application.DoEvents();
+                frmKeyPad editor = main.ShowKeyPadScreen();
+                Assert.True((bool)Call(editor, "Save", strOwn));
+
+                // A change not yet saved; opening the other layout asks to save it, answered Yes.
+                CtrlKeyMain[][] keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
+                editor.ApplyDataToCtrlKey(keys[1][2], new DragDropItem(KeyItem.PLU, 8, 0, "Lime"));
+                Assert.True((bool)Call(editor, "Open", strOther));
+                keys = (CtrlKeyMain[][])Field(editor, "m_ArrCtrlSpeedKey");
+                Assert.Equal(11, keys[0][0].NormalKey.Value);
+                main.Close();
+            }
+
+            IKeypadData loaded;
+            Assert.True(HandleKPDFile.DeserializeKeyPadDataFile(strOther, out loaded, out strMsg), strMsg);
+            Assert.Equal(11, loaded.GetKeyData(0, 0, 0, 0).NormalKeyData.KeyItemValue);
+            Assert.Equal(KeyItem.None, loaded.GetKeyData(0, 0, 1, 2).NormalKeyData.KeyItemType);
+            Assert.True(HandleKPDFile.DeserializeKeyPadDataFile(strOwn, out loaded, out strMsg), strMsg);
+            Assert.Equal(8, loaded.GetKeyData(0, 0, 1, 2).NormalKeyData.KeyItemValue);
+        }
+
+        [Fact]
+        public void JumpToCategoryAndPageMovesInAnOlderCL7200SelfLayout()
+        {
+            KeyPadData data = new KeyPadData(ScaleModel.CL7200, ScaleType.CL7200_Self_6x3);
+            data.DepartmentNo = 1;
+            string strKPD = Path.Combine(AppPath.AppKeyPadPath, "self.kpd");
+            string strMsg;
+            Assert.True(HandleKPDFile.SerializeKeyPadDataFile(data, strKPD, out strMsg), strMsg);
+            WinAPI.SetInIValue("KEYPAD", "LAST_KPD_FILE", strKPD, AppPath.AppConfigFilePath);
+
+            using (frmMain main = new frmMain())
+            using (Timer timer = AnswerYesAndJumpDialogs())
+            {
+                main.Show();
+                Application.DoEvents();
+                frmKeyPad editor = main.ShowKeyPadScreen();
+                Assert.IsType<KeyPadData>(Field(editor, "m_currKeyPadData"));
+
+                // The category/page label of the selector opens the jump dialog.
+                Call(editor, "OnMoveToCategoryPage", Field(editor, "pageCategorySelecter"), MoveType.Page);
+                Assert.Equal(1, (int)Field(editor, "m_nCurrCategoryIndex"));
+                Assert.Equal(2, (int)Field(editor, "m_nCurrPageIndex"));
+                main.Close();
+            }
+        }
+
         [Fact]
         public void KeypadMenuOpensTheLastLayoutAndSavesAMergeAndUnmerge()
         {

@@ -224,6 +224,38 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
+        public void CsvFileImportedFromASavedStartRowPastTheHundredthLine()
+        {
+            // A start row of 150 saved for a long file in an earlier session.
+            WinAPI.SetInIValue("SETTING", "START_ROW", "150", AppPath.AppImportCSVFilePath);
+            List<string> lstLines = new List<string>();
+            for (int i = 1; i < 150; i++)
+                lstLines.Add(string.Format("3,{0},,1,,1,,,Before", 500 + i));
+            lstLines.Add("1,101,,1,,2.5,,,Apple");
+            lstLines.Add("2,102,,1,,3,,,Pear");
+            string strFile = Path.Combine(m_strDir, "long.csv");
+            File.WriteAllLines(strFile, lstLines);
+
+            frmPLU plu = NewPluScreen();
+            CExcelInfor info = new CExcelInfor();
+            info.InitializeExcelInfo();
+            info.m_strExcelFileName = strFile;
+            frmCSVImport dlg = new frmCSVImport(info);
+            m_listForms.Add(dlg);
+            dlg.Show();
+            Assert.Equal(150, Find<NumericUpDown>(dlg, "numStartRow").Value);
+            Find<Button>(dlg, "btnOK").PerformClick();
+
+            Assert.True(plu.ImportCSVFile(info, dlg, false), plu.ImportStatusWindow.ResultMessage);
+            Assert.True(plu.OnCallFunctions(AlteVik.AppDefines.AppFuncCode.Save));
+
+            Dictionary<int, string> dicPlu = ReadPluNames();
+            Assert.Equal("1|Apple|2.5", dicPlu[101]);
+            Assert.Equal("2|Pear|3", dicPlu[102]);
+            Assert.False(dicPlu.ContainsKey(501));
+        }
+
+        [Fact]
         public void PluEditedOnTheScreenIsSaved()
         {
             using (frmMain main = new frmMain())

@@ -25,6 +25,7 @@ namespace CLWorksPro.Tests
         private const int MODEL_CL5000J = 5010;
         private const string VERSION_CL5000J = "2.1.8,1.7,1";
         private const int WORK_DOWNLOAD = 1000;
+        private const int WORK_UPLOAD = 2000;
         private const int WORK_UPLOAD_ALL = 2002;
         private const int WORK_DELETE = 5000;
         private const int COMM_CONTINUE = -16;
@@ -204,6 +205,86 @@ namespace CLWorksPro.Tests
         }
 
         /// <summary>
+        /// A scale that resets the connection instead of answering is reported as disconnected
+        /// (state 5), so the job ends instead of waiting for a reply that never comes.
+        /// </summary>
+        [Fact]
+        public void ConnectionResetByScaleIsReported()
+        {
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            int nPort = ((IPEndPoint)peer.LocalEndpoint).Port;
+            Thread t = new Thread(() =>
+            {
+                Socket s = peer.AcceptSocket();
+                s.Receive(new byte[4096]);
+                s.LingerState = new LingerOption(true, 0);
+                s.Close();
+            }) { IsBackground = true };
+            t.Start();
+            try
+            {
+                OpenTcp(nPort);
+                SendData job = new SendData();
+                job.WorkType = WORK_DOWNLOAD;
+                job.arrData.Add(NewPlu(1, 101, "APPLE", 2500, 3));
+                Assert.True(m_scales.SendData("127.0.0.1", nPort, job) > 0, "nothing was sent");
+                int nState;
+                do
+                {
+                    Assert.True(m_states.TryTake(out nState, WAIT), "no state after the reset");
+                } while (nState != 5);
+            }
+            finally
+            {
+                peer.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A CL5000 price correction sent without a name is read back with only its price (Q=):
+        /// the reply is parsed and the price kept.
+        /// </summary>
+        [Fact]
+        public void Cl5000PriceCorrectionWithoutNameIsReadBack()
+        {
+            byte[] body = System.Text.Encoding.ASCII.GetBytes("Q=4.").Concat(BitConverter.GetBytes(1250u)).ToArray();
+            byte bcc = 0;
+            foreach (byte b in body)
+                bcc ^= b;
+            byte[] record = System.Text.Encoding.ASCII.GetBytes(string.Format("W32F0A,0003L{0:X03}:", body.Length))
+                                .Concat(body).Concat(new[] { bcc }).ToArray();
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            int nPort = ((IPEndPoint)peer.LocalEndpoint).Port;
+            Thread t = new Thread(() =>
+            {
+                using (TcpClient c = peer.AcceptTcpClient())
+                {
+                    NetworkStream s = c.GetStream();
+                    byte[] buf = new byte[4096];
+                    s.Read(buf, 0, buf.Length);
+                    s.Write(record, 0, record.Length);
+                    Thread.Sleep(2000);
+                }
+            }) { IsBackground = true };
+            t.Start();
+            try
+            {
+                OpenTcp(nPort, 5000, "1.00.0,1.7,1");
+                SendData reply = Run(nPort, WORK_UPLOAD, new PriceCorrection { nCode = 3 });
+                Assert.Equal(1, reply.CommState);
+                PriceCorrection read = reply.arrData.OfType<PriceCorrection>().Single();
+                Assert.Equal(3u, read.nCode);
+                Assert.Equal(1250u, read.nPrice);
+            }
+            finally
+            {
+                peer.Stop();
+            }
+        }
+
+        /// <summary>
         /// A 7200's image goes to its FTP server (/image) and is deleted again. Needs vsftpd and
         /// root (port 21), as in CI.
         /// </summary>
@@ -288,6 +369,81 @@ namespace CLWorksPro.Tests
                 try { m_process.Kill(); m_process.WaitForExit(); } catch (Exception) { }
                 try { Directory.Delete(m_root, true); } catch (Exception) { }
             }
+        }
+    }
+
+    /// <summary>
+    /// Replies laid out as the stand-in scale frames them, handed straight to the CL5000J codec
+    /// (LibCl5kJr, as Scales hands it each read of the link), with no socket.
+    /// </summary>
+    public class Cl5kJrReplyTests
+    {
+        private static IConnect Link(int nWorkType, int nDataType, System.Type record)
+        {
+            Zaldetor.Ethernet.Client link = new Zaldetor.Ethernet.Client(0, "127.0.0.1", 0, 3000, 1);
+            link.WorkType = nWorkType;
+            link.WorkData = nDataType;
+            link.BackupSendData = new SendData();
+            link.BackupSendData.arrData.Add((IData)Activator.CreateInstance(record));
+            link.TempData = link.BackupSendData;
+            return link;
+        }
+
+        private static int Feed(IConnect link, byte[] read, ref int nCommState)
+        {
+            int nResult = 0;
+            new Zaldetor.Interpreter.LibCl5kJr(LibConfig.Instance).InterpreteRecvData(0, read, read.Length, ref link, ref nResult, ref nCommState);
+            return nResult;
+        }
+
+        /// <summary>
+        /// Record number 0 in an upload-all reply is the end of the list: the codec answers 1
+        /// (done), so Scales stops asking, and not -101 (ask for the next) for ever.
+        /// </summary>
+        [Theory]
+        [InlineData(17, typeof(Origin), 'O', 36)]
+        [InlineData(14, typeof(Tax), 't', 10)]
+        [InlineData(45, typeof(Clerk), 'c', 28)]
+        [InlineData(22, typeof(Ingredient), 'M', 404)]
+        [InlineData(15, typeof(SaleMsg), 'G', 34)]
+        [InlineData(21, typeof(Symbol), 'Y', 14)]
+        [InlineData(19, typeof(Barcode), 'B', 36)]
+        public void UploadAllEndsAtRecordZero(int nDataType, System.Type record, char cmd, int nLength)
+        {
+            int nCommState = 0;
+            Assert.Equal(1, Feed(Link(2002, nDataType, record), Cl5kJrScale.Frame('W', cmd, 0, new byte[nLength]), ref nCommState));
+            Assert.Equal(1, nCommState);
+        }
+
+        /// <summary>
+        /// A reply that comes in two reads is taken only when whole: after its first half the
+        /// codec waits, and the second read gives the record, not a BCC error (-254).
+        /// </summary>
+        [Theory]
+        [InlineData(2000, 3, typeof(Key), 'K', 580)]
+        [InlineData(2002, 14, typeof(Tax), 't', 10)]
+        [InlineData(2002, 15, typeof(SaleMsg), 'G', 34)]
+        [InlineData(2002, 17, typeof(Origin), 'O', 36)]
+        [InlineData(2002, 22, typeof(Ingredient), 'M', 404)]
+        [InlineData(2002, 45, typeof(Clerk), 'c', 28)]
+        [InlineData(2002, 21, typeof(Symbol), 'Y', 14)]
+        [InlineData(2002, 19, typeof(Barcode), 'B', 36)]
+        [InlineData(2002, 13, typeof(Group), 'Q', 36)]
+        [InlineData(2002, 42, typeof(Label_Caption), 'X', 24)]
+        [InlineData(2002, 38, typeof(Store), 'S', 130)]
+        [InlineData(2002, 41, typeof(ScrollMsg), 'H', 88)]
+        [InlineData(2002, 24, typeof(Nutrition), 'C', 76)]
+        [InlineData(2002, 61, typeof(Report_scale), 'U', 10)]
+        public void ReplyInTwoReadsIsTakenWhole(int nWorkType, int nDataType, System.Type record, char cmd, int nLength)
+        {
+            byte[] payload = new byte[nLength];
+            payload[0] = 7;
+            byte[] frame = Cl5kJrScale.Frame('W', cmd, 0, payload);
+            IConnect link = Link(nWorkType, nDataType, record);
+            int nCommState = 0;
+            Assert.NotEqual(1, Feed(link, frame.Take(frame.Length / 2).ToArray(), ref nCommState));
+            Assert.Equal(1, Feed(link, frame.Skip(frame.Length / 2).ToArray(), ref nCommState));
+            Assert.NotEqual(-254, nCommState);
         }
     }
 }
