@@ -133,14 +133,14 @@ namespace DBManager
         public static class Scale { public const int TABLEID = 1006001; }
     }
 
-    // Keypad loaders (frmKeyPad.6): table ids and the column sets they read.
+    // Keypad loaders (frmKeyPad.DragDrop): table ids and the column sets they read.
     public enum PluDataType { TbItemNo = CDBHeaderUtil.Plu.TABLEID }
     public enum PluFieldType { ALL = DBDefine.DBDefine.SELECT }
     public enum FuncDataType { DeptData = CDBHeaderUtil.Depart.TABLEID, TareData = CDBHeaderUtil.Tare.TABLEID }
     public enum DeptDataFieldType { DeptNo_Name1_PluCode = 10 }
     public enum TareDataFieldType { TareID_Name1 = 11 }
 
-    // Column names the report screen reads (frmReport.2).
+    // Column names the report screen reads (frmReport.Staging).
     public static class DB
     {
         public static class TbReportClerk
