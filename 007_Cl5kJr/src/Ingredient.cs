@@ -22,96 +22,96 @@ namespace Cl5kJr
 
     public byte[] MakePacket(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
     {
-      byte[] numArray = (byte[]) null;
-      int num;
+      byte[] btBuffer = (byte[]) null;
+      int nWorkType;
       switch (scaleConnect.GetKind())
       {
         case 1:
-          num = (scaleConnect as Client).WorkType;
+          nWorkType = (scaleConnect as Client).WorkType;
           break;
         case 2:
-          num = (scaleConnect as Port).WorkType;
+          nWorkType = (scaleConnect as Port).WorkType;
           break;
         default:
-          num = 0;
+          nWorkType = 0;
           break;
       }
-      switch (num)
+      switch (nWorkType)
       {
         case 1000:
-          numArray = this.Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
+          btBuffer = this.Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
           break;
         case 2002:
           this.SetNextUploadNo(scaleConnect, ref sendData);
-          numArray = this.Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
+          btBuffer = this.Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
           break;
         case 5000:
-          numArray = this.Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
+          btBuffer = this.Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
           break;
       }
-      return numArray;
+      return btBuffer;
     }
 
     public IData RecvPacket(int nLanguage, byte[] btRecvBuffer, int nRecvSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
     {
-      IData interprete4Dowlnoad = (IData) null;
-      int num;
+      IData recvData = (IData) null;
+      int nWorkType;
       switch (scaleConnect.GetKind())
       {
         case 1:
-          num = (scaleConnect as Client).WorkType;
+          nWorkType = (scaleConnect as Client).WorkType;
           break;
         case 2:
-          num = (scaleConnect as Port).WorkType;
+          nWorkType = (scaleConnect as Port).WorkType;
           break;
         default:
-          num = 0;
+          nWorkType = 0;
           break;
       }
-      switch (num)
+      switch (nWorkType)
       {
         case 1000:
-          interprete4Dowlnoad = this.Interprete4Dowlnoad(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
+          recvData = this.Interprete4Dowlnoad(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
           break;
         case 2002:
-          interprete4Dowlnoad = this.Interprete4Upload(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
+          recvData = this.Interprete4Upload(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
           nCommState = this.ChangeStateForUploadAll(nCommState);
           break;
         case 5000:
-          interprete4Dowlnoad = this.Interprete4DeleteOne(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
+          recvData = this.Interprete4DeleteOne(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
           break;
       }
-      return interprete4Dowlnoad;
+      return recvData;
     }
 
     private void SetNextUploadNo(IConnect scaleConnect, ref IData sendData)
     {
-      int num;
+      int nCount;
       switch (scaleConnect.GetKind())
       {
         case 1:
-          num = (scaleConnect as Client).CountOnMultiSend;
+          nCount = (scaleConnect as Client).CountOnMultiSend;
           break;
         case 2:
-          num = (scaleConnect as Port).CountOnMultiSend;
+          nCount = (scaleConnect as Port).CountOnMultiSend;
           break;
         default:
-          num = 0;
+          nCount = 0;
           break;
       }
-      (sendData as Zaldetor.Scale.Data.Structure.Ingredient).nNo = (ushort) (num + 1);
+      (sendData as Zaldetor.Scale.Data.Structure.Ingredient).nNo = (ushort) (nCount + 1);
     }
 
     private int ChangeStateForUploadAll(int nCommState)
     {
-      int num = nCommState;
+      int nRet = nCommState;
       switch (nCommState)
       {
         case -99:
-          nCommState = num = 1;
+          nCommState = nRet = 1;
           break;
         case 1:
-          nCommState = num = -101;
+          nCommState = nRet = -101;
           break;
       }
       return nCommState;
@@ -119,151 +119,151 @@ namespace Cl5kJr
 
     public byte[] Make4Download(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
     {
-      byte[] buffer = (byte[]) null;
-      byte[] bytesAsCodePage = (byte[]) null;
-      byte[] numArray = new byte[4096];
-      int num3 = 0;
-      int startIndex = 0;
+      byte[] btBuffer = (byte[]) null;
+      byte[] btName = (byte[]) null;
+      byte[] btExtra = new byte[4096];
+      int nReserved = 0;
+      int nStxIdx = 0;
       Zaldetor.Scale.Data.Structure.Ingredient ingredient = (Zaldetor.Scale.Data.Structure.Ingredient) sendData;
       uint nNo = ingredient.nNo;
       if (ingredient.nNo < 1U)
       {
         nResult = -1003;
-        return buffer;
+        return btBuffer;
       }
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('W'), 0, (Array) numArray, startIndex, 1);
-      int num4 = startIndex + 1;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) numArray, num4, 1);
-      int num5 = num4 + 1;
-      int count2 = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(num3), 0, (Array) numArray, num5, count2);
-      int num6 = num5 + count2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) numArray, num6, 1);
-      int num7 = num6 + 1;
-      ushort num8 = 404;
-      int count3 = 2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(num8), 0, (Array) numArray, num7, count3);
-      int num9 = num7 + count3;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) numArray, num9, 1);
-      int num10 = num9 + 1;
-      int count4 = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nNo), 0, (Array) numArray, num10, count4);
-      int num11 = num10 + count4;
-      int count5 = 400;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes('W'), 0, (Array) btExtra, nStxIdx, 1);
+      int nStx2Idx = nStxIdx + 1;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) btExtra, nStx2Idx, 1);
+      int nReservedIdx = nStx2Idx + 1;
+      int nReservedSize = 4;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nReserved), 0, (Array) btExtra, nReservedIdx, nReservedSize);
+      int nSelIdx = nReservedIdx + nReservedSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) btExtra, nSelIdx, 1);
+      int nPackLenIdx = nSelIdx + 1;
+      ushort nPackLen = 404;
+      int nPackLenSize = 2;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nPackLen), 0, (Array) btExtra, nPackLenIdx, nPackLenSize);
+      int nSep1Idx = nPackLenIdx + nPackLenSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep1Idx, 1);
+      int nNoIdx = nSep1Idx + 1;
+      int nNoSize = 4;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nNo), 0, (Array) btExtra, nNoIdx, nNoSize);
+      int nNameIdx = nNoIdx + nNoSize;
+      int nNameSize = 400;
       if (!string.IsNullOrEmpty(ingredient.strName))
       {
-        bytesAsCodePage = Language.GetBufferAsCodePage(ingredient.strName, nLanguage);
-        if (bytesAsCodePage.Length >= count5)
+        btName = Language.GetBufferAsCodePage(ingredient.strName, nLanguage);
+        if (btName.Length >= nNameSize)
         {
-          bytesAsCodePage[399] = (byte) 0;
-          Buffer.BlockCopy((Array) bytesAsCodePage, 0, (Array) numArray, num11, count5);
+          btName[399] = (byte) 0;
+          Buffer.BlockCopy((Array) btName, 0, (Array) btExtra, nNameIdx, nNameSize);
         }
         else
-          Buffer.BlockCopy((Array) bytesAsCodePage, 0, (Array) numArray, num11, bytesAsCodePage.Length);
+          Buffer.BlockCopy((Array) btName, 0, (Array) btExtra, nNameIdx, btName.Length);
       }
-      int num12 = num11 + count5;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) numArray, num12, 1);
-      int num13 = num12 + 1;
-      int count6 = num13;
-      numArray[num13] = CHECKSUM.GetBccSum(numArray, 2, count6);
-      int num14 = num13 + 1;
-      numArray[num14] = (byte) 13;
-      int num15 = num14 + 1;
-      if (buffer == null)
-        buffer = new byte[num15];
-      Buffer.BlockCopy((Array) numArray, 0, (Array) buffer, 0, num15);
+      int nSep2Idx = nNameIdx + nNameSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep2Idx, 1);
+      int nChksumIdx = nSep2Idx + 1;
+      int nCheckIdx = nChksumIdx;
+      btExtra[nChksumIdx] = CHECKSUM.GetBccSum(btExtra, 2, nCheckIdx);
+      int nEndIdx = nChksumIdx + 1;
+      btExtra[nEndIdx] = (byte) 13;
+      int nTotSize = nEndIdx + 1;
+      if (btBuffer == null)
+        btBuffer = new byte[nTotSize];
+      Buffer.BlockCopy((Array) btExtra, 0, (Array) btBuffer, 0, nTotSize);
       nResult = 1;
-      return buffer;
+      return btBuffer;
     }
 
     public byte[] Make4Upload(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
     {
-      byte[] buffer1 = (byte[]) null;
-      byte[] buffer2 = new byte[4096];
-      int startIndex = 0;
+      byte[] btBuffer = (byte[]) null;
+      byte[] btExtra = new byte[4096];
+      int nStxIdx = 0;
       Zaldetor.Scale.Data.Structure.Ingredient ingredient = (Zaldetor.Scale.Data.Structure.Ingredient) sendData;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('R'), 0, (Array) buffer2, startIndex, 1);
-      int num3 = startIndex + 1;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) buffer2, num3, 1);
-      int num4 = num3 + 1;
-      uint num5 = 0;
-      int count1 = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(num5), 0, (Array) buffer2, num4, count1);
-      int num6 = num4 + count1;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) buffer2, num6, 1);
-      int num7 = num6 + 1;
-      ushort num8 = 4;
-      int count2 = 2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(num8), 0, (Array) buffer2, num7, count2);
-      int num9 = num7 + count2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) buffer2, num9, 1);
-      int num10 = num9 + 1;
-      uint num11 = ingredient.nNo;
-      int count3 = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(num11), 0, (Array) buffer2, num10, count3);
-      int num12 = num10 + count3;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) buffer2, num12, 1);
-      int num13 = num12 + 1;
-      int count4 = num13;
-      buffer2[num13] = CHECKSUM.GetBccSum(buffer2, 2, count4 - 2);
-      int num14 = num13 + 1;
-      buffer2[num14] = (byte) 13;
-      int num15 = num14 + 1;
-      if (buffer1 == null)
-        buffer1 = new byte[num15];
-      Buffer.BlockCopy((Array) buffer2, 0, (Array) buffer1, 0, num15);
-      if (buffer1.Length > 0)
+      Buffer.BlockCopy((Array) BitConverter.GetBytes('R'), 0, (Array) btExtra, nStxIdx, 1);
+      int nStx2Idx = nStxIdx + 1;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) btExtra, nStx2Idx, 1);
+      int nReservedIdx = nStx2Idx + 1;
+      uint nReserved = 0;
+      int nReservedSize = 4;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nReserved), 0, (Array) btExtra, nReservedIdx, nReservedSize);
+      int nSelIdx = nReservedIdx + nReservedSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) btExtra, nSelIdx, 1);
+      int nPackLenIdx = nSelIdx + 1;
+      ushort nPackLen = 4;
+      int nPackLenSize = 2;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nPackLen), 0, (Array) btExtra, nPackLenIdx, nPackLenSize);
+      int nSep1Idx = nPackLenIdx + nPackLenSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep1Idx, 1);
+      int nNoIdx = nSep1Idx + 1;
+      uint nNo = ingredient.nNo;
+      int nNoSize = 4;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nNo), 0, (Array) btExtra, nNoIdx, nNoSize);
+      int nSep2Idx = nNoIdx + nNoSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep2Idx, 1);
+      int nChksumIdx = nSep2Idx + 1;
+      int nCheckIdx = nChksumIdx;
+      btExtra[nChksumIdx] = CHECKSUM.GetBccSum(btExtra, 2, nCheckIdx - 2);
+      int nEndIdx = nChksumIdx + 1;
+      btExtra[nEndIdx] = (byte) 13;
+      int nTotSize = nEndIdx + 1;
+      if (btBuffer == null)
+        btBuffer = new byte[nTotSize];
+      Buffer.BlockCopy((Array) btExtra, 0, (Array) btBuffer, 0, nTotSize);
+      if (btBuffer.Length > 0)
         nResult = 1;
       else
         nResult = 0;
-      return buffer1;
+      return btBuffer;
     }
 
     public byte[] Make4DeleteOne(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
     {
-      byte[] buffer = (byte[]) null;
-      byte[] numArray = new byte[4096];
-      int num1 = 0;
-      int num2 = 0;
+      byte[] btBuffer = (byte[]) null;
+      byte[] btExtra = new byte[4096];
+      int nStxIdx = 0;
+      int nSize = 0;
       Zaldetor.Scale.Data.Structure.Ingredient ingredient = (Zaldetor.Scale.Data.Structure.Ingredient) sendData;
       if (ingredient.nNo < 1U)
       {
         nResult = -1003;
-        return buffer;
+        return btBuffer;
       }
       uint nNo = ingredient.nNo;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('W'), 0, (Array) numArray, num1, 1);
-      int num5 = num1 + 1;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) numArray, num5, 1);
-      int num6 = num5 + 1;
-      int num7 = 0;
-      int count1 = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(num7), 0, (Array) numArray, num6, count1);
-      int num8 = num6 + count1;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) numArray, num8, 1);
-      int num9 = num8 + 1;
-      ushort num10 = 4;
-      int count2 = 2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(num10), 0, (Array) numArray, num9, count2);
-      int num11 = num9 + count2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) numArray, num11, 1);
-      int num12 = num11 + 1;
-      num2 = 4;
-      int count3 = num2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nNo), 0, (Array) numArray, num12, count3);
-      int num13 = num12 + num2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) numArray, num13, 1);
-      int num14 = num13 + 1;
-      num2 = num14;
-      numArray[num14] = CHECKSUM.GetBccSum(numArray, 2, num2);
-      int num15 = num14 + 1;
-      numArray[num15] = (byte) 13;
-      int num16 = num15 + 1;
-      if (buffer == null)
-        buffer = new byte[num16];
-      Buffer.BlockCopy((Array) numArray, 0, (Array) buffer, 0, num16);
+      Buffer.BlockCopy((Array) BitConverter.GetBytes('W'), 0, (Array) btExtra, nStxIdx, 1);
+      int nStx2Idx = nStxIdx + 1;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) btExtra, nStx2Idx, 1);
+      int nReservedIdx = nStx2Idx + 1;
+      int nReserved = 0;
+      int nReservedSize = 4;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nReserved), 0, (Array) btExtra, nReservedIdx, nReservedSize);
+      int nSelIdx = nReservedIdx + nReservedSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) btExtra, nSelIdx, 1);
+      int nPackLenIdx = nSelIdx + 1;
+      ushort nPackLen = 4;
+      int nPackLenSize = 2;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nPackLen), 0, (Array) btExtra, nPackLenIdx, nPackLenSize);
+      int nSep1Idx = nPackLenIdx + nPackLenSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep1Idx, 1);
+      int nNoIdx = nSep1Idx + 1;
+      nSize = 4;
+      int nNoSize = nSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(nNo), 0, (Array) btExtra, nNoIdx, nNoSize);
+      int nSep2Idx = nNoIdx + nSize;
+      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep2Idx, 1);
+      int nChksumIdx = nSep2Idx + 1;
+      nSize = nChksumIdx;
+      btExtra[nChksumIdx] = CHECKSUM.GetBccSum(btExtra, 2, nSize);
+      int nEndIdx = nChksumIdx + 1;
+      btExtra[nEndIdx] = (byte) 13;
+      int nTotSize = nEndIdx + 1;
+      if (btBuffer == null)
+        btBuffer = new byte[nTotSize];
+      Buffer.BlockCopy((Array) btExtra, 0, (Array) btBuffer, 0, nTotSize);
       nResult = 1;
-      return buffer;
+      return btBuffer;
     }
 
     public IData Interprete4Dowlnoad(int nLanguage, byte[] btNowBuffer, int nNowSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
@@ -280,23 +280,23 @@ namespace Cl5kJr
       {
         return (IData) ingredient;
       }
-      byte[] numArray = (byte[]) null;
-      int num1 = 0;
+      byte[] btBuffer = (byte[]) null;
+      int nRecvCurSize = 0;
       switch (scaleConnect.GetKind())
       {
         case 1:
-          num1 = (scaleConnect as Client).m_nRecvCurSize;
-          numArray = (scaleConnect as Client).m_arrRecvBuffer;
+          nRecvCurSize = (scaleConnect as Client).m_nRecvCurSize;
+          btBuffer = (scaleConnect as Client).m_arrRecvBuffer;
           break;
         case 2:
-          num1 = (scaleConnect as Port).m_nRecvCurSize;
-          numArray = (scaleConnect as Port).m_arrRecvBuffer;
+          nRecvCurSize = (scaleConnect as Port).m_nRecvCurSize;
+          btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
           break;
       }
-      if ((int) numArray[0] == 71 && (int) numArray[1] == 77)
+      if ((int) btBuffer[0] == 71 && (int) btBuffer[1] == 77)
       {
-        byte bccSum = CHECKSUM.GetBccSum(numArray, 2, num1 - 4);
-        if (((int) numArray[num1 - 2] & (int) byte.MaxValue) == (int) bccSum)
+        byte bccSum = CHECKSUM.GetBccSum(btBuffer, 2, nRecvCurSize - 4);
+        if (((int) btBuffer[nRecvCurSize - 2] & (int) byte.MaxValue) == (int) bccSum)
         {
           nCommState = 1;
           ingredient.nNo = 1U;
@@ -310,19 +310,19 @@ namespace Cl5kJr
       }
       else
       {
-        ushort int16;
-        int16 = BitConverter.ToUInt16(numArray, 7);
-        int num2;
-        if ((int) int16 == 5)
+        ushort nPackLen;
+        nPackLen = BitConverter.ToUInt16(btBuffer, 7);
+        int nReplyCode;
+        if ((int) nPackLen == 5)
         {
-          num2 = (int) numArray[14];
+          nReplyCode = (int) btBuffer[14];
         }
         else
         {
-          num2 = -84;
+          nReplyCode = -84;
         }
-        int num4 = num2;
-        switch (num4)
+        int nErrCode = nReplyCode;
+        switch (nErrCode)
         {
           case 153:
             nCommState = -89;
@@ -331,7 +331,7 @@ namespace Cl5kJr
             nCommState = -95;
             break;
           default:
-            nCommState = num4 == 254 ? -254 : num4;
+            nCommState = nErrCode == 254 ? -254 : nErrCode;
             break;
         }
         ingredient.nNo = 0U;
@@ -342,50 +342,50 @@ namespace Cl5kJr
 
     public IData Interprete4Upload(int nLanguage, byte[] btNowBuffer, int nNowSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
     {
-      IData ingredient1 = (IData) null;
-      Zaldetor.Scale.Data.Structure.Ingredient ingredient2 = (Zaldetor.Scale.Data.Structure.Ingredient) null;
-      byte[] data1 = (byte[]) null;
-      int num = 0;
+      IData recvData = (IData) null;
+      Zaldetor.Scale.Data.Structure.Ingredient ingredient = (Zaldetor.Scale.Data.Structure.Ingredient) null;
+      byte[] btName = (byte[]) null;
+      int nSize = 0;
       nResult = this.CheckRecvPacket(btNowBuffer, nNowSize, ref scaleConnect);
       if (nResult != 1)
-        return (IData) ingredient2;
-      byte[] numArray = (byte[]) null;
+        return (IData) ingredient;
+      byte[] btBuffer = (byte[]) null;
       int nRecvCurSize;
       switch (scaleConnect.GetKind())
       {
         case 1:
           nRecvCurSize = (scaleConnect as Client).m_nRecvCurSize;
-          numArray = (scaleConnect as Client).m_arrRecvBuffer;
-          ingredient1 = (scaleConnect as Client).BackupSendData.arrData[0];
+          btBuffer = (scaleConnect as Client).m_arrRecvBuffer;
+          recvData = (scaleConnect as Client).BackupSendData.arrData[0];
           break;
         case 2:
           nRecvCurSize = (scaleConnect as Port).m_nRecvCurSize;
-          numArray = (scaleConnect as Port).m_arrRecvBuffer;
-          ingredient1 = (scaleConnect as Port).BackupSendData.arrData[0];
+          btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
+          recvData = (scaleConnect as Port).BackupSendData.arrData[0];
           break;
         default:
           nRecvCurSize = 0;
           break;
       }
-      ingredient2 = (Zaldetor.Scale.Data.Structure.Ingredient) ingredient1;
-      if ((int) numArray[0] == 87)
+      ingredient = (Zaldetor.Scale.Data.Structure.Ingredient) recvData;
+      if ((int) btBuffer[0] == 87)
       {
-        byte bccSum = CHECKSUM.GetBccSum(numArray, 2, nRecvCurSize - 4);
-        if (((int) numArray[nRecvCurSize - 2] & (int) byte.MaxValue) == (int) bccSum)
+        byte bccSum = CHECKSUM.GetBccSum(btBuffer, 2, nRecvCurSize - 4);
+        if (((int) btBuffer[nRecvCurSize - 2] & (int) byte.MaxValue) == (int) bccSum)
         {
           nCommState = 1;
-          if ((int) numArray[1] == 77)
+          if ((int) btBuffer[1] == 77)
           {
-            uint int32 = BitConverter.ToUInt32(numArray, 10);
-            ingredient2.nNo = Convert.ToUInt16(int32);
-            num = 400;
-            int index = 14;
-            data1 = new byte[400];
-            Array.Copy((Array) numArray, index, (Array) data1, 0, num);
-            ingredient2.strName = Language.GetUnicodStringOfBuffer(data1, nLanguage, -1).Trim(new char[1]);
-            if ((int) ingredient2.nNo == 0)
+            uint nRecvNo = BitConverter.ToUInt32(btBuffer, 10);
+            ingredient.nNo = Convert.ToUInt16(nRecvNo);
+            nSize = 400;
+            int nNameIdx = 14;
+            btName = new byte[400];
+            Array.Copy((Array) btBuffer, nNameIdx, (Array) btName, 0, nSize);
+            ingredient.strName = Language.GetUnicodStringOfBuffer(btName, nLanguage, -1).Trim(new char[1]);
+            if ((int) ingredient.nNo == 0)
               nCommState = -99;
-            else if ((int) ingredient2.nNo == (int) ushort.MaxValue)
+            else if ((int) ingredient.nNo == (int) ushort.MaxValue)
               nCommState = -95;
           }
         }
@@ -397,12 +397,12 @@ namespace Cl5kJr
       }
       else
       {
-        ushort int16 = BitConverter.ToUInt16(numArray, 7);
-        nCommState = (int) int16 == 5 ? -((int) numArray[14]) : -84;
-        ingredient2.nNo = 0U;
+        ushort nPackLen = BitConverter.ToUInt16(btBuffer, 7);
+        nCommState = (int) nPackLen == 5 ? -((int) btBuffer[14]) : -84;
+        ingredient.nNo = 0U;
         nResult = 1;
       }
-      return (IData) ingredient2;
+      return (IData) ingredient;
     }
 
     public IData Interprete4DeleteOne(int nLanguage, byte[] btNowBuffer, int nNowSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
@@ -419,23 +419,23 @@ namespace Cl5kJr
       {
         return (IData) ingredient;
       }
-      byte[] numArray = (byte[]) null;
-      int num1 = 0;
+      byte[] btBuffer = (byte[]) null;
+      int nRecvCurSize = 0;
       switch (scaleConnect.GetKind())
       {
         case 1:
-          num1 = (scaleConnect as Client).m_nRecvCurSize;
-          numArray = (scaleConnect as Client).m_arrRecvBuffer;
+          nRecvCurSize = (scaleConnect as Client).m_nRecvCurSize;
+          btBuffer = (scaleConnect as Client).m_arrRecvBuffer;
           break;
         case 2:
-          num1 = (scaleConnect as Port).m_nRecvCurSize;
-          numArray = (scaleConnect as Port).m_arrRecvBuffer;
+          nRecvCurSize = (scaleConnect as Port).m_nRecvCurSize;
+          btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
           break;
       }
-      if ((int) numArray[0] == 71 && (int) numArray[1] == 77)
+      if ((int) btBuffer[0] == 71 && (int) btBuffer[1] == 77)
       {
-        byte bccSum = CHECKSUM.GetBccSum(numArray, 2, num1 - 4);
-        if (((int) numArray[num1 - 2] & (int) byte.MaxValue) == (int) bccSum)
+        byte bccSum = CHECKSUM.GetBccSum(btBuffer, 2, nRecvCurSize - 4);
+        if (((int) btBuffer[nRecvCurSize - 2] & (int) byte.MaxValue) == (int) bccSum)
         {
           nCommState = 1;
           ingredient.nNo = 1U;
@@ -449,19 +449,19 @@ namespace Cl5kJr
       }
       else
       {
-        ushort int16;
-        int16 = BitConverter.ToUInt16(numArray, 7);
-        int num2;
-        if ((int) int16 == 5)
+        ushort nPackLen;
+        nPackLen = BitConverter.ToUInt16(btBuffer, 7);
+        int nReplyCode;
+        if ((int) nPackLen == 5)
         {
-          num2 = (int) numArray[14];
+          nReplyCode = (int) btBuffer[14];
         }
         else
         {
-          num2 = -84;
+          nReplyCode = -84;
         }
-        int num4 = num2;
-        switch (num4)
+        int nErrCode = nReplyCode;
+        switch (nErrCode)
         {
           case 153:
             nCommState = -89;
@@ -470,7 +470,7 @@ namespace Cl5kJr
             nCommState = -95;
             break;
           default:
-            nCommState = num4 == 254 ? -254 : num4;
+            nCommState = nErrCode == 254 ? -254 : nErrCode;
             break;
         }
         ingredient.nNo = 0U;
@@ -481,80 +481,80 @@ namespace Cl5kJr
 
     private int CheckRecvPacket(byte[] btRecvBuffer, int nRecvSize, ref IConnect scaleConnect)
     {
-      int num1 = 8;
-      int index1 = 0;
+      int nRet = 8;
+      int nRecvCurSize = 0;
       int EndOfRecv = 0;
-      int num2 = 0;
-      byte[] buffer1 = (byte[]) null;
+      int nWorkType = 0;
+      byte[] btBuffer = (byte[]) null;
       switch (scaleConnect.GetKind())
       {
         case 1:
-          index1 = (scaleConnect as Client).m_nRecvCurSize;
+          nRecvCurSize = (scaleConnect as Client).m_nRecvCurSize;
           EndOfRecv = (scaleConnect as Client).m_nRecvExpectSize;
-          num2 = (scaleConnect as Client).WorkType;
-          buffer1 = (scaleConnect as Client).m_arrRecvBuffer;
+          nWorkType = (scaleConnect as Client).WorkType;
+          btBuffer = (scaleConnect as Client).m_arrRecvBuffer;
           break;
         case 2:
-          index1 = (scaleConnect as Port).m_nRecvCurSize;
+          nRecvCurSize = (scaleConnect as Port).m_nRecvCurSize;
           EndOfRecv = (scaleConnect as Port).m_nRecvExpectSize;
-          num2 = (scaleConnect as Port).WorkType;
-          buffer1 = (scaleConnect as Port).m_arrRecvBuffer;
+          nWorkType = (scaleConnect as Port).WorkType;
+          btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
           break;
       }
-      if (nRecvSize > 0 && (btRecvBuffer == null || buffer1 == null || nRecvSize > btRecvBuffer.Length || index1 < 0 || nRecvSize > buffer1.Length - index1))
+      if (nRecvSize > 0 && (btRecvBuffer == null || btBuffer == null || nRecvSize > btRecvBuffer.Length || nRecvCurSize < 0 || nRecvSize > btBuffer.Length - nRecvCurSize))
       {
         switch (scaleConnect.GetKind())
         {
           case 1:
-            Array.Clear((Array) buffer1, 0, buffer1.Length);
+            Array.Clear((Array) btBuffer, 0, btBuffer.Length);
             (scaleConnect as Client).m_nRecvCurSize = 0;
             (scaleConnect as Client).m_nRecvExpectSize = 0;
             break;
           case 2:
-            Array.Clear((Array) buffer1, 0, buffer1.Length);
+            Array.Clear((Array) btBuffer, 0, btBuffer.Length);
             (scaleConnect as Port).m_nRecvCurSize = 0;
             (scaleConnect as Port).m_nRecvExpectSize = 0;
             break;
         }
         return 0;
       }
-      if (index1 > 0 && nRecvSize > 0)
+      if (nRecvCurSize > 0 && nRecvSize > 0)
       {
-        Array.Copy((Array) btRecvBuffer, 0, (Array) buffer1, index1, nRecvSize);
-        index1 += nRecvSize;
+        Array.Copy((Array) btRecvBuffer, 0, (Array) btBuffer, nRecvCurSize, nRecvSize);
+        nRecvCurSize += nRecvSize;
       }
       else if (nRecvSize > 0)
       {
-        Array.Clear((Array) buffer1, 0, buffer1.Length);
-        Array.Copy((Array) btRecvBuffer, 0, (Array) buffer1, 0, nRecvSize);
-        index1 = nRecvSize;
+        Array.Clear((Array) btBuffer, 0, btBuffer.Length);
+        Array.Copy((Array) btRecvBuffer, 0, (Array) btBuffer, 0, nRecvSize);
+        nRecvCurSize = nRecvSize;
       }
       else
-        return num1;
+        return nRet;
       switch (scaleConnect.GetKind())
       {
         case 1:
-          (scaleConnect as Client).m_nRecvCurSize = index1;
+          (scaleConnect as Client).m_nRecvCurSize = nRecvCurSize;
           break;
         case 2:
-          (scaleConnect as Port).m_nRecvCurSize = index1;
+          (scaleConnect as Port).m_nRecvCurSize = nRecvCurSize;
           break;
       }
-      if (EndOfRecv == 0 && index1 > 10)
+      if (EndOfRecv == 0 && nRecvCurSize > 10)
       {
-        if (num2 == 2000 || num2 == 2001 || num2 == 2002)
+        if (nWorkType == 2000 || nWorkType == 2001 || nWorkType == 2002)
         {
-          if ((int) buffer1[0] != 87 && (int) buffer1[0] != 78)
+          if ((int) btBuffer[0] != 87 && (int) btBuffer[0] != 78)
           {
             switch (scaleConnect.GetKind())
             {
               case 1:
-                Array.Clear((Array) buffer1, 0, buffer1.Length);
+                Array.Clear((Array) btBuffer, 0, btBuffer.Length);
                 (scaleConnect as Client).m_nRecvCurSize = 0;
                 (scaleConnect as Client).m_nRecvExpectSize = 0;
                 break;
               case 2:
-                Array.Clear((Array) buffer1, 0, buffer1.Length);
+                Array.Clear((Array) btBuffer, 0, btBuffer.Length);
                 (scaleConnect as Port).m_nRecvCurSize = 0;
                 (scaleConnect as Port).m_nRecvExpectSize = 0;
                 break;
@@ -562,33 +562,33 @@ namespace Cl5kJr
             return 0;
           }
         }
-        else if ((int) buffer1[0] != 71 && (int) buffer1[0] != 78)
+        else if ((int) btBuffer[0] != 71 && (int) btBuffer[0] != 78)
         {
           switch (scaleConnect.GetKind())
           {
             case 1:
-              Array.Clear((Array) buffer1, 0, buffer1.Length);
+              Array.Clear((Array) btBuffer, 0, btBuffer.Length);
               (scaleConnect as Client).m_nRecvCurSize = 0;
               (scaleConnect as Client).m_nRecvExpectSize = 0;
               break;
             case 2:
-              Array.Clear((Array) buffer1, 0, buffer1.Length);
+              Array.Clear((Array) btBuffer, 0, btBuffer.Length);
               (scaleConnect as Port).m_nRecvCurSize = 0;
               (scaleConnect as Port).m_nRecvExpectSize = 0;
               break;
           }
           return 0;
         }
-        int num3 = 3;
-        ushort num5 = BitConverter.ToUInt16(buffer1, 7);
-        if ((num2 == 2000 || num2 == 2001 || num2 == 2002) && (int) buffer1[0] == 82 && (int) buffer1[1] == 77)
+        int nOffset = 3;
+        ushort nPackLen = BitConverter.ToUInt16(btBuffer, 7);
+        if ((nWorkType == 2000 || nWorkType == 2001 || nWorkType == 2002) && (int) btBuffer[0] == 82 && (int) btBuffer[1] == 77)
         {
-          ushort num6 = num5;
-          EndOfRecv = (int) num6 <= 404 ? index1 : (int) (ushort) 404;
+          ushort nUploadPackLen = nPackLen;
+          EndOfRecv = (int) nUploadPackLen <= 404 ? nRecvCurSize : (int) (ushort) 404;
         }
         else
         {
-          EndOfRecv = (int) num5 + 10 + num3;
+          EndOfRecv = (int) nPackLen + 10 + nOffset;
         }
         switch (scaleConnect.GetKind())
         {
@@ -600,9 +600,9 @@ namespace Cl5kJr
             break;
         }
       }
-      if (index1 >= EndOfRecv && EndOfRecv > 0)
-        num1 = 1;
-      return num1;
+      if (nRecvCurSize >= EndOfRecv && EndOfRecv > 0)
+        nRet = 1;
+      return nRet;
     }
   }
 }
