@@ -15,7 +15,7 @@ namespace CL_Works_Pro
     {
         private bool ProcImportExcelFile()
         {
-            bool flag = false;
+            bool bResult = false;
             Dictionary<int, int> dictionary = m_clExcelInfo.m_mapAppFieldToXlField;
             Microsoft.Office.Interop.Excel.Application application;
             Workbook workbook;
@@ -28,44 +28,44 @@ namespace CL_Works_Pro
             // Excel can exit.
             foreach (Microsoft.Office.Interop.Excel.Worksheet worksheet2 in workbook.Worksheets)
             {
-                string str = "";
+                string strTypeSheetName = "";
                 switch (m_currKeyPadData.Type)
                 {
                     case ScaleType.Bench:
-                        str = "Bench Type";
+                        strTypeSheetName = "Bench Type";
                         break;
                     case ScaleType.Pole:
-                        str = "Pole Type";
+                        strTypeSheetName = "Pole Type";
                         // CL7200 pole scales have their own sheet name, which overrides the
                         // generic pole name.
                         if (m_currKeyPadData.Model == ScaleModel.CL7200)
                         {
-                            str = "CL7200(Pole Type)";
+                            strTypeSheetName = "CL7200(Pole Type)";
                         }
                         break;
                     case ScaleType.Hanging:
-                        str = "Haning Type";
+                        strTypeSheetName = "Haning Type";
                         break;
                     case ScaleType.DoubleBody:
-                        str = "DoubleBody Type";
+                        strTypeSheetName = "DoubleBody Type";
                         break;
                     case ScaleType.Self:
-                        str = "Selfkey Type";
+                        strTypeSheetName = "Selfkey Type";
                         break;
                     case ScaleType.Self100:
-                        str = "Selfkey100 Type";
+                        strTypeSheetName = "Selfkey100 Type";
                         break;
                     case ScaleType.CL5200_Bencn_9x6:
-                        str = "CL5200(Bench Type)";
+                        strTypeSheetName = "CL5200(Bench Type)";
                         break;
                     case ScaleType.CL5200_Hanging_12x6:
-                        str = "CL5200(Hanging Type)";
+                        strTypeSheetName = "CL5200(Hanging Type)";
                         break;
                     case ScaleType.CL3000_Bench:
-                        str = "CL3000(Bench Type)";
+                        strTypeSheetName = "CL3000(Bench Type)";
                         break;
                 }
-                if (worksheet2.Name.CompareTo(str.ToString()) == 0)
+                if (worksheet2.Name.CompareTo(strTypeSheetName.ToString()) == 0)
                 {
                     worksheet = worksheet2;
                     break;
@@ -84,11 +84,11 @@ namespace CL_Works_Pro
                 application.Quit();
                 releaseObject(workbook);
                 releaseObject(application);
-                return flag;
+                return bResult;
             }
             try
             {
-                string str3 = string.Empty;
+                string strCellValue = string.Empty;
                 Size size = (Size)KeypadInfo.Get(m_currKeyPadData.Model, m_currKeyPadData.Type, "KEYPAD_SIZE");
                 KeyPadData data = (KeyPadData)m_currKeyPadData;
                 int height = size.Height;
@@ -113,16 +113,16 @@ namespace CL_Works_Pro
                     {
                         for (int k = 1; k <= width; k++)
                         {
-                            str3 = Convert.ToString(Convert.ToString((worksheet.Cells[j, k] as Range).Value));
-                            int num = string.IsNullOrEmpty(str3) ? 0 : Convert.ToInt32(str3);
+                            strCellValue = Convert.ToString(Convert.ToString((worksheet.Cells[j, k] as Range).Value));
+                            int nPLUNo = string.IsNullOrEmpty(strCellValue) ? 0 : Convert.ToInt32(strCellValue);
                             // Empty cells are skipped, so a blank cell leaves the key as cleared
                             // above rather than keeping its old assignment.
-                            if (((j % 2) == 0) && (!string.IsNullOrEmpty(str3)))
+                            if (((j % 2) == 0) && (!string.IsNullOrEmpty(strCellValue)))
                             {
                                 if (m_currKeyPadData.Model != ScaleModel.CL7200)
                                 {
-                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].ShiftKey.Text = GetPLUNameByDeptNoAndPLUNo(data.DepartmentNo, num);
-                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].ShiftKey.Value = num;
+                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].ShiftKey.Text = GetPLUNameByDeptNoAndPLUNo(data.DepartmentNo, nPLUNo);
+                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].ShiftKey.Value = nPLUNo;
                                     m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].ShiftKey.Item = KeyItem.PLU;
                                     value_count++;
                                 }
@@ -131,23 +131,23 @@ namespace CL_Works_Pro
                                     // On CL7200, shift keys are written into the keypad data
                                     // through SetKeyExcelData instead of the on-screen control,
                                     // while normal keys still go to the control.
-                                    data.SetKeyExcelData(m_currentMainKey, 0, 1, ((j - 1) / 2), k - 1, num);
+                                    data.SetKeyExcelData(m_currentMainKey, 0, 1, ((j - 1) / 2), k - 1, nPLUNo);
                                     value_count++;
                                 }
                             }
-                            else if(((j % 2) != 0) && (!string.IsNullOrEmpty(str3)))
+                            else if(((j % 2) != 0) && (!string.IsNullOrEmpty(strCellValue)))
                             {
                                 if (m_currKeyPadData.Model != ScaleModel.CL7200)
                                 {
-                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Text = GetPLUNameByDeptNoAndPLUNo(data.DepartmentNo, num);
-                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Value = num;
+                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Text = GetPLUNameByDeptNoAndPLUNo(data.DepartmentNo, nPLUNo);
+                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Value = nPLUNo;
                                     m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Item = KeyItem.PLU;
                                     value_count++;
                                 }
                                 else if (m_currKeyPadData.Model == ScaleModel.CL7200)
                                 {                               
-                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Text = GetPLUNameByDeptNoAndPLUNo(data.DepartmentNo, num);
-                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Value = num;
+                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Text = GetPLUNameByDeptNoAndPLUNo(data.DepartmentNo, nPLUNo);
+                                    m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Value = nPLUNo;
                                     m_ArrCtrlSpeedKey[((j - 1) / 2)][k - 1].NormalKey.Item = KeyItem.PLU;
                                     value_count++;
                                 }
@@ -177,7 +177,7 @@ namespace CL_Works_Pro
             releaseObject(worksheet);
             releaseObject(workbook);
             releaseObject(application);
-            return flag;
+            return bResult;
         }
 
         /// <summary>
