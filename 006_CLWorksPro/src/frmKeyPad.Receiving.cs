@@ -177,11 +177,11 @@ namespace CL_Works_Pro
             // The old image map is cleared before the second list is checked, so a payload with no
             // image list still drops the previous mappings.
             KeyPadBuffer.lstImageMappingInfo.Clear();
-            List<Zaldetor.Scale.Data.IData> lstData2 = obj[1] as List<Zaldetor.Scale.Data.IData>;
-            if (lstData2 == null) { return; }
+            List<Zaldetor.Scale.Data.IData> lstImageData = obj[1] as List<Zaldetor.Scale.Data.IData>;
+            if (lstImageData == null) { return; }
             // Every element must be a Plu_ImageName; any other IData in the list throws
             // InvalidCastException in the foreach.
-            foreach (Zaldetor.Scale.Data.Structure.Plu_ImageName n in lstData2)
+            foreach (Zaldetor.Scale.Data.Structure.Plu_ImageName n in lstImageData)
             {
                 KeyPadBuffer.AddData(n.nDepart, (int)n.nPLU, Path.GetFileName(n.strPictureFile));
             }
@@ -409,10 +409,10 @@ namespace CL_Works_Pro
                 {
                     if (recvData.objRecvData != null && recvData.objRecvData is object[])
                     {
-                        object[] obj2 = recvData.objRecvData as object[];
-                        if (obj2 != null && obj2.Length == 2)
+                        object[] objRecvData = recvData.objRecvData as object[];
+                        if (objRecvData != null && objRecvData.Length == 2)
                         {
-                            List<Zaldetor.Scale.Data.IData> lstData = obj2[0] as List<Zaldetor.Scale.Data.IData>;
+                            List<Zaldetor.Scale.Data.IData> lstData = objRecvData[0] as List<Zaldetor.Scale.Data.IData>;
                             if (lstData != null)
                             {
                                 if (lstData.Count > 0)
@@ -425,13 +425,13 @@ namespace CL_Works_Pro
                             // earlier map is kept.
                             if (m_currKeyPadData.Model == ScaleModel.CL7200)
                             {
-                                List<Zaldetor.Scale.Data.IData> lstData2 = obj2[1] as List<Zaldetor.Scale.Data.IData>;
-                                if (lstData2 != null)
+                                List<Zaldetor.Scale.Data.IData> lstImageData = objRecvData[1] as List<Zaldetor.Scale.Data.IData>;
+                                if (lstImageData != null)
                                 {
                                     KeyPadBuffer.lstImageMappingInfo.Clear();
-                                    if (lstData2 != null)
+                                    if (lstImageData != null)
                                     {
-                                        foreach (Zaldetor.Scale.Data.Structure.Plu_ImageName n in lstData2)
+                                        foreach (Zaldetor.Scale.Data.Structure.Plu_ImageName n in lstImageData)
                                         {
                                             KeyPadBuffer.AddData(n.nDepart, (int)n.nPLU, Path.GetFileName(n.strPictureFile));
                                         }
