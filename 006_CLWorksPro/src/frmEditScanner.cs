@@ -112,15 +112,15 @@ namespace CL_Works_Pro
         private void InitCmbDept()
         {
             DataTable dataByAdapter = null;
-            string str2 = "";
+            string strDept = "";
             if (this.m_nDBID > 0)
             {
                 if (this.m_MainDBManager.SelectCmd(this.m_nDBID, 1002002, 1, null, out dataByAdapter) == 1)
                 {
                     foreach (DataRow row in dataByAdapter.Rows)
                     {
-                        str2 = string.Format("{0}. {1}", row["Code"], row["DeptName"]);
-                        this.cmbDept.Items.Add(str2);
+                        strDept = string.Format("{0}. {1}", row["Code"], row["DeptName"]);
+                        this.cmbDept.Items.Add(strDept);
                     }
                     if (this.cmbDept.Items.Count > 0)
                     {
