@@ -174,31 +174,31 @@ namespace AlteVik.AppDefines
 		{
 			// CRLF inside a cell value is swapped for '¤' so that splitting on '\n' separates rows
 			// only; it is put back on paste.
-			string[] array = Clipboard.GetText().Replace("\r\n", "¤").Split(new char[]
+			string[] arrLines = Clipboard.GetText().Replace("\r\n", "¤").Split(new char[]
 			{
 				'\n'
 			});
-			if (array.Length == 0 || base.SelectedRows.Count == 0)
+			if (arrLines.Length == 0 || base.SelectedRows.Count == 0)
 			{
 				return;
 			}
-			string[] array2 = null;
+			string[] arrValues = null;
 			// Pasting starts at the current row and goes down one row per line; lines past the
 			// last row are dropped.
 			int i = base.CurrentCell.RowIndex;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < arrLines.Length; j++)
 			{
-				array2 = array[j].Split(new char[]
+				arrValues = arrLines[j].Split(new char[]
 				{
 					'\t'
 				});
-				for (int k = 0; k < array2.Length; k++)
+				for (int k = 0; k < arrValues.Length; k++)
 				{
 					// Text field k goes into grid cell k+1 because column 0 is skipped.
 					// Primary-key columns are left unchanged.
 					if (base.Rows.Count > i && base.Rows[i].DataBoundItem != null && base.Rows[i].Cells.Count - 1 >= k + 1 && this.lstPrimarKey != null && !this.lstPrimarKey.Contains(((DataRowView)base.Rows[i].DataBoundItem).Row.Table.Columns[k].ColumnName))
 					{
-						base.Rows[i].Cells[k + 1].Value = (array2[k].Contains("¤") ? array2[k].Replace("¤", "\r\n") : array2[k]);
+						base.Rows[i].Cells[k + 1].Value = (arrValues[k].Contains("¤") ? arrValues[k].Replace("¤", "\r\n") : arrValues[k]);
 					}
 				}
 				i++;
