@@ -22,7 +22,7 @@ namespace Cl5kJr
 
     public byte[] MakePacket(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
     {
-      byte[] btBuffer = (byte[]) null;
+      byte[] btBuffer = null;
       int nWorkType;
       switch (scaleConnect.GetKind())
       {
@@ -54,7 +54,7 @@ namespace Cl5kJr
 
     public IData RecvPacket(int nLanguage, byte[] btRecvBuffer, int nRecvSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
     {
-      IData recvData = (IData) null;
+      IData recvData = null;
       int nWorkType;
       switch (scaleConnect.GetKind())
       {
@@ -119,8 +119,8 @@ namespace Cl5kJr
 
     public byte[] Make4Download(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
     {
-      byte[] btBuffer = (byte[]) null;
-      byte[] btName = (byte[]) null;
+      byte[] btBuffer = null;
+      byte[] btName = null;
       byte[] btExtra = new byte[4096];
       int nReserved = 0;
       int nStxIdx = 0;
@@ -131,23 +131,23 @@ namespace Cl5kJr
         nResult = -1003;
         return btBuffer;
       }
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('W'), 0, (Array) btExtra, nStxIdx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes('W'), 0, btExtra, nStxIdx, 1);
       int nStx2Idx = nStxIdx + 1;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) btExtra, nStx2Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes('M'), 0, btExtra, nStx2Idx, 1);
       int nReservedIdx = nStx2Idx + 1;
       int nReservedSize = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nReserved), 0, (Array) btExtra, nReservedIdx, nReservedSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nReserved), 0, btExtra, nReservedIdx, nReservedSize);
       int nSelIdx = nReservedIdx + nReservedSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) btExtra, nSelIdx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(','), 0, btExtra, nSelIdx, 1);
       int nPackLenIdx = nSelIdx + 1;
       ushort nPackLen = 404;
       int nPackLenSize = 2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nPackLen), 0, (Array) btExtra, nPackLenIdx, nPackLenSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nPackLen), 0, btExtra, nPackLenIdx, nPackLenSize);
       int nSep1Idx = nPackLenIdx + nPackLenSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep1Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(':'), 0, btExtra, nSep1Idx, 1);
       int nNoIdx = nSep1Idx + 1;
       int nNoSize = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nNo), 0, (Array) btExtra, nNoIdx, nNoSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nNo), 0, btExtra, nNoIdx, nNoSize);
       int nNameIdx = nNoIdx + nNoSize;
       int nNameSize = 400;
       if (!string.IsNullOrEmpty(ingredient.strName))
@@ -155,63 +155,63 @@ namespace Cl5kJr
         btName = Language.GetBufferAsCodePage(ingredient.strName, nLanguage);
         if (btName.Length >= nNameSize)
         {
-          btName[399] = (byte) 0;
-          Buffer.BlockCopy((Array) btName, 0, (Array) btExtra, nNameIdx, nNameSize);
+          btName[399] = 0;
+          Buffer.BlockCopy(btName, 0, btExtra, nNameIdx, nNameSize);
         }
         else
-          Buffer.BlockCopy((Array) btName, 0, (Array) btExtra, nNameIdx, btName.Length);
+          Buffer.BlockCopy(btName, 0, btExtra, nNameIdx, btName.Length);
       }
       int nSep2Idx = nNameIdx + nNameSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep2Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(':'), 0, btExtra, nSep2Idx, 1);
       int nChksumIdx = nSep2Idx + 1;
       int nCheckIdx = nChksumIdx;
       btExtra[nChksumIdx] = CHECKSUM.GetBccSum(btExtra, 2, nCheckIdx);
       int nEndIdx = nChksumIdx + 1;
-      btExtra[nEndIdx] = (byte) 13;
+      btExtra[nEndIdx] = 13;
       int nTotSize = nEndIdx + 1;
       if (btBuffer == null)
         btBuffer = new byte[nTotSize];
-      Buffer.BlockCopy((Array) btExtra, 0, (Array) btBuffer, 0, nTotSize);
+      Buffer.BlockCopy(btExtra, 0, btBuffer, 0, nTotSize);
       nResult = 1;
       return btBuffer;
     }
 
     public byte[] Make4Upload(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
     {
-      byte[] btBuffer = (byte[]) null;
+      byte[] btBuffer = null;
       byte[] btExtra = new byte[4096];
       int nStxIdx = 0;
       Zaldetor.Scale.Data.Structure.Ingredient ingredient = (Zaldetor.Scale.Data.Structure.Ingredient) sendData;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('R'), 0, (Array) btExtra, nStxIdx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes('R'), 0, btExtra, nStxIdx, 1);
       int nStx2Idx = nStxIdx + 1;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) btExtra, nStx2Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes('M'), 0, btExtra, nStx2Idx, 1);
       int nReservedIdx = nStx2Idx + 1;
       uint nReserved = 0;
       int nReservedSize = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nReserved), 0, (Array) btExtra, nReservedIdx, nReservedSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nReserved), 0, btExtra, nReservedIdx, nReservedSize);
       int nSelIdx = nReservedIdx + nReservedSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) btExtra, nSelIdx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(','), 0, btExtra, nSelIdx, 1);
       int nPackLenIdx = nSelIdx + 1;
       ushort nPackLen = 4;
       int nPackLenSize = 2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nPackLen), 0, (Array) btExtra, nPackLenIdx, nPackLenSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nPackLen), 0, btExtra, nPackLenIdx, nPackLenSize);
       int nSep1Idx = nPackLenIdx + nPackLenSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep1Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(':'), 0, btExtra, nSep1Idx, 1);
       int nNoIdx = nSep1Idx + 1;
       uint nNo = ingredient.nNo;
       int nNoSize = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nNo), 0, (Array) btExtra, nNoIdx, nNoSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nNo), 0, btExtra, nNoIdx, nNoSize);
       int nSep2Idx = nNoIdx + nNoSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep2Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(':'), 0, btExtra, nSep2Idx, 1);
       int nChksumIdx = nSep2Idx + 1;
       int nCheckIdx = nChksumIdx;
       btExtra[nChksumIdx] = CHECKSUM.GetBccSum(btExtra, 2, nCheckIdx - 2);
       int nEndIdx = nChksumIdx + 1;
-      btExtra[nEndIdx] = (byte) 13;
+      btExtra[nEndIdx] = 13;
       int nTotSize = nEndIdx + 1;
       if (btBuffer == null)
         btBuffer = new byte[nTotSize];
-      Buffer.BlockCopy((Array) btExtra, 0, (Array) btBuffer, 0, nTotSize);
+      Buffer.BlockCopy(btExtra, 0, btBuffer, 0, nTotSize);
       if (btBuffer.Length > 0)
         nResult = 1;
       else
@@ -221,7 +221,7 @@ namespace Cl5kJr
 
     public byte[] Make4DeleteOne(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
     {
-      byte[] btBuffer = (byte[]) null;
+      byte[] btBuffer = null;
       byte[] btExtra = new byte[4096];
       int nStxIdx = 0;
       int nSize = 0;
@@ -232,36 +232,36 @@ namespace Cl5kJr
         return btBuffer;
       }
       uint nNo = ingredient.nNo;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('W'), 0, (Array) btExtra, nStxIdx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes('W'), 0, btExtra, nStxIdx, 1);
       int nStx2Idx = nStxIdx + 1;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes('M'), 0, (Array) btExtra, nStx2Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes('M'), 0, btExtra, nStx2Idx, 1);
       int nReservedIdx = nStx2Idx + 1;
       int nReserved = 0;
       int nReservedSize = 4;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nReserved), 0, (Array) btExtra, nReservedIdx, nReservedSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nReserved), 0, btExtra, nReservedIdx, nReservedSize);
       int nSelIdx = nReservedIdx + nReservedSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(','), 0, (Array) btExtra, nSelIdx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(','), 0, btExtra, nSelIdx, 1);
       int nPackLenIdx = nSelIdx + 1;
       ushort nPackLen = 4;
       int nPackLenSize = 2;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nPackLen), 0, (Array) btExtra, nPackLenIdx, nPackLenSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nPackLen), 0, btExtra, nPackLenIdx, nPackLenSize);
       int nSep1Idx = nPackLenIdx + nPackLenSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep1Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(':'), 0, btExtra, nSep1Idx, 1);
       int nNoIdx = nSep1Idx + 1;
       nSize = 4;
       int nNoSize = nSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(nNo), 0, (Array) btExtra, nNoIdx, nNoSize);
+      Buffer.BlockCopy(BitConverter.GetBytes(nNo), 0, btExtra, nNoIdx, nNoSize);
       int nSep2Idx = nNoIdx + nSize;
-      Buffer.BlockCopy((Array) BitConverter.GetBytes(':'), 0, (Array) btExtra, nSep2Idx, 1);
+      Buffer.BlockCopy(BitConverter.GetBytes(':'), 0, btExtra, nSep2Idx, 1);
       int nChksumIdx = nSep2Idx + 1;
       nSize = nChksumIdx;
       btExtra[nChksumIdx] = CHECKSUM.GetBccSum(btExtra, 2, nSize);
       int nEndIdx = nChksumIdx + 1;
-      btExtra[nEndIdx] = (byte) 13;
+      btExtra[nEndIdx] = 13;
       int nTotSize = nEndIdx + 1;
       if (btBuffer == null)
         btBuffer = new byte[nTotSize];
-      Buffer.BlockCopy((Array) btExtra, 0, (Array) btBuffer, 0, nTotSize);
+      Buffer.BlockCopy(btExtra, 0, btBuffer, 0, nTotSize);
       nResult = 1;
       return btBuffer;
     }
@@ -273,14 +273,14 @@ namespace Cl5kJr
       {
         nCommState = -97;
         ingredient.nNo = 0U;
-        return (IData) ingredient;
+        return ingredient;
       }
       nResult = this.CheckRecvPacket(btNowBuffer, nNowSize, ref scaleConnect);
       if (nResult != 1)
       {
-        return (IData) ingredient;
+        return ingredient;
       }
-      byte[] btBuffer = (byte[]) null;
+      byte[] btBuffer = null;
       int nRecvCurSize = 0;
       switch (scaleConnect.GetKind())
       {
@@ -293,10 +293,10 @@ namespace Cl5kJr
           btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
           break;
       }
-      if ((int) btBuffer[0] == 71 && (int) btBuffer[1] == 77)
+      if (btBuffer[0] == 71 && btBuffer[1] == 77)
       {
         byte bccSum = CHECKSUM.GetBccSum(btBuffer, 2, nRecvCurSize - 4);
-        if (((int) btBuffer[nRecvCurSize - 2] & (int) byte.MaxValue) == (int) bccSum)
+        if ((btBuffer[nRecvCurSize - 2] & byte.MaxValue) == bccSum)
         {
           nCommState = 1;
           ingredient.nNo = 1U;
@@ -313,9 +313,9 @@ namespace Cl5kJr
         ushort nPackLen;
         nPackLen = BitConverter.ToUInt16(btBuffer, 7);
         int nReplyCode;
-        if ((int) nPackLen == 5)
+        if (nPackLen == 5)
         {
-          nReplyCode = (int) btBuffer[14];
+          nReplyCode = btBuffer[14];
         }
         else
         {
@@ -337,19 +337,19 @@ namespace Cl5kJr
         ingredient.nNo = 0U;
         nResult = 1;
       }
-      return (IData) ingredient;
+      return ingredient;
     }
 
     public IData Interprete4Upload(int nLanguage, byte[] btNowBuffer, int nNowSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
     {
-      IData recvData = (IData) null;
-      Zaldetor.Scale.Data.Structure.Ingredient ingredient = (Zaldetor.Scale.Data.Structure.Ingredient) null;
-      byte[] btName = (byte[]) null;
+      IData recvData = null;
+      Zaldetor.Scale.Data.Structure.Ingredient ingredient = null;
+      byte[] btName = null;
       int nSize = 0;
       nResult = this.CheckRecvPacket(btNowBuffer, nNowSize, ref scaleConnect);
       if (nResult != 1)
-        return (IData) ingredient;
-      byte[] btBuffer = (byte[]) null;
+        return ingredient;
+      byte[] btBuffer = null;
       int nRecvCurSize;
       switch (scaleConnect.GetKind())
       {
@@ -368,24 +368,24 @@ namespace Cl5kJr
           break;
       }
       ingredient = (Zaldetor.Scale.Data.Structure.Ingredient) recvData;
-      if ((int) btBuffer[0] == 87)
+      if (btBuffer[0] == 87)
       {
         byte bccSum = CHECKSUM.GetBccSum(btBuffer, 2, nRecvCurSize - 4);
-        if (((int) btBuffer[nRecvCurSize - 2] & (int) byte.MaxValue) == (int) bccSum)
+        if ((btBuffer[nRecvCurSize - 2] & byte.MaxValue) == bccSum)
         {
           nCommState = 1;
-          if ((int) btBuffer[1] == 77)
+          if (btBuffer[1] == 77)
           {
             uint nRecvNo = BitConverter.ToUInt32(btBuffer, 10);
             ingredient.nNo = Convert.ToUInt16(nRecvNo);
             nSize = 400;
             int nNameIdx = 14;
             btName = new byte[400];
-            Array.Copy((Array) btBuffer, nNameIdx, (Array) btName, 0, nSize);
+            Array.Copy(btBuffer, nNameIdx, btName, 0, nSize);
             ingredient.strName = Language.GetUnicodStringOfBuffer(btName, nLanguage, -1).Trim(new char[1]);
-            if ((int) ingredient.nNo == 0)
+            if (ingredient.nNo == 0)
               nCommState = -99;
-            else if ((int) ingredient.nNo == (int) ushort.MaxValue)
+            else if (ingredient.nNo == ushort.MaxValue)
               nCommState = -95;
           }
         }
@@ -398,11 +398,11 @@ namespace Cl5kJr
       else
       {
         ushort nPackLen = BitConverter.ToUInt16(btBuffer, 7);
-        nCommState = (int) nPackLen == 5 ? -((int) btBuffer[14]) : -84;
+        nCommState = nPackLen == 5 ? -btBuffer[14] : -84;
         ingredient.nNo = 0U;
         nResult = 1;
       }
-      return (IData) ingredient;
+      return ingredient;
     }
 
     public IData Interprete4DeleteOne(int nLanguage, byte[] btNowBuffer, int nNowSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
@@ -412,14 +412,14 @@ namespace Cl5kJr
       {
         nCommState = -97;
         ingredient.nNo = 0U;
-        return (IData) ingredient;
+        return ingredient;
       }
       nResult = this.CheckRecvPacket(btNowBuffer, nNowSize, ref scaleConnect);
       if (nResult != 1)
       {
-        return (IData) ingredient;
+        return ingredient;
       }
-      byte[] btBuffer = (byte[]) null;
+      byte[] btBuffer = null;
       int nRecvCurSize = 0;
       switch (scaleConnect.GetKind())
       {
@@ -432,10 +432,10 @@ namespace Cl5kJr
           btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
           break;
       }
-      if ((int) btBuffer[0] == 71 && (int) btBuffer[1] == 77)
+      if (btBuffer[0] == 71 && btBuffer[1] == 77)
       {
         byte bccSum = CHECKSUM.GetBccSum(btBuffer, 2, nRecvCurSize - 4);
-        if (((int) btBuffer[nRecvCurSize - 2] & (int) byte.MaxValue) == (int) bccSum)
+        if ((btBuffer[nRecvCurSize - 2] & byte.MaxValue) == bccSum)
         {
           nCommState = 1;
           ingredient.nNo = 1U;
@@ -452,9 +452,9 @@ namespace Cl5kJr
         ushort nPackLen;
         nPackLen = BitConverter.ToUInt16(btBuffer, 7);
         int nReplyCode;
-        if ((int) nPackLen == 5)
+        if (nPackLen == 5)
         {
-          nReplyCode = (int) btBuffer[14];
+          nReplyCode = btBuffer[14];
         }
         else
         {
@@ -476,7 +476,7 @@ namespace Cl5kJr
         ingredient.nNo = 0U;
         nResult = 1;
       }
-      return (IData) ingredient;
+      return ingredient;
     }
 
     private int CheckRecvPacket(byte[] btRecvBuffer, int nRecvSize, ref IConnect scaleConnect)
@@ -485,7 +485,7 @@ namespace Cl5kJr
       int nRecvCurSize = 0;
       int EndOfRecv = 0;
       int nWorkType = 0;
-      byte[] btBuffer = (byte[]) null;
+      byte[] btBuffer = null;
       switch (scaleConnect.GetKind())
       {
         case 1:
@@ -506,12 +506,12 @@ namespace Cl5kJr
         switch (scaleConnect.GetKind())
         {
           case 1:
-            Array.Clear((Array) btBuffer, 0, btBuffer.Length);
+            Array.Clear(btBuffer, 0, btBuffer.Length);
             (scaleConnect as Client).m_nRecvCurSize = 0;
             (scaleConnect as Client).m_nRecvExpectSize = 0;
             break;
           case 2:
-            Array.Clear((Array) btBuffer, 0, btBuffer.Length);
+            Array.Clear(btBuffer, 0, btBuffer.Length);
             (scaleConnect as Port).m_nRecvCurSize = 0;
             (scaleConnect as Port).m_nRecvExpectSize = 0;
             break;
@@ -520,13 +520,13 @@ namespace Cl5kJr
       }
       if (nRecvCurSize > 0 && nRecvSize > 0)
       {
-        Array.Copy((Array) btRecvBuffer, 0, (Array) btBuffer, nRecvCurSize, nRecvSize);
+        Array.Copy(btRecvBuffer, 0, btBuffer, nRecvCurSize, nRecvSize);
         nRecvCurSize += nRecvSize;
       }
       else if (nRecvSize > 0)
       {
-        Array.Clear((Array) btBuffer, 0, btBuffer.Length);
-        Array.Copy((Array) btRecvBuffer, 0, (Array) btBuffer, 0, nRecvSize);
+        Array.Clear(btBuffer, 0, btBuffer.Length);
+        Array.Copy(btRecvBuffer, 0, btBuffer, 0, nRecvSize);
         nRecvCurSize = nRecvSize;
       }
       else
@@ -544,17 +544,17 @@ namespace Cl5kJr
       {
         if (nWorkType == 2000 || nWorkType == 2001 || nWorkType == 2002)
         {
-          if ((int) btBuffer[0] != 87 && (int) btBuffer[0] != 78)
+          if (btBuffer[0] != 87 && btBuffer[0] != 78)
           {
             switch (scaleConnect.GetKind())
             {
               case 1:
-                Array.Clear((Array) btBuffer, 0, btBuffer.Length);
+                Array.Clear(btBuffer, 0, btBuffer.Length);
                 (scaleConnect as Client).m_nRecvCurSize = 0;
                 (scaleConnect as Client).m_nRecvExpectSize = 0;
                 break;
               case 2:
-                Array.Clear((Array) btBuffer, 0, btBuffer.Length);
+                Array.Clear(btBuffer, 0, btBuffer.Length);
                 (scaleConnect as Port).m_nRecvCurSize = 0;
                 (scaleConnect as Port).m_nRecvExpectSize = 0;
                 break;
@@ -562,17 +562,17 @@ namespace Cl5kJr
             return 0;
           }
         }
-        else if ((int) btBuffer[0] != 71 && (int) btBuffer[0] != 78)
+        else if (btBuffer[0] != 71 && btBuffer[0] != 78)
         {
           switch (scaleConnect.GetKind())
           {
             case 1:
-              Array.Clear((Array) btBuffer, 0, btBuffer.Length);
+              Array.Clear(btBuffer, 0, btBuffer.Length);
               (scaleConnect as Client).m_nRecvCurSize = 0;
               (scaleConnect as Client).m_nRecvExpectSize = 0;
               break;
             case 2:
-              Array.Clear((Array) btBuffer, 0, btBuffer.Length);
+              Array.Clear(btBuffer, 0, btBuffer.Length);
               (scaleConnect as Port).m_nRecvCurSize = 0;
               (scaleConnect as Port).m_nRecvExpectSize = 0;
               break;
@@ -581,14 +581,13 @@ namespace Cl5kJr
         }
         int nOffset = 3;
         ushort nPackLen = BitConverter.ToUInt16(btBuffer, 7);
-        if ((nWorkType == 2000 || nWorkType == 2001 || nWorkType == 2002) && (int) btBuffer[0] == 82 && (int) btBuffer[1] == 77)
+        if ((nWorkType == 2000 || nWorkType == 2001 || nWorkType == 2002) && btBuffer[0] == 82 && btBuffer[1] == 77)
         {
-          ushort nUploadPackLen = nPackLen;
-          EndOfRecv = (int) nUploadPackLen <= 404 ? nRecvCurSize : (int) (ushort) 404;
+          EndOfRecv = nPackLen <= 404 ? nRecvCurSize : 404;
         }
         else
         {
-          EndOfRecv = (int) nPackLen + 10 + nOffset;
+          EndOfRecv = nPackLen + 10 + nOffset;
         }
         switch (scaleConnect.GetKind())
         {
