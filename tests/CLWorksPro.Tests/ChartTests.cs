@@ -124,10 +124,10 @@ namespace CLWorksPro.Tests
 		// A user gallery that also takes part in gallery activation.
 		sealed class ExtendedGallery : IGalleryType, IGalleryTypeEx
 		{
-			public GalleryProp GetProperties(int A_0) { return GalleryProp.Axis; }
-			public int GetNumSeries(int A_0) { return 1; }
-			public object GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3) { return null; }
-			public void Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3) { A_2 = 0; A_3 = 1; }
+			public GalleryProp GetProperties(int gallery) { return GalleryProp.Axis; }
+			public int GetNumSeries(int gallery) { return 1; }
+			public object GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase painter) { return null; }
+			public void Paint(int gallery, PaintMarkBase painter, out int nextSeries, out int nextPoint) { nextSeries = 0; nextPoint = 1; }
 			public void Reset() { }
 			public bool CanActivate(int gallery, int series) { return true; }
 			public void Activate(int gallery, bool activate, int series, Chart chart) { }

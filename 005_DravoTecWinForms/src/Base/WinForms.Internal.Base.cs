@@ -1320,10 +1320,10 @@ namespace DravoTec.WinForms.Internal
 
 	public interface IGalleryType
 	{
-		GalleryProp GetProperties(int A_0);
-		int GetNumSeries(int A_0);
-		object GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3);
-		void Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3);
+		GalleryProp GetProperties(int gallery);
+		int GetNumSeries(int gallery);
+		object GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase painter);
+		void Paint(int gallery, PaintMarkBase painter, out int nextSeries, out int nextPoint);
 		void Reset();
 	}
 

@@ -40,16 +40,16 @@ namespace DravoTec.WinForms.Galleries
 		{
 		}
 
-		int IGalleryType.GetNumSeries(int A_0)
+		int IGalleryType.GetNumSeries(int gallery)
 		{
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int A_0)
+		GalleryProp IGalleryType.GetProperties(int gallery)
 		{
 			GalleryProp prop = 0;
 
-			switch (A_0)
+			switch (gallery)
 			{
 				case (int)Gallery.Bar:
 				{
@@ -80,18 +80,18 @@ namespace DravoTec.WinForms.Galleries
 			return prop;
 		}
 
-		object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+		object IGalleryType.GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase painter)
 		{
-			switch (A_1)
+			switch (attr)
 			{
 				case GalleryAttribute.Highlight:
 				{
-					return Chart.SelectPointAttributes(Gallery.Bar, A_2);
+					return Chart.SelectPointAttributes(Gallery.Bar, arg);
 				}
 
 				case GalleryAttribute.DesignString:
 				{
-					m_designString = A_2 as string;
+					m_designString = arg as string;
 					break;
 				}
 
@@ -104,63 +104,63 @@ namespace DravoTec.WinForms.Galleries
 			return null;
 		}
 
-		void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+		void IGalleryType.Paint(int gallery, PaintMarkBase painter, out int nextSeries, out int nextPoint)
 		{
-			int xyStart = A_1.m_xyValue;
+			int xyStart = painter.m_xyValue;
 			int xyWidth;
 			// Half the spare space between the slot distance and the bar width, so the bar sits
 			// centred in its slot; for example, a distance of 20 and a width of 11 gives an offset
 			// of 5.
-			int offset = (A_1.m_xyDist - A_1.m_xyWidth + 1) / 2;
-			int xyIndex = A_1.m_xyIndex + A_1.m_scaleInfo.m_xSign * offset;
+			int offset = (painter.m_xyDist - painter.m_xyWidth + 1) / 2;
+			int xyIndex = painter.m_xyIndex + painter.m_scaleInfo.m_xSign * offset;
 
-			if (A_1.m_nSideBySide > 1)
+			if (painter.m_nSideBySide > 1)
 			{
 				// Taking the difference between this side's start and the next side's start gives
 				// each side-by-side bar its width, so adjacent bars meet without gaps from
 				// rounding.
-				int xyNext = xyIndex + A_1.m_scaleInfo.m_xSign *
-					(AdornmentRenderer.GetSideOffset(A_1.m_nSide + 1, A_1.m_xyWidth, A_1.m_nSideBySide));
-				xyIndex += A_1.m_scaleInfo.m_xSign *
-					(AdornmentRenderer.GetSideOffset(A_1.m_nSide, A_1.m_xyWidth, A_1.m_nSideBySide));
+				int xyNext = xyIndex + painter.m_scaleInfo.m_xSign *
+					(AdornmentRenderer.GetSideOffset(painter.m_nSide + 1, painter.m_xyWidth, painter.m_nSideBySide));
+				xyIndex += painter.m_scaleInfo.m_xSign *
+					(AdornmentRenderer.GetSideOffset(painter.m_nSide, painter.m_xyWidth, painter.m_nSideBySide));
 				xyWidth = Math.Abs(xyNext - xyIndex);
 			}
 			else
 			{
 				// With one bar per slot this is the full width, never less than one pixel.
-				xyWidth = Math.Max(A_1.m_xyWidth / A_1.m_nSideBySide, 1);
+				xyWidth = Math.Max(painter.m_xyWidth / painter.m_nSideBySide, 1);
 			}
 			
-			if (A_1.m_bPaint)
+			if (painter.m_bPaint)
 			{
 				Face facesVisible = Face.All;
 
-				if (A_1.m_attributesThis.stacked != 0 && A_1.IsFlag(AttributesFlags.Show3D))
+				if (painter.m_attributesThis.stacked != 0 && painter.IsFlag(AttributesFlags.Show3D))
 				{
 					facesVisible = Face.Front | Face.Back | Face.Right | Face.Left;
 
 					// While hit-testing, only the last series gets caps, so the faces tested match
 					// what is drawn on top.
-					if (!A_1.m_bDetecting || A_1.m_currentSeries == A_1.m_lastSeries)
+					if (!painter.m_bDetecting || painter.m_currentSeries == painter.m_lastSeries)
 					{
 						bool showCaps;
 
-						if (A_1.m_scaleInfo.m_multiStacked)
+						if (painter.m_scaleInfo.m_multiStacked)
 						{
 							// In multi-stacked charts, caps appear when the marker value equals
 							// the point's value.
-							showCaps = A_1.m_dMarkerValue == A_1.m_dValue;
+							showCaps = painter.m_dMarkerValue == painter.m_dValue;
 						}
 						else
 						{
-							showCaps = A_1.m_currentSeries == A_1.m_firstSeries;
+							showCaps = painter.m_currentSeries == painter.m_firstSeries;
 						}
 
 						if (showCaps)
 						{
 							facesVisible |= (Face.Top | Face.Bottom);
 						}
-						else if (A_1.m_dValue * A_1.m_axisY.PixelsPerUnit > 0)
+						else if (painter.m_dValue * painter.m_axisY.PixelsPerUnit > 0)
 						{
 							facesVisible |= Face.StackTop;
 						}
@@ -171,34 +171,34 @@ namespace DravoTec.WinForms.Galleries
 					}
 				}
 
-				if (!A_1.m_bDetecting)
+				if (!painter.m_bDetecting)
 				{
 					// Border effects only change the look, so they are added only when painting,
 					// not when detecting.
-					facesVisible |= (Face)A_1.m_attributesThis.borderEffect;
+					facesVisible |= (Face)painter.m_attributesThis.borderEffect;
 				}
 					
-				DrawBar(A_1, xyIndex, xyStart, xyWidth, A_1.m_xyZero, A_1.m_p3DMarker.z, A_1.m_zWidth, facesVisible);
+				DrawBar(painter, xyIndex, xyStart, xyWidth, painter.m_xyZero, painter.m_p3DMarker.z, painter.m_zWidth, facesVisible);
 			}
 
 			// This leaves the point position at the centre of the bar, which GetPointPos then
 			// uses.
-			A_1.m_xyIndex = xyIndex + A_1.m_scaleInfo.m_xSign * xyWidth / 2;
-			A_1.GetPointPos();
+			painter.m_xyIndex = xyIndex + painter.m_scaleInfo.m_xSign * xyWidth / 2;
+			painter.GetPointPos();
 
-			// A_2 = 1 with A_3 = 0 keeps later series in the same slot (stacked, multi-stacked, or
-			// non-clustered 3D). Otherwise A_2 = 0 with A_3 = 1.
-			if ((!A_1.IsFlag(AttributesFlags.Cluster) && A_1.IsFlag(AttributesFlags.Show3D)) ||
-				A_1.m_attributesThis.stacked != 0 ||
-				A_1.m_scaleInfo.m_multiStacked)
+			// nextSeries = 1 with nextPoint = 0 keeps later series in the same slot (stacked, multi-stacked, or
+			// non-clustered 3D). Otherwise nextSeries = 0 with nextPoint = 1.
+			if ((!painter.IsFlag(AttributesFlags.Cluster) && painter.IsFlag(AttributesFlags.Show3D)) ||
+				painter.m_attributesThis.stacked != 0 ||
+				painter.m_scaleInfo.m_multiStacked)
 			{
-				A_2 = 1;
-				A_3 = 0;
+				nextSeries = 1;
+				nextPoint = 0;
 			}
 			else
 			{
-				A_2 = 0;
-				A_3 = 1;
+				nextSeries = 0;
+				nextPoint = 1;
 			}
 		}
 

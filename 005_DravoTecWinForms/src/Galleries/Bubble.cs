@@ -40,19 +40,19 @@ namespace DravoTec.WinForms.Galleries
 			m_bNegative = false;
 		}
 
-		int IGalleryType.GetNumSeries(int A_0)
+		int IGalleryType.GetNumSeries(int gallery)
 		{
 			return 2;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int A_0)
+		GalleryProp IGalleryType.GetProperties(int gallery)
 		{
 			return GalleryProp.Horz | GalleryProp.Marker | GalleryProp.XY | GalleryProp.Centered | GalleryProp.Axis;
 		}
 
-		object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+		object IGalleryType.GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase painter)
 		{
-			switch (A_1)
+			switch (attr)
 			{
 				case GalleryAttribute.DesignObject:
 				{
@@ -63,18 +63,18 @@ namespace DravoTec.WinForms.Galleries
 			return null;
 		}
 
-		void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+		void IGalleryType.Paint(int gallery, PaintMarkBase painter, out int nextSeries, out int nextPoint)
 		{
 			bool skip;
 
 			// Series are painted in pairs. The toggle flag skips every second call, so a bubble is
 			// drawn only for the position series, and the series after it gives the size. The
 			// direction of the series order decides which one of each pair is skipped.
-			if (A_1.m_firstSeries < A_1.m_lastSeries)
+			if (painter.m_firstSeries < painter.m_lastSeries)
 			{
 				skip = m_bNegative;
 			}
-			else if (A_1.m_firstSeries > A_1.m_lastSeries)
+			else if (painter.m_firstSeries > painter.m_lastSeries)
 			{
 				skip = !m_bNegative;
 			}
@@ -85,36 +85,36 @@ namespace DravoTec.WinForms.Galleries
 
 			if (skip)
 			{
-				A_1.m_bPaint = false;
-				A_2 = 1;
-				A_3 = 0;
+				painter.m_bPaint = false;
+				nextSeries = 1;
+				nextPoint = 0;
 				m_bNegative = !m_bNegative;
 				return;
 			}
 
 			m_bNegative = !m_bNegative;
 			
-			int X = A_1.m_p3DMarker.x;
-			int Y = A_1.m_p3DMarker.y;
+			int X = painter.m_p3DMarker.x;
+			int Y = painter.m_p3DMarker.y;
 			
 			AxisY axisy;
 			AxisX axisx;
 
-			this.m_ambient.GetSeriesAxes(A_1.m_currentSeries + 1, out axisx, out axisy);
+			this.m_ambient.GetSeriesAxes(painter.m_currentSeries + 1, out axisx, out axisy);
 
 			double dMarkerValue;
 			
 			// The last series has no size partner, so it gets size 0.
-			if (A_1.m_currentSeries + 1 < A_1.m_scaleInfo.m_seriesCount)
+			if (painter.m_currentSeries + 1 < painter.m_scaleInfo.m_seriesCount)
 			{
-				dMarkerValue = DataValues.ZeroIfHidden(A_1.m_scaleInfo.m_data.Y[A_1.m_currentSeries + 1, A_1.m_currentPoint]);
+				dMarkerValue = DataValues.ZeroIfHidden(painter.m_scaleInfo.m_data.Y[painter.m_currentSeries + 1, painter.m_currentPoint]);
 			}
 			else
 			{
 				dMarkerValue = 0;
 			}
 
-			int nMarkerSize = Math.Min(A_1.m_rcThisPane.Width, A_1.m_rcThisPane.Height);
+			int nMarkerSize = Math.Min(painter.m_rcThisPane.Width, painter.m_rcThisPane.Height);
 			double dViewMin, dViewMax;
 			axisy.GetViewRange(out dViewMin, out dViewMax, true);
 			// Size scales linearly within the axis view range, up to m_maxBubbleSize percent of
@@ -122,30 +122,30 @@ namespace DravoTec.WinForms.Galleries
 			// 40 pixels.
 			int nMaxMarkerSize = (int)((dMarkerValue - dViewMin) / (dViewMax - dViewMin) * ((double)(m_maxBubbleSize * nMarkerSize) / 200));
 
-			if (A_1.m_bPaint && A_1.m_clippedFlags == 0)
+			if (painter.m_bPaint && painter.m_clippedFlags == 0)
 			{
 				Point3D pt1 = new Point3D();
 				pt1.x = X;
 				pt1.y = Y;
-				pt1.z = A_1.m_p3DMarker.z + A_1.m_zDist / 2;
+				pt1.z = painter.m_p3DMarker.z + painter.m_zDist / 2;
 
 				// The clip is set only for this marker and then restored to the full region, so
 				// later drawing is not clipped.
-				if (A_1.m_regionClip != null)
+				if (painter.m_regionClip != null)
 				{
-					A_1.m_gx.Clip = A_1.m_regionClip;
+					painter.m_gx.Clip = painter.m_regionClip;
 				}
 
-				A_1.DrawMarker(pt1.x, pt1.y, pt1.z, nMaxMarkerSize);
+				painter.DrawMarker(pt1.x, pt1.y, pt1.z, nMaxMarkerSize);
 
-				if (A_1.m_regionClip != null)
+				if (painter.m_regionClip != null)
 				{
-					A_1.m_gx.Clip = A_1.m_regionFull;
+					painter.m_gx.Clip = painter.m_regionFull;
 				}
 			}
 
-			A_2 = 1;
-			A_3 = 0;
+			nextSeries = 1;
+			nextPoint = 0;
 		}
 
 		void Repaint()

@@ -19,14 +19,14 @@ namespace DravoTec.WinForms.Galleries
 		{
 		}
 
-		int IGalleryType.GetNumSeries(int A_0)
+		int IGalleryType.GetNumSeries(int gallery)
 		{
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int A_0)
+		GalleryProp IGalleryType.GetProperties(int gallery)
 		{
-			switch(A_0)
+			switch(gallery)
 			{
 			case 8:
 				return GalleryProp.NeedPen |
@@ -48,14 +48,14 @@ namespace DravoTec.WinForms.Galleries
 			}
 		}
 
-		object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+		object IGalleryType.GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase painter)
 		{
-			switch(A_1)
+			switch(attr)
 			{
 			case GalleryAttribute.Highlight:
-				return Chart.SelectPointAttributes(Gallery.Lines, A_2);
+				return Chart.SelectPointAttributes(Gallery.Lines, arg);
 			case GalleryAttribute.DesignString:
-				this.typeName = A_2 as string;
+				this.typeName = arg as string;
 				break;
 			case GalleryAttribute.NumSeriesPaint:
 				break;
@@ -63,39 +63,39 @@ namespace DravoTec.WinForms.Galleries
 			return null;
 		}
 
-		void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+		void IGalleryType.Paint(int gallery, PaintMarkBase painter, out int nextSeries, out int nextPoint)
 		{
-			int x = A_1.m_p3DMarker.x;
-			int y = A_1.m_p3DMarker.y;
+			int x = painter.m_p3DMarker.x;
+			int y = painter.m_p3DMarker.y;
 
 			// Restarting on the first point keeps a new series from joining to the previous
 			// series' last point.
-			if (A_1.m_currentPoint == A_1.m_firstPoint)
+			if (painter.m_currentPoint == painter.m_firstPoint)
 			{
 				m_started = false;
 			}
 
 			// A clipped point still connects unless the gallery is plain Lines.
-			if (A_1.m_bPaint &&
-				((int) A_1.m_clippedFlags == 0 || A_1.m_attributesThis.gallery != Gallery.Lines))
+			if (painter.m_bPaint &&
+				((int) painter.m_clippedFlags == 0 || painter.m_attributesThis.gallery != Gallery.Lines))
 			{
-				DrawConnector(A_1, x, y, this.old_x, this.old_y);
+				DrawConnector(painter, x, y, this.old_x, this.old_y);
 			}
 
-			PaintPointMarker(A_1, this.old_x, this.old_y, x, y,
-				!A_1.IsFlag(AttributesFlags.Show3D));
+			PaintPointMarker(painter, this.old_x, this.old_y, x, y,
+				!painter.IsFlag(AttributesFlags.Show3D));
 
 			// Hidden points do not become the anchor, so the next visible point joins to the last
 			// visible one across the gap.
-			if (!A_1.m_hidden)
+			if (!painter.m_hidden)
 			{
 				this.old_x = x;
 				this.old_y = y;
 				m_started = true;
 			}
 
-			A_2 = 0;
-			A_3 = 1;
+			nextSeries = 0;
+			nextPoint = 1;
 		}
 
 		/// <summary>
