@@ -3723,9 +3723,9 @@ namespace DravoTec.WinForms
 	{
 		int DesiredPoints {get;}
 		int DesiredSeries {get;}
-		string GetLabel(int A_0);
-		void GetRandomData(double[] A_0, Random A_1, int A_2, int A_3, int A_4, int A_5);
-		void SetRange(double A_0, double A_1);
+		string GetLabel(int point);
+		void GetRandomData(double[] data, Random random, int series, int seriesCount, int point, int pointCount);
+		void SetRange(double min, double max);
 	}
 
 	public interface IGalleryTypeHitTest

@@ -16,18 +16,18 @@ namespace DravoTec.WinForms.Galleries
 		{
 		}
 
-		void IGalleryDesign.GetRandomData(double[] A_0, Random A_1, int A_2, int A_3, int A_4, int A_5)
+		void IGalleryDesign.GetRandomData(double[] data, Random random, int series, int seriesCount, int point, int pointCount)
 		{
-			double value = m_min + (A_1.NextDouble() * (m_scale - m_min));
-			A_0[1] = value;
+			double value = m_min + (random.NextDouble() * (m_scale - m_min));
+			data[1] = value;
 		}
 
-		void IGalleryDesign.SetRange(double A_0, double A_1)
+		void IGalleryDesign.SetRange(double min, double max)
 		{
 			// Sizes fall in the upper half of the range: for example, with a range of 0 to 10,
 			// m_min is 5 and values fall between 5 and 10.
-			m_min = A_0 + (A_1 - A_0) / 2;
-			m_scale = A_1 - A_0;
+			m_min = min + (max - min) / 2;
+			m_scale = max - min;
 		}
 
 		int IGalleryDesign.DesiredSeries
@@ -46,7 +46,7 @@ namespace DravoTec.WinForms.Galleries
 			}
 		}
 
-		string IGalleryDesign.GetLabel(int A_0)
+		string IGalleryDesign.GetLabel(int point)
 		{
 			return null;
 		}
