@@ -26,14 +26,14 @@ namespace DravoTec.WinForms.Galleries
 		{
 		}
 
-		void IRequiresAmbient.SetAmbient(IAmbient A_0)
+		void IRequiresAmbient.SetAmbient(IAmbient ambient)
 		{
-			m_ambient = A_0;
+			m_ambient = ambient;
 		}
 
-		void IPersistable.Serialize(bool A_0, IPersistBase A_1)
+		void IPersistable.Serialize(bool writing, IPersistBase persistence)
 		{
-			A_1.Serialize("Overlap", ref m_overlap, false);
+			persistence.Serialize("Overlap", ref m_overlap, false);
 		}
 
 		void IGalleryType.Reset()
@@ -202,25 +202,25 @@ namespace DravoTec.WinForms.Galleries
 			}
 		}
 
-		internal static void DrawBar(PaintMarkBase A_0, int A_1, int A_2, int A_3, int A_4, int A_5, int A_6, Face A_7)
+		internal static void DrawBar(PaintMarkBase painter, int xyIndex, int xyStart, int xyWidth, int xyEnd, int z, int zWidth, Face faces)
 		{
-			A_5 = Math.Max(A_5, 0);
-			A_3 = Math.Max(A_3, 1);
+			z = Math.Max(z, 0);
+			xyWidth = Math.Max(xyWidth, 1);
 
 			// A flat, borderless bar with zero height is given one pixel, so a zero value still
 			// shows.
-			if (A_2 == A_4 && !A_0.IsFlag(AttributesFlags.Show3D) && !A_0.m_bBorders)
+			if (xyStart == xyEnd && !painter.IsFlag(AttributesFlags.Show3D) && !painter.m_bBorders)
 			{
-				A_4++;
+				xyEnd++;
 			}
 
-			bool isCube = A_0.m_attributesThis.gallery == Gallery.Cube;
-			int current = A_0.m_xyLastValue;
-			int amt = -A_3;
+			bool isCube = painter.m_attributesThis.gallery == Gallery.Cube;
+			int current = painter.m_xyLastValue;
+			int amt = -xyWidth;
 
-			if (A_4 >= A_2)
+			if (xyEnd >= xyStart)
 			{
-				amt = A_3;
+				amt = xyWidth;
 			}
 
 			int temp = current + amt;
@@ -229,10 +229,10 @@ namespace DravoTec.WinForms.Galleries
 			// limits. It is skipped when it would have no height.
 			if (isCube)
 			{
-				A_4 = Math.Min(temp, A_0.m_minYPix);
-				A_4 = Math.Max(A_4, A_0.m_maxYPix);
+				xyEnd = Math.Min(temp, painter.m_minYPix);
+				xyEnd = Math.Max(xyEnd, painter.m_maxYPix);
 
-				if (A_4 == A_2)
+				if (xyEnd == xyStart)
 				{
 					return;
 				}
@@ -240,64 +240,64 @@ namespace DravoTec.WinForms.Galleries
 
 			// For horizontal bars, the value axis runs along x, so the coordinates swap roles. The
 			// decrements shift the box by one pixel to line up with the axis.
-			if (A_0.m_scaleInfo.m_bHorizontal)
+			if (painter.m_scaleInfo.m_bHorizontal)
 			{
-				int size = A_3 - 1;
+				int size = xyWidth - 1;
 
-				A_3 = A_2 - A_4;
-				A_2 = A_1 + A_0.m_scaleInfo.m_xSign * size;
-				AdornmentRenderer.Swap(ref A_1, ref A_4);
+				xyWidth = xyStart - xyEnd;
+				xyStart = xyIndex + painter.m_scaleInfo.m_xSign * size;
+				AdornmentRenderer.Swap(ref xyIndex, ref xyEnd);
 
-				A_2--;
-				A_4--;
+				xyStart--;
+				xyEnd--;
 			}
 
 			Point3D ptFrom = new Point3D();
-			ptFrom.x = A_1;
-			ptFrom.y = A_2;
-			ptFrom.z = A_5;
+			ptFrom.x = xyIndex;
+			ptFrom.y = xyStart;
+			ptFrom.z = z;
 
 			Point3D ptTo = new Point3D();
-			ptTo.x = A_1 + A_3;
-			ptTo.y = A_4;
-			ptTo.z = A_5 + A_6;
+			ptTo.x = xyIndex + xyWidth;
+			ptTo.y = xyEnd;
+			ptTo.z = z + zWidth;
 
-			Brush brushClipped = A_0.m_clippedFlags != 0 ? A_0.m_brushClipped : null;
+			Brush brushClipped = painter.m_clippedFlags != 0 ? painter.m_brushClipped : null;
 			Flag3D flags = Flag3D.None;
 
-			if (A_0.m_scaleInfo.m_bHorizontal)
+			if (painter.m_scaleInfo.m_bHorizontal)
 			{
 				flags |= Flag3D.Horizontal;
 			}
 
-			if (A_0.IsFlag(AttributesFlags.InternalBorder))
+			if (painter.IsFlag(AttributesFlags.InternalBorder))
 			{
 				flags |= Flag3D.InternalBorder;
 			}
 
-			BarShape shape = A_0.m_attributesThis.barShape;
+			BarShape shape = painter.m_attributesThis.barShape;
 				
 			switch (shape)
 			{
 				case BarShape.Rectangle:
-					A_0.m_engine3D.Cuboid(A_0.m_gx, 
+					painter.m_engine3D.Cuboid(painter.m_gx, 
 						ptFrom, 
 						ptTo, 
-						A_0.m_brushFill, 
-						A_0.m_penBorder,
+						painter.m_brushFill, 
+						painter.m_penBorder,
 						brushClipped,
-						A_7,
+						faces,
 						flags);
 					break;
 
 				case BarShape.Cylinder:
-					A_0.m_engine3D.Cylinder(A_0.m_gx, 
+					painter.m_engine3D.Cylinder(painter.m_gx, 
 						ptFrom, 
 						ptTo, 
-						A_0.m_brushFill, 
-						A_0.m_penBorder,
+						painter.m_brushFill, 
+						painter.m_penBorder,
 						brushClipped,
-						A_7,
+						faces,
 						flags);
 					break;
 
@@ -306,15 +306,15 @@ namespace DravoTec.WinForms.Galleries
 					int nDistance = 0;
 					int nAreaSize = 0;
 
-					if (A_0.m_attributesThis.stacked != 0)
+					if (painter.m_attributesThis.stacked != 0)
 					{
 						double dx;
 
 						// For 100% stacks, the full stack height is 1 when labels show
 						// percentages, and 100 otherwise.
-						if (A_0.m_attributesThis.stacked == Stacked.Stacked100)
+						if (painter.m_attributesThis.stacked == Stacked.Stacked100)
 						{
-							if (A_0.m_axisY.LabelsFormat.IsPercentage)
+							if (painter.m_axisY.LabelsFormat.IsPercentage)
 							{
 								dx = 1;
 							}
@@ -323,40 +323,40 @@ namespace DravoTec.WinForms.Galleries
 								dx = 100;
 							}
 						}
-						else if (A_0.m_dValue < 0)
+						else if (painter.m_dValue < 0)
 						{
-							dx = A_0.m_dTotalValueN;
+							dx = painter.m_dTotalValueN;
 						}
 						else
 						{
-							dx = A_0.m_dTotalValueP;
+							dx = painter.m_dTotalValueP;
 						}
 
-						nDistance = A_0.m_axisY.DistanceToPixel(dx);
+						nDistance = painter.m_axisY.DistanceToPixel(dx);
 						// The full stack height in pixels and this segment's height let a cone or
 						// pyramid taper across the whole stack, not just each segment.
-						nAreaSize = A_0.m_axisY.DistanceToPixel(A_0.m_dValue - A_0.m_dMarkerValue);
+						nAreaSize = painter.m_axisY.DistanceToPixel(painter.m_dValue - painter.m_dMarkerValue);
 					}
 
 					if (shape == BarShape.Cone)
 					{
-						A_0.m_engine3D.Cone(A_0.m_gx, 
+						painter.m_engine3D.Cone(painter.m_gx, 
 							ptFrom, 
 							ptTo, 
-							A_0.m_brushFill, 
-							A_0.m_penBorder,
+							painter.m_brushFill, 
+							painter.m_penBorder,
 							brushClipped,
-							A_7, flags, nDistance, nAreaSize);
+							faces, flags, nDistance, nAreaSize);
 					}
 					else
 					{
-						A_0.m_engine3D.Pyramid(A_0.m_gx, 
+						painter.m_engine3D.Pyramid(painter.m_gx, 
 							ptFrom, 
 							ptTo, 
-							A_0.m_brushFill, 
-							A_0.m_penBorder,
+							painter.m_brushFill, 
+							painter.m_penBorder,
 							brushClipped,
-							A_7, flags, nDistance, nAreaSize
+							faces, flags, nDistance, nAreaSize
 							, 4
 							);
 					}

@@ -24,15 +24,15 @@ namespace DravoTec.WinForms.Galleries
 			m_maxBubbleSize = BUBBLESIZE;
 		}
 
-		void IRequiresAmbient.SetAmbient(IAmbient A_0)
+		void IRequiresAmbient.SetAmbient(IAmbient ambient)
 		{
-			m_ambient = A_0;
+			m_ambient = ambient;
 		}
 
-		void IPersistable.Serialize(bool A_0, IPersistBase A_1)
+		void IPersistable.Serialize(bool writing, IPersistBase persistence)
 		{
 			// The default is 20, so only non-default sizes are written.
-			A_1.Serialize("MaximumBubbleSize", ref m_maxBubbleSize, BUBBLESIZE);
+			persistence.Serialize("MaximumBubbleSize", ref m_maxBubbleSize, BUBBLESIZE);
 		}
 
 		void IGalleryType.Reset()

@@ -101,155 +101,155 @@ namespace DravoTec.WinForms.Galleries
 		/// <summary>
 		/// Draws the connection between the current point and the previous one.
 		/// </summary>
-		/// <param name="A_0">The paint context.</param>
-		/// <param name="A_1">The current x.</param>
-		/// <param name="A_2">The current y.</param>
-		/// <param name="A_3">The previous x.</param>
-		/// <param name="A_4">The previous y.</param>
-		private void DrawConnector(PaintMarkBase A_0, int A_1, int A_2, int A_3, int A_4)
+		/// <param name="painter">The paint context.</param>
+		/// <param name="x">The current x.</param>
+		/// <param name="y">The current y.</param>
+		/// <param name="xPrevious">The previous x.</param>
+		/// <param name="yPrevious">The previous y.</param>
+		private void DrawConnector(PaintMarkBase painter, int x, int y, int xPrevious, int yPrevious)
 		{
 			// The first painted point of a series has no predecessor, so nothing is joined until
 			// one visible point has been stored.
 			if (!m_started)
 				return;
 
-			if (A_0.m_attributesThis.gallery != Gallery.Step)
+			if (painter.m_attributesThis.gallery != Gallery.Step)
 			{
-				DrawSegment(A_0, A_1, A_2, A_3, A_4);
+				DrawSegment(painter, x, y, xPrevious, yPrevious);
 				return;
 			}
 
 			// Step lines are drawn as two axis-aligned legs; the order and clip tests depend on
 			// whether x runs backwards (current left of previous) or forwards.
-			if (A_1 < A_3)
+			if (x < xPrevious)
 			{
 				// Backwards: the vertical leg sits at the previous x, skipped when y is unchanged
 				// or the previous point was clipped past the right edge.
-				if (A_4 != A_2 &&
-					(A_0.m_clippedFlagsLast & Outside.Right) == 0)
-					DrawSegment(A_0, A_3, A_2, A_3, A_4);
+				if (yPrevious != y &&
+					(painter.m_clippedFlagsLast & Outside.Right) == 0)
+					DrawSegment(painter, xPrevious, y, xPrevious, yPrevious);
 
-				if (A_3 != A_1 &&
-					(A_0.m_clippedFlags & Outside.Vertical) == 0)
-					DrawSegment(A_0, A_1, A_2, A_3, A_2);
+				if (xPrevious != x &&
+					(painter.m_clippedFlags & Outside.Vertical) == 0)
+					DrawSegment(painter, x, y, xPrevious, y);
 			}
 			else
 			{
 				// Forwards: the horizontal leg stays at the previous y, then the vertical leg
 				// rises at the current x unless that point is clipped past the left edge.
-				if (A_3 != A_1 &&
-					(A_0.m_clippedFlagsLast & Outside.Vertical) == 0)
-					DrawSegment(A_0, A_1, A_4, A_3, A_4);
+				if (xPrevious != x &&
+					(painter.m_clippedFlagsLast & Outside.Vertical) == 0)
+					DrawSegment(painter, x, yPrevious, xPrevious, yPrevious);
 
-				if (A_4 != A_2 &&
-					(A_0.m_clippedFlags & Outside.Left) == 0)
-					DrawSegment(A_0, A_1, A_2, A_1, A_4);
+				if (yPrevious != y &&
+					(painter.m_clippedFlags & Outside.Left) == 0)
+					DrawSegment(painter, x, y, x, yPrevious);
 			}
 		}
 
 		/// <summary>
 		/// Draws one segment of the line.
 		/// </summary>
-		/// <param name="A_0">The paint context.</param>
-		/// <param name="A_1">The end x.</param>
-		/// <param name="A_2">The end y.</param>
-		/// <param name="A_3">The start x.</param>
-		/// <param name="A_4">The start y.</param>
-		internal static void DrawSegment(PaintMarkBase A_0, int A_1, int A_2, int A_3, int A_4)
+		/// <param name="painter">The paint context.</param>
+		/// <param name="xEnd">The end x.</param>
+		/// <param name="yEnd">The end y.</param>
+		/// <param name="xStart">The start x.</param>
+		/// <param name="yStart">The start y.</param>
+		internal static void DrawSegment(PaintMarkBase painter, int xEnd, int yEnd, int xStart, int yStart)
 		{
-			if(A_0.IsFlag(AttributesFlags.Show3D))
+			if(painter.IsFlag(AttributesFlags.Show3D))
 			{
 				// The 3D plane is built left to right, so both ends are swapped together to keep
 				// each x paired with its own y.
-				if (A_3 > A_1)
+				if (xStart > xEnd)
 				{
-					AdornmentRenderer.Swap(ref A_3, ref A_1);
-					AdornmentRenderer.Swap(ref A_4, ref A_2);
+					AdornmentRenderer.Swap(ref xStart, ref xEnd);
+					AdornmentRenderer.Swap(ref yStart, ref yEnd);
 				}
 
 				Point3D[] pos = new Point3D[4];
-				pos[0].z = pos[3].z = A_0.m_p3DMarker.z;
-				pos[1].z = pos[2].z = A_0.m_p3DMarker.z + A_0.m_zWidth;
-				pos[2].x = pos[3].x = A_1;
-				pos[2].y = pos[3].y = A_2;
-				pos[0].x = pos[1].x = A_3;
-				pos[0].y = pos[1].y = A_4;
+				pos[0].z = pos[3].z = painter.m_p3DMarker.z;
+				pos[1].z = pos[2].z = painter.m_p3DMarker.z + painter.m_zWidth;
+				pos[2].x = pos[3].x = xEnd;
+				pos[2].y = pos[3].y = yEnd;
+				pos[0].x = pos[1].x = xStart;
+				pos[0].y = pos[1].y = yStart;
 
-				A_0.m_engine3D.Plane(
-					A_0.m_gx,
+				painter.m_engine3D.Plane(
+					painter.m_gx,
 					pos,
 					4,
-					A_0.m_brushFill,
-					A_0.m_bBorders
-						? A_0.m_penMarker
+					painter.m_brushFill,
+					painter.m_bBorders
+						? painter.m_penMarker
 						: null);
 			}
-			else if (A_1 != A_3 || A_2 != A_4)
+			else if (xEnd != xStart || yEnd != yStart)
 			{
-				A_0.m_gx.DrawLine(A_0.m_penBorder, A_3, A_4, A_1, A_2);
+				painter.m_gx.DrawLine(painter.m_penBorder, xStart, yStart, xEnd, yEnd);
 			}
 		}
 
 		/// <summary>
 		/// Paints the markers and point labels of the segment ends.
 		/// </summary>
-		/// <param name="A_0">The paint context.</param>
-		/// <param name="A_1">The previous x.</param>
-		/// <param name="A_2">The previous y.</param>
-		/// <param name="A_3">The current x.</param>
-		/// <param name="A_4">The current y.</param>
-		/// <param name="A_5">Whether markers are drawn.</param>
-		internal static void PaintPointMarker(PaintMarkBase A_0, int A_1, int A_2, int A_3, int A_4, bool A_5)
+		/// <param name="painter">The paint context.</param>
+		/// <param name="xPrevious">The previous x.</param>
+		/// <param name="yPrevious">The previous y.</param>
+		/// <param name="x">The current x.</param>
+		/// <param name="y">The current y.</param>
+		/// <param name="drawMarkers">Whether markers are drawn.</param>
+		internal static void PaintPointMarker(PaintMarkBase painter, int xPrevious, int yPrevious, int x, int y, bool drawMarkers)
 		{
-			if( A_0.m_bDetecting )
+			if( painter.m_bDetecting )
 			{
 				return;
 			}
 
 			// Markers and labels for a point are drawn one call late, together with the following
 			// segment, so they sit above the line; the last point is finished in the same call.
-			if (A_0.m_currentPoint != A_0.m_firstPoint)
+			if (painter.m_currentPoint != painter.m_firstPoint)
 			{
-				if( (A_0.m_flags & (PaintMarkFlags.HighlightPoint | PaintMarkFlags.HighlightMarker)) != 0 &&
-					A_0.SelectPoint(A_0.m_currentSeries, A_0.m_previousPoint, false) )
+				if( (painter.m_flags & (PaintMarkFlags.HighlightPoint | PaintMarkFlags.HighlightMarker)) != 0 &&
+					painter.SelectPoint(painter.m_currentSeries, painter.m_previousPoint, false) )
 				{
-					A_0.CreateGDIObjects(false);
+					painter.CreateGDIObjects(false);
 				}
 
-				if( !A_0.m_hiddenLast &&
-					(int) A_0.m_clippedFlagsLast == 0 )
+				if( !painter.m_hiddenLast &&
+					(int) painter.m_clippedFlagsLast == 0 )
 				{
-					if (A_5 && A_0.m_nOriginalMarkerShape != MarkerShape.None)
-						A_0.DrawMarker(A_1, A_2, A_0.m_p3DMarker.z);
+					if (drawMarkers && painter.m_nOriginalMarkerShape != MarkerShape.None)
+						painter.DrawMarker(xPrevious, yPrevious, painter.m_p3DMarker.z);
 
 					Point3D pos;
-					pos.x = A_1;
-					pos.y = A_2;
-					pos.z = A_0.m_p3DMarker.z;
-					Point pt = A_0.m_engine3D.Project(ref pos);
-					A_0.PaintCurrentPointLabel(pt, true);
+					pos.x = xPrevious;
+					pos.y = yPrevious;
+					pos.z = painter.m_p3DMarker.z;
+					Point pt = painter.m_engine3D.Project(ref pos);
+					painter.PaintCurrentPointLabel(pt, true);
 				}
 			}
 
-			if( A_0.m_currentPoint == A_0.m_lastPoint )
+			if( painter.m_currentPoint == painter.m_lastPoint )
 			{
 				// The marker shape is restored before the last point is drawn, since highlighting
 				// may have changed it.
-				A_0.m_attributesThis.markerShape = A_0.m_nOriginalMarkerShape;
+				painter.m_attributesThis.markerShape = painter.m_nOriginalMarkerShape;
 
-				if( A_0.SelectPoint(A_0.m_currentSeries, A_0.m_currentPoint, false) )
+				if( painter.SelectPoint(painter.m_currentSeries, painter.m_currentPoint, false) )
 				{
-					A_0.CreateGDIObjects(true);
+					painter.CreateGDIObjects(true);
 				}
 
-				if( !A_0.m_hidden &&
-					(int) A_0.m_clippedFlags == 0 )
+				if( !painter.m_hidden &&
+					(int) painter.m_clippedFlags == 0 )
 				{
-					if (A_5 && A_0.m_attributesThis.markerShape != MarkerShape.None)
-						A_0.DrawMarker(A_3, A_4, A_0.m_p3DMarker.z);
+					if (drawMarkers && painter.m_attributesThis.markerShape != MarkerShape.None)
+						painter.DrawMarker(x, y, painter.m_p3DMarker.z);
 
-					Point pt = A_0.m_engine3D.Project(ref A_0.m_p3DMarker);
-					A_0.PaintCurrentPointLabel(pt, false);
+					Point pt = painter.m_engine3D.Project(ref painter.m_p3DMarker);
+					painter.PaintCurrentPointLabel(pt, false);
 				}
 			}
 		}
