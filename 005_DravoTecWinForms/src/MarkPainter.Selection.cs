@@ -175,13 +175,13 @@ namespace DravoTec.WinForms
             return changed;
         }
 
-        void PrepareLabels(bool A_0)
+        void PrepareLabels(bool force)
         {
-            // The A_0 argument forces preparation even while detecting and when labels are hidden.
-            if (m_bDetecting && !A_0)
+            // force prepares the labels even while detecting and when they are hidden.
+            if (m_bDetecting && !force)
                 return;
 
-            if (!A_0 && !m_attributesThis.pointLabels.visible && (m_dwTypeProp & GalleryProp.ForcePointLabel) == 0)
+            if (!force && !m_attributesThis.pointLabels.visible && (m_dwTypeProp & GalleryProp.ForcePointLabel) == 0)
                 return;
 
             // Font, alignment and offsets are rebuilt on first use or when any attribute they
@@ -285,32 +285,32 @@ namespace DravoTec.WinForms
             }
         }
 
-        void ApplyColors(AttributesBase A_0, int A_1)
+        void ApplyColors(AttributesBase atts, int index)
         {
             // A pattern of -1 means pick by point index, so each point gets a different hatch.
-            A_0.pattern = attributes.pattern == (HatchStyle)(-1) ? (HatchStyle)A_1 : attributes.pattern;
+            atts.pattern = attributes.pattern == (HatchStyle)(-1) ? (HatchStyle)index : attributes.pattern;
             if (attributes.color.IsEmpty)
-                A_0.color = chartCore.GetDefaultSeriesColor(A_1);
+                atts.color = chartCore.GetDefaultSeriesColor(index);
             else
-                A_0.color = attributes.color;
+                atts.color = attributes.color;
 
             if (attributes.alternateColor.IsEmpty)
-                A_0.alternateColor = AdornmentRenderer.ApplyBorderEffect(BorderEffect.Opposite, A_0.color);
+                atts.alternateColor = AdornmentRenderer.ApplyBorderEffect(BorderEffect.Opposite, atts.color);
             else
-                A_0.alternateColor = attributes.alternateColor;
+                atts.alternateColor = attributes.alternateColor;
             // Marking these as varying forces brushes and pens to be rebuilt for each point.
             m_dwMultiMask |= MultiFlag.BorderColor | MultiFlag.Color | MultiFlag.Pattern;
-            A_0.multiMask |= MultiFlag.BorderColor | MultiFlag.Color | MultiFlag.Pattern;
+            atts.multiMask |= MultiFlag.BorderColor | MultiFlag.Color | MultiFlag.Pattern;
         }
 
-        public void ApplyMonochrome(AttributesBase A_0)
+        public void ApplyMonochrome(AttributesBase atts)
         {
             if (IsStyle(ChartStyles.Monochrome))
             {
-                A_0.alternateColor = Color.White;
-                A_0.color = Color.Black;
-                A_0.pointLabels.textColor = Color.Black;
-                A_0.fillMode = FillMode.Monochrome;
+                atts.alternateColor = Color.White;
+                atts.color = Color.Black;
+                atts.pointLabels.textColor = Color.Black;
+                atts.fillMode = FillMode.Monochrome;
             }
         }
 
