@@ -171,16 +171,16 @@ internal sealed partial class MarkPainter : PaintMarkBase
 		{
 			return;
 		}
-		int num = m_scaleInfo.LogicalToPhysical(m_scaleInfo.m_wallWidth);
+		int wallWidth = m_scaleInfo.LogicalToPhysical(m_scaleInfo.m_wallWidth);
 		Point3D p3d = default(Point3D);
 		// The labels sit beyond the side wall, on whichever side the 3D view projects depth.
-		p3d.x = ((m_scaleInfo.m_x3DSig < 0) ? (m_scaleInfo.m_rcChart.right + num) : (m_scaleInfo.m_rcChart.left - num));
+		p3d.x = ((m_scaleInfo.m_x3DSig < 0) ? (m_scaleInfo.m_rcChart.right + wallWidth) : (m_scaleInfo.m_rcChart.left - wallWidth));
 		p3d.y = m_scaleInfo.m_rcChart.bottom;
 		p3d.z = 0;
 		bool bSpecial = !((m_dwTypeProp & GalleryProp.ConnectedZAxis) == 0);
 		// Each series gets an equal depth band; with zMax 300 and depth 3 a band is 100 and the
 		// labels sit at z 50, 150 and 250.
-		int num2 = m_scaleInfo.m_zMax / m_scaleInfo.m_nDepth;
+		int bandDepth = m_scaleInfo.m_zMax / m_scaleInfo.m_nDepth;
 		StringFormat stringFormat = new StringFormat();
 		try
 		{
@@ -202,11 +202,11 @@ internal sealed partial class MarkPainter : PaintMarkBase
 						text = labelCollection[i];
 						if (bSpecial)
 						{
-							p3d.z = num2 * i + AdornmentRenderer.Proportion(num2, i, series);
+							p3d.z = bandDepth * i + AdornmentRenderer.Proportion(bandDepth, i, series);
 						}
 						else
 						{
-							p3d.z = num2 * i + num2 / 2;
+							p3d.z = bandDepth * i + bandDepth / 2;
 						}
 						point = m_engine3D.Project(ref p3d);
 						m_gx.DrawString(text, font, brush, point.X, point.Y, stringFormat);
@@ -311,21 +311,21 @@ internal sealed partial class MarkPainter : PaintMarkBase
 		{
 			return new TextureBrush(image);
 		}
-		int num2;
+		int patternIndex;
 		// A negative pattern means none was chosen, so the current series index picks the hatch
 		// and adjacent series get different hatches.
 		if ((int)m_attributesThis.pattern >= 0)
 		{
-			num2 = (int)m_attributesThis.pattern;
+			patternIndex = (int)m_attributesThis.pattern;
 		}
 		else
 		{
-			num2 = m_currentSeries;
+			patternIndex = m_currentSeries;
 		}
 		// HatchStyle defines values 0 through 52, so the index wraps modulo 53; series 55 with no
 		// fixed pattern gets style 2.
-		int num3 = num2 % 53;
-		return new HatchBrush((HatchStyle)num3, foreColor, backColor);
+		int hatch = patternIndex % 53;
+		return new HatchBrush((HatchStyle)hatch, foreColor, backColor);
 	}
 
 	private Brush CreateGradientBrush(Color color1, Color color2, Rectangle bounds, bool adjust)
