@@ -15,22 +15,22 @@ namespace DravoTec.WinForms
 			// and then asking it whether the detect point was covered. Value comparison is not
 			// used here.
 			if (painter.IsFlag(AttributesFlags.Show3D)) {
-				for (int num3 = sections.Count - 1; num3 >= 0; num3--) {
-					AxisSection axisSection = sections[num3];
+				for (int i = sections.Count - 1; i >= 0; i--) {
+					AxisSection axisSection = sections[i];
 					painter.FillGridBand(painter.m_brushFill, painter.m_attributesThis.color, axisSection.From, axisSection.To, this);
 					if (painter.DetectCheck())
 						return axisSection;
 				}
 				return null;
 			}
-			int num = IsHorizontal(painter.m_scaleInfo) ? x : y;
-			double num2 = PixelToValue(num);
+			int pixel = IsHorizontal(painter.m_scaleInfo) ? x : y;
+			double value = PixelToValue(pixel);
 			// Sections are scanned from last to first, so where sections overlap, the later one
 			// wins. Both ends of a section's range count as inside it.
-			for (int num4 = sections.Count - 1; num4 >= 0; num4--) {
-				AxisSection axisSection2 = sections[num4];
-				if (num2 >= axisSection2.From && num2 <= axisSection2.To)
-					return axisSection2;
+			for (int i = sections.Count - 1; i >= 0; i--) {
+				AxisSection axisSection = sections[i];
+				if (value >= axisSection.From && value <= axisSection.To)
+					return axisSection;
 			}
 			return null;
 		}
