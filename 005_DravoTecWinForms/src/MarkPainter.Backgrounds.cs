@@ -233,14 +233,14 @@ internal sealed partial class MarkPainter : PaintMarkBase
 		}
 		// A head position of 0 means the newest point wrapped to the end of the buffer, so the
 		// last point index is used.
-		int num = (m_scaleInfo.m_data.RealTimeHeadPosition != 0) ? (m_scaleInfo.m_data.RealTimeHeadPosition - 1) : (m_scaleInfo.m_pointCount - 1);
+		int newestPoint = (m_scaleInfo.m_data.RealTimeHeadPosition != 0) ? (m_scaleInfo.m_data.RealTimeHeadPosition - 1) : (m_scaleInfo.m_pointCount - 1);
 		// The marker is drawn only if the newest point falls inside the visible scroll window of
 		// m_nNumMark points.
-		if (num < m_scaleInfo.m_nScrollPos || num - m_scaleInfo.m_nScrollPos >= m_scaleInfo.m_nNumMark)
+		if (newestPoint < m_scaleInfo.m_nScrollPos || newestPoint - m_scaleInfo.m_nScrollPos >= m_scaleInfo.m_nNumMark)
 		{
 			return;
 		}
-		m_currentPoint = num;
+		m_currentPoint = newestPoint;
 		m_currentSeries = 0;
 		m_xyIndex = GetMarkerPos(m_currentSeries, m_currentPoint, out m_dXValue);
 		if ((m_scaleInfo.m_dwTypeProp & GalleryProp.Centered) == 0)
@@ -345,10 +345,10 @@ internal sealed partial class MarkPainter : PaintMarkBase
 				bounds.Offset(point.X, point.Y);
 				// 0.35355 is about 0.5 × cos 45°, the oblique depth offset of half the slice
 				// width; a zWidth of 40 grows the rectangle by 14 pixels to the right and upward.
-				int num = (int)((double)m_zWidth * 0.35355);
-				bounds.Width += num;
-				bounds.Y -= num;
-				bounds.Height += num;
+				int depthOffset = (int)((double)m_zWidth * 0.35355);
+				bounds.Width += depthOffset;
+				bounds.Y -= depthOffset;
+				bounds.Height += depthOffset;
 			}
 		}
 		// The color2 argument is always replaced by the attribute's alternate color.
