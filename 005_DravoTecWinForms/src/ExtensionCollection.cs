@@ -47,8 +47,8 @@ namespace DravoTec.WinForms {
 					// Items are read back in order as "Item0", "Item1" and so on, up to the stored
 					// Count. Each one replaces an existing extension of a matching type instead of
 					// being added beside it.
-					object obj = persistence.Serialize("Item" + num.ToString(ci), null, null, ObjFlags.UseTypeStr);
-					ReplaceOrAdd(obj);
+					object extension = persistence.Serialize("Item" + num.ToString(ci), null, null, ObjFlags.UseTypeStr);
+					ReplaceOrAdd(extension);
 					num++;
 				}
 				return;
@@ -58,9 +58,9 @@ namespace DravoTec.WinForms {
 			num = this.MainList.Count;
 			persistence.Serialize("Count", ref num, 0);
 			num = 0;
-			foreach (object obj2 in this.MainList)
+			foreach (object extension in this.MainList)
 			{
-				persistence.Serialize("Item" + num.ToString(ci), obj2, null, ObjFlags.UseTypeStr);
+				persistence.Serialize("Item" + num.ToString(ci), extension, null, ObjFlags.UseTypeStr);
 				num++;
 			}
 		}
