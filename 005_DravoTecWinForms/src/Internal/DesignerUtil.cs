@@ -14,19 +14,19 @@ namespace DravoTec.WinForms.Internal {
     /// the end if end is missing. A null start begins at index 0.
     /// </summary>
     internal static string SubstringBetween(string text, string start, char end) {
-      int  num = 0;
+      int  startIndex = 0;
       if (start != null) {
-        num = text.IndexOf(start);
-        if (num == -1) {
+        startIndex = text.IndexOf(start);
+        if (startIndex == -1) {
           return string.Empty;
         }
-        num += start.Length;
+        startIndex += start.Length;
       }
-      int num2 = text.IndexOf(end, num);
-      if (num2 == -1) {
-        return text.Substring(num);
+      int endIndex = text.IndexOf(end, startIndex);
+      if (endIndex == -1) {
+        return text.Substring(startIndex);
       }
-      return text.Substring(num, num2 - num);
+      return text.Substring(startIndex, endIndex - startIndex);
     }
 
     /// <summary>
