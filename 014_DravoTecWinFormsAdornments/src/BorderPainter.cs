@@ -85,25 +85,25 @@ namespace DravoTec.WinForms.Adornments
 
 		internal static BorderEdges[] ReadEdges(IResourceProvider provider)
 		{
-			int i, num;
-			BorderEdges[] ss = null;
+			int i, edgeCount;
+			BorderEdges[] edges = null;
 
-			num = provider.GetCount();
+			edgeCount = provider.GetCount();
 			// A count of zero yields null, not an empty array.
-			if (num == 0)
+			if (edgeCount == 0)
 				return null;
 
-			ss = new BorderEdges[num];
-			for (i = 0; i < num; i++)
+			edges = new BorderEdges[edgeCount];
+			for (i = 0; i < edgeCount; i++)
 			{
-				ss[i].Edges = (EdgeFlags)provider.GetCount();
-				ss[i].LeftInset = provider.GetCount();
-				ss[i].TopInset = provider.GetCount();
-				ss[i].RightInset = provider.GetCount();
-				ss[i].BottomInset = provider.GetCount();
+				edges[i].Edges = (EdgeFlags)provider.GetCount();
+				edges[i].LeftInset = provider.GetCount();
+				edges[i].TopInset = provider.GetCount();
+				edges[i].RightInset = provider.GetCount();
+				edges[i].BottomInset = provider.GetCount();
 			}
 
-			return ss;
+			return edges;
 		}
 
 		static Enum ReadEnum(IResourceProvider provider, Type type)
@@ -120,8 +120,8 @@ namespace DravoTec.WinForms.Adornments
 		protected void ReadBorder(IResourceProvider provider, string resourceName, string entryName)
 		{
 			string s;
-			int num;
-			int num2;
+			int stopCount;
+			int i;
 			if (provider != null)
 			{
 				if (entryName == null)
@@ -170,14 +170,14 @@ namespace DravoTec.WinForms.Adornments
 					this.HighlightRectangle = ReadRectangle(provider);
 					this.InnerEdges = ReadEdges(provider);
 					this.ExtraRectangle = ReadRectangle(provider);
-					num = provider.GetCount();
+					stopCount = provider.GetCount();
 					// A count of zero leaves GradientStops null rather than an empty array.
-					if (num != 0)
+					if (stopCount != 0)
 					{
-						this.GradientStops = new ElementAdornment[num];
-						for (num2 = 0; num2 < num; num2++)
+						this.GradientStops = new ElementAdornment[stopCount];
+						for (i = 0; i < stopCount; i++)
 						{
-							this.GradientStops[num2] = new ElementAdornment(provider);
+							this.GradientStops[i] = new ElementAdornment(provider);
 						}
 					}
 					// Gradient mode, colour type and outer edges appear only when this flag is
