@@ -3,17 +3,17 @@ using System.Windows.Forms;
 namespace DravoTec.WinForms
 {
 	/// <summary>
-	/// Windows Forms timer exposed through the c interface so the tooltip controller can stop,
+	/// Windows Forms timer exposed through the IDelayTimer interface so the tooltip controller can stop,
 	/// restart and re-time it.
 	/// </summary>
-	internal sealed class DelayTimer : Timer, c
+	internal sealed class DelayTimer : Timer, IDelayTimer
 	{
 		public DelayTimer (EventHandler handler, int interval)
 		{
 			base.Interval = interval;
 			base.Tick += handler;
 		}
-		void c.a (int interval, bool dispose)
+		void IDelayTimer.Stop (int interval, bool dispose)
 		{
 			Stop ();
 			// -1 means keep the current interval.
@@ -23,11 +23,11 @@ namespace DravoTec.WinForms
 			if (dispose)
 				base.Dispose ();
 		}
-		void c.a ()
+		void IDelayTimer.Start ()
 		{
 			Start ();
 		}
-		int c.Interval
+		int IDelayTimer.Interval
 		{
 			get
 			{

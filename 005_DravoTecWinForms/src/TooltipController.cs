@@ -11,7 +11,7 @@ namespace DravoTec.WinForms
 	internal sealed class TooltipController : IDisposable
 	{
 		private ToolTip toolTip;
-		private c delayTimer;
+		private IDelayTimer delayTimer;
 		private string currentText;
 		private bool isShown;
 		private Control owner;
@@ -79,12 +79,12 @@ namespace DravoTec.WinForms
 			// After a hit the next check uses ReshowDelay; after a miss it waits the full
 			// InitialDelay again. The timer is stopped here and restarted by the next mouse move.
 			if (delayTimer != null)
-				delayTimer.a (interval, false);
+				delayTimer.Stop (interval, false);
 		}
 		public void CancelDelay ()
 		{
 			if (delayTimer != null) {
-				delayTimer.a (-1, true);
+				delayTimer.Stop (-1, true);
 				delayTimer = null;
 			}
 		}
@@ -98,7 +98,7 @@ namespace DravoTec.WinForms
 			}
 			if (tipSource.ToolTipsEnabled ()) {
 				if (delayTimer != null)
-					delayTimer.a ();
+					delayTimer.Start ();
 			} else {
 				toolTip.RemoveAll ();
 			}
@@ -112,7 +112,7 @@ namespace DravoTec.WinForms
 		public void RestartDelay ()
 		{
 			if (delayTimer != null)
-				delayTimer.a (toolTip.InitialDelay, false);
+				delayTimer.Stop (toolTip.InitialDelay, false);
 			HideToolTip ();
 		}
 	}

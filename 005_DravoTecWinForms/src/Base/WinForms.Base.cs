@@ -2502,11 +2502,11 @@ namespace DravoTec.WinForms
 		public override bool ShouldSerializeValue(object component) { return false; }
 	}
 
-	public interface c : IDisposable
+	public interface IDelayTimer : IDisposable
 	{
 		int Interval {get; set;}
-		void a();
-		void a(int interval, bool dispose);
+		void Start();
+		void Stop(int interval, bool dispose);
 	}
 
 	public interface h
