@@ -476,7 +476,7 @@ public class Condition : MarshalByRefObject, Internal.IPersistable
     /// <summary>
     /// Conditions built with an owner report each property change back through EscalateChange.
     /// </summary>
-    internal Condition( h condAttr )
+    internal Condition( IConditionOwner condAttr )
         :this(  )
     {
         owner = condAttr;
@@ -729,7 +729,7 @@ public class Condition : MarshalByRefObject, Internal.IPersistable
     /// </summary>
     private void EscalateChange(  ) {
         if( owner != null )
-            owner.a(  );
+            owner.ConditionChanged(  );
     }
 
 
@@ -749,7 +749,7 @@ public class Condition : MarshalByRefObject, Internal.IPersistable
     DataElement dataElem;
 
     // interfaces holder
-    internal h owner;
+    internal IConditionOwner owner;
     #endregion
 }
 }
@@ -759,7 +759,7 @@ namespace DravoTec.WinForms {
 using DravoTec.WinForms.Internal;
 
 [TypeConverter( typeof( DravoTec.WinForms.Internal.InstanceDescriptorConverter ) )]
-public class ConditionalAttributes : DravoTec.WinForms.PointAttributes, Internal.IPersistable, h, ILegendItem,
+public class ConditionalAttributes : DravoTec.WinForms.PointAttributes, Internal.IPersistable, IConditionOwner, ILegendItem,
                                     Internal.IRequiresIndex, ICollectionOwner
 {
     /// <summary>
@@ -802,7 +802,7 @@ public class ConditionalAttributes : DravoTec.WinForms.PointAttributes, Internal
     /// <summary>
     /// In design mode the parent collection is recalculated before the repaint flag is applied.
     /// </summary>
-    void h.a(  ) {
+    void IConditionOwner.ConditionChanged(  ) {
         if( Ambient != null && Ambient.DesignMode )
             escalateChange(  );
 

@@ -2509,9 +2509,9 @@ namespace DravoTec.WinForms
 		void Stop(int interval, bool dispose);
 	}
 
-	public interface h
+	public interface IConditionOwner
 	{
-		void a();
+		void ConditionChanged();
 	}
 
 	/// <summary>Names the axis a user action (scroll, zoom) applies to.</summary>
