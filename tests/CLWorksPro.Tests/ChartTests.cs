@@ -79,9 +79,10 @@ namespace CLWorksPro.Tests
 	}
 
 	/// <summary>
-	/// The chart library's data provider and command collection, on plain input without a chart.
+	/// Parts of the chart library that work without a Chart (which needs a licence key here): the
+	/// data provider, the command, extension and attribute collections and the image background.
 	/// </summary>
-	public class ChartLibraryTests
+	public class ChartPartsTests
 	{
 		[Fact]
 		public void TextProvider_HeaderLineOnly_GivesNamedColumnsAndNoRows()
@@ -113,14 +114,7 @@ namespace CLWorksPro.Tests
 
 			Assert.Same(command, objects[0]);
 		}
-	}
 
-	/// <summary>
-	/// Parts of the chart library that work without a Chart (which needs a licence key here):
-	/// the extension collection, the attribute stores and the image background.
-	/// </summary>
-	public class ChartPartsTests
-	{
 		// A user gallery that also takes part in gallery activation.
 		sealed class ExtendedGallery : IGalleryType, IGalleryTypeEx
 		{
