@@ -10,18 +10,18 @@ namespace DravoTec.WinForms.Galleries {
 		void IGalleryType.Reset() {
 		}
 
-		int IGalleryType.GetNumSeries(int type) {
+		int IGalleryType.GetNumSeries(int gallery) {
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int index) {
+		GalleryProp IGalleryType.GetProperties(int gallery) {
 			return GalleryProp.Connected | GalleryProp.MustCluster | GalleryProp.Stacked | GalleryProp.XY | GalleryProp.Centered | GalleryProp.Axis | GalleryProp.UseIniValues;
 		}
 
-		object IGalleryType.GetAttr(int type, GalleryAttribute index, object value, PaintMarkBase pm) {
-			switch (index) {
+		object IGalleryType.GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase pm) {
+			switch (attr) {
 				case GalleryAttribute.Highlight:
-					return Chart.SelectPointAttributes(Gallery.Lines, value);
+					return Chart.SelectPointAttributes(Gallery.Lines, arg);
 			}
 			return null;
 		}
@@ -33,7 +33,7 @@ namespace DravoTec.WinForms.Galleries {
 			}
 		}
 
-		void IGalleryType.Paint(int type, PaintMarkBase pm, out int needsPaint, out int handled) {
+		void IGalleryType.Paint(int gallery, PaintMarkBase pm, out int nextSeries, out int nextPoint) {
 			PointEntry c;
 			Stacked stacked = pm.m_attributesThis.stacked;
 			// Stacked or multi-stacked charts keep one pending segment per series, because their
@@ -147,15 +147,15 @@ namespace DravoTec.WinForms.Galleries {
 			c.PreviousHidden = c.Hidden;
 			c.Hidden = pm.m_hidden;
 
-			// Per-series mode asks for a repaint and clears clipping; otherwise the point counts
-			// as fully handled.
+			// Per-series mode clears clipping and moves on to the next series; otherwise the loop
+			// moves on to the next point.
 			if (perSeries) {
 				pm.m_clippedFlags = Outside.None;
-				needsPaint = 1;
-				handled = 0;
+				nextSeries = 1;
+				nextPoint = 0;
 			} else {
-				needsPaint = 0;
-				handled = 1;
+				nextSeries = 0;
+				nextPoint = 1;
 			}
 		}
 
