@@ -55,20 +55,20 @@ namespace DravoTec.WinForms.Galleries
 			m_lineInfoIndex	 = 0;
 		}
 
-		int IGalleryType.GetNumSeries(int data)
+		int IGalleryType.GetNumSeries(int gallery)
 		{
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int data)
+		GalleryProp IGalleryType.GetProperties(int gallery)
 		{
-			if (data == 6)
+			if (gallery == 6)
 				return GalleryProp.NeedPen | GalleryProp.Connected | GalleryProp.Marker | GalleryProp.XY | GalleryProp.Centered | GalleryProp.Axis | GalleryProp.NoClip;
 			else
 				return GalleryProp.Connected | GalleryProp.MustCluster | GalleryProp.XY | GalleryProp.Centered | GalleryProp.Axis | GalleryProp.NoClip;
 		}
 
-		object IGalleryType.GetAttr(int data, GalleryAttribute attr, object arg, PaintMarkBase p)
+		object IGalleryType.GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase p)
 		{
 			switch (attr)
 			{
@@ -94,13 +94,13 @@ namespace DravoTec.WinForms.Galleries
 		/// points and records runs; on the last point it rewinds m_currentPoint to the first point
 		/// so the second pass fills areas and paints markers.
 		/// </summary>
-		void IGalleryType.Paint(int data, PaintMarkBase p, out int subMask, out int subMask2)
+		void IGalleryType.Paint(int gallery, PaintMarkBase p, out int nextSeries, out int nextPoint)
 		{
 			int	x, y;
 			bool hasValue = false, newSegment = false;
 
-			subMask		= 0;
-			subMask2	= 1;
+			nextSeries	= 0;
+			nextPoint	= 1;
 
 			if (p.m_bFirst)
 			{
