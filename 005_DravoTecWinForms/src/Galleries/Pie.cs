@@ -59,25 +59,25 @@ namespace DravoTec.WinForms.Galleries {
 		void IGalleryType.Reset() {
 		}
 
-		int IGalleryType.GetNumSeries(int nSeries){
+		int IGalleryType.GetNumSeries(int gallery){
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int nSeries){
+		GalleryProp IGalleryType.GetProperties(int gallery){
 			// Only a stacked pie accepts several series; otherwise just one is plotted.
 			return GalleryProp.FixedMargins | (Stacked ? GalleryProp.Stacked | GalleryProp.MultipleSeries : GalleryProp.SingleSeries);
 		}
 
 		// Set attributes specifics to this gallery.
-		object IGalleryType.GetAttr(int nSeries,GalleryAttribute attr,object context,PaintMarkBase pmb) {
+		object IGalleryType.GetAttr(int gallery,GalleryAttribute attr,object arg,PaintMarkBase pmb) {
 			switch(attr){
 			case GalleryAttribute.Reset:
 				Init();
 				break;
 			case GalleryAttribute.Highlight:
-				return Chart.SelectPointAttributes(Gallery.Pie,context);
+				return Chart.SelectPointAttributes(Gallery.Pie,arg);
 			case GalleryAttribute.DesignString:
-				_title=context as string;
+				_title=arg as string;
 				break;
 			case GalleryAttribute.NumSeriesPaint:
 			default:
@@ -137,7 +137,7 @@ namespace DravoTec.WinForms.Galleries {
 			}
 		}
 
-		void IGalleryType.Paint(int nSeries,PaintMarkBase pmb,out int maximumLabelMarginX,out int maximumLabelMarginY){
+		void IGalleryType.Paint(int gallery,PaintMarkBase pmb,out int nextSeries,out int nextPoint){
 			int xCenter,yCenter,radiusX,radiusY;
 			Rectangle absOuterRect,rc;
 			Flag3D fl3D=Flag3D.None;
@@ -145,8 +145,8 @@ namespace DravoTec.WinForms.Galleries {
 			int depth,sliceSeparation;
 			PercLabelInfo pl;
 			int nextLeftY=0,nextRightY=0;
-			maximumLabelMarginX=1;
-			maximumLabelMarginY=0;
+			nextSeries=1;
+			nextPoint=0;
 			bool b3D=pmb.IsFlag(AttributesFlags.Show3D);
 			bool separated=pmb.m_attributesThis.sliceSeparation!=0 || pmb.IsMulti(MultiFlag.SeparateSlice) || _explodingMode!=ExplodingMode.None;
 			rc=ChartArea(pmb,out pl,out xCenter,out yCenter,out radiusX,out radiusY,out absOuterRect,out centerLabels,out depth,out sliceSeparation);
