@@ -54,13 +54,13 @@ namespace DravoTec.WinForms.Galleries
 		{
 		}
 
-		int IGalleryType.GetNumSeries(int p_nSeriesCount)
+		int IGalleryType.GetNumSeries(int gallery)
 		{
 			// The data is always drawn as one stacked series, whatever the number of series.
 			return 1;
 		}
 
-        GalleryProp IGalleryType.GetProperties(int p_nSeriesCount)
+        GalleryProp IGalleryType.GetProperties(int gallery)
 		{
 			return
                 GalleryProp.OneSeries |
@@ -70,22 +70,22 @@ namespace DravoTec.WinForms.Galleries
                 GalleryProp.AcumSeries;
 		}
 
-		object IGalleryType.GetAttr(int p_nSeriesCount, GalleryAttribute p_attribute, object p_value, PaintMarkBase p_pmb)
+		object IGalleryType.GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase p_pmb)
 		{
-			switch (p_attribute)
+			switch (attr)
 			{
 				case GalleryAttribute.Highlight:
-					return Chart.SelectPointAttributes(Gallery.Pie, p_value);
+					return Chart.SelectPointAttributes(Gallery.Pie, arg);
 			}
 			return null;
 		}
 
-		void IGalleryType.Paint(int p_nSeriesCount, PaintMarkBase p_pmb, out int p_nRequiredMinimum, out int p_nRequiredMaximum)
+		void IGalleryType.Paint(int gallery, PaintMarkBase p_pmb, out int nextSeries, out int nextPoint)
 		{
 			PercLabelInfo rgPercentageInfo;
 
-			p_nRequiredMinimum = 1;
-			p_nRequiredMaximum = 0;
+			nextSeries = 1;
+			nextPoint = 0;
 			p_pmb.InitPercentageLabel(out rgPercentageInfo);
 			IData dataThis = p_pmb.m_scaleInfo.m_data;
 			int nPoints = dataThis.Points;
@@ -261,8 +261,8 @@ namespace DravoTec.WinForms.Galleries
                     if (p_pmb.DetectCheck())
                     {
                         fHit = true;
-                        // On a hit the loop stops early. The required minimum and maximum are then
-                        // reported as 0 and the point counters are left where they stopped.
+                        // On a hit the loop stops early. nextSeries and nextPoint are then reported
+                        // as 0 and the point counters are left where they stopped.
                         break;
                     }
                 }
@@ -275,7 +275,7 @@ namespace DravoTec.WinForms.Galleries
 
             if (fHit)
             {
-                p_nRequiredMinimum = p_nRequiredMaximum = 0;
+                nextSeries = nextPoint = 0;
                 return;
             }
 
