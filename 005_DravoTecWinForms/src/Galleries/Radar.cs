@@ -53,17 +53,17 @@ namespace DravoTec.WinForms.Galleries
 		{
 		}
 
-		int IGalleryType.GetNumSeries(int nPoints)
+		int IGalleryType.GetNumSeries(int gallery)
 		{
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int nPoints)
+		GalleryProp IGalleryType.GetProperties(int gallery)
 		{
 			return GalleryProp.NeedPen|GalleryProp.Connected|GalleryProp.Marker|GalleryProp.XY|GalleryProp.No3D|GalleryProp.NoCluster|GalleryProp.NoCrossTab;
 		}
 
-		object IGalleryType.GetAttr(int nSerie, GalleryAttribute attr, object arg, PaintMarkBase pb)
+		object IGalleryType.GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase pb)
 		{
 			switch (attr) {
 				case GalleryAttribute.Reset :
@@ -77,7 +77,7 @@ namespace DravoTec.WinForms.Galleries
 			return null;
 		}
 
-		void IGalleryType.Paint(int nPoints, PaintMarkBase pb, out int nInc, out int nZ)
+		void IGalleryType.Paint(int nPoints, PaintMarkBase pb, out int nextSeries, out int nextPoint)
 		{		
 			Size				sz;
 			ILabelCollection	pLabels;
@@ -90,8 +90,8 @@ namespace DravoTec.WinForms.Galleries
 			bool				bDetected, bStop;
 			int					hitSeries, hitPoint;
 
-			nInc = 1;
-			nZ = 0;
+			nextSeries = 1;
+			nextPoint = 0;
 			IData vs = pb.m_scaleInfo.m_data;
 			nPoints = vs.Points;
 			rc = pb.m_rcChart;
@@ -254,12 +254,12 @@ namespace DravoTec.WinForms.Galleries
 				pb.EndLoop(0, 0);
 			}
 
-			// A hit reports the series and point that were found, and zero increments stop the
-			// caller from advancing, so the hit stays current.
+			// A hit reports the series and point that were found, and nextSeries and nextPoint of
+			// zero stop the caller from advancing, so the hit stays current.
 			if (bDetected) {
 				pb.m_currentSeries = hitSeries;
 				pb.m_currentPoint = hitPoint;
-				nZ = nInc = 0;
+				nextPoint = nextSeries = 0;
 				return;
 			}
 			// After a completed pass the paint loop is told all points of every series were
