@@ -53,12 +53,12 @@ namespace DravoTec.WinForms.Galleries {
 			}
 		}
 
-		int IGalleryType.GetNumSeries(int chartType) {
+		int IGalleryType.GetNumSeries(int gallery) {
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int chartType) {
-			if (chartType == (int)Gallery.Surface) {
+		GalleryProp IGalleryType.GetProperties(int gallery) {
+			if (gallery == (int)Gallery.Surface) {
 				return 
 					GalleryProp.MustCluster | 
 					GalleryProp.NoDetect | 
@@ -84,11 +84,11 @@ namespace DravoTec.WinForms.Galleries {
 				GalleryProp.CustomLegend;
 		}
 
-		object IGalleryType.GetAttr(int chartType, GalleryAttribute attr, object parm, PaintMarkBase p) {
+		object IGalleryType.GetAttr(int gallery, GalleryAttribute attr, object arg, PaintMarkBase p) {
 			switch (attr) {
 				case GalleryAttribute.DesignObject : return new SineWaveDesign();
 				case GalleryAttribute.DesignString : {
-					this.m_designString = parm as string;
+					this.m_designString = arg as string;
 					return null;
 				}
 			}
@@ -100,7 +100,7 @@ namespace DravoTec.WinForms.Galleries {
 		/// using the point before it in the same series and the matching points of the neighbouring
 		/// series.
 		/// </summary>
-		void IGalleryType.Paint(int chartType, PaintMarkBase m, out int nRowsUsed, out int nColsUsed) {
+		void IGalleryType.Paint(int gallery, PaintMarkBase m, out int nextSeries, out int nextPoint) {
 			int x;
 			int y;
 			if (m.m_bFirst) {
@@ -153,8 +153,8 @@ namespace DravoTec.WinForms.Galleries {
 			m_lastX = m_lastY[m.m_currentSeries].Y;
 			m_lastY[m.m_currentSeries].X = x;
 			m_lastY[m.m_currentSeries].Y = y;
-			nRowsUsed = 1;
-			nColsUsed = 0;
+			nextSeries = 1;
+			nextPoint = 0;
 			// After the last point the cloned pen is disposed, so the next pass starts without
 			// one.
 			if (m.m_currentSeries == m.m_lastSeries && m.m_currentPoint == m.m_lastPoint) {
