@@ -581,18 +581,18 @@ namespace DravoTec.WinForms.Galleries {
 			
 		}
 
-		void IGalleryDesign.GetRandomData(double[] data, System.Random random, int s, int series,
-			int points, int max) {
-			int points2 = series;
+		void IGalleryDesign.GetRandomData(double[] data, System.Random random, int series, int seriesCount,
+			int point, int pointCount) {
+			int cycleLength = seriesCount;
 			// sin·cos stays within [-1,1], so each value lies in [m_min, m_max]. A product of 0
 			// gives the midpoint.
-			data[0] = m_min + (1 + Math.Sin(s * 2 * Math.PI / (points2 - 1)) *
-				Math.Cos((points + 5) *2 * Math.PI / (points2 - 1))) * (m_max - m_min) / 2;
+			data[0] = m_min + (1 + Math.Sin(series * 2 * Math.PI / (cycleLength - 1)) *
+				Math.Cos((point + 5) *2 * Math.PI / (cycleLength - 1))) * (m_max - m_min) / 2;
 		}
 
-		void IGalleryDesign.SetRange(double minPoints, double maxPoints) {
-			this.m_min = minPoints;
-			this.m_max = maxPoints;
+		void IGalleryDesign.SetRange(double min, double max) {
+			this.m_min = min;
+			this.m_max = max;
 		}
 
 		int IGalleryDesign.DesiredSeries {
