@@ -1256,10 +1256,10 @@ namespace DravoTec.WinForms
 
 		// Called for every series and point; the first series of each group draws the whole
 		// group's figure at the point.
-		public void Paint(int gallery, PaintMarkBase painter, out int first, out int last)
+		public void Paint(int gallery, PaintMarkBase painter, out int nextSeries, out int nextPoint)
 		{
-			first = 1;
-			last = 0;
+			nextSeries = 1;
+			nextPoint = 0;
 			int count = GetNumSeries(gallery);
 			int series = painter.m_currentSeries;
 			if (series % count != 0 || !painter.m_bPaint || painter.m_clippedFlags != 0)
