@@ -5,14 +5,14 @@ using DravoTec.WinForms.Internal;
 namespace DravoTec.WinForms {
 	internal sealed partial class MarkPainter : PaintMarkBase {
 		/// <summary>
-		/// Moves to the next series or point after one has been painted. a1 steps series first and
-		/// wraps to the next point; a2 steps points first and then moves to the next series.
+		/// Moves to the next series or point after one has been painted. nextSeries steps series first
+		/// and wraps to the next point; nextPoint steps points first and then moves to the next series.
 		/// </summary>
-		public override void EndLoop(Int32 a1, Int32 a2) {
+		public override void EndLoop(Int32 nextSeries, Int32 nextPoint) {
 			m_previousSeries = m_currentSeries;
 			m_previousPoint = m_currentPoint;
 
-			if (a1 != 0) {
+			if (nextSeries != 0) {
 				Boolean bPointChanged = false;
 				Int32 nCluster = m_nCluster;
 
@@ -68,7 +68,7 @@ namespace DravoTec.WinForms {
 				}
 			}
 
-			if (a2 != 0) {
+			if (nextPoint != 0) {
 				if (m_currentPoint != m_lastPoint) {
 					m_currentPoint += m_pointSign;
 				} else if (m_currentSeries != m_lastSeries) {

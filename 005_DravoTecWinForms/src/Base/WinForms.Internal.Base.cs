@@ -364,7 +364,7 @@ namespace DravoTec.WinForms.Internal
 		public abstract int SelectSeries(int series);
 		public abstract bool SelectPoint(int series, int point, bool detect);
 		public virtual void CreateGDIObjects(bool update) { }
-		public virtual void EndLoop(Int32 a1, Int32 a2) { }
+		public virtual void EndLoop(Int32 nextSeries, Int32 nextPoint) { }
 		public virtual void ApplyHighlight(HighlightState state) { }
 		public abstract bool DimOrHighlight(int series, int point, bool inBetween);
 		public abstract Color DimmedColor(Color color);
