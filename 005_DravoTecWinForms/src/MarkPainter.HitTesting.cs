@@ -22,7 +22,7 @@ namespace DravoTec.WinForms
             bool found;
             IGalleryTypeHitTest gi;
             IUIObject Info;
-            int lx, ly;
+            int nextSeries, nextPoint;
 
             IUIObject spot = FindLayoutObject(IsPosition, x, y, false);
             if (spot != null)
@@ -113,15 +113,15 @@ namespace DravoTec.WinForms
             else
             {
                 // Galleries without their own hit test are found by running Paint with the
-                // hit-test painter; lx and ly both 0 counts as a hit.
+                // hit-test painter; nextSeries and nextPoint both 0 counts as a hit.
                 m_bAxis = false;
                 // The 3D engine is swapped only around Paint and restored straight after, so the
                 // rest of the method keeps the normal engine.
                 Swap3DEngine();
-                g.Paint(indexTarget, this, out lx, out ly);
+                g.Paint(indexTarget, this, out nextSeries, out nextPoint);
                 RestoreEngine3D();
 
-                if (lx == 0 && ly == 0)
+                if (nextSeries == 0 && nextPoint == 0)
                     found = true;
             }
 
@@ -277,8 +277,8 @@ namespace DravoTec.WinForms
                         m_bPaint = HitTestMark(x, y, false, out rcMark, false);
                     }
 
-                    int lx, ly;
-                    PaintPoints(out lx, out ly);
+                    int nextSeries, nextPoint;
+                    PaintPoints(out nextSeries, out nextPoint);
 
                     if (m_bHitMarker || DetectCheck())
                     {
@@ -306,7 +306,7 @@ namespace DravoTec.WinForms
                             marked = true;
                     }
 
-                    EndLoop(lx, ly);
+                    EndLoop(nextSeries, nextPoint);
                 }
             }
 

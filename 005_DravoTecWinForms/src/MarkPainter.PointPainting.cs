@@ -183,8 +183,8 @@ namespace DravoTec.WinForms {
 		/// Realiza el dibujo
 		/// </summary>
 		public void PaintMarks() {
-			Int32 n;
-			Int32 nPossible;
+			Int32 nextSeries;
+			Int32 nextPoint;
 
 			m_bDetecting = false;
 
@@ -198,8 +198,8 @@ namespace DravoTec.WinForms {
 			while (m_nValues != 0) {
 				BeginLoop();
 				CreateGDIObjects(bCreateGDIOnly);
-				PaintPoints(out n, out nPossible);
-				EndLoop(n, nPossible);
+				PaintPoints(out nextSeries, out nextPoint);
+				EndLoop(nextSeries, nextPoint);
 			}
 
 			if (m_labelRenderer != null)
@@ -219,7 +219,7 @@ namespace DravoTec.WinForms {
 			m_gx.CurrentObject = null;
 		}
 
-		public void PaintPoints(out int n, out Int32 nPossible) {
+		public void PaintPoints(out int nextSeries, out Int32 nextPoint) {
 			Outside outside = Outside.None;
 			Int32 nmh = 0;
 			Point[] aPoints = new Point[3];
@@ -338,7 +338,7 @@ namespace DravoTec.WinForms {
 					m_bPaint = false;
 			}
 
-			PaintGallery(out n, out nPossible);
+			PaintGallery(out nextSeries, out nextPoint);
 
 			// Restore the state changed above so the next loop step sees the unclipped values.
 			m_firstPoint = prev;
@@ -355,9 +355,9 @@ namespace DravoTec.WinForms {
 				chartCore.OnPaintMarker(new PaintMarkerEventArgs(m_gx.Graphics, m_currentSeries, m_currentPoint, p));
 		}
 
-		private void PaintGallery(out Int32 n, out Int32 nPossible) {
+		private void PaintGallery(out Int32 nextSeries, out Int32 nextPoint) {
 
-			m_attributesThis.galleryType.Paint(m_attributesThis.galleryIndex, this, out n, out nPossible);
+			m_attributesThis.galleryType.Paint(m_attributesThis.galleryIndex, this, out nextSeries, out nextPoint);
 
 			m_bFirst = false;
 		}
