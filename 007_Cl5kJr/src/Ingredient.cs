@@ -26,10 +26,10 @@ namespace Cl5kJr
       int nWorkType;
       switch (scaleConnect.GetKind())
       {
-        case 1:
+        case Zaldetor.ScaleDevice.KIND_ETH:
           nWorkType = (scaleConnect as Client).WorkType;
           break;
-        case 2:
+        case Zaldetor.ScaleDevice.KIND_SERIAL:
           nWorkType = (scaleConnect as Port).WorkType;
           break;
         default:
@@ -38,14 +38,14 @@ namespace Cl5kJr
       }
       switch (nWorkType)
       {
-        case 1000:
+        case Zaldetor.ScaleDevice.RUN_DOWNLOAD:
           btBuffer = this.Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
           break;
-        case 2002:
+        case Zaldetor.ScaleDevice.RUN_UPLOAD_ALL:
           this.SetNextUploadNo(scaleConnect, ref sendData);
           btBuffer = this.Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
           break;
-        case 5000:
+        case Zaldetor.ScaleDevice.RUN_DELETE1:
           btBuffer = this.Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
           break;
       }
@@ -58,10 +58,10 @@ namespace Cl5kJr
       int nWorkType;
       switch (scaleConnect.GetKind())
       {
-        case 1:
+        case Zaldetor.ScaleDevice.KIND_ETH:
           nWorkType = (scaleConnect as Client).WorkType;
           break;
-        case 2:
+        case Zaldetor.ScaleDevice.KIND_SERIAL:
           nWorkType = (scaleConnect as Port).WorkType;
           break;
         default:
@@ -70,14 +70,14 @@ namespace Cl5kJr
       }
       switch (nWorkType)
       {
-        case 1000:
+        case Zaldetor.ScaleDevice.RUN_DOWNLOAD:
           recvData = this.Interprete4Dowlnoad(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
           break;
-        case 2002:
+        case Zaldetor.ScaleDevice.RUN_UPLOAD_ALL:
           recvData = this.Interprete4Upload(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
           nCommState = this.ChangeStateForUploadAll(nCommState);
           break;
-        case 5000:
+        case Zaldetor.ScaleDevice.RUN_DELETE1:
           recvData = this.Interprete4DeleteOne(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
           break;
       }
@@ -89,10 +89,10 @@ namespace Cl5kJr
       int nCount;
       switch (scaleConnect.GetKind())
       {
-        case 1:
+        case Zaldetor.ScaleDevice.KIND_ETH:
           nCount = (scaleConnect as Client).CountOnMultiSend;
           break;
-        case 2:
+        case Zaldetor.ScaleDevice.KIND_SERIAL:
           nCount = (scaleConnect as Port).CountOnMultiSend;
           break;
         default:
@@ -284,11 +284,11 @@ namespace Cl5kJr
       int nRecvCurSize = 0;
       switch (scaleConnect.GetKind())
       {
-        case 1:
+        case Zaldetor.ScaleDevice.KIND_ETH:
           nRecvCurSize = (scaleConnect as Client).m_nRecvCurSize;
           btBuffer = (scaleConnect as Client).m_arrRecvBuffer;
           break;
-        case 2:
+        case Zaldetor.ScaleDevice.KIND_SERIAL:
           nRecvCurSize = (scaleConnect as Port).m_nRecvCurSize;
           btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
           break;
@@ -353,12 +353,12 @@ namespace Cl5kJr
       int nRecvCurSize;
       switch (scaleConnect.GetKind())
       {
-        case 1:
+        case Zaldetor.ScaleDevice.KIND_ETH:
           nRecvCurSize = (scaleConnect as Client).m_nRecvCurSize;
           btBuffer = (scaleConnect as Client).m_arrRecvBuffer;
           recvData = (scaleConnect as Client).BackupSendData.arrData[0];
           break;
-        case 2:
+        case Zaldetor.ScaleDevice.KIND_SERIAL:
           nRecvCurSize = (scaleConnect as Port).m_nRecvCurSize;
           btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
           recvData = (scaleConnect as Port).BackupSendData.arrData[0];
@@ -423,11 +423,11 @@ namespace Cl5kJr
       int nRecvCurSize = 0;
       switch (scaleConnect.GetKind())
       {
-        case 1:
+        case Zaldetor.ScaleDevice.KIND_ETH:
           nRecvCurSize = (scaleConnect as Client).m_nRecvCurSize;
           btBuffer = (scaleConnect as Client).m_arrRecvBuffer;
           break;
-        case 2:
+        case Zaldetor.ScaleDevice.KIND_SERIAL:
           nRecvCurSize = (scaleConnect as Port).m_nRecvCurSize;
           btBuffer = (scaleConnect as Port).m_arrRecvBuffer;
           break;
@@ -488,13 +488,13 @@ namespace Cl5kJr
       byte[] btBuffer = null;
       switch (scaleConnect.GetKind())
       {
-        case 1:
+        case Zaldetor.ScaleDevice.KIND_ETH:
           nRecvCurSize = (scaleConnect as Client).m_nRecvCurSize;
           EndOfRecv = (scaleConnect as Client).m_nRecvExpectSize;
           nWorkType = (scaleConnect as Client).WorkType;
           btBuffer = (scaleConnect as Client).m_arrRecvBuffer;
           break;
-        case 2:
+        case Zaldetor.ScaleDevice.KIND_SERIAL:
           nRecvCurSize = (scaleConnect as Port).m_nRecvCurSize;
           EndOfRecv = (scaleConnect as Port).m_nRecvExpectSize;
           nWorkType = (scaleConnect as Port).WorkType;
@@ -505,12 +505,12 @@ namespace Cl5kJr
       {
         switch (scaleConnect.GetKind())
         {
-          case 1:
+          case Zaldetor.ScaleDevice.KIND_ETH:
             Array.Clear(btBuffer, 0, btBuffer.Length);
             (scaleConnect as Client).m_nRecvCurSize = 0;
             (scaleConnect as Client).m_nRecvExpectSize = 0;
             break;
-          case 2:
+          case Zaldetor.ScaleDevice.KIND_SERIAL:
             Array.Clear(btBuffer, 0, btBuffer.Length);
             (scaleConnect as Port).m_nRecvCurSize = 0;
             (scaleConnect as Port).m_nRecvExpectSize = 0;
@@ -533,27 +533,27 @@ namespace Cl5kJr
         return nRet;
       switch (scaleConnect.GetKind())
       {
-        case 1:
+        case Zaldetor.ScaleDevice.KIND_ETH:
           (scaleConnect as Client).m_nRecvCurSize = nRecvCurSize;
           break;
-        case 2:
+        case Zaldetor.ScaleDevice.KIND_SERIAL:
           (scaleConnect as Port).m_nRecvCurSize = nRecvCurSize;
           break;
       }
       if (EndOfRecv == 0 && nRecvCurSize > 10)
       {
-        if (nWorkType == 2000 || nWorkType == 2001 || nWorkType == 2002)
+        if (nWorkType == Zaldetor.ScaleDevice.RUN_ASCII || nWorkType == Zaldetor.ScaleDevice.RUN_ALL_USERLEVEL || nWorkType == Zaldetor.ScaleDevice.RUN_UPLOAD_ALL)
         {
           if (btBuffer[0] != 87 && btBuffer[0] != 78)
           {
             switch (scaleConnect.GetKind())
             {
-              case 1:
+              case Zaldetor.ScaleDevice.KIND_ETH:
                 Array.Clear(btBuffer, 0, btBuffer.Length);
                 (scaleConnect as Client).m_nRecvCurSize = 0;
                 (scaleConnect as Client).m_nRecvExpectSize = 0;
                 break;
-              case 2:
+              case Zaldetor.ScaleDevice.KIND_SERIAL:
                 Array.Clear(btBuffer, 0, btBuffer.Length);
                 (scaleConnect as Port).m_nRecvCurSize = 0;
                 (scaleConnect as Port).m_nRecvExpectSize = 0;
@@ -566,12 +566,12 @@ namespace Cl5kJr
         {
           switch (scaleConnect.GetKind())
           {
-            case 1:
+            case Zaldetor.ScaleDevice.KIND_ETH:
               Array.Clear(btBuffer, 0, btBuffer.Length);
               (scaleConnect as Client).m_nRecvCurSize = 0;
               (scaleConnect as Client).m_nRecvExpectSize = 0;
               break;
-            case 2:
+            case Zaldetor.ScaleDevice.KIND_SERIAL:
               Array.Clear(btBuffer, 0, btBuffer.Length);
               (scaleConnect as Port).m_nRecvCurSize = 0;
               (scaleConnect as Port).m_nRecvExpectSize = 0;
@@ -581,7 +581,7 @@ namespace Cl5kJr
         }
         int nOffset = 3;
         ushort nPackLen = BitConverter.ToUInt16(btBuffer, 7);
-        if ((nWorkType == 2000 || nWorkType == 2001 || nWorkType == 2002) && btBuffer[0] == 82 && btBuffer[1] == 77)
+        if ((nWorkType == Zaldetor.ScaleDevice.RUN_ASCII || nWorkType == Zaldetor.ScaleDevice.RUN_ALL_USERLEVEL || nWorkType == Zaldetor.ScaleDevice.RUN_UPLOAD_ALL) && btBuffer[0] == 82 && btBuffer[1] == 77)
         {
           EndOfRecv = nPackLen <= 404 ? nRecvCurSize : 404;
         }
@@ -591,10 +591,10 @@ namespace Cl5kJr
         }
         switch (scaleConnect.GetKind())
         {
-          case 1:
+          case Zaldetor.ScaleDevice.KIND_ETH:
             (scaleConnect as Client).m_nRecvExpectSize = EndOfRecv;
             break;
-          case 2:
+          case Zaldetor.ScaleDevice.KIND_SERIAL:
             (scaleConnect as Port).m_nRecvExpectSize = EndOfRecv;
             break;
         }
