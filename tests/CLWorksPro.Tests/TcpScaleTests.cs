@@ -96,6 +96,28 @@ namespace CLWorksPro.Tests
             }
         }
 
+        /// <summary>A peer on a free loopback port that hands its first connection to answer.</summary>
+        private static TcpListener StartPeer(Action<Socket> answer, out int nPort)
+        {
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            nPort = ((IPEndPoint)peer.LocalEndpoint).Port;
+            new Thread(() => answer(peer.AcceptSocket())) { IsBackground = true }.Start();
+            return peer;
+        }
+
+        /// <summary>A peer that takes the first request, writes reply and holds the link a while.</summary>
+        private static TcpListener AnswerOnce(byte[] reply, out int nPort)
+        {
+            return StartPeer(s =>
+            {
+                s.Receive(new byte[4096]);
+                s.Send(reply);
+                Thread.Sleep(2000);
+                s.Close();
+            }, out nPort);
+        }
+
         private static Plu NewPlu(ushort nDept, uint nPlu, string strName, uint nPrice, ushort nGroup)
         {
             Plu plu = new Plu();
@@ -176,23 +198,10 @@ namespace CLWorksPro.Tests
         [Fact]
         public void ReplyWithBadBccIsRefused()
         {
-            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
-            peer.Start();
-            int nPort = ((IPEndPoint)peer.LocalEndpoint).Port;
-            Thread t = new Thread(() =>
-            {
-                using (TcpClient c = peer.AcceptTcpClient())
-                {
-                    NetworkStream s = c.GetStream();
-                    byte[] buf = new byte[4096];
-                    s.Read(buf, 0, buf.Length);
-                    byte[] ack = Cl5kJrScale.Frame('G', 'L', 0, BitConverter.GetBytes(1000101u));
-                    ack[ack.Length - 2] ^= 0x5A;
-                    s.Write(ack, 0, ack.Length);
-                    Thread.Sleep(2000);
-                }
-            }) { IsBackground = true };
-            t.Start();
+            byte[] ack = Cl5kJrScale.Frame('G', 'L', 0, BitConverter.GetBytes(1000101u));
+            ack[ack.Length - 2] ^= 0x5A;
+            int nPort;
+            TcpListener peer = AnswerOnce(ack, out nPort);
             try
             {
                 OpenTcp(nPort);
@@ -211,17 +220,13 @@ namespace CLWorksPro.Tests
         [Fact]
         public void ConnectionResetByScaleIsReported()
         {
-            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
-            peer.Start();
-            int nPort = ((IPEndPoint)peer.LocalEndpoint).Port;
-            Thread t = new Thread(() =>
+            int nPort;
+            TcpListener peer = StartPeer(s =>
             {
-                Socket s = peer.AcceptSocket();
                 s.Receive(new byte[4096]);
                 s.LingerState = new LingerOption(true, 0);
                 s.Close();
-            }) { IsBackground = true };
-            t.Start();
+            }, out nPort);
             try
             {
                 OpenTcp(nPort);
@@ -254,21 +259,8 @@ namespace CLWorksPro.Tests
                 bcc ^= b;
             byte[] record = System.Text.Encoding.ASCII.GetBytes(string.Format("W32F0A,0003L{0:X03}:", body.Length))
                                 .Concat(body).Concat(new[] { bcc }).ToArray();
-            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
-            peer.Start();
-            int nPort = ((IPEndPoint)peer.LocalEndpoint).Port;
-            Thread t = new Thread(() =>
-            {
-                using (TcpClient c = peer.AcceptTcpClient())
-                {
-                    NetworkStream s = c.GetStream();
-                    byte[] buf = new byte[4096];
-                    s.Read(buf, 0, buf.Length);
-                    s.Write(record, 0, record.Length);
-                    Thread.Sleep(2000);
-                }
-            }) { IsBackground = true };
-            t.Start();
+            int nPort;
+            TcpListener peer = AnswerOnce(record, out nPort);
             try
             {
                 OpenTcp(nPort, 5000, "1.00.0,1.7,1");
