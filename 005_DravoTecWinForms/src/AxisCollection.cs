@@ -54,7 +54,7 @@ public abstract class AxisCollection : RequiresAmbientCollection, IListPersist {
 		// previous one left. rc is written only after all axes have drawn.
 		foreach(Axis axis in this)
 			axis.DrawAxis(scale, g, ref rcScaled, repaintFlags);
-		AdornmentRenderer.a(out rc, ref rcScaled);
+		AdornmentRenderer.CopyRect(out rc, ref rcScaled);
 	}
 
 	internal AxisPaint CollectAxisPaint(MarkPainter t, Rectangle[] rc, AxisPaint styles) {

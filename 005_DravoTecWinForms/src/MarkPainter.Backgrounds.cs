@@ -273,8 +273,8 @@ internal sealed partial class MarkPainter : PaintMarkBase
 			IAmbient ambient = chart;
 			ScaleInfoBase scaleInfo = ambient.ScaleInfo;
 			Rectangle rect = (Rectangle)scaleInfo.m_rcChart;
-			AdornmentRenderer.a(gx, ref rect, image, AdornmentRenderer.PaintElement.e, chart.PlotAreaColor, alpha);
-			Version version = AdornmentRenderer.a();
+			AdornmentRenderer.PaintImage(gx, ref rect, image, AdornmentRenderer.PaintElement.e, chart.PlotAreaColor, alpha);
+			Version version = AdornmentRenderer.GetVersion();
 			string text = string.Format(ambient.Culture, "DravoTec {0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
 			version = Environment.Version;
 			string text2 = string.Format(ambient.Culture, "Framework {0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);

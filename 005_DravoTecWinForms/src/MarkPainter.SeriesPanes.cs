@@ -211,7 +211,7 @@ namespace DravoTec.WinForms {
 			}
 			m_scaleInfo.m_zDesp = 0;
 			if (IsFlag(AttributesFlags.Show3D)) {
-				m_scaleInfo.m_zMax = AdornmentRenderer.a(AdornmentRenderer.Proportion(m_rcChart.Width, m_nDepthVal, 100));
+				m_scaleInfo.m_zMax = AdornmentRenderer.AtLeastOnePixel(AdornmentRenderer.Proportion(m_rcChart.Width, m_nDepthVal, 100));
 				if (!m_engine3D.Rotated) {
 					// An unrotated view adds an oblique shift of 0.35355 * depth. Dividing first
 					// keeps depth plus shift within the budget.

@@ -293,7 +293,7 @@ namespace DravoTec.WinForms
 			if (drawBackground && ((paintMark.m_wPaintBar & PaintBar.Background) != 0))
 			{
 				paintMark.m_gx.CurrentObject = this;
-				AdornmentRenderer.a(paintMark.m_gx, ref rc, adornment, backColor);
+				AdornmentRenderer.PaintBackground(paintMark.m_gx, ref rc, adornment, backColor);
 				paintMark.m_gx.CurrentObject = null;
 			}
 

@@ -87,7 +87,7 @@ namespace DravoTec.WinForms
 				spNow.Width = Math.Max(spNow.Width, spNowTemp.Width);
 				spNow.Height = Math.Max(spNow.Height, spNowTemp.Height);
 			}
-			AdornmentRenderer.a(out sp, ref spNow);
+			AdornmentRenderer.CopyRect(out sp, ref spNow);
 		}
 
 		internal void LayoutPanes(ScaleInfoBase scaleInfo, IGraphicsEx gex, int x, int y)
@@ -150,7 +150,7 @@ namespace DravoTec.WinForms
 				// pane's changes can't leak into the next.
 				prevPane.CopyTo(thisPane, 0);
 				result |= p.ResolveAxisPaint(gfx, thisPane, apaint);
-				AdornmentRenderer.a(axisSize, thisPane);
+				AdornmentRenderer.CopyRects(axisSize, thisPane);
 			}
 			return result;
 		}
@@ -173,7 +173,7 @@ namespace DravoTec.WinForms
 				// Panes are tested in order; the first hit wins and later panes are not tried.
 				if ((uio = p.HitTest(gfx, thisPane, x, y, bAToo)) != null)
 					return uio;
-				AdornmentRenderer.a(axisSize, thisPane);
+				AdornmentRenderer.CopyRects(axisSize, thisPane);
 			}
 
 			return null;

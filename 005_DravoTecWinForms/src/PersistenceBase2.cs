@@ -97,7 +97,7 @@ namespace DravoTec.WinForms
 				return false;
 			}
 
-			AdornmentRenderer.a(text, out value);
+			AdornmentRenderer.ParseBool(text, out value);
 			return true;
 		}
 		bool					Internal.IPersistBase.Serialize(string name, ref int value, int defaultValue)
@@ -195,7 +195,7 @@ namespace DravoTec.WinForms
 				return false;
 			}
 
-			value			= AdornmentRenderer.d(text);
+			value			= AdornmentRenderer.ParsePoint(text);
 			return true;
 		}
 		bool					Internal.IPersistBase.Serialize(string name, ref Image value)

@@ -266,7 +266,7 @@ namespace DravoTec.WinForms
 					this.frontFacePen=AdornmentRenderer.CreatePen(this.frontFaceBrush);
 				} else {
 					Color color2,color4;
-					AdornmentRenderer.b(color,out color2,out color4);
+					AdornmentRenderer.ColorPrepare(color,out color2,out color4);
 					this.sideFaceBrush=new SolidBrush(color4);
 					this.topFaceBrush=new SolidBrush(color2);
 				}
@@ -274,7 +274,7 @@ namespace DravoTec.WinForms
 				this.topFacePen=AdornmentRenderer.CreatePen(this.topFaceBrush);
 			} else if(be==BorderEffect.Raised) {
 				Color color1,color2,color3,color4;
-				AdornmentRenderer.a(color,out color1,out color2,out color3,out color4);
+				AdornmentRenderer.GetFaceColors(color,out color1,out color2,out color3,out color4);
 				this.lightBorderPen=new Pen(color1);
 				this.darkBorderPen=new Pen(color3);
 			}
@@ -1028,7 +1028,7 @@ namespace DravoTec.WinForms
 			if(GeometryUtils.Distance(start,end)<=2)
 				return innerBk;
 			Color lightcolor,color,shadow,darkcolor;
-			AdornmentRenderer.a(this.activeColor,out lightcolor,out color,out shadow,out darkcolor);
+			AdornmentRenderer.GetFaceColors(this.activeColor,out lightcolor,out color,out shadow,out darkcolor);
 			if(this.gradientBlend==null) {
 				this.gradientBlend=new Blend(3);
 				this.gradientBlend.Factors[0]=0; this.gradientBlend.Factors[1]=1; this.gradientBlend.Factors[2]=0;
@@ -1180,7 +1180,7 @@ namespace DravoTec.WinForms
 					Pen shadePen;
 					if(be==BorderEffect.Raised) {
 						Color shade=ShadeColor(count/4,alpha,red,green,blue,count,half,divisor);
-						shadePen=AdornmentRenderer.a(outlined,shade,be);
+						shadePen=AdornmentRenderer.CreateEffectPen(outlined,shade,be);
 					} else {
 						shadePen=outlined;
 					}
@@ -1308,7 +1308,7 @@ namespace DravoTec.WinForms
 			PathGradientBrush pathBrush=new PathGradientBrush(path);
 			path.Dispose();
 			Color c,color1,color2,color3;
-			AdornmentRenderer.a(color,out c,out color1,out color2,out color3);
+			AdornmentRenderer.GetFaceColors(color,out c,out color1,out color2,out color3);
 			pathBrush.CenterColor=color3;
 			
 			// The highlight center sits a third of the way down so the sphere looks lit from
@@ -1360,7 +1360,7 @@ namespace DravoTec.WinForms
 			Brush innerBk,Pen outer,
 			DravoTec.WinForms.Internal.Flag3D flags,int depth,ref Rectangle inner,bool cullableFront,bool cullableBack) {
 			Color lightColor,color,shadowColor,darkColor;
-			AdornmentRenderer.a(this.activeColor,out lightColor,out color,out shadowColor,out darkColor);
+			AdornmentRenderer.GetFaceColors(this.activeColor,out lightColor,out color,out shadowColor,out darkColor);
 			// Inset alignment keeps the border inside bounds.
 			outer.Alignment=PenAlignment.Inset;
 			GraphicsPath path;

@@ -129,7 +129,7 @@ namespace DravoTec.WinForms {
             CommandPaintFlags flags = itemState.PaintFlags;
             if (indent != 0)
                 flags |= CommandPaintFlags.IndentText;
-            itemState.Collection.Painter.OnDrawItem(itemState.Collection, AdornmentRenderer.a(e, null, commandIndex), flags, command, commandIndex);
+            itemState.Collection.Painter.OnDrawItem(itemState.Collection, AdornmentRenderer.CreateDrawItemArgs(e, null, commandIndex), flags, command, commandIndex);
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace DravoTec.WinForms {
             ICommand target;
             int targetIndex;
             GetMeasureTarget(out target, out targetIndex);
-            MeasureItemCmdEventArgs measureArgs = AdornmentRenderer.a(e, null, targetIndex, e.Index);
+            MeasureItemCmdEventArgs measureArgs = AdornmentRenderer.CreateMeasureItemArgs(e, null, targetIndex, e.Index);
             CommandPaintFlags flags = itemState.PaintFlags;
             if (indent != 0)
                 flags |= CommandPaintFlags.IndentText;
@@ -282,7 +282,7 @@ namespace DravoTec.WinForms {
                 Command command = commands.GetCommandFromIndex(commandIndex);
                 if ((e.State & DrawItemState.ComboBoxEdit) != 0)
                     flags |= CommandPaintFlags.ComboEdit;
-                commands.Painter.OnDrawItem(commands, AdornmentRenderer.a(e, null, commandIndex), flags, command, commandIndex);
+                commands.Painter.OnDrawItem(commands, AdornmentRenderer.CreateDrawItemArgs(e, null, commandIndex), flags, command, commandIndex);
             }
         }
 
@@ -290,7 +290,7 @@ namespace DravoTec.WinForms {
             if (e.Index != -1) {
                 int commandIndex = (int)Items[e.Index];
                 Command command = commands.GetCommandFromIndex(commandIndex);
-                commands.Painter.OnMeasureItem(commands, AdornmentRenderer.a(e, null, commandIndex, e.Index), CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text, command, commandIndex);
+                commands.Painter.OnMeasureItem(commands, AdornmentRenderer.CreateMeasureItemArgs(e, null, commandIndex, e.Index), CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text, command, commandIndex);
             }
         }
     }
@@ -322,7 +322,7 @@ namespace DravoTec.WinForms {
 
         void PaintControl(System.Drawing.Graphics graphics) {
             System.Drawing.Rectangle client = ClientRectangle, bounds;
-            bounds = AdornmentRenderer.a(graphics, client, Enabled);
+            bounds = AdornmentRenderer.DrawEditBorder(graphics, client, Enabled);
             HiliteFlags hilite = Focused ? HiliteFlags.On : HiliteFlags.Off;
             CommandPaint paint = new CommandPaint();
             paint.brushBack = Enabled ? SystemBrushes.Window : SystemBrushes.Control;

@@ -97,16 +97,15 @@ namespace DravoTec.WinForms
 			}
 			return Color.FromName(text);
 		}
-		public static void ColorPrepare(Color color, out Color light, out Color dark) { b(color, out light, out dark); }
-		public static void GetEditColors(Color color, out Color light, out Color dark) { b(color, out light, out dark); }
+		public static void GetEditColors(Color color, out Color light, out Color dark) { ColorPrepare(color, out light, out dark); }
 		// Light and dark shades of a colour, for 3D edges.
-		public static void b(Color color, out Color light, out Color dark)
+		public static void ColorPrepare(Color color, out Color light, out Color dark)
 		{
 			light = LightFloat(50, color);
 			dark = GetAlternateColor(color, 0.6f);
 		}
 		// The four shades of a 3D face: highlight, face, shadow and dark shadow.
-		public static void a(Color color, out Color light, out Color face, out Color shadow, out Color dark)
+		public static void GetFaceColors(Color color, out Color light, out Color face, out Color shadow, out Color dark)
 		{
 			light = LightFloat(50, color);
 			face = color;
@@ -119,7 +118,7 @@ namespace DravoTec.WinForms
 		public static Pen CreatePen(Color color, float width) { return new Pen(color, width); }
 		public static Pen ClonePen(Pen pen) { return (pen == null) ? null : (Pen)pen.Clone(); }
 		// A copy of pen in the border colour that the effect gives for color.
-		public static Pen a(Pen pen, Color color, BorderEffect effect)
+		public static Pen CreateEffectPen(Pen pen, Color color, BorderEffect effect)
 		{
 			Pen result = (Pen)pen.Clone();
 			result.Color = GetEffectColor(effect, color);
@@ -161,7 +160,7 @@ namespace DravoTec.WinForms
 		// value * numerator / denominator, computed in 64 bits; a zero denominator gives 0.
 		public static int Proportion(int value, int numerator, int denominator) { return (denominator == 0) ? 0 : (int)((long)value * numerator / denominator); }
 		// A depth in pixels is kept to at least one pixel.
-		public static int a(int value) { return Math.Max(value, 1); }
+		public static int AtLeastOnePixel(int value) { return Math.Max(value, 1); }
 		public static double ClampValue(double value, double min, double max) { return value < min ? min : (value > max ? max : value); }
 		public static double LogBase(double value, double logBase) { return Math.Log(value) / Math.Log(logBase); }
 		// Dates are placed on value axes as OLE automation dates.
@@ -246,8 +245,8 @@ namespace DravoTec.WinForms
 			if ((flags & RepaintFlags.MarginTop) != 0) { r.Y += size; r.Height -= size; }
 			if ((flags & RepaintFlags.MarginBottom) != 0) r.Height -= size;
 		}
-		public static void a(out Rectangle result, ref Rectangle source) { result = source; }
-		public static void a(Rectangle[] target, Rectangle[] source) { Array.Copy(source, target, Math.Min(source.Length, target.Length)); }
+		public static void CopyRect(out Rectangle result, ref Rectangle source) { result = source; }
+		public static void CopyRects(Rectangle[] target, Rectangle[] source) { Array.Copy(source, target, Math.Min(source.Length, target.Length)); }
 		public static bool IsHorizontalDock(DockArea dock) { return dock == DockArea.Top || dock == DockArea.Bottom; }
 		public static bool IsVerticalDock(DockArea dock) { return dock == DockArea.Left || dock == DockArea.Right; }
 
@@ -272,14 +271,14 @@ namespace DravoTec.WinForms
 			paintInfo.r = bounds;
 			adornment.Draw(AdornmentItem.Background, paintInfo.gx, ref bounds, ref paintInfo.adornmentInfo, ref paintInfo);
 		}
-		public static void a(IGraphicsEx gx, ref Rectangle bounds, IAdornment adornment, Color color)
+		public static void PaintBackground(IGraphicsEx gx, ref Rectangle bounds, IAdornment adornment, Color color)
 		{
 			PaintInfo paintInfo = default(PaintInfo);
 			paintInfo.gx = gx;
 			PaintBackground(ref paintInfo, ref bounds, adornment, color);
 		}
 		// Draws image centred in bounds with the given opacity (alpha 0 = the image's own).
-		public static void a(IGraphicsEx gx, ref Rectangle bounds, Image image, PaintElement element, Color color, float alpha)
+		public static void PaintImage(IGraphicsEx gx, ref Rectangle bounds, Image image, PaintElement element, Color color, float alpha)
 		{
 			Rectangle r = new Rectangle(bounds.X + (bounds.Width - image.Width) / 2, bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height);
 			if (alpha <= 0f || alpha >= 1f)
@@ -295,9 +294,8 @@ namespace DravoTec.WinForms
 				gx.Graphics.DrawImage(image, r, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attributes);
 			}
 		}
-		public static void DrawTableText(Graphics g, Rectangle bounds, string text, bool selected) { a(g, bounds, text, selected); }
 		// A list entry: the selection colours when selected, the window colours otherwise.
-		public static void a(Graphics g, Rectangle bounds, string text, bool selected)
+		public static void DrawTableText(Graphics g, Rectangle bounds, string text, bool selected)
 		{
 			g.FillRectangle(selected ? SystemBrushes.Highlight : SystemBrushes.Window, bounds);
 			using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
@@ -307,7 +305,7 @@ namespace DravoTec.WinForms
 			}
 		}
 		// Draws a sunken edit border and returns the area inside it.
-		public static Rectangle a(Graphics g, Rectangle bounds, bool enabled)
+		public static Rectangle DrawEditBorder(Graphics g, Rectangle bounds, bool enabled)
 		{
 			ControlPaint.DrawBorder3D(g, bounds, Border3DStyle.Sunken);
 			Rectangle inner = bounds;
@@ -332,7 +330,7 @@ namespace DravoTec.WinForms
 				return false;
 			}
 		}
-		internal static DrawItemCmdEventArgs a(DrawItemEventArgs e, ICommand command, int index)
+		internal static DrawItemCmdEventArgs CreateDrawItemArgs(DrawItemEventArgs e, ICommand command, int index)
 		{
 			DrawItemCmdState state = 0;
 			if ((e.State & DrawItemState.Selected) != 0) state |= DrawItemCmdState.Selected;
@@ -341,7 +339,7 @@ namespace DravoTec.WinForms
 			if ((e.State & DrawItemState.Default) != 0) state |= DrawItemCmdState.Default;
 			return new DrawItemCmdEventArgs(e.Graphics, e.Font, e.Bounds, index, state, e.Index, 0);
 		}
-		internal static MeasureItemCmdEventArgs a(MeasureItemEventArgs e, ICommand command, int index, int itemIndex)
+		internal static MeasureItemCmdEventArgs CreateMeasureItemArgs(MeasureItemEventArgs e, ICommand command, int index, int itemIndex)
 		{
 			MeasureItemCmdEventArgs args = new MeasureItemCmdEventArgs(e.Graphics, Control.DefaultFont, index, itemIndex);
 			args.ItemWidth = e.ItemWidth;
@@ -363,12 +361,12 @@ namespace DravoTec.WinForms
 			return flags;
 		}
 		public static uint SerializeFlag(IPersistBase persist, string name, uint flags, uint mask, bool defaultValue, bool positive) { return Serialize(persist, name, flags, mask, defaultValue, positive); }
-		public static void a(string text, out bool value)
+		public static void ParseBool(string text, out bool value)
 		{
 			value = text != null && (string.Compare(text, "true", StringComparison.OrdinalIgnoreCase) == 0 || text == "1");
 		}
 		// "x,y" or "x;y"
-		public static Point d(string text)
+		public static Point ParsePoint(string text)
 		{
 			string[] parts = text.Split(',', ';');
 			return new Point(int.Parse(parts[0].Trim(), CultureInfo.InvariantCulture), int.Parse(parts[1].Trim(), CultureInfo.InvariantCulture));
@@ -389,7 +387,7 @@ namespace DravoTec.WinForms
 			OperatingSystem os = Environment.OSVersion;
 			return os.Platform == PlatformID.Win32NT && (os.Version.Major > 5 || (os.Version.Major == 5 && os.Version.Minor >= 1));
 		}
-		public static Version a() { return typeof(Chart).Assembly.GetName().Version; }
+		public static Version GetVersion() { return typeof(Chart).Assembly.GetName().Version; }
 		// Entries come from the string table as "<key>.0", "<key>.1" ...
 		public static void FillComboBox(ComboBox combo, IAmbient ambient, string key, int selected)
 		{
@@ -584,7 +582,7 @@ namespace DravoTec.WinForms
 				graphics.FillRectangle(veil, bounds);
 			Chart chart = (Chart)ambient;
 			string[] text = new string[lines];
-			Version version = AdornmentRenderer.a();
+			Version version = AdornmentRenderer.GetVersion();
 			text[0] = string.Format(ambient.Culture, "DravoTec {0}", version);
 			if (lines > 1)
 				text[1] = ((ILicense)chart.License).Message ?? string.Empty;
@@ -1784,7 +1782,7 @@ namespace DravoTec.WinForms
 		{
 			string text = Text(name, string.Format(Culture, "{0},{1}", value.X, value.Y));
 			if (Reading && text != null)
-				value = AdornmentRenderer.d(text);
+				value = AdornmentRenderer.ParsePoint(text);
 			return text != null;
 		}
 		public bool Serialize(string name, ref Image value)

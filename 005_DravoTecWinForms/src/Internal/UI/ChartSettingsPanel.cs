@@ -210,7 +210,7 @@ namespace DravoTec.WinForms.Internal.UI
 			else
 				paletteName = this.chart.Palette;
 			if (paletteName != null)
-				AdornmentRenderer.a(args.Graphics,args.Bounds,paletteName,(args.State & DrawItemState.Selected) != DrawItemState.None);
+				AdornmentRenderer.DrawTableText(args.Graphics,args.Bounds,paletteName,(args.State & DrawItemState.Selected) != DrawItemState.None);
 		}
 
 		private void OnAngleXChanged(object sender, EventArgs e)
