@@ -109,7 +109,7 @@ namespace DravoTec.WinForms
 			{
 				if( this.customGridLines != null )
 				{
-					this.customGridLines.b( painter, this, ( paint & DravoTec.WinForms.Internal.AxisPaint.Before ) != 0 ); 
+					this.customGridLines.Paint( painter, this, ( paint & DravoTec.WinForms.Internal.AxisPaint.Before ) != 0 ); 
 					// Marks that custom grid was painted and still needs its After pass.
 					info.axisPaintRet |= ( DravoTec.WinForms.Internal.AxisPaint.CustomGrid | DravoTec.WinForms.Internal.AxisPaint.After );
 				}
@@ -319,7 +319,7 @@ namespace DravoTec.WinForms
 			{
 				// Detect for customgrid
 				if( customGridLines != null ) 
-					return customGridLines.a( px, this, false );
+					return customGridLines.HitTest( px, this, false );
 				return null;
 			}
 

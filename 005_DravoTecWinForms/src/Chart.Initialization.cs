@@ -549,7 +549,7 @@ namespace DravoTec.WinForms
 		/// </summary>
 		void RecalculateLayout(Internal.IGraphicsEx galg, bool fullLayout)
 		{
-			engine.h();
+			engine.ResetMargins();
 			// FullChanged is cleared up front, so updates requested during the recalculation stay
 			// pending.
 			engine.m_pendingUpdates &= ~Internal.RepaintFlags.FullChanged;

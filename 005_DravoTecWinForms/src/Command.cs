@@ -75,18 +75,18 @@ namespace DravoTec.WinForms
 
             // Each table record is four 32-bit ints (image, style, name offset, sub count) after a
             // 4-byte header, so record i starts at 4 + i * 16; for i = 3 that is byte 52.
-            stream.b.Position = 4 + i * sizeof(int) * 4;
+            stream.memoryStream.Position = 4 + i * sizeof(int) * 4;
 
-            imageIndex  = stream.c.ReadInt32();
+            imageIndex  = stream.binaryReader.ReadInt32();
 
             // All bits set marks "no image" and is kept as is; any other index is shifted by addId
             // so tables loaded at different bases do not clash.
             if (imageIndex != unchecked((int)0xffffffff))
                 imageIndex += addId;
 
-            style       = (CommandStyles)stream.c.ReadInt32();
-            int ofsName = stream.c.ReadInt32();
-            int nSub    = stream.c.ReadInt32();
+            style       = (CommandStyles)stream.binaryReader.ReadInt32();
+            int ofsName = stream.binaryReader.ReadInt32();
+            int nSub    = stream.binaryReader.ReadInt32();
 
             // The sub count has three meanings: for a selector child it is the parent's item
             // position, a negative value is a virtual count of -nSub items, and a positive value
@@ -103,11 +103,11 @@ namespace DravoTec.WinForms
 
                     // For a fixed list the name offset field points at the run of sub-command ids,
                     // not at a name, so the stream is moved there before the loop.
-                    stream.b.Position = ofsName;
+                    stream.memoryStream.Position = ofsName;
 
                     for (int sc = 0; sc < nSub; sc ++)
                     {
-                        int ofsN = stream.c.ReadInt32();
+                        int ofsN = stream.binaryReader.ReadInt32();
 
                         // Sub ids are stored relative to the table, so start is added to rebase
                         // them, except for the all-bits-set marker, which is kept.
@@ -121,7 +121,7 @@ namespace DravoTec.WinForms
 
             // Text is looked up by the record index formatted with the collection's culture, not
             // by the command id.
-            this.text = stream.a.GetString(i.ToString(commands.Culture));
+            this.text = stream.resourceSet.GetString(i.ToString(commands.Culture));
         }
 
 		/// <exclude />

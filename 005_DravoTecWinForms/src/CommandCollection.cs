@@ -121,12 +121,12 @@ namespace DravoTec.WinForms
                 bitmap.Dispose();
                 bitmap = null;
             }
-            // reader.c and reader.b are set together in Init, so reader.c alone decides whether
-            // both streams are closed.
-            if (reader.c != null)
+            // reader.binaryReader and reader.memoryStream are set together in Init, so
+            // reader.binaryReader alone decides whether both streams are closed.
+            if (reader.binaryReader != null)
             {
-                reader.c.Close();
-                reader.b.Close();
+                reader.binaryReader.Close();
+                reader.memoryStream.Close();
             }
         }
         
@@ -198,7 +198,7 @@ namespace DravoTec.WinForms
         {
             // The command table carries no icon strip (res/Tools.Commands.restext): a missing one
             // is a blank strip with one imageWidth x imageWidth cell per resource command.
-            Image image = (Image)reader.a.GetObject(name);
+            Image image = (Image)reader.resourceSet.GetObject(name);
             if (image == null && imageWidth > 0)
                 image = new Bitmap(imageWidth * Math.Max(resourceCount, 1), imageWidth, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             return image;
@@ -297,10 +297,10 @@ namespace DravoTec.WinForms
         void Internal.ICommandCollection.Init(ResourceSet asd,
             int imageWidth, int idMin, int idMax, int firstId, ILinkHost linkUI)
         {
-            ResourceSet previous = reader.a;
-            reader.a = asd;
+            ResourceSet previous = reader.resourceSet;
+            reader.resourceSet = asd;
 
-            object comm = reader.a.GetObject("Commands");
+            object comm = reader.resourceSet.GetObject("Commands");
             string text = comm as string;
             byte[] bytes;
             if (text != null)
@@ -308,8 +308,8 @@ namespace DravoTec.WinForms
             else
                 bytes = (byte[])comm;
 
-            reader.b = new MemoryStream(bytes, false);
-            reader.c = new BinaryReader(reader.b);
+            reader.memoryStream = new MemoryStream(bytes, false);
+            reader.binaryReader = new BinaryReader(reader.memoryStream);
 
             if (previous != null && idMin == -1)
             {
@@ -323,7 +323,7 @@ namespace DravoTec.WinForms
             }
 
             // The stream begins with the command count; the rest is read lazily by GetCommand.
-            resourceCount = reader.c.ReadInt32();
+            resourceCount = reader.binaryReader.ReadInt32();
             // Keeps a larger itemCount that loading has already set up.
             if (itemCount == 0)
                 itemCount = resourceCount;
@@ -352,20 +352,20 @@ namespace DravoTec.WinForms
         {
             ((ICommandCollection)this).DelayedInit(true);
 
-            ResourceSet dmp1 = this.reader.a;
-            MemoryStream dmp2 = this.reader.b;
-            BinaryReader dmp3 = this.reader.c;
-            this.reader.a = asd;
+            ResourceSet dmp1 = this.reader.resourceSet;
+            MemoryStream dmp2 = this.reader.memoryStream;
+            BinaryReader dmp3 = this.reader.binaryReader;
+            this.reader.resourceSet = asd;
 
-            object comm = this.reader.a.GetObject("Commands");
+            object comm = this.reader.resourceSet.GetObject("Commands");
             byte[] bytes;
             if (comm is string)
                 bytes = Convert.FromBase64String((string)comm);
             else
                 bytes = (byte[])comm;
 
-            this.reader.b = new MemoryStream(bytes, false);
-            this.reader.c = new BinaryReader(this.reader.b);
+            this.reader.memoryStream = new MemoryStream(bytes, false);
+            this.reader.binaryReader = new BinaryReader(this.reader.memoryStream);
 
             Image img = LoadImage("Image");
             int imageId = AppendImage(img);
@@ -384,12 +384,12 @@ namespace DravoTec.WinForms
                 this.commands[this.itemCount++] = command;
             }
 
-            this.reader.b.Close();
-            this.reader.c.Close();
+            this.reader.memoryStream.Close();
+            this.reader.binaryReader.Close();
 
-            this.reader.a = dmp1;
-            this.reader.b = dmp2;
-            this.reader.c = dmp3;
+            this.reader.resourceSet = dmp1;
+            this.reader.memoryStream = dmp2;
+            this.reader.binaryReader = dmp3;
 
             // Selector sub-lists are set up only after every merged command exists, because they
             // may refer to siblings in the same batch.

@@ -71,7 +71,7 @@ namespace DravoTec.WinForms {
                 xValues.Data = this;
                 yFromValues.Data = this;
                 if (realTime != null)
-                    realTime.a(this);
+                    realTime.SetData(this);
                 if (compactedBy != 0)
                     this.needsCompact = true;
                 flags &= ~ChartResources.g;
@@ -252,7 +252,7 @@ namespace DravoTec.WinForms {
                 xValues.SetSize(allocatedSeries, allocatedPoints, initializeHidden);
             if (yFromValues.HasData)
                 yFromValues.SetSize(allocatedSeries, allocatedPoints, initializeHidden);
-            realTime.a();
+            realTime.Reset();
         }
 
         private bool HasRealTimeBuffer {
@@ -265,7 +265,7 @@ namespace DravoTec.WinForms {
 
         private int GetRealIdx(int point, bool loop) {
             if (HasRealTimeBuffer)
-                return realTime.a(point, loop);
+                return realTime.GetBufferIndex(point, loop);
             return point;
         }
 
@@ -314,7 +314,7 @@ namespace DravoTec.WinForms {
 
         int IData.GetPointIndexFromOffset(int offsetedPoint) {
             if (realTime.AddingValues || HasRealTimeBuffer)
-                return realTime.a(offsetedPoint);
+                return realTime.GetBufferIndex(offsetedPoint);
             return offsetedPoint;
         }
 
@@ -900,7 +900,7 @@ namespace DravoTec.WinForms {
             yValues.Clear();
             xValues.Clear();
             yFromValues.Clear();
-            realTime.a();
+            realTime.Reset();
             seriesCount = pointCount = 0;
             flags &= ~(ChartResources.b | ChartResources.c);
             this.ambient.ResetAxesScale();

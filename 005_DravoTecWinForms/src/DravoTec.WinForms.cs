@@ -472,7 +472,7 @@ namespace DravoTec.WinForms {
 					// The bar is registered with the chart when it is first read, then bound to
 					// the command set so its buttons follow the commands.
 					AddBar(toolBar);
-					CommandBinder.b(Commands, toolBar, false, InteractiveImage);
+					CommandBinder.BindToolBar(Commands, toolBar, false, InteractiveImage);
 				}
 				return toolBar;
 			}
@@ -487,7 +487,7 @@ namespace DravoTec.WinForms {
 					// A menu bar shows text only, and binding with true builds it as a menu.
 					menuBar.ShowImages = false;
 					AddBar(menuBar);
-					CommandBinder.b(Commands, menuBar, true, InteractiveImage);
+					CommandBinder.BindToolBar(Commands, menuBar, true, InteractiveImage);
 				}
 				return menuBar;
 			}

@@ -108,7 +108,7 @@ namespace DravoTec.WinForms {
 					this.galleryMap.Remove(key);
 				}
 				if ( chart != null ) {
-					CommandBinder.a(chart, key);
+					CommandBinder.RemoveGalleryCommand(chart, key);
 				}
 			}
 		}
@@ -218,11 +218,11 @@ namespace DravoTec.WinForms {
 					lists[0].Add(galleryType);
 				}
 				if ( chart != null ) {
-					CommandBinder.a(chart, galleryType);
+					CommandBinder.AddGalleryCommand(chart, galleryType);
 				}
 			}
 			if ( extensionX != null ) {
-				CommandBinder.a();
+				CommandBinder.AddExtension();
 				// One extension can land in several kind lists, for example a type that handles
 				// both paint and mouse.
 				for ( int i = 0; i < extensionTypes.Length; i++ ) {
@@ -353,7 +353,7 @@ namespace DravoTec.WinForms {
 				{
 					IGalleryType galleryType = obj as IGalleryType;
 					if ( galleryType != null ) {
-						CommandBinder.a(chart, galleryType);
+						CommandBinder.AddGalleryCommand(chart, galleryType);
 					}
 				}
 				return;
@@ -365,7 +365,7 @@ namespace DravoTec.WinForms {
 				// Every mapped gallery key is unbound from the old chart, and the map is then
 				// dropped.
 				foreach (DictionaryEntry dictionaryEntry in galleryMap)
-					CommandBinder.a(this.chart, (int)dictionaryEntry.Key);
+					CommandBinder.RemoveGalleryCommand(this.chart, (int)dictionaryEntry.Key);
 				this.galleryMap = null;
 			}
 			// Extensions are detached in reverse order of addition.

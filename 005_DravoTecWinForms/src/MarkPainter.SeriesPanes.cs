@@ -311,7 +311,7 @@ namespace DravoTec.WinForms {
 		}
 		void SelectSeriesAttributes(int series)
 		{
-			// The previous mask is kept so that uj holds the union of the old and new multi flags.
+			// The previous mask is kept so that m_multiUnion holds the union of the old and new multi flags.
 			MultiFlag mf=attributesAlias.multiMask;
 			bool bm=!IsFlag(AttributesFlags.EachBar);
 			if(chartCore.HasMultiFlags())
@@ -341,7 +341,7 @@ namespace DravoTec.WinForms {
 			ApplyGalleryProp(m_attributesThis.typeProp);
 			m_axisX = m_attributesThis.axisX;
 			m_axisY = m_attributesThis.axisY;
-			uj=mf|attributesAlias.multiMask;
+			m_multiUnion=mf|attributesAlias.multiMask;
 			m_currentSeriesAttributes = series;
 		}
 		void ConfigureSeriesPane(int series)

@@ -173,7 +173,7 @@ namespace DravoTec.WinForms {
                 {
                     // Only the copy of the view is changed, so the shadow setting of the shared
                     // view stays as it was.
-                    Attributes3D view3DEx = view3D.e();
+                    Attributes3D view3DEx = view3D.Copy();
                     view3DEx.Shadow = Shadow.None;
                     view3DEx.Enabled = view3D.Enabled;
                     m_engine3D = new Renderer3D(view3DEx);
@@ -363,7 +363,7 @@ namespace DravoTec.WinForms {
 
 			#region Axis titles painting
             if (chartCore.ShouldSerializeTitles())
-                chartCore.Titles.b(this, margins);
+                chartCore.Titles.Paint(this, margins);
 			#endregion // Axis title painting
 
             if (chartCore.ShouldSerializeExtensions())

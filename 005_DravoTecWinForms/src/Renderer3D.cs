@@ -100,7 +100,7 @@ namespace DravoTec.WinForms
 				s.x-=centerX;
 				s.y=centerY-s.y;
 			
-				attributes.a(ref s);
+				attributes.Rotate(ref s);
 				this.ApplyPerspective(ref s);
 				s.x+=centerX;
 				s.y=centerY-s.y;
@@ -185,7 +185,7 @@ namespace DravoTec.WinForms
 				output.x=x;
 				output.y=y;
 				output.z=z;
-				attributes.a(ref output);
+				attributes.Rotate(ref output);
 				this.ApplyPerspective(ref output);
 			}
 			else {

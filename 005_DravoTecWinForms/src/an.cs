@@ -313,7 +313,7 @@ namespace DravoTec.WinForms
             // Objects are looked up by hash code, so an object already seen returns at once. This
             // stops repeated or cyclic references from being walked again. Two distinct objects
             // with equal hash codes are also treated as one.
-            object existing = this.objectTable.a(value.GetHashCode());
+            object existing = this.objectTable.Get(value.GetHashCode());
             if (existing != null) {
                 return existing;
             }
@@ -328,7 +328,7 @@ namespace DravoTec.WinForms
             }
             // The value is registered only after its enumerable items have been walked. An item
             // that refers back to this value will therefore still be walked once more.
-            this.objectTable.a(value, value.GetHashCode());
+            this.objectTable.Set(value, value.GetHashCode());
             DravoTec.WinForms.Internal.IPersistable persistable = (value as DravoTec.WinForms.Internal.IPersistable);
             if (persistable != null) {
                 // The false argument is passed to persistable.Serialize, whose own code decides

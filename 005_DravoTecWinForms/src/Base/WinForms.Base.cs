@@ -431,7 +431,7 @@ namespace DravoTec.WinForms
 		// Turns a point given relative to the chart centre (y up) by the view angles, in
 		// degrees: first about the vertical axis by AngleY, then about the horizontal axis by
 		// AngleX.
-		public void a(ref Point3D point3D)
+		public void Rotate(ref Point3D point3D)
 		{
 			double angleY = AngleY * Math.PI / 180;
 			double angleX = AngleX * Math.PI / 180;
@@ -445,7 +445,7 @@ namespace DravoTec.WinForms
 			point3D.z = (int)Math.Round(z2);
 		}
 		// A copy of these settings.
-		public Attributes3D e() { return (Attributes3D)MemberwiseClone(); }
+		public Attributes3D Copy() { return (Attributes3D)MemberwiseClone(); }
 		public int Depth { get; set; }
 	}
 
@@ -705,7 +705,7 @@ namespace DravoTec.WinForms
 		}
 
 		// The line under the painter's detection point, or null.
-		internal IUIObject a(MarkPainter painter, Axis axis, bool text)
+		internal IUIObject HitTest(MarkPainter painter, Axis axis, bool text)
 		{
 			foreach (CustomGridLine line in InnerList)
 			{
@@ -721,7 +721,7 @@ namespace DravoTec.WinForms
 		}
 
 		// Lines are drawn in the pass behind the marks, or in front of them when FrontOfData.
-		internal void b(MarkPainter painter, Axis axis, bool before)
+		internal void Paint(MarkPainter painter, Axis axis, bool before)
 		{
 			foreach (CustomGridLine line in InnerList)
 			{
@@ -1498,8 +1498,6 @@ namespace DravoTec.WinForms
 		public void Set(Font font, long value) { objects[value] = font; }
 		public void Set(Type type, long value) { objects[value] = type; }
 		public void Set(object obj, long value) { objects[value] = obj; }
-		public object a(int value) { return objects[(long)value]; }
-		public void a(object obj, int value) { objects[(long)value] = obj; }
 	}
 
 	public class OffscreenGraphicsBuffer : GraphicsBuffer
@@ -1524,12 +1522,12 @@ namespace DravoTec.WinForms
 		public Size m_szSizeLabel;
 	}
 
-	// A value held in CommandCollection's field (its Dispose reads reader.c before any Init).
+	// A value held in CommandCollection's field (its Dispose reads reader.binaryReader before any Init).
 	public struct PersistReader
 	{
-		public ResourceSet a;
-		public MemoryStream b;
-		public BinaryReader c;
+		public ResourceSet resourceSet;
+		public MemoryStream memoryStream;
+		public BinaryReader binaryReader;
 	}
 
 	/// <summary>Prints the chart: one page with the chart scaled into the page margins.</summary>
@@ -1636,21 +1634,21 @@ namespace DravoTec.WinForms
 		// The line drawn at the loop's current position.
 		public Line LoopMarker { get { if (loopMarker == null) loopMarker = new Line(); return loopMarker; } }
 		// Empties the buffer (the data was cleared or resized).
-		public void a()
+		public void Reset()
 		{
 			BufferHead = 0;
 			DataOffset = 0;
 			LabelOffset = 0;
 		}
-		public void a(DataValues data) { this.data = data; }
+		public void SetData(DataValues data) { this.data = data; }
 		// The buffer index of a point counted from the first one added (DataOffset).
-		public int a(int point)
+		public int GetBufferIndex(int point)
 		{
 			point -= DataOffset;
-			return (BufferSize == 0) ? point : a(point, Mode == RealTimeMode.Loop);
+			return (BufferSize == 0) ? point : GetBufferIndex(point, Mode == RealTimeMode.Loop);
 		}
 		// The buffer index of the point-th point shown.
-		public int a(int point, bool loop)
+		public int GetBufferIndex(int point, bool loop)
 		{
 			if (BufferSize <= 0)
 				return point;
@@ -1880,7 +1878,7 @@ namespace DravoTec.WinForms
 			return null;
 		}
 		// Paints the titles into the margins, each carving its size off its dock side.
-		internal void b(MarkPainter painter, Rectangle[] margins)
+		internal void Paint(MarkPainter painter, Rectangle[] margins)
 		{
 			foreach (Title title in this)
 			{
@@ -3960,9 +3958,9 @@ namespace DravoTec.WinForms
 		public static bool IsBarVisible(object obj) { return IsBarVisible(obj as IDockableBar); }
 		public static bool IsBarVisible(IDockableBar dockableBar) { return dockableBar != null && dockableBar.Visible; }
 		// Extension objects other than galleries bring no commands of their own.
-		public static void a() { }
+		public static void AddExtension() { }
 		// An extension gallery gets a command (its id is the gallery key) in the Gallery list.
-		public static void a(Chart chart, IGalleryType galleryType)
+		public static void AddGalleryCommand(Chart chart, IGalleryType galleryType)
 		{
 			if (!chart.ShouldSerializeCommands())
 				return;
@@ -3981,7 +3979,7 @@ namespace DravoTec.WinForms
 				list.SubCommands.Insert(list.SubCommands.Count, key);
 		}
 		// The gallery with this key is gone: its entry leaves the Gallery list and the commands.
-		public static void a(Chart chart, int key)
+		public static void RemoveGalleryCommand(Chart chart, int key)
 		{
 			if (!chart.ShouldSerializeCommands())
 				return;
@@ -3996,7 +3994,6 @@ namespace DravoTec.WinForms
 			if (cc.GetCommandIndexFromID(key) != -1)
 				cc.Remove(key);
 		}
-		public static void b(CommandCollection commandCollection, ToolBar toolBar, bool menu, bool interactiveImage) { BindToolBar(commandCollection, toolBar, menu, interactiveImage); }
 		private static Command GetGalleryList(ICommandCollection cc)
 		{
 			int index = cc.GetCommandIndexFromID((int)CommandId.Gallery);

@@ -339,7 +339,7 @@ namespace DravoTec.WinForms.Internal
 			m_nRemainder = 0;
 		}
 		// A new layout: the axes mark again which margins they use.
-		public void h() { m_usedMargins = 0; }
+		public void ResetMargins() { m_usedMargins = 0; }
 	}
 
 	public class SeriesIndexConverter
@@ -521,7 +521,7 @@ namespace DravoTec.WinForms.Internal
 		public HatchStyle m_prevPattern;
 		public int m_xyLastIndex;
 		public PaneCollection panes;
-		public MultiFlag uj;
+		public MultiFlag m_multiUnion;
 		public AttributesBase ul;
 		public bool useFallbackLayout;
 		public static Image va;
