@@ -67,7 +67,7 @@ namespace DravoTec.WinForms
 			base.OnKeyDown (e);
 			// Escape only cancels while a drag is active: it erases the track rectangle, then
 			// restores the bar as mouse handler.
-			if ((dockBar.State & BarState.e) != 0 && e.KeyCode == Keys.Escape) {
+			if ((dockBar.State & BarState.SplitterDragging) != 0 && e.KeyCode == Keys.Escape) {
 				mouseHandler.OnCancel ();
 				EndSplitterDrag ();
 			}
@@ -104,7 +104,7 @@ namespace DravoTec.WinForms
 			toolTip.ClearIfStale ();
 			// While dragging, the cursor is left as SplitterDrag sets it; otherwise a hover near
 			// the edge shows a split cursor and the move is not passed to the bar.
-			if ((dockBar.Flags & BarFlags.Resizeable) != 0 && (dockBar.State & BarState.e) == 0) {
+			if ((dockBar.Flags & BarFlags.Resizeable) != 0 && (dockBar.State & BarState.SplitterDragging) == 0) {
 				if (UpdateSplitterCursor (e))
 					return;
 			}
@@ -189,9 +189,9 @@ namespace DravoTec.WinForms
 		}
 		private void EndSplitterDrag ()
 		{
-			if ((dockBar.State & BarState.e) != 0) {
+			if ((dockBar.State & BarState.SplitterDragging) != 0) {
 				mouseHandler = (dockBar as IDockableBarMouse);
-				dockBar.State &= ~BarState.e;
+				dockBar.State &= ~BarState.SplitterDragging;
 			}
 		}
 		private Rectangle GetClientDisplayRectangle ()
@@ -254,7 +254,7 @@ namespace DravoTec.WinForms
 		{
 			if (IsOverSplitter (e.X, e.Y)) {
 				mouseHandler = new SplitterDrag (dockBar, e.X, e.Y);
-				dockBar.State |= BarState.e;
+				dockBar.State |= BarState.SplitterDragging;
 			}
 		}
 		private bool UpdateSplitterCursor (MouseEventArgs e)

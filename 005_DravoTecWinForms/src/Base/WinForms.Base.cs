@@ -3879,7 +3879,7 @@ namespace DravoTec.WinForms
 	[Flags]
 	public enum BarState
 	{
-		e = 0x1,
+		SplitterDragging = 0x1,
 	}
 
 	[Flags]
@@ -4004,10 +4004,10 @@ namespace DravoTec.WinForms
 	[Flags]
 	public enum FrameFlags
 	{
-		a = 0x1,
-		b = 0x2,
-		c = 0x4,
-		d = 0x8,
+		TransparentContent = 0x1,
+		DrawRectValid = 0x2,
+		HasSize = 0x4,
+		FullLayoutPending = 0x8,
 	}
 
 	public static class LabelFactory

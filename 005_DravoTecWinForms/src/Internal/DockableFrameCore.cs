@@ -110,7 +110,7 @@ namespace DravoTec.WinForms.Internal
 		{
 			get
 			{
-				return (this.frameFlags & FrameFlags.b) != 0;
+				return (this.frameFlags & FrameFlags.DrawRectValid) != 0;
 			}
 		}
 		/// \brief Gets or sets a value indicating whether this frame already has a computed size.
@@ -118,14 +118,14 @@ namespace DravoTec.WinForms.Internal
 		{
 			get
 			{
-				return (this.frameFlags & FrameFlags.c) != 0;
+				return (this.frameFlags & FrameFlags.HasSize) != 0;
 			}
 			set
 			{
 				if(value)
-					this.frameFlags |= FrameFlags.c;
+					this.frameFlags |= FrameFlags.HasSize;
 				else
-					this.frameFlags &= ~FrameFlags.c;
+					this.frameFlags &= ~FrameFlags.HasSize;
 			}
 		}
         /// <summary>
@@ -205,11 +205,11 @@ namespace DravoTec.WinForms.Internal
 				return;
 			adornment = this.border;
 			// Until HasSize is set there is no size to lay out against. A full-layout request is
-			// recorded in FrameFlags.d so that the next sized layout refreshes the adornment info
-			// first.
-			if((this.frameFlags & FrameFlags.c) == 0) {
+			// recorded in FrameFlags.FullLayoutPending so that the next sized layout refreshes the
+			// adornment info first.
+			if((this.frameFlags & FrameFlags.HasSize) == 0) {
 				if((flags & LayoutFlag.FullLayout) != 0)
-					this.frameFlags |= FrameFlags.d;
+					this.frameFlags |= FrameFlags.FullLayoutPending;
 				return;
 			}
 			// A zero width or height (for example a minimized control) leaves the previous layout
@@ -223,8 +223,8 @@ namespace DravoTec.WinForms.Internal
 				flags |= LayoutFlag.FullLayout;
 			}
 			if((flags & LayoutFlag.FullLayout) != 0 ||
-				(this.frameFlags & FrameFlags.d) != 0) {
-				this.frameFlags &= ~FrameFlags.d;
+				(this.frameFlags & FrameFlags.FullLayoutPending) != 0) {
+				this.frameFlags &= ~FrameFlags.FullLayoutPending;
 				GetAdornmentInfo(adornment);
 			}
 			// Gaps are captured before RecalcGaps so that PreLayout is sent only when a bar's
@@ -234,7 +234,7 @@ namespace DravoTec.WinForms.Internal
 			// When the border reports a transparent content surface, the draw rectangle is treated
 			// as already computed. The bars' draw rectangle is then never taken and ApplyLayout is
 			// skipped.
-			bTransparent = bCalcDraw = ((this.frameFlags & FrameFlags.a) != 0);
+			bTransparent = bCalcDraw = ((this.frameFlags & FrameFlags.TransparentContent) != 0);
 			this.drawRect = rect;
 			this.backRect = rect;
 			if(adornment != null)
@@ -279,12 +279,12 @@ namespace DravoTec.WinForms.Internal
 				if(adornment != null)
 					adornment.RecalcLayout(AdornmentItem.ForCalcs, ref ble.m_rect, ref rClient, 1);
 			}
-			// FrameFlags.b records whether drawRect is valid. Paint and PaintInClient use it to
-			// choose between drawing the border with the frame and drawing it in the client.
+			// FrameFlags.DrawRectValid records whether drawRect is valid. Paint and PaintInClient use
+			// it to choose between drawing the border with the frame and drawing it in the client.
 			if(bCalcDraw)
-				this.frameFlags |= FrameFlags.b;
+				this.frameFlags |= FrameFlags.DrawRectValid;
 			else
-				this.frameFlags &= ~FrameFlags.b;
+				this.frameFlags &= ~FrameFlags.DrawRectValid;
 			if(this.background != null)
 				this.background.RecalcLayout(AdornmentItem.Background, ref this.drawRect, ref this.backRect, 0);
 			this.origin = ble.m_rect.Location;
@@ -310,7 +310,7 @@ namespace DravoTec.WinForms.Internal
 			PaintInfo paintInfo = new PaintInfo();
 			paintInfo.gx = gx;
 			paintInfo.rMain = this.insideRect;
-			bool bTransparent = (this.frameFlags & FrameFlags.a) != 0;
+			bool bTransparent = (this.frameFlags & FrameFlags.TransparentContent) != 0;
 			IAdornment adornment = this.border;
 			// This is the same condition as BeginPaint's BuiltinBorder request. It keeps the
 			// border used to paint equal to the one used to lay out.
@@ -356,8 +356,8 @@ namespace DravoTec.WinForms.Internal
 				}
 			}
 			// ImageLayout is set by DoPaint, because BeginPaint has just laid out the frame even
-			// when FrameFlags.b was not set.
-			if((this.frameFlags & FrameFlags.b) != 0 ||
+			// when FrameFlags.DrawRectValid was not set.
+			if((this.frameFlags & FrameFlags.DrawRectValid) != 0 ||
 				(paintBarBase & PaintBar.ImageLayout) != 0) {
 				// already layout'ed before
 				paintInfo.adornmentInfo.clrBack = clrBack;
@@ -556,7 +556,7 @@ namespace DravoTec.WinForms.Internal
         {
             // The border is drawn here only when no frame draw rectangle was computed, so it is
             // never painted both with the frame and in the client.
-            if ((this.frameFlags & FrameFlags.b) == 0 && this.border != null)  {
+            if ((this.frameFlags & FrameFlags.DrawRectValid) == 0 && this.border != null)  {
                 PaintInfo paintInfo = new PaintInfo();
                 paintInfo.gx = gx;
                 paintInfo.paintBar = (paint | PaintBar.IsPaintThrough);
@@ -693,10 +693,10 @@ namespace DravoTec.WinForms.Internal
             // A null border clears the transparent-content flag.
             if((adornment == null) || 
                 ((adornment.Flags & AdornmentFlags.TransparentContentSurface) == 0)) {
-                this.frameFlags &= ~FrameFlags.a;
+                this.frameFlags &= ~FrameFlags.TransparentContent;
                 return;
             }
-            this.frameFlags |= FrameFlags.a;
+            this.frameFlags |= FrameFlags.TransparentContent;
         }
         /// <summary>
         /// Gt the bar position on basis of z order control.
