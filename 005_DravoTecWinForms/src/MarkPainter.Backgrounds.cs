@@ -10,16 +10,16 @@ internal sealed partial class MarkPainter : PaintMarkBase
 {
 	private void PaintWalls(Brush gray, int x1, int x2)
 	{
-		Point3D[] array = new Point3D[4];
-		Point3D[] array2 = new Point3D[4];
+		Point3D[] wall = new Point3D[4];
+		Point3D[] floor = new Point3D[4];
 		// All back-wall corners share one depth, while the floor runs from the front at z 0 to
 		// zMax along the chart bottom.
-		array[0].z = array[1].z = array[2].z = array[3].z = m_scaleInfo.m_zWall;
-		array2[0].y = array2[1].y = array2[2].y = array2[3].y = m_rcChart.Bottom;
-		array2[0].z = array2[1].z = 0;
-		array2[2].z = array2[3].z = m_scaleInfo.m_zMax;
-		array[0].x = array[3].x = array2[0].x = array2[3].x = x1;
-		array[1].x = array[2].x = array2[1].x = array2[2].x = x2;
+		wall[0].z = wall[1].z = wall[2].z = wall[3].z = m_scaleInfo.m_zWall;
+		floor[0].y = floor[1].y = floor[2].y = floor[3].y = m_rcChart.Bottom;
+		floor[0].z = floor[1].z = 0;
+		floor[2].z = floor[3].z = m_scaleInfo.m_zMax;
+		wall[0].x = wall[3].x = floor[0].x = floor[3].x = x1;
+		wall[1].x = wall[2].x = floor[1].x = floor[2].x = x2;
 		Pen pen = new Pen(gray);
 		try
 		{
@@ -31,9 +31,9 @@ internal sealed partial class MarkPainter : PaintMarkBase
 				while (enumerator.MoveNext())
 				{
 					Rectangle rectangle = (Rectangle)enumerator.Current;
-					array[0].y = array[1].y = rectangle.Top + 1;
-					array[2].y = array[3].y = rectangle.Bottom - 1;
-					m_engine3D.Polygon3D(m_gx, array, 4, gray, pen);
+					wall[0].y = wall[1].y = rectangle.Top + 1;
+					wall[2].y = wall[3].y = rectangle.Bottom - 1;
+					m_engine3D.Polygon3D(m_gx, wall, 4, gray, pen);
 				}
 			}
 			finally
@@ -55,7 +55,7 @@ internal sealed partial class MarkPainter : PaintMarkBase
 		// The floor is drawn only in 3D mode and only when the scale has one.
 		if (IsFlag(AttributesFlags.Show3D) && m_scaleInfo.HasFloor)
 		{
-			m_engine3D.Plane(m_gx, array2, 4, gray, null);
+			m_engine3D.Plane(m_gx, floor, 4, gray, null);
 		}
 	}
 

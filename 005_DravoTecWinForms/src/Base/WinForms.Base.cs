@@ -547,13 +547,13 @@ namespace DravoTec.WinForms
 		private Timer timer;
 		private bool expired;
 
-		internal ChartOverlay(ChartSurface chartSurface, IAmbient ambient, int value1, int value2)
+		internal ChartOverlay(ChartSurface chartSurface, IAmbient ambient, int lineCount, int duration)
 		{
 			surface = chartSurface;
 			this.ambient = ambient;
-			lines = value1;
+			lines = lineCount;
 			timer = new Timer();
-			timer.Interval = Math.Max(value2, 1);
+			timer.Interval = Math.Max(duration, 1);
 			timer.Tick += delegate
 			{
 				expired = true;
@@ -1128,10 +1128,10 @@ namespace DravoTec.WinForms
 			}
 			return result;
 		}
-		public Graphics RequestBuffer(object obj, int value1, int value2)
+		public Graphics RequestBuffer(object obj, int width, int height)
 		{
 			Dispose();
-			bitmap = new Bitmap(Math.Max(value1, 1), Math.Max(value2, 1), PixelFormat.Format32bppArgb);
+			bitmap = new Bitmap(Math.Max(width, 1), Math.Max(height, 1), PixelFormat.Format32bppArgb);
 			graphics = Graphics.FromImage(bitmap);
 			return graphics;
 		}
