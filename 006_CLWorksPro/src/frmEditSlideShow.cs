@@ -22,7 +22,7 @@ namespace CL_Works_Pro
         /// Extensions are lowered before lookup, so any letter case of the spellings listed here
         /// matches.
         /// </summary>
-        private List<string> m_lstImageExtensionList = new List<string>(new string[] { "jpg", "jpeg", "png", "bmp", "gif", "JPG", "JPEG", "PNG", "BMP", "GIF" });
+        private List<string> m_lstImageExtensionList = new List<string>(new string[] { "jpg", "jpeg", "png", "bmp", "gif", "JPG", "PNG", "BMP", "GIF" });
         private List<string> m_lstMovieExtensionList = new List<string>(new string[] { "AVI", "WMV", "MP4", "MKV", "M4V", "MOV", "avi", "wmv", "mp4", "mkv", "m4v", "mov", "webm" });
 
         private Dictionary<CaptionNum, string> m_mapCaption = new Dictionary<CaptionNum, string>();
