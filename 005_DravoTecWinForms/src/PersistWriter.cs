@@ -49,7 +49,9 @@ namespace DravoTec.WinForms
         /// <summary>
         /// Resolution order is: the caller's handler, then a public parameterless constructor, then
         /// an empty array. A handler that leaves Object null falls through to the later steps.
-        /// Value types and non-array types with no such constructor yield null.
+        /// Value types and non-array types with no such constructor yield null. The constructor is
+        /// used only for types of this library or of the given assembly (the one being loaded), as
+        /// a settings file may name any type; other types yield null too.
         /// </summary>
         public static object CreateSerializedObject(System.Type type, System.EventHandler createObject, System.Reflection.Assembly assembly) {
             if (createObject != null) {
@@ -63,7 +65,7 @@ namespace DravoTec.WinForms
                 }
             }
             System.Reflection.ConstructorInfo constructor = type.GetConstructor((System.Reflection.BindingFlags.Public|System.Reflection.BindingFlags.Instance), null, System.Type.EmptyTypes, null);
-            if (constructor != null) {
+            if (constructor != null && (type.Assembly == typeof(SerializationHelpers).Assembly || type.Assembly == assembly)) {
                 return constructor.Invoke(System.Reflection.BindingFlags.Default, null, new object[0], null);
             }
             string typeName = type.FullName;

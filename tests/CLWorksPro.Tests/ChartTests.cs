@@ -177,5 +177,31 @@ namespace CLWorksPro.Tests
 				Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(5, 5).ToArgb());
 			}
 		}
+
+		static readonly Assembly ChartAssembly = typeof(Chart).Assembly;
+
+		[Fact]
+		public void BinaryPersist_SavedTitleLoads_AndOtherAssemblysTypesAreNotBuilt()
+		{
+			MemoryStream stream = new MemoryStream();
+			Title saved = new Title();
+			saved.Text = "Sales";
+			IPersistBase writer = (IPersistBase)Activator.CreateInstance(ChartAssembly.GetType("DravoTec.WinForms.BinaryPersistWriter", true), stream);
+			writer.FileContents = (int)FileContents.TitlesText;
+			writer.Start(saved, "CHART", PersFlags.None);
+			writer.Serialize("Title", saved, null, ObjFlags.None);
+			((IDisposable)writer).Dispose();
+
+			stream.Position = 0;
+			IPersistBase reader = (IPersistBase)Activator.CreateInstance(ChartAssembly.GetType("DravoTec.WinForms.BinaryPersistReader", true), stream);
+			reader.FileContents = (int)FileContents.TitlesText;
+			reader.Start(new Title(), "CHART", PersFlags.None);
+			Title loaded = (Title)reader.Serialize("Title", null, null, ObjFlags.None);
+
+			Assert.Equal("Sales", loaded.Text);
+			// A file may name a type of another assembly (mscorlib's is mapped); it is not built.
+			MethodInfo create = ChartAssembly.GetType("DravoTec.WinForms.SerializationHelpers", true).GetMethod("CreateSerializedObject");
+			Assert.Null(create.Invoke(null, new object[] { typeof(System.Text.StringBuilder), null, ChartAssembly }));
+		}
 	}
 }
