@@ -113,6 +113,7 @@ namespace DravoTec.WinForms
 				// PostBackDefaultFlag, so a link built with postBackExplicitlySet only writes
 				// PostBack when it was turned off.
 				temp = AdornmentRenderer.Serialize(reader, "PostBack", temp, (uint)LinkFlags.PostBackFlag, 0 != (flags & LinkFlags.PostBackDefaultFlag), true);
+				flags = (LinkFlags)temp;
 				// Property-only loading can replace the url without going through the Url setter,
 				// so the macro flag is recomputed here; otherwise FinalUrl would expand or skip
 				// macros based on the previous url.

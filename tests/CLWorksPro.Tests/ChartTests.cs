@@ -203,5 +203,29 @@ namespace CLWorksPro.Tests
 			MethodInfo create = ChartAssembly.GetType("DravoTec.WinForms.SerializationHelpers", true).GetMethod("CreateSerializedObject");
 			Assert.Null(create.Invoke(null, new object[] { typeof(System.Text.StringBuilder), null, ChartAssembly }));
 		}
+
+		[Fact]
+		public void Link_PropertiesOnlyLoad_KeepsReloadAndPostBack()
+		{
+			string key = "CLWorksProTests-Link-" + Guid.NewGuid().ToString("N");
+			Link saved = new Link();
+			saved.Reload = true;
+			saved.PostBack = true;
+			using (RegistryPersist writer = new RegistryPersist(Microsoft.Win32.Registry.CurrentUser, key))
+			{
+				writer.Start(saved, null, PersFlags.IOPropertiesOnly);
+				((IPersistable)saved).Serialize(true, writer);
+			}
+			Link loaded = new Link();
+			using (RegistryPersist reader = new RegistryPersist(Microsoft.Win32.Registry.CurrentUser, key))
+			{
+				reader.Start(loaded, null, PersFlags.IOPropertiesOnly | PersFlags.ReadOnly);
+				((IPersistable)loaded).Serialize(false, reader);
+			}
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key);
+
+			Assert.True(loaded.Reload);
+			Assert.True(loaded.PostBack);
+		}
 	}
 }
