@@ -180,6 +180,21 @@ namespace CLWorksPro.Tests
 
 		static readonly Assembly ChartAssembly = typeof(Chart).Assembly;
 
+		// The painter the chart's parts paint with, here over a bitmap and without a chart.
+		static PaintMarkBase NewPainter(Graphics graphics)
+		{
+			return (PaintMarkBase)Activator.CreateInstance(ChartAssembly.GetType("DravoTec.WinForms.MarkPainter", true), new GraphicsEx(graphics));
+		}
+
+		static bool AnyPixel(Bitmap bitmap, Rectangle area, Func<Color, bool> match)
+		{
+			for (int x = area.Left; x < area.Right; x++)
+				for (int y = area.Top; y < area.Bottom; y++)
+					if (match(bitmap.GetPixel(x, y)))
+						return true;
+			return false;
+		}
+
 		[Fact]
 		public void BinaryPersist_SavedTitleLoads_AndOtherAssemblysTypesAreNotBuilt()
 		{
@@ -226,6 +241,29 @@ namespace CLWorksPro.Tests
 
 			Assert.True(loaded.Reload);
 			Assert.True(loaded.PostBack);
+		}
+
+		[Fact]
+		public void Radar_PaintWithCircularOff_DrawsThePolygonRim()
+		{
+			Radar radar = new Radar();
+			using (Bitmap bitmap = new Bitmap(100, 100))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				graphics.Clear(Color.White);
+				PaintMarkBase painter = NewPainter(graphics);
+				painter.m_axisX = new AxisX();
+				painter.m_axisY = new AxisY();
+				painter.InsideColor = Color.White;
+				painter.m_axisX.Visible = false;
+				painter.m_axisX.Line.Color = Color.Black;
+				object[] args = { painter, 50, 50, 40, 40, new Rectangle(10, 10, 80, 80), 90.0 };
+				typeof(Radar).GetMethod("PreparePolygons", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(radar, args);
+
+				// The rim of the four-step polygon crosses the middle of each side of its square.
+				Assert.True(AnyPixel(bitmap, new Rectangle(68, 28, 5, 5), c => c.ToArgb() != Color.White.ToArgb()));
+				Assert.True(AnyPixel(bitmap, new Rectangle(28, 68, 5, 5), c => c.ToArgb() != Color.White.ToArgb()));
+			}
 		}
 	}
 }

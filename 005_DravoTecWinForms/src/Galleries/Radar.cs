@@ -351,8 +351,6 @@ namespace DravoTec.WinForms.Galleries
 				// direction.
 				if (Clockwise)
 					AdornmentRenderer.Swap(ref array[1], ref array[2]);
-				lastX = lx;
-				lastY = ly;
 
 				if (!pb.m_bDetecting) {
 					if (bShadows)
@@ -372,6 +370,8 @@ namespace DravoTec.WinForms.Galleries
 					if (((i == 0) || bDrawGrids) && bDrawLabels)
 						pb.m_gx.DrawLine((i == 0) ? penBorder : pen, xCenter, yCenter, lastX, lastY);
 				}
+				lastX = lx;
+				lastY = ly;
 
 				if (bShadows) {
 					if (i < (nSteps + 1) / 2)
