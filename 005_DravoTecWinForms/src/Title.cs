@@ -512,7 +512,7 @@ namespace DravoTec.WinForms
 				angle = 0;
 			int flags = (int)DrawTextStyles.NoSnap; 
 			if (RichText)
-				flags |= (int)DrawTextStyles.ExpandTabs;
+				flags |= (int)DrawTextStyles.RichText;
 			DrawText dt = new DrawText(color, m_alignment, m_lineAlignment, (DrawTextStyles)flags, angle, true);
 			dt.DrawString(painter.m_gx, Font, m_text, ref r);
 			dt.Dispose();

@@ -244,6 +244,24 @@ namespace CLWorksPro.Tests
 		}
 
 		[Fact]
+		public void Title_PaintRichText_DrawsTheMarkup()
+		{
+			Title title = new Title();
+			title.Text = "<font color=\"#FF0000\">WWWW</font>";
+			title.TextColor = Color.Black;
+			title.BackColor = Color.White;
+			title.RichText = true;
+			using (Bitmap bitmap = new Bitmap(200, 40))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				object[] args = { NewPainter(graphics), null, new Rectangle(0, 0, 200, 40), false, HighlightState.Normal };
+				typeof(Title).GetMethod("Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, args);
+
+				Assert.True(AnyPixel(bitmap, new Rectangle(0, 0, 200, 40), c => c.R > 200 && c.G < 80 && c.B < 80));
+			}
+		}
+
+		[Fact]
 		public void Radar_PaintWithCircularOff_DrawsThePolygonRim()
 		{
 			Radar radar = new Radar();
