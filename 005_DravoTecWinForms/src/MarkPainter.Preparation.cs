@@ -407,7 +407,7 @@ namespace DravoTec.WinForms
                 // rounded slot edges meet. With 10.5 pixels per unit the rounded widths alternate
                 // between 10 and 11.
                 bool extraPixel = m_scaleInfo.m_nRemainder != 0 &&
-                    (int)(m_currentPoint * this.chartCore.AxisX.PixelsPerUnit) + m_xyDist !=
+                    (int)(m_currentPoint * this.chartCore.AxisX.PixelsPerUnit + 0.5) + m_xyDist !=
                     (int)((m_currentPoint + 1) * this.chartCore.AxisX.PixelsPerUnit + 0.5);
 
                 if (extraPixel)
