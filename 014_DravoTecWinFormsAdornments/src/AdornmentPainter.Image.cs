@@ -203,11 +203,11 @@ namespace DravoTec.WinForms.Adornments
 			bounds = frame.Bounds;
 			// The corner point is the outer corner of rect. These flags move the piece up or left
 			// by its own size, so it always falls inside rect.
-			if ((which & PaintStyle.Code16384) != 0)
+			if ((which & PaintStyle.Code1024) != 0)
 			{
 				corner.Y -= bounds.Height;
 			}
-			if ((which & PaintStyle.Code1024) != 0)
+			if ((which & PaintStyle.Code16384) != 0)
 			{
 				corner.X -= bounds.Width;
 			}
