@@ -82,6 +82,21 @@ namespace CLWorksPro.Tests
             Assert.Contains(ScaleManager.GetScaleList(), s => s.strScaleKey == "127.0.0.1_20304" && s.strName == "Counter 1");
         }
 
+        [Fact]
+        public void SetMainDBInfoOfTypeWithoutInsertKeepsStoredMainDB()
+        {
+            // Only the Access type has an insert: another type fails and leaves DB_INFO as it was.
+            Assert.False(AppFunctions.SetMainDBInfo((byte)AppDefines.AppDBType.MSSQL, "Server1", "pw"));
+
+            CDBManager manager = new CDBManager();
+            int nDBID;
+            DataTable dt;
+            OpenMDB(AppPath.AppConfigDBPath, manager, out nDBID);
+            Assert.Equal(1, manager.SelectCmdByQuery(nDBID, "Select * from DB_INFO", out dt));
+            manager.CloseDB(nDBID);
+            Assert.Equal("MainData.mdb", Assert.Single(dt.Rows.Cast<DataRow>())["OLE_DATA_SOURCE"]);
+        }
+
         private static void OpenMDB(string strPath, CDBManager manager, out int nDBID)
         {
             DBManager.DBDefine.ConnectInfo_OLEDB info = new DBManager.DBDefine.ConnectInfo_OLEDB();

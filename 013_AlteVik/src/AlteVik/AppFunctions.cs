@@ -950,6 +950,13 @@ namespace AlteVik
 
             DBManager.CDBManager objDbCon = new DBManager.CDBManager();
 
+            // Only the Access type has an insert statement below; for the other types the stored
+            // settings are kept and false is returned.
+            if (nDbType != (byte)AppDefines.AppDBType.MDB)
+            {
+                return blReturn;
+            }
+
             // Every existing row of DB_INFO is deleted before the new one is inserted, so the
             // table keeps a single row of settings.
             strSql = "delete * from DB_INFO";
@@ -958,8 +965,7 @@ namespace AlteVik
                 nRtn = objDbCon.ExcuteCmdByQuery(nDBCon, strSql);
                 if (nRtn == (byte)AppDefines.ReturnValue.en_SUCCESS)
                 {
-                    // Only the Access type builds an insert statement. For the other types strSql
-                    // still holds the delete statement when it is executed again below.
+                    // Only the Access type builds an insert statement; the other types returned above.
                     switch (nDbType)
                     {
                         case (byte)AppDefines.AppDBType.MDB:
