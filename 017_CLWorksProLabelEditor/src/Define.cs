@@ -667,7 +667,7 @@ namespace CL_Works_Pro_LabelEditor
 			new FIELD_LIST_STRUCT(27, 0, "Batch Number", "20"),
 
 			new FIELD_LIST_STRUCT(129, 0, "(N)Sugar Daily Value", "999"),
-			new FIELD_LIST_STRUCT(227, 0, "(N)Vitamin D", "999"),
+			new FIELD_LIST_STRUCT(217, 0, "(N)Vitamin D", "999"),
 			new FIELD_LIST_STRUCT(218, 0, "(N)Added Sugars", "999"),
 			new FIELD_LIST_STRUCT(219, 0, "(N)Potassium", "999"),
 			new FIELD_LIST_STRUCT(220, 0, "(N)Vitamin D DV", "999"),

@@ -68,16 +68,16 @@ namespace CLWorksPro.Tests
         /// command block at 128 (ESC groups S/B/L/G, sub-commands after commas, words high byte
         /// first) and the image bytes after it.
         /// </summary>
-        private static byte[] MakeLabelFile(byte[] image)
+        private static byte[] MakeLabelFile(byte[] image, byte nNameField = 29)
         {
             List<byte> cmd = new List<byte>();
-            // PLU name field (29) at 10,20, 200 x 40
+            // PLU name field (29 unless told) at 10,20, 200 x 40
             cmd.AddRange(new byte[] { ESC, (byte)'S', (byte)'X' }); cmd.AddRange(Word(10));
             cmd.AddRange(new byte[] { (byte)',', (byte)'Y' }); cmd.AddRange(Word(20));
             cmd.AddRange(new byte[] { (byte)',', (byte)'W' }); cmd.AddRange(Word(200));
             cmd.AddRange(new byte[] { (byte)',', (byte)'H' }); cmd.AddRange(Word(40));
             cmd.AddRange(new byte[] { (byte)',', (byte)'*' });                  // bold
-            cmd.AddRange(new byte[] { (byte)',', (byte)'F', 29 });
+            cmd.AddRange(new byte[] { (byte)',', (byte)'F', nNameField });
             // unit price field (6) below it, still bold
             cmd.AddRange(new byte[] { (byte)',', (byte)'Y' }); cmd.AddRange(Word(70));
             cmd.AddRange(new byte[] { (byte)',', (byte)'F', 6 });
@@ -137,10 +137,10 @@ namespace CLWorksPro.Tests
             return image;
         }
 
-        private string WriteLabelFile(byte[] image)
+        private string WriteLabelFile(byte[] image, byte nNameField = 29)
         {
             string strPath = Path.Combine(m_strDir, "price.lbl");
-            File.WriteAllBytes(strPath, MakeLabelFile(image));
+            File.WriteAllBytes(strPath, MakeLabelFile(image, nNameField));
             return strPath;
         }
 
@@ -183,6 +183,20 @@ namespace CLWorksPro.Tests
             Assert.Equal(new[] { 2, 5, 5, 310, 210 }, new[] { (int)box.Type, box.Left, box.Top, box.Width, box.Height });
 
             Assert.Equal(IMAGE_ID, ((PropertyImage)items[5].GetPropertyData()).ID);
+        }
+
+        [Fact]
+        public void VitaminDAndLotNumberFieldsShowTheirOwnSamples()
+        {
+            // each field code names one field: Vitamin D (217) and LOT Number (227)
+            foreach (KeyValuePair<byte, string> field in new Dictionary<byte, string>() { { 217, "999" }, { 227, "LOT Number" } })
+            {
+                LabelForm form = new LabelForm();
+                form.LoadLabelFile(WriteLabelFile(MakeImage(), field.Key));
+                PropertyString text = (PropertyString)form.m_shapes.m_arrList.Cast<Ele>().First().GetPropertyData();
+                Assert.Equal(field.Key, text.FieldType);
+                Assert.Equal(field.Value, text.Text);
+            }
         }
 
         [Fact]
