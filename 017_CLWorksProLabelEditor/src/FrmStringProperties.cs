@@ -173,14 +173,13 @@ namespace CL_Works_Pro_LabelEditor
             {
                 case AlteVik.AppDefines.AppCountryCodeName.AR:
                     // Western digits 0-9 are shown as Extended Arabic-Indic digits, for display
-                    // only. OK compares and stores txtText as shown, so this mapping is not
-                    // reversed there.
+                    // only. OK maps them back before it compares and stores txtText.
                     temp = m_propertyString.Text.Replace("0", "۰").Replace("1", "۱").Replace("2", "۲").Replace("3", "۳").Replace("4", "۴").Replace("5", "۵").Replace("6", "۶").Replace("7", "۷").Replace("8", "۸").Replace("9", "۹");
                     txtText.Text = temp;
                     break;
                 case AlteVik.AppDefines.AppCountryCodeName.KZ:
                     // Certain stored code points are shown as Kazakh letters, for display only. As
-                    // with the Arabic case, OK writes the displayed text back as is.
+                    // with the Arabic case, OK maps them back before it stores the text.
                     temp = m_propertyString.Text.Replace("\u00AD", "Ө").Replace("®", "ө").Replace("Ї", "₮").Replace("Ѕ", "Ү").Replace("ѕ", "ү");
                     txtText.Text = temp;
                     break;
@@ -381,10 +380,21 @@ namespace CL_Works_Pro_LabelEditor
 				m_propertyString.TextRotation = Convert.ToByte(tempValue);
 				m_isUpdated = true;
 			}
-			// This is an ordinal string comparison, so a change of case alone counts as an update.
-			if( m_propertyString.Text != this.txtText.Text )
+			// The display-only characters of InitControls go back to the stored ones first. This
+			// is an ordinal string comparison, so a change of case alone counts as an update.
+			string text = this.txtText.Text;
+			switch (AlteVik.AppInformation.AppCountryCode)
 			{
-				m_propertyString.Text = this.txtText.Text;
+				case AlteVik.AppDefines.AppCountryCodeName.AR:
+					text = text.Replace("۰", "0").Replace("۱", "1").Replace("۲", "2").Replace("۳", "3").Replace("۴", "4").Replace("۵", "5").Replace("۶", "6").Replace("۷", "7").Replace("۸", "8").Replace("۹", "9");
+					break;
+				case AlteVik.AppDefines.AppCountryCodeName.KZ:
+					text = text.Replace("Ө", "\u00AD").Replace("ө", "®").Replace("₮", "Ї").Replace("Ү", "Ѕ").Replace("ү", "ѕ");
+					break;
+			}
+			if( m_propertyString.Text != text )
+			{
+				m_propertyString.Text = text;
 				m_isUpdated = true;
 			}
             byte tempValue2;

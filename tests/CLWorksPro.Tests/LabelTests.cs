@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -196,6 +197,33 @@ namespace CLWorksPro.Tests
                 PropertyString text = (PropertyString)form.m_shapes.m_arrList.Cast<Ele>().First().GetPropertyData();
                 Assert.Equal(field.Key, text.FieldType);
                 Assert.Equal(field.Value, text.Text);
+            }
+        }
+
+        [Fact]
+        public void StringPropertiesOkWithoutEditKeepsArabicAndKazakhText()
+        {
+            // these countries show digits or some letters in other characters; OK unedited keeps the text
+            foreach (KeyValuePair<string, string> country in new Dictionary<string, string>() { { "AR", "Price 12.50" }, { "KZ", "\u00AD®ЇЅѕ" } })
+            {
+                WinAPI.SetInIValue("APP", "COUNTRY", country.Key, AppPath.AppConfigFilePath);
+                LabelForm form = new LabelForm();
+                form.LoadLabelFile(WriteLabelFile(MakeImage()));
+                PropertyString name = (PropertyString)form.m_shapes.m_arrList.Cast<Ele>().First().GetPropertyData();
+                name.Text = country.Value;
+                name.MagnitudeX = name.MagnitudeY = 1;     // a font and magnitude the dialog lists
+                name.SingleFontID = name.DoubleFontID = 3;
+                DataTable dtTTFFont = new DataTable();
+                dtTTFFont.Columns.Add("FontID", typeof(int));
+                dtTTFFont.Columns.Add("FontName", typeof(string));
+                using (frmStringProperties dlg = new frmStringProperties(name, dtTTFFont))
+                {
+                    dlg.Show();
+                    Assert.NotEqual(country.Value, dlg.Controls.Find("txtText", true).Single().Text);
+                    ((Button)dlg.Controls.Find("btnOK", true).Single()).PerformClick();
+                    Assert.False(dlg.IsUpdated());
+                    Assert.Equal(country.Value, dlg.GetProperties().Text);
+                }
             }
         }
 
