@@ -561,9 +561,12 @@ public class KeyPadDataV2 :
             nDestinationPageIndex < KeypadData.CategoryData[nCategoryIndex].PageData.Length)
         {
             // The page keeps its old Code after the move, unlike MoveCategoryData, and any page at
-            // the destination is overwritten.
+            // the destination is overwritten. Moving to itself leaves it in place.
             KeypadData.CategoryData[nCategoryIndex].PageData[nDestinationPageIndex] = KeypadData.CategoryData[nCategoryIndex].PageData[nSrcPageIndex];
-            KeypadData.CategoryData[nCategoryIndex].PageData[nSrcPageIndex] = null;
+            if (nSrcPageIndex != nDestinationPageIndex)
+            {
+                KeypadData.CategoryData[nCategoryIndex].PageData[nSrcPageIndex] = null;
+            }
             result = true;
         }
         return result;

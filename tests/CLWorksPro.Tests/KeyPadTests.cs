@@ -373,6 +373,16 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
+        public void PageMovedToItsOwnCodeKeepsItsKeys()
+        {
+            KeyPadDataV2 data = new KeyPadDataV2(ScaleModel.CL7200, ScaleType.Pole);
+            data.SetKeyData(NewPLUKey(ScaleModel.CL7200, ScaleType.Pole, 7, "Seven"), 0, 0, 0, 0);
+
+            Assert.True(data.MovePageData(1, 1, 1));
+            Assert.Equal(7, data.GetKey(0, 0, 0).KeyValue);
+        }
+
+        [Fact]
         public void DroppedPLUGetsItsImageOnEveryKeyAndInThePLUTable()
         {
             CDBManager manager = new CDBManager();
