@@ -272,9 +272,10 @@ public class KeyPadDataV2 :
     {
         if (nCategoryIndex >= 0 && nPageIndex >= 0 && nXYIndex >= 0)
         {
-            // The page is created on demand so the key slot below can exist.
+            // The category and page are created on demand so the key slot below can exist.
             if (GetPage(nCategoryIndex, nPageIndex) == null)
             {
+                if (GetCategory(nCategoryIndex) == null) InitCategoryData(nCategoryIndex + 1, "", "");
                 InitPageData(nCategoryIndex + 1, nPageIndex + 1, "", GetPageMaxCode(Type));
             }
 

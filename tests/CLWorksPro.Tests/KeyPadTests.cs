@@ -383,6 +383,16 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
+        public void KeyMadeInAnEmptyCategoryGetsItsCategoryAndPage()
+        {
+            KeyPadDataV2 data = new KeyPadDataV2(ScaleModel.CL7200, ScaleType.Pole);
+
+            data.InitKeyData(1, 0, 3);
+            Assert.Equal(2u, data.GetCategory(1).Code);
+            Assert.NotNull(data.GetKey(1, 0, 3));
+        }
+
+        [Fact]
         public void DroppedPLUGetsItsImageOnEveryKeyAndInThePLUTable()
         {
             CDBManager manager = new CDBManager();
