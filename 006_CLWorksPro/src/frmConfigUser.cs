@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Data;
 using System.Drawing;
+using System.Security.Cryptography;
 
 using DBManager;
 using AlteVik;
@@ -182,6 +183,54 @@ namespace CL_Works_Pro
         {
             return value == null ? null : value.Replace("'", "''");
         }
+        /// <summary>
+        /// 저장된 비밀번호의 형식 표시: PASSWORD_HASH_PREFIX + Base64(salt 16 bytes + PBKDF2-HMAC-SHA256 16 bytes),
+        /// 48자로 TbLogin.UserPassword (VARCHAR(50)) 에 들어간다. 표시가 없는 값은 이전의 평문 비밀번호.
+        /// </summary>
+        private const string PASSWORD_HASH_PREFIX = "$p2$";
+        private const int PASSWORD_HASH_ITERATIONS = 10000;
+        /// <summary>
+        /// 비밀번호를 새 salt 로 해시해서 저장할 문자열로 만든다.
+        /// </summary>
+        internal static string HashPassword(string password)
+        {
+            byte[] salt = new byte[16];
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+            {
+                rng.GetBytes(salt);
+            }
+            byte[] stored = new byte[32];
+            Buffer.BlockCopy(salt, 0, stored, 0, 16);
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password ?? string.Empty, salt, PASSWORD_HASH_ITERATIONS, HashAlgorithmName.SHA256))
+            {
+                Buffer.BlockCopy(pbkdf2.GetBytes(16), 0, stored, 16, 16);
+            }
+            return PASSWORD_HASH_PREFIX + Convert.ToBase64String(stored);
+        }
+        /// <summary>
+        /// 입력한 비밀번호가 저장된 값 (해시, 또는 이전에 저장된 평문) 과 맞는지 확인한다.
+        /// </summary>
+        internal static bool CheckPassword(string storedPassword, string password)
+        {
+            if (!storedPassword.StartsWith(PASSWORD_HASH_PREFIX, StringComparison.Ordinal))
+            {
+                return storedPassword == password;
+            }
+            byte[] stored = Convert.FromBase64String(storedPassword.Substring(PASSWORD_HASH_PREFIX.Length));
+            byte[] salt = new byte[16];
+            Buffer.BlockCopy(stored, 0, salt, 0, 16);
+            byte[] hash;
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password ?? string.Empty, salt, PASSWORD_HASH_ITERATIONS, HashAlgorithmName.SHA256))
+            {
+                hash = pbkdf2.GetBytes(16);
+            }
+            int diff = 0;
+            for (int i = 0; i < 16; i++)
+            {
+                diff |= hash[i] ^ stored[16 + i];
+            }
+            return diff == 0;
+        }
         /// <summary>*
         /// 새로운 사용자 추가 */
         /// </summary>
@@ -237,14 +286,14 @@ namespace CL_Works_Pro
         {
             int rtn = 0;
 
-            // INSERT INTO TbLogin (UserID, UserPassword, UserLevel) VALUES ('UserID', 'Password', 0)
+            // INSERT INTO TbLogin (UserID, UserPassword, UserLevel) VALUES ('UserID', 'PasswordHash', 0)
             string strCommand = string.Format("INSERT INTO {0} ({1}, {2}, {3}) VALUES ('{4}', '{5}', {6})",
                                                 "TbLogin",
                                                 "UserID",
                                                 "UserPassword",
                                                 "UserLevel",
                                                 EscapeSqlText(user.UserID),
-                                                EscapeSqlText(user.Password),
+                                                EscapeSqlText(HashPassword(user.Password)),
                                                 user.Level);
 
             rtn = manager.ExcuteCmdByQuery(nDBID, strCommand);
@@ -294,6 +343,11 @@ namespace CL_Works_Pro
             DialogResult answer = frm.ShowDialog();
             if (answer == DialogResult.OK)
             {
+                // 비밀번호 칸은 저장된 값을 보여준다: 그대로인 해시는 그대로 두고, 그 밖에는 입력한 비밀번호를 해시한다.
+                if (frm.User.Password != strPassword || !strPassword.StartsWith(PASSWORD_HASH_PREFIX, StringComparison.Ordinal))
+                {
+                    frm.User.Password = HashPassword(frm.User.Password);
+                }
                 if (this.UpdateUserInfo(m_DBManager, m_nDBID, frm.User) == 1
                     && this.UpdateMenuUseInfo(m_DBManager, m_nDBID, frm.User) == 1)
                 {
@@ -328,7 +382,7 @@ namespace CL_Works_Pro
         {
             int rtn = 0;
 
-            // UPDATE TbLogin SET UserPassword = 'Password', UserLevel = 0 WHERE UserID = 'UserID'
+            // UPDATE TbLogin SET UserPassword = 'PasswordHash', UserLevel = 0 WHERE UserID = 'UserID'
             string strCommand = string.Format("UPDATE {0} SET {1} = '{2}', {3} = {4} WHERE {5} = '{6}'",
                                                 "TbLogin",
                                                 "UserPassword",

@@ -51,8 +51,8 @@ namespace CL_Works_Pro
             {
                 foreach (DataRow dr in tblLogin.Rows)
                 {
-                    // 비밀번호는 평문으로 저장된다 (frmConfigUser).
-                    if (dr["UserID"].ToString() == strUserID && dr["UserPassword"].ToString() == strPassword)
+                    // 비밀번호는 해시로 저장된다 (frmConfigUser); 그 전에 평문으로 저장된 비밀번호도 맞춰 본다.
+                    if (dr["UserID"].ToString() == strUserID && frmConfigUser.CheckPassword(dr["UserPassword"].ToString(), strPassword))
                     {
                         user = new UserInfo(strUserID, strPassword, Convert.ToInt32(dr["UserLevel"]), frmMain.GetMenuUseInfo(strUserID));
                         break;

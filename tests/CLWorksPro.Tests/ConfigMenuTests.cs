@@ -259,6 +259,8 @@ namespace CLWorksPro.Tests
             UserInfo user = frmLogin.CheckLogin("clerk", "pw1");
             Assert.NotNull(user);
             Assert.Equal(1, user.Level);
+            // The password is kept hashed, not as typed.
+            Assert.NotEqual("pw1", ReadTable("TbLogin").Rows.Cast<DataRow>().Single(r => (string)r["UserID"] == "clerk")["UserPassword"]);
             using (frmMain mainOfUser = new frmMain(user))
             {
                 mainOfUser.Show();
@@ -279,6 +281,16 @@ namespace CLWorksPro.Tests
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["UserID"].Value == "clerk");
             grid.ClearSelection();
             row.Selected = true;
+            // Changed with the password box left as shown, the user keeps its password.
+            using (DialogDriver driver = new DialogDriver().On<frmConfigEditUser>(dlg =>
+            {
+                Find<NumericUpDown>(dlg, "numLevel").Value = 2;
+                Find<Button>(dlg, "btnOK").PerformClick();
+            }))
+            {
+                Find<Button>(page, "btnModify").PerformClick();
+            }
+            Assert.Equal(2, frmLogin.CheckLogin("clerk", "pw1").Level);
             using (DialogDriver driver = new DialogDriver())
             {
                 Find<Button>(page, "btnDelete").PerformClick();
