@@ -52,8 +52,8 @@ namespace CL_Works_Pro
                 strServeSize = Convert.ToString(xlWorkSheet.Cells[row, c++].Value);
                 strServeType = Convert.ToString(xlWorkSheet.Cells[row, c++].Value);
                 // Convert.ToUInt32 rounds fractional numbers, and throws on text that is not a
-                // number and on negative values. A throw stops the read: fields already read keep
-                // their values, and this field and all later ones stay 0.
+                // number and on negative values. A throw stops the read and is passed on, so the
+                // import stops with its message as for any other bad cell (ProcImportExcelFile).
                 u_EnergyUnit = Convert.ToUInt32(xlWorkSheet.Cells[row, c++].Value);
                 u_ServeSize = Convert.ToUInt32(xlWorkSheet.Cells[row, c++].Value);
                 u_BaseSize = Convert.ToUInt32(xlWorkSheet.Cells[row, c++].Value);
@@ -82,7 +82,7 @@ namespace CL_Works_Pro
 
             catch (Exception)
             {
-
+                throw;
             }
 
             // If the first three cells were never read, the text fields get these fallbacks. The

@@ -168,6 +168,40 @@ namespace CLWorksPro.Tests
         }
 
         [Fact]
+        public void NutritionCellThatIsNoNumberStopsTheImportWithItsMessage()
+        {
+            // Direct nutrition facts in use: they are read from the columns after the paired ones
+            // (here 4 paired, so from column 7) into TbDtNutriFact.
+            WinAPI.SetInIValue("PLU_STRUCTURE_ALL", "PLU_FIELD400_LEVEL", "2", AppPath.AppPLUSchemaFile);
+            AppInformation.AppLoadPLUField();
+            string strFile = Path.Combine(m_strDir, "nutri.xlsx");
+            Excel.Application app = new Excel.Application();
+            Excel.Workbook wb = app.Workbooks.Add();
+            Excel.Worksheet ws = wb.Worksheets[1];
+            ws.Name = "PLU";
+            object[,] values = {
+                { "Department No", "PLU No", "Name1", "Unit Price", "-", "-", "Facts", "Serving", "Per", "Unit", "Size", "Base", "Calories" },
+                { 1, 101, "Apple", 2.5, "", "", "Apple", "100g", "1", 1, 100, 100, "abc" },
+            };
+            for (int c = 0; c < 13; c++)
+            {
+                ws.Cells[1, c + 1] = values[0, c];
+                ws.Cells[2, c + 1] = values[1, c];
+            }
+            wb.SaveAs(strFile);
+            wb.Close(false);
+            app.Quit();
+
+            frmPLU plu = NewPluScreen();
+            bool blOkEnabled;
+            CExcelInfor info = PairWorkbook(plu, strFile, out blOkEnabled);
+            Assert.Equal(4, info.m_mapAppFieldToXlField.Values.Count(n => n > 0));
+
+            Assert.False(plu.ImportExcelFile(info, false));
+            Assert.NotEqual("Excel import complete.", plu.ImportStatusWindow.ResultMessage);
+        }
+
+        [Fact]
         public void WorkbookWithNoSheetIsRefusedWithItsMessage()
         {
             string strFile = Path.Combine(m_strDir, "empty.xlsx");
