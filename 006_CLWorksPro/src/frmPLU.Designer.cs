@@ -389,6 +389,7 @@ namespace CL_Works_Pro
             // 
             // tabGraphicLabel
             // 
+            this.tabGraphicLabel.AutoScroll = true;
             this.tabGraphicLabel.Controls.Add(this.cbRestGradeDescGraphic);
             this.tabGraphicLabel.Controls.Add(this.cbGradeDescGraphic);
             this.tabGraphicLabel.Controls.Add(this.Hold3Days);

@@ -316,5 +316,31 @@ namespace CLWorksPro.Tests
                 main.Close();
             }
         }
+
+        [Fact]
+        public void GraphicLabelFieldsAreReachedOnTheirTab()
+        {
+            using (frmMain main = new frmMain())
+            {
+                main.Show();
+                main.MainMenuStrip.Items["menuPLU"].PerformClick();
+                frmPLU plu = Find<frmPLU>(main, "frmPLU");
+                TabPage page = Find<TabPage>(plu, "tabGraphicLabel");
+                Find<TabControl>(plu, "tabControl1").SelectedTab = page;
+                Application.DoEvents();
+
+                // The C price and both grade lists lie below the tab's visible area; the tab
+                // scrolls down to them.
+                Assert.True(page.VerticalScroll.Visible);
+                page.AutoScrollPosition = new System.Drawing.Point(0, page.DisplayRectangle.Height);
+                Application.DoEvents();
+                foreach (string strName in new[] { "txtItemPriceC", "cbGradeDescGraphic", "cbRestGradeDescGraphic" })
+                {
+                    Control ctrl = Find<Control>(plu, strName);
+                    Assert.True(page.ClientRectangle.Contains(ctrl.Bounds), strName + " " + ctrl.Bounds + " in " + page.ClientRectangle);
+                }
+                main.Close();
+            }
+        }
     }
 }
