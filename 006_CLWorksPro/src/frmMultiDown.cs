@@ -50,7 +50,7 @@ namespace CL_Works_Pro
 
             
             //RTL Print Support
-            if (AppInformation.AppCountryCode == AppCountryCodeName.KR || 
+            if (AppInformation.AppCountryCode == AppCountryCodeName.IR || 
                 AppInformation.AppCountryCode == AppCountryCodeName.AR)
             {
                 // Runs after the rows are loaded so that right-to-left layout is applied to the
