@@ -644,6 +644,7 @@ namespace Cl5kJr
                 else
                 {
                     nResult = -1003;
+                    return sendBuffer;
                 }
             }
 
