@@ -585,7 +585,8 @@ namespace Cl5kJr
                     ((ScaleDevice)(Port)scaleConnect).SendStep = ((ScaleDevice)(Port)scaleConnect).SendStep + 1;
                 }
                 
-                bufferStr = Zaldetor.Scale.Language.GetBufferAsCodePage(pluData.strDirectIngredient, nLanguage);
+                // the rest of the same text the first frame began: ingredient 1, form feed (12), ingredient 2
+                bufferStr = Zaldetor.Scale.Language.GetBufferAsCodePage(pluData.strDirectIngredient2.Length > 0 ? pluData.strDirectIngredient + "\f" + pluData.strDirectIngredient2 : pluData.strDirectIngredient, nLanguage);
 
                 if (bufferStr.Length > 450)
                 {

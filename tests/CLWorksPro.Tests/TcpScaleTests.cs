@@ -214,6 +214,43 @@ namespace CLWorksPro.Tests
         }
 
         /// <summary>
+        /// A PLU whose two ingredient texts together pass 450 bytes goes in two frames: the first
+        /// carries 450 bytes of the joined text, the second ('Wl') the rest of it, and the job ends
+        /// in success.
+        /// </summary>
+        [Fact]
+        public void SecondIngredientTextGoesInTheContinuationFrame()
+        {
+            byte[] rest = new byte[4096];
+            int nRest = 0;
+            int nPort;
+            TcpListener peer = StartPeer(s =>
+            {
+                s.Receive(new byte[4096]);
+                s.Send(Cl5kJrScale.Frame('G', 'L', 0, BitConverter.GetBytes(1000101u)));
+                nRest = s.Receive(rest);
+                s.Send(Cl5kJrScale.Frame('G', 'l', 0, BitConverter.GetBytes(1000101u)));
+                Thread.Sleep(2000);
+                s.Close();
+            }, out nPort);
+            try
+            {
+                OpenTcp(nPort);
+                Plu plu = NewPlu(1, 101, "APPLE", 2500, 3);
+                plu.strDirectIngredient = new string('A', 300);
+                plu.strDirectIngredient2 = new string('B', 300);
+                Assert.Equal(1, Run(nPort, WORK_DOWNLOAD, plu).CommState);
+                // 'W' 'l' step ',' length ':' dept*1000000+PLU, then bytes 450..600 of A*300 FF B*300
+                Assert.Equal('l', (char)rest[1]);
+                Assert.Equal(new string('B', 151), System.Text.Encoding.ASCII.GetString(rest, 14, nRest - 18));
+            }
+            finally
+            {
+                peer.Stop();
+            }
+        }
+
+        /// <summary>
         /// A scale that resets the connection instead of answering is reported as disconnected
         /// (state 5), so the job ends instead of waiting for a reply that never comes.
         /// </summary>
