@@ -2533,7 +2533,7 @@ namespace Cl5kJr
                 int nCheckLength = 3; // Start, Length(2)
                 ushort nLength = 0;
 
-                nLength = Convert.ToUInt16(bufferTemp[7]);
+                nLength = BitConverter.ToUInt16(bufferTemp, 7);
 
                 if (nWorkType == 2000 || nWorkType == 2001 || nWorkType == 2002)
                 {

@@ -474,5 +474,25 @@ namespace CLWorksPro.Tests
             Assert.Equal(1, Feed(link, frame.Skip(frame.Length / 2).ToArray(), ref nCommState));
             Assert.NotEqual(-254, nCommState);
         }
+
+        /// <summary>
+        /// A logistics PLU reply ('W#', 344 bytes) in two reads is taken only when whole: its
+        /// length is read from both bytes, not from the low one alone (344 would give 88).
+        /// </summary>
+        [Fact]
+        public void LogisticsPluReplyInTwoReadsIsTakenWhole()
+        {
+            byte[] payload = new byte[344];
+            payload[0] = 1;
+            payload[4] = 1;     // department 1
+            payload[6] = 101;   // PLU 101
+            byte[] frame = Cl5kJrScale.Frame('W', '#', 0, payload);
+            IConnect link = Link(2000, 11, typeof(Plu));
+            ((ScaleDevice)link).GetScaleOfModel(5010, "2.1.8,2.06,1", PROTOCOL_TYPE.CL5000J);
+            int nCommState = 0;
+            Assert.NotEqual(1, Feed(link, frame.Take(frame.Length / 2).ToArray(), ref nCommState));
+            Assert.Equal(1, Feed(link, frame.Skip(frame.Length / 2).ToArray(), ref nCommState));
+            Assert.Equal(1, nCommState);
+        }
     }
 }
