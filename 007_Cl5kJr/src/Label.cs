@@ -302,8 +302,8 @@ namespace Cl5kJr
 
                     // Offsets 10 and 12 are the first payload bytes after the 10-byte header, read
                     // as 2-byte little-endian values.
-                    recvData.nNo = BitConverter.ToUInt16(btNowBuffer, 10);
-                    recvData.nDataOffset = BitConverter.ToUInt16(btNowBuffer, 12);
+                    recvData.nNo = BitConverter.ToUInt16(arrRecvBuffer, 10);
+                    recvData.nDataOffset = BitConverter.ToUInt16(arrRecvBuffer, 12);
 
                     if (scaleConnect.GetKind() == Zaldetor.Connect.Kind.ETHERNET)
                     {

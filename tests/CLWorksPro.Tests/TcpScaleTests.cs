@@ -494,5 +494,23 @@ namespace CLWorksPro.Tests
             Assert.Equal(1, Feed(link, frame.Skip(frame.Length / 2).ToArray(), ref nCommState));
             Assert.Equal(1, nCommState);
         }
+
+        /// <summary>
+        /// A label piece's acknowledgement ('GA': label id, offset) in two reads is read from the
+        /// joined frame, not from the last read alone (9 bytes, which hold neither).
+        /// </summary>
+        [Fact]
+        public void LabelAckInTwoReadsIsReadWhole()
+        {
+            byte[] frame = Cl5kJrScale.Frame('G', 'A', 0, new byte[] { 7, 0, 0, 1 });
+            IConnect link = Link(1000, 6, typeof(Label_info));
+            ((ScaleDevice)link).LabelInfo = new Label_info { nSendSection = 5 };
+            int nCommState = 0;
+            Assert.NotEqual(1, Feed(link, frame.Take(8).ToArray(), ref nCommState));
+            int nResult = 0;
+            Label_info ack = (Label_info)new Zaldetor.Interpreter.LibCl5kJr(LibConfig.Instance).InterpreteRecvData(0, frame.Skip(8).ToArray(), frame.Length - 8, ref link, ref nResult, ref nCommState);
+            Assert.Equal(1, nResult);
+            Assert.Equal(new[] { 7, 256 }, new[] { (int)ack.nNo, ack.nDataOffset });
+        }
     }
 }
