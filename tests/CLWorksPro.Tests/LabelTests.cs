@@ -277,6 +277,8 @@ namespace CLWorksPro.Tests
                 Enumerable.Range(0, nCount).Where(i => layout[nStart + i * nSize + nFlag] == 1).ToArray();
             // PLU name in slot 2, unit price in slot 36, barcode 0's text in slot 75
             Assert.Equal(new[] { 2, 36, 75 }, used(32, 32, 80, 27));
+            // both fields are bold: typeface bit 0x40 (byte 15 of a string record)
+            Assert.Equal(new[] { 0x40, 0x40 }, new[] { layout[32 + 2 * 32 + 15], layout[32 + 36 * 32 + 15] }.Select(b => (int)b).ToArray());
             Assert.Equal(new[] { 0 }, used(32 + 80 * 32, 32, 5, 21));
             Assert.Equal(new[] { 0, 1 }, used(32 + 80 * 32 + 5 * 32, 16, 15, 11));
             Assert.Equal(new[] { IMAGE_ID - 1 }, used(32 + 80 * 32 + 5 * 32 + 15 * 16, 16, 5, 5));
