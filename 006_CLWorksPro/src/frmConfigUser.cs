@@ -201,11 +201,18 @@ namespace CL_Works_Pro
             }
             byte[] stored = new byte[32];
             Buffer.BlockCopy(salt, 0, stored, 0, 16);
+            Buffer.BlockCopy(DerivePasswordHash(password, salt), 0, stored, 16, 16);
+            return PASSWORD_HASH_PREFIX + Convert.ToBase64String(stored);
+        }
+        /// <summary>
+        /// 비밀번호와 salt 로 PBKDF2-HMAC-SHA256 16 bytes 를 만든다 (저장과 확인이 같이 쓴다).
+        /// </summary>
+        private static byte[] DerivePasswordHash(string password, byte[] salt)
+        {
             using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password ?? string.Empty, salt, PASSWORD_HASH_ITERATIONS, HashAlgorithmName.SHA256))
             {
-                Buffer.BlockCopy(pbkdf2.GetBytes(16), 0, stored, 16, 16);
+                return pbkdf2.GetBytes(16);
             }
-            return PASSWORD_HASH_PREFIX + Convert.ToBase64String(stored);
         }
         /// <summary>
         /// 입력한 비밀번호가 저장된 값 (해시, 또는 이전에 저장된 평문) 과 맞는지 확인한다.
@@ -219,11 +226,7 @@ namespace CL_Works_Pro
             byte[] stored = Convert.FromBase64String(storedPassword.Substring(PASSWORD_HASH_PREFIX.Length));
             byte[] salt = new byte[16];
             Buffer.BlockCopy(stored, 0, salt, 0, 16);
-            byte[] hash;
-            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password ?? string.Empty, salt, PASSWORD_HASH_ITERATIONS, HashAlgorithmName.SHA256))
-            {
-                hash = pbkdf2.GetBytes(16);
-            }
+            byte[] hash = DerivePasswordHash(password, salt);
             int diff = 0;
             for (int i = 0; i < 16; i++)
             {
