@@ -46,18 +46,20 @@ namespace CL_Works_Pro
 	}
 
 	/// <summary>
-	/// Writes direct nutrition rows (TbDtNutriFact) of the main database: a query is prepared
-	/// (SetDeleteQuery: all rows; SetInsertQuery: one DTO) and run by ExecuteQuery.
+	/// Writes direct nutrition rows (TbDtNutriFact) of the main database as one session: DBOpen
+	/// reads the table, each prepared query (SetDeleteQuery: all rows; SetInsertQuery: one DTO,
+	/// replacing the row of its PLU) is applied to that copy by ExecuteQuery, and Commit writes
+	/// the changes in one transaction. A session that is not committed leaves the table as it was.
 	/// </summary>
 	public class DBHandlerForNutri
 	{
 		private const string TABLE_NAME = "TbDtNutriFact";
 
-		private string m_strQuery = null;
 		private DataTable m_dtInsert = null;
+		private DataTable m_dtNutri = null;
 
 		/// <summary>
-		/// Checks that the main database opens.
+		/// Reads the table of the main database; false when it does not open.
 		/// </summary>
 		public bool DBOpen()
 		{
@@ -65,19 +67,18 @@ namespace CL_Works_Pro
 			int nDBID;
 			if (!Open(dbManager, out nDBID))
 				return false;
+			dbManager.SelectCmd(nDBID, TABLE_NAME, out m_dtNutri);
 			dbManager.CloseDB(nDBID);
-			return true;
+			return m_dtNutri != null;
 		}
 
 		public void SetDeleteQuery()
 		{
 			m_dtInsert = null;
-			m_strQuery = "DELETE FROM " + TABLE_NAME;
 		}
 
 		public void SetInsertQuery(DirectNutriDTO dto)
 		{
-			m_strQuery = null;
 			m_dtInsert = new DataTable(TABLE_NAME);
 			string[] arrColumns = { "DeptNo", "PluNo", "Description", "ServSizeText", "ServPer", "NutriUnit", "ServSize", "BaseSize",
 				"Calories", "CaloriesFat", "TotalFat", "SaturatedFat", "TransFat", "Cholesterole", "Sodium", "Carbohydrate",
@@ -93,19 +94,38 @@ namespace CL_Works_Pro
 		}
 
 		/// <summary>
-		/// Runs the prepared query; returns 1 on success.
+		/// Applies the prepared query to the session's copy of the table; returns 1 on success.
 		/// </summary>
 		public int ExecuteQuery()
 		{
+			if (m_dtNutri == null)
+				return 0;
+			if (m_dtInsert == null)
+			{
+				foreach (DataRow row in m_dtNutri.Select())
+					row.Delete();
+				return 1;
+			}
+			DataRow drInsert = m_dtInsert.Rows[0];
+			DataRow[] rows = m_dtNutri.Select(string.Format("DeptNo = {0} AND PluNo = {1}", drInsert["DeptNo"], drInsert["PluNo"]));
+			DataRow drNutri = rows.Length > 0 ? rows[0] : m_dtNutri.Rows.Add();
+			foreach (DataColumn column in m_dtInsert.Columns)
+				drNutri[column.ColumnName] = drInsert[column];
+			return 1;
+		}
+
+		/// <summary>
+		/// Writes the session's changes to the table in one transaction; returns 1 on success.
+		/// </summary>
+		public int Commit()
+		{
 			CDBManager dbManager = new CDBManager();
 			int nDBID;
-			if (!Open(dbManager, out nDBID))
+			if (m_dtNutri == null || !Open(dbManager, out nDBID))
 				return 0;
 			try
 			{
-				if (m_dtInsert != null)
-					return dbManager.ExcuteCmd(nDBID, TABLE_NAME, m_dtInsert);
-				return dbManager.ExcuteCmdByQuery(nDBID, m_strQuery);
+				return dbManager.ExcuteCmd(nDBID, TABLE_NAME, m_dtNutri);
 			}
 			finally
 			{

@@ -12,12 +12,12 @@ namespace CL_Works_Pro
     {
         /// <summary>
         /// Stores one imported nutrition row by preparing an insert for the DTO on the session,
-        /// then running it; no other query is sent.
+        /// then running it there; the session's Commit writes it.
         /// </summary>
         private void InsertXlDataToDtNutri(DBHandlerForNutri dbSessionForNutri, DirectNutriDTO nutriDto)
         {
             dbSessionForNutri.SetInsertQuery(nutriDto);
-            // Runs only after SetInsertQuery, so each call executes the insert built for this DTO.
+            // Runs only after SetInsertQuery, so each call applies the insert built for this DTO.
             dbSessionForNutri.ExecuteQuery();
         }
     }

@@ -122,14 +122,17 @@ namespace CL_Works_Pro
 					int nExistRowCount = 0;
 					DataRow[] rows = null;
 					DBHandlerForNutri dbSessionForNutri = null;
-					// Direct nutrition writes happen only when field 400 has a level below 3, and
-					// in that case all existing nutrition rows are deleted before the first sheet
-					// row is read.
+					// Direct nutrition writes happen only when field 400 has a level below 3. A
+					// replace import drops all existing nutrition rows, an update import only
+					// replaces those of the PLUs it reads; nothing is written if it stops midway.
 					if (GetFieldLevel(400) < 3)
 					{
 						dbSessionForNutri = new DBHandlerForNutri();
 						dbSessionForNutri.DBOpen();
-						DeleteAllDtNutriDB(dbSessionForNutri);
+						if (blOverWrite)
+						{
+							DeleteAllDtNutriDB(dbSessionForNutri);
+						}
 					}
 
 					// Row 1 is treated as the header, so data starts at row 2.
@@ -169,7 +172,8 @@ namespace CL_Works_Pro
 									drBase.AcceptChanges();
 								}
 								int iColCount = 0;
-								int xlColCategory = 0;
+								// department 1 when the sheet has none, as for the PLU row
+								int xlColCategory = 1;
 								int xlColIndex = 0;
 								foreach (int nXlIndex in mapXlField.Keys)
 								{
@@ -235,6 +239,11 @@ namespace CL_Works_Pro
 								}
 							}
 						}
+					}
+					// the nutrition rows are written only once the whole sheet is read
+					if (dbSessionForNutri != null)
+					{
+						dbSessionForNutri.Commit();
 					}
 				}
 				m_dlgExcelStatus.SetValue(nCount);

@@ -167,38 +167,81 @@ namespace CLWorksPro.Tests
             Assert.Equal(blReplace ? 2 : 3, dicPlu.Count);
         }
 
+        /// <summary>
+        /// Direct nutrition facts in use: they are read from the columns after the paired ones
+        /// (here 4 paired, so from column 7) into TbDtNutriFact. An update import replaces only
+        /// the rows of its PLUs (department 1 when the sheet has none), and one that stops midway
+        /// writes none.
+        /// </summary>
         [Fact]
-        public void NutritionCellThatIsNoNumberStopsTheImportWithItsMessage()
+        public void NutritionOfAnUpdateImportKeepsOtherPLUsAndACellThatIsNoNumberStopsIt()
         {
-            // Direct nutrition facts in use: they are read from the columns after the paired ones
-            // (here 4 paired, so from column 7) into TbDtNutriFact.
             WinAPI.SetInIValue("PLU_STRUCTURE_ALL", "PLU_FIELD400_LEVEL", "2", AppPath.AppPLUSchemaFile);
             AppInformation.AppLoadPLUField();
-            string strFile = Path.Combine(m_strDir, "nutri.xlsx");
-            Excel.Application app = new Excel.Application();
-            Excel.Workbook wb = app.Workbooks.Add();
-            Excel.Worksheet ws = wb.Worksheets[1];
-            ws.Name = "PLU";
-            object[,] values = {
-                { "Department No", "PLU No", "Name1", "Unit Price", "-", "-", "Facts", "Serving", "Per", "Unit", "Size", "Base", "Calories" },
-                { 1, 101, "Apple", 2.5, "", "", "Apple", "100g", "1", 1, 100, 100, "abc" },
-            };
-            for (int c = 0; c < 13; c++)
+            Func<object, bool, string> workbook = (calories, blDept) =>
             {
-                ws.Cells[1, c + 1] = values[0, c];
-                ws.Cells[2, c + 1] = values[1, c];
-            }
-            wb.SaveAs(strFile);
-            wb.Close(false);
-            app.Quit();
+                string strFile = Path.Combine(m_strDir, "nutri" + calories + ".xlsx");
+                Excel.Application app = new Excel.Application();
+                Excel.Workbook wb = app.Workbooks.Add();
+                Excel.Worksheet ws = wb.Worksheets[1];
+                ws.Name = "PLU";
+                object[,] values = {
+                    { "Department No", "PLU No", "Name1", "Unit Price", "-", "-", "Facts", "Serving", "Per", "Unit", "Size", "Base", "Calories" },
+                    { 1, 101, "Apple", 2.5, "", "", "Apple", "100g", "1", 1, 100, 100, calories },
+                };
+                for (int c = blDept ? 0 : 1; c < 13; c++)
+                {
+                    ws.Cells[1, blDept ? c + 1 : c] = values[0, c];
+                    ws.Cells[2, blDept ? c + 1 : c] = values[1, c];
+                }
+                wb.SaveAs(strFile);
+                wb.Close(false);
+                app.Quit();
+                return strFile;
+            };
+            Func<string> nutrition = () =>
+            {
+                CDBManager manager = new CDBManager();
+                int nDBID;
+                Assert.Equal(1, manager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
+                                               AppDatabase.AppDBConnectInfo(), out nDBID));
+                DataTable dt;
+                Assert.Equal(1, manager.SelectCmdByQuery(nDBID, "SELECT * FROM TbDtNutriFact ORDER BY PluNo", out dt));
+                manager.CloseDB(nDBID);
+                return string.Join(",", dt.Rows.Cast<DataRow>().Select(r => r["DeptNo"] + "-" + r["PluNo"] + ":" + r["Calories"]));
+            };
+            // 1-200's facts, which the workbook lacks
+            DataTable dtNutri = new DataTable("TbDtNutriFact");
+            dtNutri.Columns.Add("DeptNo", typeof(int));
+            dtNutri.Columns.Add("PluNo", typeof(int));
+            dtNutri.Columns.Add("Calories", typeof(double));
+            dtNutri.Rows.Add(1, 200, 55);
+            CDBManager writer = new CDBManager();
+            int nWriteID;
+            Assert.Equal(1, writer.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
+                                          AppDatabase.AppDBConnectInfo(), out nWriteID));
+            Assert.Equal(1, writer.ExcuteCmd(nWriteID, "TbDtNutriFact", dtNutri));
+            writer.CloseDB(nWriteID);
 
             frmPLU plu = NewPluScreen();
             bool blOkEnabled;
-            CExcelInfor info = PairWorkbook(plu, strFile, out blOkEnabled);
+            CExcelInfor info = PairWorkbook(plu, workbook(120, true), out blOkEnabled);
             Assert.Equal(4, info.m_mapAppFieldToXlField.Values.Count(n => n > 0));
+            Assert.True(plu.ImportExcelFile(info, false), plu.ImportStatusWindow.ResultMessage);
+            Assert.Equal("1-101:120,1-200:55", nutrition());
 
+            info.m_strExcelFileName = workbook("abc", true);
             Assert.False(plu.ImportExcelFile(info, false));
             Assert.NotEqual("Excel import complete.", plu.ImportStatusWindow.ResultMessage);
+            Assert.Equal("1-101:120,1-200:55", nutrition());
+
+            info = PairWorkbook(plu, workbook(70, false), out blOkEnabled);
+            Assert.True(plu.ImportExcelFile(info, false), plu.ImportStatusWindow.ResultMessage);
+            Assert.Equal("1-101:70,1-200:55", nutrition());
+
+            // a replace import keeps the rows of its own PLUs alone
+            Assert.True(plu.ImportExcelFile(info, true), plu.ImportStatusWindow.ResultMessage);
+            Assert.Equal("1-101:70", nutrition());
         }
 
         [Fact]
