@@ -833,9 +833,7 @@ namespace Cl5kJr
                         // PLU replies carry department times 1000000 plus PLU at offset 14. For
                         // example 12000345 gives PLU 345 in department 12.
                         uintInnerNo = Convert.ToUInt32(BitConverter.ToUInt32(arrRecvBuffer, nOffset));
-                        // Convert.ToUInt16 throws OverflowException for remainders above 65535,
-                        // although the format allows up to 999999.
-                        dataReport.nPluNo = Convert.ToUInt16(uintInnerNo % 1000000);
+                        dataReport.nPluNo = Convert.ToInt32(uintInnerNo % 1000000);
                         uintInnerDeptNo = Convert.ToUInt32(BitConverter.ToUInt32(arrRecvBuffer, nOffset));
                         dataReport.nDeptNo = Convert.ToUInt16(uintInnerDeptNo / 1000000);
                         nOffset += 4;

@@ -275,6 +275,36 @@ namespace CLWorksPro.Tests
             }
         }
 
+        /// <summary>
+        /// A PLU number above 65535 (up to 999999 fit a PLU total row) is read whole.
+        /// </summary>
+        [Fact]
+        public void PluTotalOfAPluNumberAbove65535IsUploaded()
+        {
+            frmMain main;
+            Cl5kJrScale standIn = StartScaleWithBeef(out main);
+            using (main)
+            {
+                Plu plu = new Plu() { nDepart = 1, nPLU = 123456, nPLUType = 1, nUnitPrice = 800 };
+                plu.strName1 = "LAMB";
+                plu.strName2 = plu.strName3 = plu.strDirectIngredient = plu.strDirectIngredient2 = "";
+                using (new DialogDriver())
+                {
+                    Assert.Equal(1, main.SendTransDataToScale(TransType.Download, AppDefines.DataType.DATA_PLU, new Plu[] { plu }));
+                }
+                Assert.True(standIn.Sell(1, 123456, 400, 0));
+
+                frmReport frm = main.ShowReportScreen();
+                using (new DialogDriver())
+                {
+                    frm.OnCallFunctions(AppDefines.AppFuncCode.Upload);
+                }
+                frm.OnCallFunctions(AppDefines.AppFuncCode.Save);
+                SelectKind(frm, AppDefines.REPORT_DATA_TYPE.REPORT_PLU);
+                Assert.Contains(Shown(frm), r => r[0].StartsWith("Dept:1, #123456") && r[2] == "1");
+            }
+        }
+
         [Fact]
         public void UploadsOfTwoReportPeriodsAreBothKept()
         {
