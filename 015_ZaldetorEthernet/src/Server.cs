@@ -359,9 +359,8 @@ namespace Zaldetor.Ethernet
         // 내용 : 소켓이 연결 여부 확인
         public bool IsListen()
         {
-            // For a listening socket Connected is normally false, so StopListen may skip closing
-            // m_sockListen.
-            bool blListening = m_sockListen.Connected;
+            // A listening socket is never Connected; it listens while it is bound.
+            bool blListening = m_sockListen != null && m_sockListen.IsBound;
 
             if (blListening)
             {
@@ -475,8 +474,10 @@ namespace Zaldetor.Ethernet
 
             if (IsListen())
             {
-                m_sockListen.Shutdown(SocketShutdown.Both);
+                // A listening socket has no connection to shut down; closing it frees the port.
                 m_sockListen.Close();
+                // the next StartListen binds a new listener
+                m_sockListen = null;
                 nRes = 1;
             }
 

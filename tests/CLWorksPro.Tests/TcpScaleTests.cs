@@ -314,6 +314,35 @@ namespace CLWorksPro.Tests
         }
 
         /// <summary>
+        /// A stopped server closes its listener, so its port takes no more connections.
+        /// </summary>
+        [Fact]
+        public void StoppedServerTakesNoMoreConnections()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int nPort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Zaldetor.Ethernet.Server server = new Zaldetor.Ethernet.Server((from, data) => 0, (from, data) => 0);
+            Assert.Equal(1, server.StartListen("0.0.0.0", nPort, 1));
+            Stopwatch watch = Stopwatch.StartNew();
+            while (true)
+            {
+                try
+                {
+                    new TcpClient("127.0.0.1", nPort).Close();
+                    break;
+                }
+                catch (SocketException) when (watch.ElapsedMilliseconds < 5000)
+                {
+                    Thread.Sleep(50);
+                }
+            }
+            Assert.Equal(1, server.StopListen());
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", nPort).Close());
+        }
+
+        /// <summary>
         /// A 7200's image goes to its FTP server (/image) and is deleted again. Needs vsftpd and
         /// root (port 21), as in CI.
         /// </summary>
