@@ -279,21 +279,24 @@ namespace EvleTro
                 // built inside setRequestParam is used.
                 setRequestParam(url, ref request);
 
-                Stream newStream = request.GetRequestStream();
-
                 // Must run before GetResponse, because the body has to be written and its stream
                 // closed before the request is sent.
-                WriteStream(newStream, files);
+                using (Stream newStream = request.GetRequestStream())
+                {
+                    WriteStream(newStream, files);
+                }
 
-                response = request.GetResponse();
-                httpStatus = (response as HttpWebResponse).StatusCode;
+                using (response = request.GetResponse())
+                {
+                    httpStatus = (response as HttpWebResponse).StatusCode;
+                }
                 
             }
             catch(Exception ex)
             {
                 return System.Net.HttpStatusCode.BadRequest;
             }
-            return (response as HttpWebResponse).StatusCode;
+            return httpStatus;
         }
                 
         private void setRequestParam(string url, ref HttpWebRequest request)
