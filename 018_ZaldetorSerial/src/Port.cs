@@ -79,6 +79,7 @@ namespace Zaldetor.Serial
             PROTOCOL_TYPE nProtocol = (PROTOCOL_TYPE)nModel;
             GetScaleOfModel(nModel, strVer, nProtocol);
             Session = new RS232(nId, strPort, nBaudrate);
+            Session.m_Parity = nParity;
 
             if (m_arrRecvBuffer == null)
             {
