@@ -470,6 +470,7 @@ namespace CL_Works_Pro
         private void checkListBoxKeypadFileList_DoubleClick(object sender, EventArgs e)
         {
             string strFileName = (sender as CheckedListBox).SelectedItem as string;
+            if (strFileName == null) return;
             Open(Path.Combine(AppPath.AppKeyPadPath, strFileName));
         }
 
