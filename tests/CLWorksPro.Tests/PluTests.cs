@@ -64,23 +64,37 @@ namespace CLWorksPro.Tests
             dt.Columns.Add("UnitPrice", typeof(double));
             foreach (object[] row in rows)
                 dt.Rows.Add(row);
+            Write(dt);
+        }
+
+        /// <summary>
+        /// Writes the rows of dt to the main database's table of the same name.
+        /// </summary>
+        private static void Write(DataTable dt)
+        {
             CDBManager manager = new CDBManager();
             int nDBID;
             Assert.Equal(1, manager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
                                            AppDatabase.AppDBConnectInfo(), out nDBID));
-            Assert.Equal(1, manager.ExcuteCmd(nDBID, "TbPlu", dt));
+            Assert.Equal(1, manager.ExcuteCmd(nDBID, dt.TableName, dt));
             manager.CloseDB(nDBID);
         }
 
-        private static Dictionary<int, string> ReadPluNames()
+        private static DataTable Read(string strQuery)
         {
             CDBManager manager = new CDBManager();
             int nDBID;
             Assert.Equal(1, manager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
                                            AppDatabase.AppDBConnectInfo(), out nDBID));
             DataTable dt;
-            Assert.Equal(1, manager.SelectCmd(nDBID, "TbPlu", out dt));
+            Assert.Equal(1, manager.SelectCmdByQuery(nDBID, strQuery, out dt));
             manager.CloseDB(nDBID);
+            return dt;
+        }
+
+        private static Dictionary<int, string> ReadPluNames()
+        {
+            DataTable dt = Read("SELECT * FROM TbPlu");
             return dt.Rows.Cast<DataRow>().ToDictionary(
                 r => Convert.ToInt32(r["PluNo"]),
                 r => string.Format("{0}|{1}|{2}", r["DeptNo"], r["Name1"], Convert.ToDouble(r["UnitPrice"])));
@@ -199,29 +213,15 @@ namespace CLWorksPro.Tests
                 app.Quit();
                 return strFile;
             };
-            Func<string> nutrition = () =>
-            {
-                CDBManager manager = new CDBManager();
-                int nDBID;
-                Assert.Equal(1, manager.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
-                                               AppDatabase.AppDBConnectInfo(), out nDBID));
-                DataTable dt;
-                Assert.Equal(1, manager.SelectCmdByQuery(nDBID, "SELECT * FROM TbDtNutriFact ORDER BY PluNo", out dt));
-                manager.CloseDB(nDBID);
-                return string.Join(",", dt.Rows.Cast<DataRow>().Select(r => r["DeptNo"] + "-" + r["PluNo"] + ":" + r["Calories"]));
-            };
+            Func<string> nutrition = () => string.Join(",", Read("SELECT * FROM TbDtNutriFact ORDER BY PluNo").Rows.Cast<DataRow>()
+                .Select(r => r["DeptNo"] + "-" + r["PluNo"] + ":" + r["Calories"]));
             // 1-200's facts, which the workbook lacks
             DataTable dtNutri = new DataTable("TbDtNutriFact");
             dtNutri.Columns.Add("DeptNo", typeof(int));
             dtNutri.Columns.Add("PluNo", typeof(int));
             dtNutri.Columns.Add("Calories", typeof(double));
             dtNutri.Rows.Add(1, 200, 55);
-            CDBManager writer = new CDBManager();
-            int nWriteID;
-            Assert.Equal(1, writer.OpenDB((byte)AppDatabase.GetMainDBConnectionType(), (byte)AppDatabase.GetMainDatabaseType(),
-                                          AppDatabase.AppDBConnectInfo(), out nWriteID));
-            Assert.Equal(1, writer.ExcuteCmd(nWriteID, "TbDtNutriFact", dtNutri));
-            writer.CloseDB(nWriteID);
+            Write(dtNutri);
 
             frmPLU plu = NewPluScreen();
             bool blOkEnabled;
